@@ -1,0 +1,11 @@
+namespace Fentaza.Framework
+{
+    public interface ICrashlyticsService
+    {
+        void Init();
+
+        void ForceAppCrash();
+
+        void ShowFeedbackForm();
+    }
+}

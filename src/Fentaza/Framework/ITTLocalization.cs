@@ -1,0 +1,162 @@
+using UnityEngine;
+
+namespace Fentaza.Framework
+{
+    /// <summary>
+    /// Only the first member has a set value; each later key is one more than the one before it
+    /// (EMPTY_EMAIL is 1, EMPTY_RESET_CODE is 2). Adding a key in the middle changes the number of
+    /// every key after it.
+    /// </summary>
+    public enum TTLocalizationKey
+    {
+        //Error Message
+        EMAIL_FORMAT_WRONG = 0,
+        EMPTY_EMAIL,
+        EMPTY_RESET_CODE,
+        EMPTY_USERNAME,
+        EMPTY_PASSWORD,
+        EMPTY_RETYPE_PASSWORD,
+        EMPTY_RESET_PASSWORD,
+        EMPTY_FIELD,
+        PASSWORD_NOT_MATCH,
+        PASSWORD_MUST_BE_6,
+
+        //REQUEST TTL CODE
+        REQUEST_RESET_CODE_PROCESS,
+        REQUEST_RESET_CODE_SUCCESS,
+        REQUEST_RESET_CODE_FAIL,
+
+        //RESET PASSWORD
+        RESET_PASSWORD_PROCESS,
+        RESET_PASSWORD_SUCCESS,
+        RESET_PASSWORD_FAIL,
+
+        //LOGIN
+        LOGIN_PROCESS,
+        LOGIN_SUCCESS,
+        LOGIN_FAIL_PASSWORD_WRONG,
+        LOGIN_FAIL_BANNED,
+
+        //SIGNUP
+        SIGNUP_PROCESS,
+        SIGNUP_SUCCESS,
+        SIGNUP_FAIL,
+
+        //LEADERBOARD
+        REQUEST_LEADERBOARD,
+        REQUEST_LEADERBOARD_FAIL,
+
+        //MATCHMAKING
+        MATCH_CREATE_PROCESS, //PROCESSING REQUEST CREATE NEW MATCH, PLEASE WAIT
+        MATCH_CREATE_FAIL, //FAIL TO CREATE MATCH
+        MATCH_CANCEL_PROCESS, //PROCESSING REQUEST CANCEL MATCH, PLEASE WAIT
+        MATCH_CANCEL_SUCCESS, //MATCH HAS BEEN CANCELLED
+        MATCH_CANCEL_FAIL, //FAIL TO CANCEL MATCH, PLEASE TRY AGAIN LATER
+        MATCH_ARCHIVING, //ARCHIVING YOUR MATCH
+        MATCH_SUBMIT_PROCESS, //PROCESSING YOUR MATCH SCORE, PLEASE WAIT
+        MATCH_SUBMIT_SUCCESS, //MATCH HAS BEEN CLOSED
+        MATCH_SUBMIT_FAIL, //FAIL TO SUBMIT YOUR MATCH SCORE, PLEASE TRY AGAIN LATER
+
+        //MATCH SCORE LEADERBOARD ITEM
+        SCORE,
+        YOU_WIN,
+        YOU_LOSE,
+
+        //SOCIAL REQUEST
+        INVITE_MESSAGE,
+        INVITE_TITLE,
+        SEND_ITEM_MESSAGE,
+        SEND_ITEM_TITLE,
+        ASK_ITEM_MESSAGE,
+        ASK_ITEM_TITLE,
+        ASK_ITEM_PROCESS,
+        ASK_ITEM_SUCCESS,
+        ASK_ITEM_FAIL,
+        CANCEL_ITEM_PROCESS,
+        CANCEL_ITEM_FAIL,
+        CANCEL_ITEM_SUCCESS,
+        ARCHIVE_ITEM_PROCESS,
+        ARCHIVE_ITEM_FAIL,
+        ARCHIVE_ITEM_SUCCESS,
+        ACCEPT_ITEM_PROCESS,
+        ACCEPT_ITEM_FAIL,
+        ACCEPT_ITEM_SUCCESS,
+
+        //FACEBOOK
+        LINKING_FACEBOOK,
+        CHECKING_USER_EMAIL,
+        UNLINK_FACEBOOK_PROCESS,
+        UNLINK_FACEBOOK_SUCCESS,
+        UNLINK_FACEBOOK_FAIL,
+
+        //UI Label
+        PLEASE_LOGIN_TO_REDEEM,
+        SOCIAL_LOGIN_WELCOME,
+        SOCIAL_LOGIN_INFO,
+        SOCIAL_LOGIN_LINK_FACEBOOK,
+        INSERT_EMAIL_FACEBOOK_LINKED,
+        INSERT_EMAIL_INFO,
+        INSERT_EMAIL_INSERT,
+        NEXT_LABEL,
+        LOGIN_LABEL,
+        LOGIN_SUCCESS_WELCOME,
+        LOGIN_FENTAZA_WELCOME,
+        LOGIN_FENTAZA_INSERT_PASSWORD,
+        LOGIN_FENTAZA_FORGOT_PASSWORD,
+        RESET_CODE_INFO,
+        RESET_CODE_INSERT_EMAIL,
+        RESET_CODE_SEND_PIN,
+        RESET_CODE_INSERT_PIN,
+        RESET_PASSWORD_NEW_PASSWORD,
+        RESET_PASSWORD_RETYPE_PASSWORD,
+        RESET_PASSWORD_CHANGE_PASSWORD,
+        SIGN_UP_WELCOME,
+        SIGN_UP_INSERT_PASSWORD,
+        SIGN_UP_RETYPE_PASSWORD,
+        SIGN_UP_LABEL,
+
+        //Address
+        REWARD_ADDRESS_INFO,
+        REWARD_ADDRESS_NEW,
+        REWARD_ADDRESS_ADDRESS_1_LABEL,
+        REWARD_ADDRESS_ADDRESS_2_LABEL,
+        REWARD_ADDRESS_CITY_LABEL,
+        REWARD_ADDRESS_STATE_LABEL,
+        REWARD_ADDRESS_COUNTRY_LABEL,
+        REWARD_ADDRESS_PHONE_LABEL,
+        REWARD_ADDRESS_SUBMIT,
+        REWARD_ADDRESS_UPDATE_SUBMIT,
+        REWARD_ADDRESS_NEW_SUBMIT,
+        REWARD_ADDRESS_DELETE_ADDRESS,
+
+        //Redeem
+        REQUEST_FAIL_LABEL,
+        RETRY_LABEL,
+        CLAIM_LABEL,
+        CLAIMED_LABEL,
+        EXPIRED_LABEL,
+        LINK_LABEL,
+        REWARD_CODE_LABEL,
+        EXPIRED_IN_LABEL,
+        DESCRIPTION_LABEL,
+        TERMS_CONDITION_LABEL,
+        INSTRUCTION_LABEL,
+        REDEEM_LABEL,
+        INSUFFICIENT_FUND_LABEL,
+        FULLY_REDEEMED_LABEL,
+        SUBMIT_LABEL,
+        DAYS,
+        HOURS,
+        MINUTES,
+        NO_ITEM,
+        LOADING,
+    }
+
+    public interface ITTLocalization
+    {
+        /// <summary>
+        /// Returns the text for one key.
+        /// </summary>
+        string GetString(TTLocalizationKey key);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fentaza.Framework
+{
+    public interface ITTMatchmakingRepositoryModel
+    {
+        TTMatchModel currentActiveMatch { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+using FullSerializer.Internal;
+
+namespace FullSerializer.Internal {
+	}

@@ -1,0 +1,2 @@
+namespace ThirdParty.Json.LitJson {
+	}
