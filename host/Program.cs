@@ -1,9 +1,28 @@
+using System;
+using System.IO;
+using UnityEngine;
+
 namespace Host
 {
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
+			string dir = AppContext.BaseDirectory;
+			Application.SetDataPaths(Path.Combine(dir, "data"), Path.Combine(dir, "StreamingAssets"));
+			Boot.Start();
+			Application.LoadLevel(Boot.FirstScene);
+			Engine.Step();
+			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+			string line;
+			while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				string output = Commands.Execute(line);
+				if (output.Length > 0) Console.WriteLine(output);
+			}
+			Application.Quit();
 			return 0;
 		}
 	}

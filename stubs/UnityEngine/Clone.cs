@@ -1,0 +1,129 @@
+// Stands in for Unity's Instantiate: a serialize-and-clone copy of an object and its hierarchy that remaps references inside it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Clone
+	{
+		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+
+		internal static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+		{
+			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+			Component comp = original as Component;
+			GameObject src = original as GameObject ?? (comp != null ? comp.gameObject : null);
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			if ((object)src == null)
+			{
+				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				map[original] = copy;
+				CopyFields(original, copy, map);
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CloneTree(src, null, map, pairs);
+			root.m_name = src.m_name + "(Clone)";
+			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
+			if ((object)parent != null) root.transform.SetParent(parent, false);
+			if (placed) { root.transform.position = position; root.transform.rotation = rotation; }
+			Engine.Activate(root);
+			return (object)comp != null ? map[comp] : root;
+		}
+
+		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
+		{
+			GameObject g = new GameObject(src.m_name);
+			g.m_active = src.m_active;
+			g.layer = src.layer;
+			g.tag = src.tag;
+			g.hideFlags = src.hideFlags;
+			Transform t = g.transform, st = src.transform;
+			if ((object)parent != null) { t.SetParent(parent, false); }
+			t.localPosition = st.localPosition;
+			t.localRotation = st.localRotation;
+			t.localScale = st.localScale;
+			map[src] = g;
+			map[st] = t;
+			foreach (Component c in src.components)
+			{
+				if (c is Transform || c.destroyed) continue;
+				Component n = g.Attach(c.GetType());
+				Behaviour b = n as Behaviour;
+				if ((object)b != null) b.m_enabled = ((Behaviour)c).m_enabled;
+				map[c] = n;
+				pairs.Add(new KeyValuePair<Component, Component>(c, n));
+			}
+			foreach (Transform ch in st.children) CloneTree(ch.gameObject, t, map, pairs);
+			return g;
+		}
+
+		static FieldInfo[] Fields(Type t)
+		{
+			FieldInfo[] r;
+			if (fieldCache.TryGetValue(t, out r)) return r;
+			List<FieldInfo> l = new List<FieldInfo>();
+			for (Type b = t; b != null && b != typeof(MonoBehaviour) && b != typeof(Behaviour) && b != typeof(Component) && b != typeof(Object) && b != typeof(object); b = b.BaseType)
+			{
+				bool builtIn = b.Assembly == typeof(Object).Assembly && b.Namespace != null && b.Namespace.StartsWith("UnityEngine");
+				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly && !builtIn) continue;
+					if (builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) l.Add(f);
+				}
+			}
+			return fieldCache[t] = l.ToArray();
+		}
+
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+		{
+			foreach (FieldInfo f in Fields(src.GetType()))
+			{
+				object v = f.GetValue(src);
+				object c;
+				if (Value(v, f.FieldType, map, out c)) f.SetValue(dst, c);
+			}
+		}
+
+		static bool Serializable(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false)
+				|| t.Assembly == typeof(Object).Assembly && t.IsValueType || t.IsArray && t.GetArrayRank() == 1 && Serializable(t.GetElementType())
+				|| t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+		}
+
+		static bool Value(object v, Type declared, Dictionary<Object, Object> map, out object copy)
+		{
+			copy = v;
+			if (v == null) return Serializable(declared) && !typeof(Object).IsAssignableFrom(declared) ? false : true;
+			Type t = v.GetType();
+			Object o = v as Object;
+			if ((object)o != null) { Object m; if (map.TryGetValue(o, out m)) copy = m; return true; }
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+			if (!Serializable(t) && !Serializable(declared)) return false;
+			if (t.IsArray)
+			{
+				Array a = (Array)v, n = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) { object e; if (Value(a.GetValue(i), t.GetElementType(), map, out e)) n.SetValue(e, i); }
+				copy = n;
+				return true;
+			}
+			if (v is IList && t.IsGenericType)
+			{
+				IList l = (IList)Activator.CreateInstance(t);
+				Type et = t.GetGenericArguments()[0];
+				foreach (object x in (IList)v) { object e; l.Add(Value(x, et, map, out e) ? e : null); }
+				copy = l;
+				return true;
+			}
+			if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+			object d = t.IsValueType ? v : Activator.CreateInstance(t, true);
+			CopyFields(v, d, map);
+			copy = d;
+			return true;
+		}
+	}
+}

@@ -1,0 +1,92 @@
+// Stands in for UnityEngine.Object (identity, destroyed-equals-null, Destroy, Instantiate, finds), ScriptableObject, TextAsset and the engine's attributes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Object
+	{
+		static int nextId;
+		readonly int id = ++nextId;
+		string m_name;
+		internal bool destroyed;
+		public HideFlags hideFlags;
+
+		public string name
+		{
+			get { Component c = this as Component; return c != null && (object)c.go != null ? c.go.m_name : m_name; }
+			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.m_name = value; else m_name = value; }
+		}
+		public int GetInstanceID() { return id; }
+		public override int GetHashCode() { return id; }
+		public override bool Equals(object o) { return o == null ? destroyed : o is Object && this == (Object)o; }
+		public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
+
+		static bool Dead(Object o) { return (object)o == null || o.destroyed; }
+		public static bool operator ==(Object a, Object b) { bool da = Dead(a), db = Dead(b); return da || db ? da && db : ReferenceEquals(a, b); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !Dead(o); }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { if (!Dead(obj)) Engine.QueueDestroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			if ((object)go != null) go.transform.root.gameObject.persistent = true;
+		}
+
+		public static Object Instantiate(Object original) { return Clone.Instantiate(original, null, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, null, true, position, rotation); }
+		public static Object Instantiate(Object original, Transform parent) { return Clone.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { List<T> r = new List<T>(); foreach (Object o in Engine.Find(typeof(T), true)) r.Add((T)o); return r.ToArray(); }
+		public static Object FindObjectOfType(Type type) { foreach (Object o in Engine.Find(type, false)) return o; return null; }
+		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.Find(type, true)).ToArray(); }
+	}
+
+	public partial class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Engine.Send(so, "Awake");
+			Engine.Send(so, "OnEnable");
+			return so;
+		}
+	}
+
+	public partial class TextAsset : Object
+	{
+		readonly string m_text;
+		public TextAsset() { }
+		public TextAsset(string text) { m_text = text; }
+		public string text { get { return m_text; } }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text ?? ""); } }
+		public override string ToString() { return m_text; }
+	}
+
+	[Flags]
+	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
+
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type t) { m_Type0 = t; }
+		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
+		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
+	}
+	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+	public class ExecuteInEditMode : Attribute { }
+	public class PropertyAttribute : Attribute { }
+	public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+	public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+}
