@@ -1,0 +1,6 @@
+// Stands in for outside libraries' namespaces that src/ files import but use nothing from.
+namespace AdsIxvoNexExtensions { }
+namespace BestHTTP { }
+namespace NGUIExtern { }
+namespace SecureMePlugin { }
+namespace Soomla.Highway { }
