@@ -70,7 +70,7 @@ public static class RelicManager
 
                 foreach (var id in ids)
                 {
-                    var result = SQLite.ExecuteQuery("SELECT * FROM chest_table WHERE chest_id = ?", (int)id["chest_id"]);
+                    var result = SQLite.ExecuteQuery("SELECT * FROM chest_table WHERE chest_id = ?", true, (int)id["chest_id"]);
                     _chestTables.Add(new ChestTable(result));
                 }
             }
@@ -135,6 +135,8 @@ public static class RelicManager
     /// The cap is a fixed 20 slots; Add refuses new relics at or above it unless forceAdd is set.
     /// </summary>
     public static bool isInventoryFull{ get { return pdm.GetRelicSlotCount() >= 20; } }
+
+    public static IEnumerable<RelicInventorySlot> InventoryEnumerator { get { return pdm.GetAllRelicSlot(); } }
     #endregion
 
     #region Populate

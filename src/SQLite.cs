@@ -84,7 +84,7 @@ public static class SQLite
     /// For reads, returns one dictionary per row, keyed by column name. Writes return null, and so
     /// does a call with no connection open.
     /// </summary>
-    public static List<Dictionary<string, object>> ExecuteQuery(string queryString, bool isReadQuery = false, params object[] parameter)
+    public static List<Dictionary<string, object>> ExecuteQuery(string queryString, bool isReadQuery = true, params object[] parameter)
     {
         if (!isConnected)
         {
