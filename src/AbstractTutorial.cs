@@ -48,6 +48,16 @@ public abstract class AbstractTutorial : ITutorial
             OnEnd();
         }
     }
+    protected static void Destroy(Object obj)
+    {
+        Object.Destroy(obj);
+    }
+
+    protected static T FindObjectOfType<T>() where T : Object
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
     public abstract void OnStart();
     public abstract void OnUpdate();
     /// <summary>

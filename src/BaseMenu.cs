@@ -122,6 +122,11 @@ public class BaseMenu : MonoBehaviour, IBackButtonResponder
         Exit(callback);
     }
 
+    public T FindComponentInChildren<T>() where T : Component
+    {
+        return GetComponentInChildren<T>();
+    }
+
     public virtual void Close()
     {
         if (readyToClose)

@@ -153,7 +153,7 @@ public class MenuHub : MonoBehaviour, IBackButtonResponder {
 	}
 
 	public void ViewShop() {
-		UIController.Instance.OpenShop(topic:"gem_source_menuhub");
+		UIController.Instance.OpenShop(source:"gem_source_menuhub");
 	}
 
 	public void ViewReward() {

@@ -452,12 +452,7 @@ public class RelicDialog : BaseMenu
 
     public void Buy()
     {
-        var shopObj = UIController.Instance.OpenShop(
-            openRomEndlessTab: false,
-            allowCoin: true,
-            allowRom: false,
-            onClose: null
-        );
+        var shopObj = UIController.Instance.OpenShop();
 
         var notifier = shopObj.AddComponent<ObjectNotifier>();
         // The icon list is rebuilt when the shop object is destroyed, so purchases show up without

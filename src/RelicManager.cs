@@ -135,6 +135,8 @@ public static class RelicManager
     /// The cap is a fixed 20 slots; Add refuses new relics at or above it unless forceAdd is set.
     /// </summary>
     public static bool isInventoryFull{ get { return pdm.GetRelicSlotCount() >= 20; } }
+
+    public static IEnumerable<RelicInventorySlot> InventoryEnumerator { get { return pdm.GetAllRelicSlot(); } }
     #endregion
 
     #region Populate

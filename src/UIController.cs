@@ -698,6 +698,7 @@ public class UIController : MonoBehaviour {
 	}
 	
 	GameObject _emptyBlocker;
+	public GameObject blocker { get { return _emptyBlocker; } }
 	public GameObject BlockInput() {
 		if(_emptyBlocker == null) {
 			_emptyBlocker = Show(emptyBlocker);

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using FullInspector;
+
+/// <summary>
+/// A tutorial made of steps run one after another; its completion is saved under saveKey.
+/// </summary>
+public class TutorialModule : BaseBehavior, ITutorial
+{
+	public string saveKey;
+	public bool startAutomatically;
+	public List<ITutorial> steps = new List<ITutorial>();
+
+	public Action onEnd;
+
+	private ITutorialController controller;
+	private int current = -1;
+
+	[NotSerialized]
+	public bool isStarted { get; private set; }
+
+	public bool autoStart { get { return startAutomatically; } set { startAutomatically = value; } }
+
+	[NotSerialized]
+	public bool IsDone
+	{
+		get { return !string.IsNullOrEmpty(saveKey) && SecurePrefs.GetInt(saveKey, 0) != 0; }
+	}
+
+	public void OnStart(ITutorialController controller)
+	{
+		if (IsDone)
+			return;
+
+		this.controller = controller;
+		isStarted = true;
+		current = -1;
+		controller.RegisterUpdate(this);
+		NextStep();
+	}
+
+	private void NextStep()
+	{
+		while (isStarted && ++current < steps.Count)
+		{
+			controller.StartTutorial(steps[current]);
+			if (steps[current].isStarted)
+				return;
+		}
+		if (isStarted)
+			OnEnd();
+	}
+
+	public void OnUpdate()
+	{
+		if (current < steps.Count && !steps[current].isStarted)
+			NextStep();
+	}
+
+	public void OnEnd()
+	{
+		if (current >= 0 && current < steps.Count && steps[current].isStarted)
+			steps[current].OnEnd();
+		CloseModule();
+		if (onEnd != null)
+			onEnd();
+	}
+
+	/// <summary>
+	/// Stops the module and saves it as done without ending its running step.
+	/// </summary>
+	public void CloseModule()
+	{
+		if (isStarted)
+			controller.RemoveUpdate(this);
+		isStarted = false;
+		if (!string.IsNullOrEmpty(saveKey))
+			SecurePrefs.SetInt(saveKey, 1);
+	}
+
+	public void ResetModule()
+	{
+		if (!string.IsNullOrEmpty(saveKey))
+			SecurePrefs.SetInt(saveKey, 0);
+		foreach (var step in steps)
+		{
+			var t = step as AbstractTutorial;
+			if (t != null && !string.IsNullOrEmpty(t.saveKey))
+				SecurePrefs.SetInt(t.saveKey, 0);
+		}
+	}
+}
