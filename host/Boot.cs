@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 
 namespace Host
@@ -8,6 +10,14 @@ namespace Host
 
 		public static void Start()
 		{
+			string assets = Path.Combine(AppContext.BaseDirectory, "assets");
+			DataFile.Build(Path.Combine(assets, "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
+			string resources = Path.Combine(assets, "Resources");
+			foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+			{
+				string path = Path.ChangeExtension(Path.GetRelativePath(resources, file), null).Replace('\\', '/');
+				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
+			}
 			Application.RegisterScene(FirstScene, () => { });
 		}
 	}
