@@ -52,12 +52,11 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.Live()) if ((object)g.transform.parent == null && !g.persistent) Engine.DestroyNow(g);
 			loadedLevel = index;
 			loadedLevelName = name;
-			List<GameObject> before = Engine.Live();
 			Engine.Suspend(true);
 			try { scenes[index].Value(); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { Engine.Suspend(false); }
-			foreach (GameObject g in Engine.Live()) if ((object)g.transform.parent == null && !before.Contains(g)) Engine.Activate(g);
+			foreach (GameObject g in Engine.Live()) if ((object)g.transform.parent == null) Engine.Activate(g);
 			Engine.SendToAll("OnLevelWasLoaded", index);
 			if (op != null) op.isDone = true;
 		}

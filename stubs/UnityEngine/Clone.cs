@@ -20,16 +20,22 @@ namespace UnityEngine
 			{
 				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
 				map[original] = copy;
-				CopyFields(original, copy, map);
+				CopyFields(original, copy, map, 0);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-			GameObject root = CloneTree(src, null, map, pairs);
-			root.m_name = src.m_name + "(Clone)";
-			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
-			if ((object)parent != null) root.transform.SetParent(parent, false);
-			if (placed) { root.transform.position = position; root.transform.rotation = rotation; }
+			GameObject root;
+			Engine.Suspend(true);
+			try
+			{
+				root = CloneTree(src, null, map, pairs);
+				root.m_name = src.m_name + "(Clone)";
+				foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
+				if ((object)parent != null) root.transform.SetParent(parent, false);
+				if (placed) { root.transform.position = position; root.transform.rotation = rotation; }
+			}
+			finally { Engine.Suspend(false); }
 			Engine.Activate(root);
 			return (object)comp != null ? map[comp] : root;
 		}
@@ -71,20 +77,21 @@ namespace UnityEngine
 				bool builtIn = b.Assembly == typeof(Object).Assembly && b.Namespace != null && b.Namespace.StartsWith("UnityEngine");
 				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly && !builtIn) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !builtIn) continue;
 					if (builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) l.Add(f);
 				}
 			}
 			return fieldCache[t] = l.ToArray();
 		}
 
-		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
 		{
+			if (depth > 7) return;
 			foreach (FieldInfo f in Fields(src.GetType()))
 			{
 				object v = f.GetValue(src);
 				object c;
-				if (Value(v, f.FieldType, map, out c)) f.SetValue(dst, c);
+				if (Value(v, f.FieldType, map, depth, out c)) f.SetValue(dst, c);
 			}
 		}
 
@@ -95,10 +102,10 @@ namespace UnityEngine
 				|| t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
 		}
 
-		static bool Value(object v, Type declared, Dictionary<Object, Object> map, out object copy)
+		static bool Value(object v, Type declared, Dictionary<Object, Object> map, int depth, out object copy)
 		{
 			copy = v;
-			if (v == null) return Serializable(declared) && !typeof(Object).IsAssignableFrom(declared) ? false : true;
+			if (v == null) return typeof(Object).IsAssignableFrom(declared);
 			Type t = v.GetType();
 			Object o = v as Object;
 			if ((object)o != null) { Object m; if (map.TryGetValue(o, out m)) copy = m; return true; }
@@ -107,7 +114,7 @@ namespace UnityEngine
 			if (t.IsArray)
 			{
 				Array a = (Array)v, n = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) { object e; if (Value(a.GetValue(i), t.GetElementType(), map, out e)) n.SetValue(e, i); }
+				for (int i = 0; i < a.Length; i++) { object e; if (Value(a.GetValue(i), t.GetElementType(), map, depth, out e)) n.SetValue(e, i); }
 				copy = n;
 				return true;
 			}
@@ -115,13 +122,13 @@ namespace UnityEngine
 			{
 				IList l = (IList)Activator.CreateInstance(t);
 				Type et = t.GetGenericArguments()[0];
-				foreach (object x in (IList)v) { object e; l.Add(Value(x, et, map, out e) ? e : null); }
+				foreach (object x in (IList)v) { object e; l.Add(Value(x, et, map, depth, out e) ? e : null); }
 				copy = l;
 				return true;
 			}
 			if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
 			object d = t.IsValueType ? v : Activator.CreateInstance(t, true);
-			CopyFields(v, d, map);
+			CopyFields(v, d, map, depth + 1);
 			copy = d;
 			return true;
 		}

@@ -58,16 +58,16 @@ namespace UnityEngine
 		{
 			if (wait is WaitForFixedUpdate) return p == Phase.Fixed;
 			if (wait is WaitForEndOfFrame) return p == Phase.EndOfFrame;
-			if (p != Phase.Frame) return false;
+			if (p != Phase.Frame || Time.frameCount < resumeFrame) return false;
 			if (wait is WaitForSeconds) return Time.time >= until;
-			if (child != null) return child.done && Time.frameCount >= resumeFrame;
+			if (child != null) return child.done;
 			if (wait is CustomYieldInstruction)
 			{
 				try { return !((CustomYieldInstruction)wait).keepWaiting; }
 				catch (Exception e) { Debug.LogException(e); return true; }
 			}
 			if (wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
-			return Time.frameCount >= resumeFrame;
+			return true;
 		}
 
 		internal void Finish(bool completed)

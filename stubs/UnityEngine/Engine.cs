@@ -151,7 +151,7 @@ namespace UnityEngine
 				c.enabledState = true;
 				TypeInfo i = Info(c.GetType());
 				if (i.ticks) { if (c.liveState == 0) live.Add(c); c.liveState = 1; }
-				if (!c.started) pendingStart.Add(c);
+				if (!c.started && (i.Start != null || i.ticks)) pendingStart.Add(c);
 				Call(c, i.OnEnable);
 			}
 			else if (!want && c.enabledState)

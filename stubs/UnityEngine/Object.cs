@@ -8,14 +8,18 @@ namespace UnityEngine
 	{
 		static int nextId;
 		readonly int id = ++nextId;
-		string m_name;
+		string m_assetName;
 		internal bool destroyed;
 		public HideFlags hideFlags;
 
 		public string name
 		{
-			get { Component c = this as Component; return c != null && (object)c.go != null ? c.go.m_name : m_name; }
-			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.m_name = value; else m_name = value; }
+			get { GameObject g = Owner; return (object)g != null ? g.m_name : m_assetName; }
+			set { GameObject g = Owner; if ((object)g != null) g.m_name = value; else m_assetName = value; }
+		}
+		GameObject Owner
+		{
+			get { GameObject g = this as GameObject; return (object)g != null ? g : this is Component ? ((Component)this).go : null; }
 		}
 		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
