@@ -8,5 +8,6 @@ public enum CharacterType
     /// </summary>
     Player,
     Normal,
-    Boss
+    Boss,
+    Human = Player
 }

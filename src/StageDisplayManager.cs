@@ -297,7 +297,7 @@ public class StageDisplayManager : MonoBehaviour {
         else ChangeLevel(currentIndex % stages.Length, showLevelName);
     }
 
-    private void Show(float duration) {
+    public void Show(float duration) {
         // show the content for the duration
         if (duration > 0) {
             alphaTween.SetStartValue(0).SetEndValue(1).SetDuration(duration).Stop().Rewind().Play();

@@ -1,0 +1,4 @@
+public interface IEquippable
+{
+	void OnUnequip(DefaultBehavior user);
+}

@@ -1,0 +1,4 @@
+public class Summoner : PlayerBehavior
+{
+	public DefaultBehavior summoned;
+}
