@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Boot
+	{
+		public const string FirstScene = "Boot";
+
+		public static void Start()
+		{
+			string assets = Path.Combine(AppContext.BaseDirectory, "assets");
+			DataFile.Build(Path.Combine(assets, "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
+			string resources = Path.Combine(assets, "Resources");
+			foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+			{
+				string path = Path.ChangeExtension(Path.GetRelativePath(resources, file), null).Replace('\\', '/');
+				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
+			}
+			Application.RegisterScene(FirstScene, () => { });
+		}
+	}
+}
