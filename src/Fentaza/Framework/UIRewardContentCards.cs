@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Fentaza.Framework
+{
+	public class UIContentCard : MonoBehaviour
+	{
+		protected virtual void Awake()
+		{
+		}
+
+		protected virtual void OnEnable()
+		{
+		}
+	}
+
+	// One card per RewardViewState, in the enum's order; only the current state's card is active.
+	public class UIContentCardManager : MonoBehaviour
+	{
+		public GameObject[] contentCards;
+
+		public void LoadContentCard(RewardViewState state)
+		{
+			for (int i = 0; i < contentCards.Length; i++)
+			{
+				contentCards[i].SetActive(i == (int)state);
+			}
+		}
+	}
+
+	public class UIRewardNavigationButton : MonoBehaviour
+	{
+		public enum ButtonState
+		{
+			Active,
+			InActive,
+			Unused
+		}
+
+		public Button button;
+
+		public event Action OnClickEvent;
+
+		ButtonState state;
+
+		public ButtonState State
+		{
+			get { return state; }
+			set
+			{
+				state = value;
+				button.interactable = state == ButtonState.InActive;
+			}
+		}
+
+		void OnEnable()
+		{
+			button.onClick.AddListener(OnClick);
+		}
+
+		void OnDisable()
+		{
+			button.onClick.RemoveListener(OnClick);
+		}
+
+		void OnClick()
+		{
+			if (OnClickEvent != null)
+				OnClickEvent();
+		}
+	}
+
+	public class UICatalogueCard : MonoBehaviour
+	{
+		public Text nameText;
+
+		public TTRewardItemModel RewardItemModel { get; private set; }
+
+		public void Render(TTRewardItemModel model)
+		{
+			RewardItemModel = model;
+			nameText.text = model.RewardInfo.Name;
+		}
+
+		public void OnClick()
+		{
+			UIRewardEvents.CatalogueCardClicked(this);
+		}
+	}
+
+	public class UIHistoryCard : MonoBehaviour
+	{
+		public Text nameText;
+
+		public TTRewardTransactionModel RewardTransactionModel { get; private set; }
+
+		public void Render(TTRewardTransactionModel model)
+		{
+			RewardTransactionModel = model;
+			nameText.text = model.RewardInfo.Name;
+		}
+
+		public void OnClick()
+		{
+			UIRewardEvents.HistoryCardClicked(this);
+		}
+	}
+
+	public class UICatalogueContentCard : UIContentCard
+	{
+		public UICatalogueCard cardPrefab;
+		public Transform container;
+
+		readonly List<UICatalogueCard> cards = new List<UICatalogueCard>();
+
+		public void ClearItems()
+		{
+			foreach (var card in cards)
+				Destroy(card.gameObject);
+			cards.Clear();
+		}
+
+		public void RenderContent(List<TTRewardItemModel> items)
+		{
+			ClearItems();
+			foreach (var item in items)
+			{
+				var card = Instantiate(cardPrefab, container);
+				card.Render(item);
+				cards.Add(card);
+			}
+		}
+	}
+
+	public class UIHistoryContentCard : UIContentCard
+	{
+		public UIHistoryCard cardPrefab;
+		public Transform container;
+
+		readonly List<UIHistoryCard> cards = new List<UIHistoryCard>();
+
+		public void ClearItems()
+		{
+			foreach (var card in cards)
+				Destroy(card.gameObject);
+			cards.Clear();
+		}
+
+		public void RenderContent(List<TTRewardTransactionModel> items)
+		{
+			ClearItems();
+			foreach (var item in items)
+			{
+				var card = Instantiate(cardPrefab, container);
+				card.Render(item);
+				cards.Add(card);
+			}
+		}
+	}
+
+	public class UIRedeemContentCard : UIContentCard
+	{
+		public Text nameText;
+		public GameObject loginButton;
+		public GameObject redeemButton;
+
+		public event Action onLoginClickEvent;
+		public event Action onRedeemClickEvent;
+
+		public void Render(TTRewardItemModel model, bool isLogin, bool enoughFunds)
+		{
+			nameText.text = model.RewardInfo.Name;
+			loginButton.SetActive(!isLogin);
+			redeemButton.SetActive(isLogin && enoughFunds);
+		}
+
+		public void OnLoginClick()
+		{
+			if (onLoginClickEvent != null)
+				onLoginClickEvent();
+		}
+
+		public void OnRedeemClick()
+		{
+			if (onRedeemClickEvent != null)
+				onRedeemClickEvent();
+		}
+	}
+
+	public class UIClaimContentCard : UIContentCard
+	{
+		public Text nameText;
+		public Text codeText;
+
+		public event Action onClaimClickedEvent;
+		public event Action onLinkClickedEvent;
+
+		public void Render(TTRewardTransactionModel model)
+		{
+			nameText.text = model.RewardInfo.Name;
+			codeText.text = model.Code;
+		}
+
+		public void OnClaimClick()
+		{
+			if (onClaimClickedEvent != null)
+				onClaimClickedEvent();
+		}
+
+		public void OnLinkClick()
+		{
+			if (onLinkClickedEvent != null)
+				onLinkClickedEvent();
+		}
+	}
+
+	public class UIAddressContentCard : UIContentCard
+	{
+		public event Action<TTAddressModel> onSubmitClickedEvent;
+		public event Action<TTAddressModel> onUpdateAndSubmitClickedEvent;
+		public event Action<TTAddressModel> onCreateAndSubmitClickedEvent;
+		public event Action<TTAddressModel> onDeleteClickedEvent;
+
+		List<TTAddressModel> addresses;
+
+		public void Render(List<TTAddressModel> addressList, TTRewardItemModel rewardItem)
+		{
+			addresses = addressList;
+		}
+
+		public void Render(List<TTAddressModel> addressList, TTRewardTransactionModel rewardTransaction)
+		{
+			addresses = addressList;
+		}
+
+		public void OnSubmitClick(int index)
+		{
+			if (onSubmitClickedEvent != null)
+				onSubmitClickedEvent(addresses[index]);
+		}
+
+		public void OnDeleteClick(int index)
+		{
+			if (onDeleteClickedEvent != null)
+				onDeleteClickedEvent(addresses[index]);
+		}
+	}
+
+	public class UIPlayerProfileContentCard : UIContentCard
+	{
+		public Text nameText;
+		public Text creditsText;
+
+		public void Render(ITTPlayerProfile playerProfile)
+		{
+			nameText.text = playerProfile.Name;
+			creditsText.text = playerProfile.Credits.ToString();
+		}
+	}
+}
