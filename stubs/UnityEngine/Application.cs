@@ -6,8 +6,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 	public static partial class Application
 	{
 		static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
@@ -19,8 +17,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return m_persistent; } }
 		public static string streamingAssetsPath { get { return m_streaming; } }
 		public static int targetFrameRate = -1;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static readonly List<string> openedURLs = new List<string>();
 
 		public static void RegisterScene(string name, Action build)

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, Engine.NoArg); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			System.Reflection.MethodInfo m = Engine.FindMethod(GetType(), methodName, value);
+			Engine.Msg m = Engine.FindMethod(GetType(), methodName, value);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return Coroutine.Start(this, (IEnumerator)Engine.Call(this, m, value), methodName);
 		}

@@ -64,8 +64,7 @@ namespace UnityEngine
 			return methods[key] = l.ToArray();
 		}
 
-		internal static MethodInfo FindMethod(Type t, string name, object arg) { Msg m = Pick(t, name, arg); return m == null ? null : m.m; }
-		static Msg Pick(Type t, string name, object arg)
+		internal static Msg FindMethod(Type t, string name, object arg)
 		{
 			Msg[] ms = Methods(t, name);
 			if (ms.Length == 0) return null;
@@ -75,22 +74,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static object Call(object target, MethodInfo m, object arg)
+		internal static object Call(object target, Msg m, object arg)
 		{
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = null;
-			if (ps.Length == 1)
-			{
-				Type p = ps[0].ParameterType;
-				args = new[] { arg == NoArg || arg == null ? (p.IsValueType ? Activator.CreateInstance(p) : null) : arg };
-			}
-			try { return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+			object[] args = m.p == null ? null : new[] { arg == NoArg || arg == null ? (m.p.IsValueType ? Activator.CreateInstance(m.p) : null) : arg };
+			try { return m.m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
 			catch (Exception e) { Debug.LogException(e); return null; }
 		}
-		static void Call(object target, Msg m) { if (m != null) Call(target, m.m, NoArg); }
+		static void Call(object target, Msg m) { if (m != null) Call(target, m, NoArg); }
 
-		internal static bool Send(object target, string name) { Msg m = Pick(target.GetType(), name, NoArg); if (m == null) return false; Call(target, m.m, NoArg); return true; }
-		internal static bool Send(object target, string name, object arg) { Msg m = Pick(target.GetType(), name, arg); if (m == null) return false; Call(target, m.m, arg); return true; }
+		internal static bool Send(object target, string name) { return Send(target, name, NoArg); }
+		internal static bool Send(object target, string name, object arg) { Msg m = FindMethod(target.GetType(), name, arg); if (m == null) return false; Call(target, m, arg); return true; }
 
 		internal static void Message(GameObject go, string name, object arg, SendMessageOptions options, int dir)
 		{
@@ -249,7 +242,7 @@ namespace UnityEngine
 				{
 					if (inv.due > Time.time || !mb.invokes.Contains(inv)) continue;
 					if (inv.repeat > 0f) inv.due += inv.repeat; else mb.invokes.Remove(inv);
-					MethodInfo m = FindMethod(mb.GetType(), inv.method, NoArg);
+					Msg m = FindMethod(mb.GetType(), inv.method, NoArg);
 					if (m == null) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called.");
 					else Call(mb, m, NoArg);
 				}

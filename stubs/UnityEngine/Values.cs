@@ -79,10 +79,14 @@ namespace UnityEngine
 		{
 			get { List<Camera> r = new List<Camera>(); foreach (Object o in Engine.Find(typeof(Camera), true)) if (((Camera)o).enabled) r.Add((Camera)o); return r.ToArray(); }
 		}
-		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
-		public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
+		public Rect pixelRect
+		{
+			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+		}
+		public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
+		public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
+		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 l = transform.InverseTransformPoint(p);
@@ -228,7 +232,7 @@ namespace UnityEngine
 
 	public partial class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM (class " + className + ")"); }
+		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
