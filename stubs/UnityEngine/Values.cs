@@ -268,12 +268,5 @@ namespace UnityEngine
 	}
 }
 
-namespace UnityEngine.Analytics
-{
-	internal static class Analytics { }
-}
-
-namespace UnityEngine.Rendering
-{
-	internal static class Rendering { }
-}
+namespace UnityEngine.Analytics { }
+namespace UnityEngine.Rendering { }
