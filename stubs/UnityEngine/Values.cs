@@ -268,5 +268,12 @@ namespace UnityEngine
 	}
 }
 
-namespace UnityEngine.Analytics { }
-namespace UnityEngine.Rendering { }
+namespace UnityEngine.Analytics
+{
+	internal static class Analytics { }
+}
+
+namespace UnityEngine.Rendering
+{
+	internal static class Rendering { }
+}
