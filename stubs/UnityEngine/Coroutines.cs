@@ -59,7 +59,7 @@ namespace UnityEngine
 			if (wait is WaitForFixedUpdate) return p == Phase.Fixed;
 			if (wait is WaitForEndOfFrame) return p == Phase.EndOfFrame;
 			if (p != Phase.Frame || Time.frameCount < resumeFrame) return false;
-			if (wait is WaitForSeconds) return Time.time >= until;
+			if (wait is WaitForSeconds) return Time.time + Engine.Epsilon >= until;
 			if (child != null) return child.done;
 			if (wait is CustomYieldInstruction)
 			{

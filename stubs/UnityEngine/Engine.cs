@@ -8,6 +8,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		public const float FrameLength = 1f / 30f;
+		internal const float Epsilon = 1e-5f;
 		public static event Action OnFixedStep, OnFrame;
 		public static bool QuitRequested;
 		internal static readonly object NoArg = new object();
@@ -240,7 +241,7 @@ namespace UnityEngine
 				if (mb.destroyed || mb.invokes == null || mb.invokes.Count == 0) { invokers.Remove(mb); continue; }
 				foreach (Invocation inv in mb.invokes.ToArray())
 				{
-					if (inv.due > Time.time || !mb.invokes.Contains(inv)) continue;
+					if (inv.due > Time.time + Epsilon || !mb.invokes.Contains(inv)) continue;
 					if (inv.repeat > 0f) inv.due += inv.repeat; else mb.invokes.Remove(inv);
 					Msg m = FindMethod(mb.GetType(), inv.method, NoArg);
 					if (m == null) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called.");
@@ -255,7 +256,7 @@ namespace UnityEngine
 			Application.LoadPending();
 			Time.Advance(FrameLength);
 			RunStarts();
-			while (Time.m_fixedTime + Time.fixedDeltaTime <= Time.m_time + 1e-5f)
+			while (Time.m_fixedTime + Time.fixedDeltaTime <= Time.m_time + Epsilon)
 			{
 				Time.m_fixedTime += Time.fixedDeltaTime;
 				Time.inFixed = true;
@@ -277,7 +278,7 @@ namespace UnityEngine
 		{
 			if (doomed.Count > 0)
 			{
-				float now = Time.time;
+				float now = Time.time + Epsilon;
 				List<KeyValuePair<Object, float>> due = doomed.FindAll(d => d.Value <= now);
 				doomed.RemoveAll(d => d.Value <= now);
 				foreach (KeyValuePair<Object, float> d in due) DestroyNow(d.Key);

@@ -179,7 +179,7 @@ namespace UnityEngine
 		public static float dpi = 320f;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static partial class Input
 	{
