@@ -33,7 +33,6 @@ namespace UnityEngine
 		}
 
 		public static void LoadLevel(string name) { pending = name; pendingOp = null; }
-		public static void LoadLevel(int index) { LoadLevel(scenes[index].Key); }
 		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return pendingOp = new AsyncOperation(); }
 
 		internal static void LoadPending()
@@ -93,16 +92,6 @@ namespace UnityEngine
 			if (path != null && assets.TryGetValue(path, out l)) foreach (Object o in l) if (o && type.IsInstanceOfType(o)) return o;
 			return null;
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type type)
-		{
-			List<Object> r = new List<Object>();
-			string prefix = path.TrimEnd('/') + "/";
-			foreach (KeyValuePair<string, List<Object>> kv in assets)
-				if (kv.Key == path || kv.Key.StartsWith(prefix) || path == "") foreach (Object o in kv.Value) if (o && type.IsInstanceOfType(o)) r.Add(o);
-			return r.ToArray();
-		}
-		public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
@@ -138,7 +127,7 @@ namespace UnityEngine
 			return b.ToString();
 		}
 		internal static void Unload() { prefs = null; }
-		public static void Save()
+		static void Save()
 		{
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, string> kv in Prefs) b.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
@@ -147,19 +136,9 @@ namespace UnityEngine
 		}
 		static void Set(string key, string value) { Prefs[key] = value; Save(); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return Prefs.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0) { int r; return int.TryParse(GetString(key, null), out r) ? r : defaultValue; }
-		public static void SetInt(string key, int value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float r;
-			return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 	}
 
 	public static partial class Debug
@@ -167,18 +146,14 @@ namespace UnityEngine
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public partial class WWW : CustomYieldInstruction, IDisposable

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -89,7 +88,5 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { if (invokes != null) invokes.Clear(); }
 		public void CancelInvoke(string methodName) { if (invokes != null) invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes != null && invokes.Exists(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes != null && invokes.Count > 0; }
 	}
 }

@@ -108,7 +108,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0.9f; } }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 		{
 			get { GameObject g = this as GameObject; return (object)g != null ? g : this is Component ? ((Component)this).go : null; }
 		}
-		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object o) { return o == null ? destroyed : o is Object && this == (Object)o; }
 		public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
@@ -42,8 +41,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Clone.Instantiate(original, null, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { List<T> r = new List<T>(); foreach (Object o in Engine.Find(typeof(T), true)) r.Add((T)o); return r.ToArray(); }
@@ -69,14 +66,11 @@ namespace UnityEngine
 		public TextAsset() { }
 		public TextAsset(string text) { m_text = text; }
 		public string text { get { return m_text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text ?? ""); } }
-		public override string ToString() { return m_text; }
 	}
 
 	[Flags]
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	public class HideInInspector : Attribute { }

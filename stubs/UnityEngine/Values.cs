@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial ?? (sharedMaterial = new Material((Shader)null)); } set { sharedMaterial = value; } }
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 	}
 
 	public partial class SpriteRenderer : Renderer
@@ -27,10 +26,7 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; }
 	}
 
-	public partial class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public partial class Shader : Object { }
 
 	public partial class Texture : Object
 	{
@@ -70,7 +66,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public float depth;
 		public static Camera main
 		{
 			get { foreach (Object o in Engine.Find(typeof(Camera), true)) { Camera c = (Camera)o; if (c.enabled && c.CompareTag("MainCamera")) return c; } return null; }
@@ -85,7 +80,6 @@ namespace UnityEngine
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 		public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
-		public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
 		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
@@ -93,17 +87,6 @@ namespace UnityEngine
 			Rect r = pixelRect;
 			return new Vector3(r.x + (l.x / (orthographicSize * aspect) + 1f) * r.width / 2f, r.y + (l.y / orthographicSize + 1f) * r.height / 2f, l.z);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			Rect r = pixelRect;
-			return transform.TransformPoint(new Vector3(((p.x - r.x) * 2f / r.width - 1f) * orthographicSize * aspect, ((p.y - r.y) * 2f / r.height - 1f) * orthographicSize, p.z));
-		}
-	}
-
-	public partial class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public partial class GUIText : Behaviour
@@ -135,12 +118,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void PlayOneShot(AudioClip clip) { }
 		void Update() { if (playing) time += Time.deltaTime * pitch; }
-	}
-
-	public partial class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public partial class ParticleSystem : Component
@@ -176,7 +153,6 @@ namespace UnityEngine
 	public static partial class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static float dpi = 320f;
 	}
 
 	public enum KeyCode { None = 0, Escape = 27 }
@@ -188,7 +164,6 @@ namespace UnityEngine
 		public static void Tap(KeyCode key) { queued.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		internal static void NextFrame()
 		{
 			up.Clear();
@@ -205,7 +180,6 @@ namespace UnityEngine
 		static int level = 2;
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-		public static void SetQualityLevel(int index) { level = index; }
 	}
 
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -225,16 +199,10 @@ namespace UnityEngine
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
 	}
 
-	public static partial class Handheld
-	{
-		public static void Vibrate() { }
-	}
-
 	public partial class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
 		public void Dispose() { }
 	}
