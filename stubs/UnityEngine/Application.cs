@@ -89,7 +89,9 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			List<Object> l;
-			if (path != null && assets.TryGetValue(path, out l)) foreach (Object o in l) if (o && type.IsInstanceOfType(o)) return o;
+			if (path == null || !assets.TryGetValue(path, out l)) return null;
+			foreach (Object o in l) if (o && type.IsInstanceOfType(o)) return o;
+			foreach (Object o in l) if (o is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)o).GetComponent(type);
 			return null;
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }

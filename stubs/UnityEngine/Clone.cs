@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	internal static class Clone
 	{
-		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+		static readonly Dictionary<KeyValuePair<Type, bool>, FieldInfo[]> fieldCache = new Dictionary<KeyValuePair<Type, bool>, FieldInfo[]>();
 
 		internal static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
 		{
@@ -67,10 +67,11 @@ namespace UnityEngine
 			return g;
 		}
 
-		static FieldInfo[] Fields(Type t)
+		static FieldInfo[] Fields(Type t, bool fi)
 		{
 			FieldInfo[] r;
-			if (fieldCache.TryGetValue(t, out r)) return r;
+			KeyValuePair<Type, bool> key = new KeyValuePair<Type, bool>(t, fi);
+			if (fieldCache.TryGetValue(key, out r)) return r;
 			List<FieldInfo> l = new List<FieldInfo>();
 			for (Type b = t; b != null && b != typeof(MonoBehaviour) && b != typeof(Behaviour) && b != typeof(Component) && b != typeof(Object) && b != typeof(object); b = b.BaseType)
 			{
@@ -78,20 +79,27 @@ namespace UnityEngine
 				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !builtIn) continue;
-					if (builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) l.Add(f);
+					if (fi && Array.Exists(f.GetCustomAttributes(false), a => a.GetType().Name == "NotSerializedAttribute")) continue;
+					if (builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || fi && f.Name.StartsWith("<")) l.Add(f);
 				}
 			}
-			return fieldCache[t] = l.ToArray();
+			return fieldCache[key] = l.ToArray();
 		}
 
-		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+		static bool FullInspector(Type t)
+		{
+			for (Type b = t; b != null; b = b.BaseType) if (b.Namespace == "FullInspector") return true;
+			return false;
+		}
+
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth, bool fi = false)
 		{
 			if (depth > 7) return;
-			foreach (FieldInfo f in Fields(src.GetType()))
+			fi = fi || FullInspector(src.GetType());
+			foreach (FieldInfo f in Fields(src.GetType(), fi))
 			{
-				object v = f.GetValue(src);
 				object c;
-				if (Value(v, f.FieldType, map, depth, out c)) f.SetValue(dst, c);
+				if (Value(f.GetValue(src), f.FieldType, map, depth, fi, out c)) f.SetValue(dst, c);
 			}
 		}
 
@@ -102,33 +110,41 @@ namespace UnityEngine
 				|| t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
 		}
 
-		static bool Value(object v, Type declared, Dictionary<Object, Object> map, int depth, out object copy)
+		static bool Value(object v, Type declared, Dictionary<Object, Object> map, int depth, bool fi, out object copy)
 		{
 			copy = v;
-			if (v == null) return typeof(Object).IsAssignableFrom(declared);
+			if (v == null) return fi || typeof(Object).IsAssignableFrom(declared);
 			Type t = v.GetType();
 			Object o = v as Object;
 			if ((object)o != null) { Object m; if (map.TryGetValue(o, out m)) copy = m; return true; }
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
-			if (!Serializable(t) && !Serializable(declared)) return false;
+			if (v is Delegate || !fi && !Serializable(t) && !Serializable(declared)) return false;
+			object e;
 			if (t.IsArray)
 			{
 				Array a = (Array)v, n = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) { object e; if (Value(a.GetValue(i), t.GetElementType(), map, depth, out e)) n.SetValue(e, i); }
+				for (int i = 0; i < a.Length; i++) if (Value(a.GetValue(i), t.GetElementType(), map, depth, fi, out e)) n.SetValue(e, i);
 				copy = n;
+				return true;
+			}
+			if (v is IDictionary)
+			{
+				IDictionary dict = (IDictionary)Activator.CreateInstance(t);
+				foreach (DictionaryEntry x in (IDictionary)v) { object k; if (Value(x.Key, typeof(object), map, depth, fi, out k) && k != null) dict[k] = Value(x.Value, typeof(object), map, depth, fi, out e) ? e : null; }
+				copy = dict;
 				return true;
 			}
 			if (v is IList && t.IsGenericType)
 			{
 				IList l = (IList)Activator.CreateInstance(t);
 				Type et = t.GetGenericArguments()[0];
-				foreach (object x in (IList)v) { object e; l.Add(Value(x, et, map, depth, out e) ? e : null); }
+				foreach (object x in (IList)v) l.Add(Value(x, et, map, depth, fi, out e) ? e : null);
 				copy = l;
 				return true;
 			}
 			if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
 			object d = t.IsValueType ? v : Activator.CreateInstance(t, true);
-			CopyFields(v, d, map, depth + 1);
+			CopyFields(v, d, map, depth + 1, fi);
 			copy = d;
 			return true;
 		}
