@@ -253,8 +253,8 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Input.NextFrame();
-			Application.LoadPending();
 			Time.Advance(FrameLength);
+			Application.LoadPending();
 			RunStarts();
 			while (Time.m_fixedTime + Time.fixedDeltaTime <= Time.m_time + Epsilon)
 			{
