@@ -1,0 +1,125 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PhysicsTests
+	{
+		public PhysicsTests()
+		{
+			Engine.Reset();
+		}
+
+		static GameObject Block(string name, string layer, float top, float width)
+		{
+			GameObject g = new GameObject(name);
+			g.layer = LayerMask.NameToLayer(layer);
+			g.transform.position = new Vector3(0f, top - 0.5f, 0f);
+			g.AddComponent<BoxCollider2D>().size = new Vector2(width, 1f);
+			return g;
+		}
+
+		static GameObject Body(string name, float y)
+		{
+			GameObject g = new GameObject(name);
+			g.transform.position = new Vector3(0f, y, 0f);
+			g.AddComponent<Rigidbody2D>();
+			BoxCollider2D box = g.AddComponent<BoxCollider2D>();
+			box.size = new Vector2(1f, 2f);
+			box.offset = new Vector2(0f, 1f);
+			return g;
+		}
+
+		static Transform Child(GameObject parent, string name, float x, float y)
+		{
+			Transform t = new GameObject(name).transform;
+			t.parent = parent.transform;
+			t.localPosition = new Vector3(x, y, 0f);
+			return t;
+		}
+
+		[Fact]
+		public void GroundCheckerLandsOnTheTerrainItFallsOn()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			GameObject hero = Body("Hero", 4f);
+			Transform a = Child(hero, "StakeA", 0f, 0.1f), b = Child(hero, "StakeB", 0f, -0.1f);
+			GroundChecker checker = hero.AddComponent<GroundChecker>();
+			checker.stakeA = a;
+			checker.stakeB = b;
+			checker.filter = LayerMask.GetMask("Terrain", "Wall");
+
+			Engine.Step();
+			Assert.False(checker.onGround);
+
+			Engine.Run(2f);
+			Assert.True(checker.onGround);
+			Assert.Equal(0f, hero.transform.position.y, 2);
+			Assert.Equal(0f, hero.GetComponent<Rigidbody2D>().velocity.y, 2);
+			Assert.True(checker.CheckLayer(LayerMask.GetMask("Terrain")));
+			Assert.False(checker.CheckLayer(LayerMask.GetMask("Wall")));
+		}
+
+		[Fact]
+		public void IgnoreLayerLetsItsBodyFallThroughTheIgnoredLayerOnly()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			Block("Ledge", "Wall", 2f, 40f);
+			GameObject plain = Body("Plain", 4f);
+			GameObject ghost = Body("Ghost", 4f);
+			UnityLayer wall = new UnityLayer();
+			wall.Set(LayerMask.NameToLayer("Wall"));
+			ghost.AddComponent<IgnoreLayer>().ignoredLayers = new[] { wall };
+
+			Engine.Run(2f);
+
+			Assert.Equal(2f, plain.transform.position.y, 2);
+			Assert.Equal(0f, ghost.transform.position.y, 2);
+		}
+
+		[Fact]
+		public void ShadowLiesOnTheNearestGroundBelowAndFadesWithHeight()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			Block("Ledge", "Terrain", 1f, 4f);
+			GameObject caster = new GameObject("Caster");
+			caster.transform.position = new Vector3(0f, 3f, 0f);
+			GameObject shade = Child(caster, "Shadow", 0f, 0f).gameObject;
+			SpriteRenderer sprite = shade.AddComponent<SpriteRenderer>();
+			Shadow shadow = shade.AddComponent<Shadow>();
+			shadow.filter = LayerMask.GetMask("Terrain");
+
+			Engine.Step();
+			Assert.Equal(1f, shade.transform.position.y, 3);
+			Assert.Equal(0.6f, sprite.color.a, 3);
+
+			caster.transform.position = new Vector3(0f, 20f, 0f);
+			Engine.Step();
+			Assert.Equal(0f, sprite.color.a);
+		}
+
+		[Fact]
+		public void PausableHoldsAFlyingBodyAndItsColliderUntilResumed()
+		{
+			GameObject arrow = new GameObject("Arrow");
+			Rigidbody2D body = arrow.AddComponent<Rigidbody2D>();
+			body.gravityScale = 0f;
+			body.velocity = new Vector2(6f, 0f);
+			arrow.AddComponent<CircleCollider2D>().isTrigger = true;
+			arrow.AddComponent<Pausable>();
+			RaycastHit2D[] hits = new RaycastHit2D[4];
+			Engine.Run(0.5f);
+			Pausable.PauseObject();
+			float x = arrow.transform.position.x;
+
+			Engine.Run(1f);
+			Assert.Equal(x, arrow.transform.position.x, 3);
+			Assert.Equal(0, Physics2D.LinecastNonAlloc(new Vector2(x, 5f), new Vector2(x, -5f), hits));
+
+			Pausable.ResumeObject();
+			Assert.Equal(1, Physics2D.LinecastNonAlloc(new Vector2(x, 5f), new Vector2(x, -5f), hits));
+			Engine.Run(0.5f);
+			Assert.Equal(x + 3f, arrow.transform.position.x, 1);
+		}
+	}
+}
