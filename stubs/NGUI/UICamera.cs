@@ -1,0 +1,65 @@
+// Stands in for NGUI's UICamera: the input switches, the current touch, and the point where the host's finger (Press/Release) sends OnPress/OnClick.
+using System.Collections.Generic;
+using UnityEngine;
+
+[RequireComponent(typeof(Camera))]
+public class UICamera : MonoBehaviour
+{
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public GameObject pressed;
+	}
+
+	static readonly List<UICamera> list = new List<UICamera>();
+	static MouseOrTouch held;
+
+	public static MouseOrTouch currentTouch;
+	public static Camera currentCamera;
+
+	public bool useMouse = true;
+	public bool useTouch = true;
+	public bool allowMultiTouch = true;
+
+	public static Camera mainCamera { get { return list.Count > 0 ? list[0].GetComponent<Camera>() : null; } }
+
+	// The first enabled event camera that takes touches or clicks now; none means a touch goes nowhere.
+	static UICamera listening
+	{
+		get { foreach (UICamera c in list) if (c.useMouse || c.useTouch) return c; return null; }
+	}
+
+	void OnEnable() { list.Add(this); }
+	void OnDisable() { list.Remove(this); }
+
+	// A finger down on go at screen point pos: go gets OnPress(true). False when the input is off.
+	public static bool Press(GameObject go, Vector2 pos)
+	{
+		UICamera cam = listening;
+		if (cam == null || !NGUITools.GetActive(go)) return false;
+		held = new MouseOrTouch { pos = pos, pressed = go };
+		Notify(cam, held, go, "OnPress", true);
+		return true;
+	}
+
+	// The finger lifts: the pressed object gets OnPress(false), then OnClick when the finger is still over it (go).
+	public static bool Release(GameObject go)
+	{
+		MouseOrTouch touch = held;
+		held = null;
+		UICamera cam = listening;
+		if (touch == null || cam == null) return false;
+		Notify(cam, touch, touch.pressed, "OnPress", false);
+		if (go == touch.pressed) Notify(cam, touch, go, "OnClick", null);
+		return true;
+	}
+
+	static void Notify(UICamera cam, MouseOrTouch touch, GameObject go, string message, object arg)
+	{
+		if (!NGUITools.GetActive(go)) return;
+		currentTouch = touch;
+		currentCamera = cam.GetComponent<Camera>();
+		go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+		currentTouch = null;
+	}
+}

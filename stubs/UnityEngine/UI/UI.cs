@@ -1,0 +1,70 @@
+// Stands in for uGUI (UnityEngine.UI) and its RectTransform/Canvas/CanvasGroup: the controls the SDK's views name, values plus Button/Toggle events.
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+	public partial class RectTransform : Transform
+	{
+		public enum Axis { Horizontal, Vertical }
+
+		public Vector2 anchoredPosition;
+		public Vector2 anchorMin, anchorMax;
+		public Vector2 offsetMin, offsetMax;
+		public Vector2 sizeDelta;
+
+		public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
+		}
+	}
+
+	public partial class Canvas : Behaviour { }
+
+	public partial class CanvasGroup : Component
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Selectable : MonoBehaviour { }
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+	}
+
+	public class Toggle : Selectable
+	{
+		public class ToggleEvent : UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+	}
+
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+	}
+
+	public class HorizontalLayoutGroup : MonoBehaviour { }
+}
