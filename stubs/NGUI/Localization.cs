@@ -5,6 +5,7 @@ using UnityEngine;
 
 public static class Localization
 {
+	static TextAsset loaded;
 	static Dictionary<string, string[]> table;
 	static List<string> languages;
 	public static string language;
@@ -21,9 +22,10 @@ public static class Localization
 
 	static bool Load()
 	{
-		if (table != null) return true;
 		TextAsset asset = Resources.Load<TextAsset>("Localization");
 		if (asset == null) return false;
+		if ((object)asset == loaded) return true;
+		loaded = asset;
 		table = new Dictionary<string, string[]>();
 		languages = null;
 		foreach (List<string> fields in ReadCsv(asset.text))

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class UiTests
+	{
+		public UiTests()
+		{
+			Engine.Reset();
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			GameObject g = new GameObject(name);
+			g.transform.parent = parent.transform;
+			return g;
+		}
+
+		// An NGUI root with its event camera and a button that notifies on click, labelled "Play".
+		static ObjectNotifier PlayButton(out UICamera camera)
+		{
+			GameObject root = new GameObject("UI Root", typeof(UIRoot));
+			camera = Child(root, "Camera").AddComponent<UICamera>();
+			GameObject play = Child(root, "PlayBtn");
+			Child(play, "Label").AddComponent<UILabel>().text = "Play";
+			return play.AddComponent<ObjectNotifier>();
+		}
+
+		[Fact]
+		public void TapReachesTheClickHandlerAndScreenShowsTheLabel()
+		{
+			UICamera camera;
+			ObjectNotifier play = PlayButton(out camera);
+			int clicks = 0;
+			play.onClickDelegate = () => clicks++;
+
+			Assert.Equal("tapped UI Root/PlayBtn", Commands.Execute("tap PlayBtn"));
+			Assert.Equal(1, clicks);
+			string screen = Commands.Execute("screen");
+			Assert.Contains("label UI Root/PlayBtn/Label: Play", screen);
+			Assert.Contains("button UI Root/PlayBtn", screen);
+		}
+
+		[Fact]
+		public void AHeldPressIsALongPressAndItsReleaseAClick()
+		{
+			UICamera camera;
+			ObjectNotifier play = PlayButton(out camera);
+			int longPresses = 0, releases = 0, clicks = 0;
+			play.onLongPressDelegate = () => longPresses++;
+			play.onReleaseDelegate = () => releases++;
+			play.onClickDelegate = () => clicks++;
+
+			Commands.Execute("press PlayBtn");
+			Commands.Execute("wait 0.5");
+			Assert.Equal(1, longPresses);
+			Assert.Equal(0, releases);
+			Commands.Execute("release PlayBtn");
+			Assert.Equal(1, releases);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void ATouchIsDroppedWhileTheCameraInputIsOff()
+		{
+			UICamera camera;
+			ObjectNotifier play = PlayButton(out camera);
+			int clicks = 0;
+			play.onClickDelegate = () => clicks++;
+			camera.useMouse = false;
+			camera.useTouch = false;
+
+			Assert.StartsWith("dropped", Commands.Execute("tap PlayBtn"));
+			Assert.Equal(0, clicks);
+		}
+
+		[Fact]
+		public void DiscreteBarShowsItsFirstElementsAndTheGridClosesTheGaps()
+		{
+			GameObject barObject = new GameObject("Bar");
+			UIGrid grid = Child(barObject, "Grid").AddComponent<UIGrid>();
+			grid.cellWidth = 50f;
+			GameObject[] elements = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+			{
+				elements[i] = Child(grid.gameObject, "Pip" + i);
+				Child(elements[i], "Glow").SetActive(false);
+			}
+			DiscreteBar bar = barObject.AddComponent<DiscreteBar>();
+			bar.barElements = elements;
+
+			bar.value = 2;
+
+			Assert.True(elements[0].activeSelf);
+			Assert.True(elements[0].transform.Find("Glow").gameObject.activeSelf);
+			Assert.False(elements[2].activeSelf);
+			Assert.Equal(new Vector3(50f, 0f, 0f), elements[1].transform.localPosition);
+		}
+
+		[Fact]
+		public void FeverPulseRunsOnUnscaledTimeAndStopsItself()
+		{
+			GameObject fever = new GameObject("Fever");
+			UILabel label = fever.AddComponent<UILabel>();
+			TweenScale pulse = fever.AddComponent<TweenScale>();
+			pulse.tweenGroup = 1;
+			pulse.duration = 0.5f;
+			pulse.from = Vector3.one;
+			pulse.to = new Vector3(2f, 2f, 1f);
+			pulse.enabled = false;
+			fever.AddComponent<FeverLabel>().label = label;
+			Time.timeScale = 0f;
+
+			FeverLabel.ShowKill();
+			FeverLabel.UpdateKill(7);
+			Assert.Equal("7", label.text);
+			Assert.True(pulse.enabled);
+			Engine.Run(0.25f);
+			Assert.True(pulse.enabled);
+			Assert.InRange(fever.transform.localScale.x, 1.2f, 1.8f);
+			Engine.Run(0.5f);
+			Assert.False(pulse.enabled);
+			Assert.Equal(2f, fever.transform.localScale.x);
+		}
+
+		[Fact]
+		public void MissionTextComesFromTheLocalizationTableOrFallsBackToTheKey()
+		{
+			Resources.Register("Localization", new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "assets", "Resources", "Localization.csv"))));
+			Localization.language = "English";
+			MissionData data = new MissionData(new Dictionary<string, object> {
+				{ "id", 3 }, { "goal", 10 }, { "description", "Kill <value> zombies" }, { "topic", "kills" }, { "only_greater", false }, { "save_progress", true } });
+
+			Assert.Equal("Kill 10 zombies", data.description);
+			Assert.Equal("[00FF00]7[-] to go", new Mission(data, 3f).GetCompletionString());
+			Assert.Equal("Complete", new Mission(data, 10f).GetCompletionString());
+		}
+	}
+}
