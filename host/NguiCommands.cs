@@ -21,7 +21,7 @@ namespace Host
 			bool heard = UICamera.Press(go, pos) && UICamera.Release(go);
 			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.isActiveAndEnabled) { button.onClick.Invoke(); heard = true; }
-			return heard ? "tapped " + PathOf(go) : "dropped: input is off";
+			return heard ? "tapped " + PathOf(go) : "dropped: input is off or " + PathOf(go) + " is disabled";
 		}
 
 		static string Press(string arg)
@@ -30,7 +30,7 @@ namespace Host
 			Vector2 pos;
 			string error = Target(arg, out go, out pos);
 			if (error != null) return error;
-			return UICamera.Press(go, pos) ? "pressed " + PathOf(go) : "dropped: input is off";
+			return UICamera.Press(go, pos) ? "pressed " + PathOf(go) : "dropped: input is off or " + PathOf(go) + " is disabled";
 		}
 
 		static string Release(string arg)

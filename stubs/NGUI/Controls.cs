@@ -60,7 +60,7 @@ public class UIButtonColor : UIWidgetContainer
 public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	[SerializeField] protected bool mInteractable = true;
+	[SerializeField] internal bool mInteractable = true;
 
 	public bool isEnabled
 	{

@@ -32,11 +32,13 @@ public class UICamera : MonoBehaviour
 	void OnEnable() { list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
-	// A finger down on go at screen point pos: go gets OnPress(true). False when the input is off.
+	// A finger down on go at screen point pos: go gets OnPress(true). False when the input is off or go's button is disabled (its collider off).
 	public static bool Press(GameObject go, Vector2 pos)
 	{
 		UICamera cam = listening;
 		if (cam == null || !NGUITools.GetActive(go)) return false;
+		foreach (UIButton b in go.GetComponents<UIButton>())
+			if (!b.mInteractable) return false;
 		held = new MouseOrTouch { pos = pos, pressed = go };
 		Notify(cam, held, go, "OnPress", true);
 		return true;
