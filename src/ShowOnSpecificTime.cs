@@ -1,4 +1,5 @@
 using UnityEngine;
+using DaikonForge.Tween;
 
 public class ShowOnSpecificTime : MonoBehaviour
 {
