@@ -1,0 +1,55 @@
+using DaikonForge.Tween;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TweenTests
+	{
+		public TweenTests()
+		{
+			Engine.Reset();
+		}
+
+		[Fact]
+		public void TweenContainerMovesAfterItsDelayThenRecyclesIntoThePool()
+		{
+			GameObject template = Prefab.Create("Orb");
+			template.CreatePool();
+			GameObject orb = template.Spawn(Vector3.zero);
+			int started = 0, ended = 0;
+			orb.AddComponent<TweenContainer>().MoveTo(new Vector3(4f, 0f, 0f), 0.5f, 1f, TweenEasingFunctions.EaseInCirc, () => started++, () => ended++);
+			Assert.Equal(1, started);
+
+			Engine.Run(0.4f);
+			Assert.Equal(0f, orb.transform.position.x);
+			Engine.Run(0.6f);
+			Assert.InRange(orb.transform.position.x, 0.1f, 1f);
+			Assert.Equal(0, ended);
+
+			Engine.Run(0.6f);
+			Assert.Equal(4f, orb.transform.position.x);
+			Assert.Equal(1, ended);
+			Assert.False(orb.activeSelf);
+			Assert.Same(orb, template.Spawn(Vector3.one));
+			Assert.True(orb.activeSelf);
+			Assert.Equal(Vector3.one, orb.transform.position);
+		}
+
+		[Fact]
+		public void CameraShakeSettlesBackToTheDefaultPosition()
+		{
+			GameObject cam = new GameObject("Camera");
+			cam.AddComponent<Camera>();
+			cam.AddComponent<GameCamera>().Shake(new Vector2(0f, 0.5f), 1f);
+
+			Engine.Run(0.5f);
+			Assert.NotEqual(0f, cam.transform.localPosition.y);
+			Assert.Equal(0f, cam.transform.localPosition.x);
+			Assert.Equal(-10f, cam.transform.localPosition.z);
+
+			Engine.Run(0.6f);
+			Assert.Equal(new Vector3(0f, 0f, -10f), cam.transform.localPosition);
+		}
+	}
+}
