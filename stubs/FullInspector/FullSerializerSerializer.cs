@@ -1,4 +1,4 @@
-// Stands in for Full Inspector's FullSerializerSerializer and SerializationHelpers: objects to JSON and back by reflection (fields and auto-properties, not [NonSerialized]/[NotSerialized]), parsed with the JSONObject stand-in.
+// Stands in for Full Inspector's FullSerializerSerializer and SerializationHelpers: objects to JSON and back by reflection (public or [SerializeField] fields and auto-properties, not [NonSerialized]/[NotSerialized]), parsed with the JSONObject stand-in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +42,7 @@ namespace FullInspector
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			foreach (var field in type.GetFields(flags))
 			{
-				if (field.IsPublic && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsDefined(typeof(NotSerializedAttribute), true))
+				if ((field.IsPublic || field.IsDefined(typeof(UnityEngine.SerializeField), true)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsDefined(typeof(NotSerializedAttribute), true))
 				{
 					yield return field;
 				}
