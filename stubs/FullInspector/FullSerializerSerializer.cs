@@ -42,7 +42,7 @@ namespace FullInspector
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			foreach (var field in type.GetFields(flags))
 			{
-				if ((field.IsPublic || field.IsDefined(typeof(UnityEngine.SerializeField), true)) && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !field.IsDefined(typeof(NotSerializedAttribute), true))
+				if ((field.IsPublic || field.IsDefined(typeof(UnityEngine.SerializeField), true)) && !field.IsDefined(typeof(NonSerializedAttribute), true) && !field.IsDefined(typeof(NotSerializedAttribute), true))
 				{
 					yield return field;
 				}

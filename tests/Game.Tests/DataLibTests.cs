@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DataLibTests : IDisposable
+	{
+		private readonly string root = Path.Combine(Path.GetTempPath(), "datalib-" + Guid.NewGuid().ToString("N"));
+
+		public DataLibTests()
+		{
+			Engine.Reset();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(root, true);
+		}
+
+		[Fact]
+		public void StorageSavesPlayerDataEncryptedAndReadsItBack()
+		{
+			var data = new PlayerData();
+			data.selectedChar = 2;
+			data.blessingLastRoll = 1700000000L;
+			data.upgradeData[2] = new[] { 1, 0, 3, 0 };
+			data.lastAdded[2] = 1.5e9;
+			data.unlockedStage[4] = true;
+			data.totalRecord.score = 1200;
+			data.totalRecord.playTime = 95.25f;
+
+			Storage.Serialize(data, "saves/player");
+			string onDisk = File.ReadAllText(Path.Combine(Application.persistentDataPath, "saves/player"));
+			var back = Storage.Deserialize<PlayerData>("saves/player");
+
+			Assert.DoesNotContain("selectedChar", onDisk);
+			Assert.Contains("\"selectedChar\":2", SecureMe.Decrypt(onDisk));
+			Assert.Equal(2, back.selectedChar);
+			Assert.Equal(1700000000L, back.blessingLastRoll);
+			Assert.Equal(new[] { 1, 0, 3, 0 }, back.upgradeData[2]);
+			Assert.Equal(1.5e9, back.lastAdded[2]);
+			Assert.True(back.unlockedStage[4]);
+			Assert.Equal(1200, (int)back.totalRecord.score);
+			Assert.Equal(95.25f, back.totalRecord.playTime);
+		}
+
+		[Fact]
+		public void StorageGivesDefaultForAMissingOrUnreadableFile()
+		{
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "LockMap"), "not the save format");
+
+			Assert.Null(Storage.Deserialize<Dictionary<string, bool>>("LockMap"));
+			Assert.Null(Storage.Deserialize<string>("UserId"));
+			Assert.Equal(default(DateTime), Storage.Deserialize<DateTime>("StarterPack"));
+		}
+
+		[Fact]
+		public void StorageOverwritesALongerOlderFileWhole()
+		{
+			var start = new DateTime(2026, 12, 14, 9, 30, 0, DateTimeKind.Utc);
+			Storage.Serialize(new string('x', 500), "StarterPack");
+			Storage.Serialize(start, "StarterPack");
+
+			Assert.Equal(start, Storage.Deserialize<DateTime>("StarterPack"));
+		}
+	}
+}
