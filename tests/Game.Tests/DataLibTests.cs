@@ -68,5 +68,16 @@ namespace Game.Tests
 
 			Assert.Equal(start, Storage.Deserialize<DateTime>("StarterPack"));
 		}
+
+		[Fact]
+		public void WaveDataReadsItsSpawnTableFromJson()
+		{
+			var wave = new WaveData("{ \"canDuplicate\": true, \"spawnList\": [ {\"zombieId\": 3, \"skinId\": 1}, {\"zombieId\": 12.0, \"skinId\": -1} ] }");
+
+			Assert.True(wave.canDuplicate);
+			Assert.Equal(new[] { 3, 12 }, wave.spawnList.ConvertAll(p => p.zombieId));
+			Assert.Equal(new[] { 1, -1 }, wave.spawnList.ConvertAll(p => p.skinId));
+			Assert.Throws<FormatException>(() => new WaveData("{ \"canDuplicate\": tru }"));
+		}
 	}
 }
