@@ -1,20 +1,22 @@
-// Stands in for the Bugsnag crash reporting plug-in: it keeps the reports in memory and sends nothing.
+// Stands in for the Bugsnag crash-reporting component: sends nothing; it records its key, whether it was started, and each error it is told of.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class Bugsnag : MonoBehaviour
 {
-	public static readonly List<Exception> Reports = new List<Exception>();
+	public static readonly List<Exception> notified = new List<Exception>();
 
 	public string BugsnagApiKey;
+	public bool started;
 
 	public void Init()
 	{
+		started = true;
 	}
 
 	public static void Notify(Exception exception)
 	{
-		Reports.Add(exception);
+		notified.Add(exception);
 	}
 }

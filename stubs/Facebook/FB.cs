@@ -1,57 +1,48 @@
-// Stands in for the Facebook SDK for Unity (Facebook.Unity): the player is never signed in, so log-in is cancelled and Graph calls answer with an error.
+// Stands in for the Facebook SDK (Facebook.Unity): a signed-out player; every Graph API call answers on the next frame with an error result.
 using System;
-using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
-	public enum HttpMethod
-	{
-		GET,
-		POST
-	}
+	public enum HttpMethod { GET, POST, DELETE }
 
 	public interface IResult
 	{
-		bool Cancelled { get; }
 		string Error { get; }
+		bool Cancelled { get; }
 		string RawResult { get; }
 	}
 
+	public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken { get; private set; }
+		public static AccessToken CurrentAccessToken { get { return null; } }
 
 		public string UserId { get; private set; }
 	}
 
-	public static class FB
+	public static partial class FB
 	{
-		class Result : IResult
+		private class Result : IResult
 		{
-			public bool Cancelled { get; set; }
 			public string Error { get; set; }
-			public string RawResult { get; set; }
+			public bool Cancelled { get { return false; } }
+			public string RawResult { get { return null; } }
 		}
 
-		public static bool IsLoggedIn
+		public static void API(string query, HttpMethod method, FacebookDelegate<IResult> callback)
 		{
-			get { return AccessToken.CurrentAccessToken != null; }
-		}
-
-		public static void Init(Action onInitComplete)
-		{
-			if (onInitComplete != null)
-				onInitComplete();
-		}
-
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<IResult> callback)
-		{
-			callback(new Result { Cancelled = true });
-		}
-
-		public static void API(string query, HttpMethod method, Action<IResult> callback)
-		{
-			callback(new Result { Error = "Not logged in" });
+			Action answer = null;
+			answer = () =>
+			{
+				Engine.OnFrame -= answer;
+				if (callback != null)
+				{
+					callback(new Result { Error = "Not logged in: no access token for " + method + " " + query });
+				}
+			};
+			Engine.OnFrame += answer;
 		}
 	}
 }

@@ -8,6 +8,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		public const float FrameLength = 1f / 30f;
+		internal const float Epsilon = 1e-5f;
 		public static event Action OnFixedStep, OnFrame;
 		public static bool QuitRequested;
 		internal static readonly object NoArg = new object();
@@ -64,8 +65,7 @@ namespace UnityEngine
 			return methods[key] = l.ToArray();
 		}
 
-		internal static MethodInfo FindMethod(Type t, string name, object arg) { Msg m = Pick(t, name, arg); return m == null ? null : m.m; }
-		static Msg Pick(Type t, string name, object arg)
+		internal static Msg FindMethod(Type t, string name, object arg)
 		{
 			Msg[] ms = Methods(t, name);
 			if (ms.Length == 0) return null;
@@ -75,22 +75,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static object Call(object target, MethodInfo m, object arg)
+		internal static object Call(object target, Msg m, object arg)
 		{
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = null;
-			if (ps.Length == 1)
-			{
-				Type p = ps[0].ParameterType;
-				args = new[] { arg == NoArg || arg == null ? (p.IsValueType ? Activator.CreateInstance(p) : null) : arg };
-			}
-			try { return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+			object[] args = m.p == null ? null : new[] { arg == NoArg || arg == null ? (m.p.IsValueType ? Activator.CreateInstance(m.p) : null) : arg };
+			try { return m.m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
 			catch (Exception e) { Debug.LogException(e); return null; }
 		}
-		static void Call(object target, Msg m) { if (m != null) Call(target, m.m, NoArg); }
+		static void Call(object target, Msg m) { if (m != null) Call(target, m, NoArg); }
 
-		internal static bool Send(object target, string name) { Msg m = Pick(target.GetType(), name, NoArg); if (m == null) return false; Call(target, m.m, NoArg); return true; }
-		internal static bool Send(object target, string name, object arg) { Msg m = Pick(target.GetType(), name, arg); if (m == null) return false; Call(target, m.m, arg); return true; }
+		internal static bool Send(object target, string name) { return Send(target, name, NoArg); }
+		internal static bool Send(object target, string name, object arg) { Msg m = FindMethod(target.GetType(), name, arg); if (m == null) return false; Call(target, m, arg); return true; }
 
 		internal static void Message(GameObject go, string name, object arg, SendMessageOptions options, int dir)
 		{
@@ -247,9 +241,9 @@ namespace UnityEngine
 				if (mb.destroyed || mb.invokes == null || mb.invokes.Count == 0) { invokers.Remove(mb); continue; }
 				foreach (Invocation inv in mb.invokes.ToArray())
 				{
-					if (inv.due > Time.time || !mb.invokes.Contains(inv)) continue;
+					if (inv.due > Time.time + Epsilon || !mb.invokes.Contains(inv)) continue;
 					if (inv.repeat > 0f) inv.due += inv.repeat; else mb.invokes.Remove(inv);
-					MethodInfo m = FindMethod(mb.GetType(), inv.method, NoArg);
+					Msg m = FindMethod(mb.GetType(), inv.method, NoArg);
 					if (m == null) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called.");
 					else Call(mb, m, NoArg);
 				}
@@ -259,10 +253,10 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Input.NextFrame();
-			Application.LoadPending();
 			Time.Advance(FrameLength);
+			Application.LoadPending();
 			RunStarts();
-			while (Time.m_fixedTime + Time.fixedDeltaTime <= Time.m_time + 1e-5f)
+			while (Time.m_fixedTime + Time.fixedDeltaTime <= Time.m_time + Epsilon)
 			{
 				Time.m_fixedTime += Time.fixedDeltaTime;
 				Time.inFixed = true;
@@ -284,7 +278,7 @@ namespace UnityEngine
 		{
 			if (doomed.Count > 0)
 			{
-				float now = Time.time;
+				float now = Time.time + Epsilon;
 				List<KeyValuePair<Object, float>> due = doomed.FindAll(d => d.Value <= now);
 				doomed.RemoveAll(d => d.Value <= now);
 				foreach (KeyValuePair<Object, float> d in due) DestroyNow(d.Key);
