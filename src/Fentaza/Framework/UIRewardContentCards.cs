@@ -43,17 +43,7 @@ namespace Fentaza.Framework
 
 		public event Action OnClickEvent;
 
-		ButtonState state;
-
-		public ButtonState State
-		{
-			get { return state; }
-			set
-			{
-				state = value;
-				button.interactable = state == ButtonState.InActive;
-			}
-		}
+		public ButtonState State { get; set; }
 
 		void OnEnable()
 		{
@@ -67,7 +57,7 @@ namespace Fentaza.Framework
 
 		void OnClick()
 		{
-			if (OnClickEvent != null)
+			if (State == ButtonState.InActive && OnClickEvent != null)
 				OnClickEvent();
 		}
 	}
@@ -127,7 +117,8 @@ namespace Fentaza.Framework
 			ClearItems();
 			foreach (var item in items)
 			{
-				var card = Instantiate(cardPrefab, container);
+				var card = (UICatalogueCard)Instantiate(cardPrefab);
+				card.transform.SetParent(container, false);
 				card.Render(item);
 				cards.Add(card);
 			}
@@ -153,7 +144,8 @@ namespace Fentaza.Framework
 			ClearItems();
 			foreach (var item in items)
 			{
-				var card = Instantiate(cardPrefab, container);
+				var card = (UIHistoryCard)Instantiate(cardPrefab);
+				card.transform.SetParent(container, false);
 				card.Render(item);
 				cards.Add(card);
 			}
