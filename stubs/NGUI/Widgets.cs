@@ -85,7 +85,7 @@ public class UIWidget : UIRect
 		{
 			Vector4 d = drawingDimensions;
 			Transform t = transform;
-			return new Vector3[] { t.TransformPoint(d.x, d.y, 0f), t.TransformPoint(d.x, d.w, 0f), t.TransformPoint(d.z, d.w, 0f), t.TransformPoint(d.z, d.y, 0f) };
+			return new Vector3[] { t.TransformPoint(new Vector3(d.x, d.y, 0f)), t.TransformPoint(new Vector3(d.x, d.w, 0f)), t.TransformPoint(new Vector3(d.z, d.w, 0f)), t.TransformPoint(new Vector3(d.z, d.y, 0f)) };
 		}
 	}
 
