@@ -56,7 +56,7 @@ namespace UnityEngine
 			map[st] = t;
 			foreach (Component c in src.components)
 			{
-				if (c is Transform || c.destroyed) continue;
+				if ((object)c == st || c.destroyed) continue;
 				Component n = g.Attach(c.GetType());
 				Behaviour b = n as Behaviour;
 				if ((object)b != null) b.m_enabled = ((Behaviour)c).m_enabled;

@@ -1,0 +1,106 @@
+using Fentaza.Framework;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SdkTests
+	{
+		int initCompleted;
+		bool? lastInitResult;
+
+		public SdkTests()
+		{
+			Engine.Reset();
+		}
+
+		FentazaSDKRoot StartRoot()
+		{
+			GameObject prefab = Prefab.Create("Fentaza SDK");
+			prefab.AddComponent<FentazaSDKRoot>();
+			FentazaSDKDelegate.delegateInitComplete handler = ok => { initCompleted++; lastInitResult = ok; };
+			FentazaSDK.onInitCompleteEvent += handler;
+			try
+			{
+				FentazaSDKRoot root = ((GameObject)Object.Instantiate(prefab)).GetComponent<FentazaSDKRoot>();
+				Engine.Step();
+				return root;
+			}
+			finally
+			{
+				FentazaSDK.onInitCompleteEvent -= handler;
+			}
+		}
+
+		[Fact]
+		public void RootStartedInASceneRunsTheStartSequenceToInitComplete()
+		{
+			FentazaSDKRoot root = StartRoot();
+
+			Assert.Equal(1, initCompleted);
+			Assert.True(lastInitResult);
+			Assert.NotNull(GameObject.Find("Bugsnag"));
+			Assert.NotNull(root.transform.Find("webView"));
+			Assert.Same(FentazaSDK.Instance.iapService, FentazaSDK.InAppPurchase);
+			Assert.False(FentazaSDK.Instance.iapService.isIAPready);
+		}
+
+		[Fact]
+		public void ASecondRootDestroysItselfAndKeepsTheFirstContext()
+		{
+			FentazaSDKRoot first = StartRoot();
+			FentazaSDKRoot second = StartRoot();
+
+			Assert.Equal(1, initCompleted);
+			Assert.True(first != null);
+			Assert.True(second == null);
+		}
+
+		[Fact]
+		public void HideViewSequenceStopsAtTheBusyCheckUntilLoadingIsHidden()
+		{
+			GameObject loading = Prefab.Create("TT Loading");
+			loading.AddComponent<RectTransform>();
+			loading.AddComponent<TTLoadingView>().loadingText = loading.AddComponent<Text>();
+			Resources.Register("Modals/Notification/TT Loading", loading);
+			var binder = StartRoot().context.injectionBinder;
+			var shownStates = new System.Collections.Generic.List<bool>();
+			FentazaSDKDelegate.delegateFentazaViewStateHandler handler = shownStates.Add;
+			FentazaSDK.onViewStateChangedEvent += handler;
+			try
+			{
+				binder.GetInstance<ShowLoadingSignal>().Dispatch("Please wait");
+				binder.GetInstance<HideFentazaViewSignal>().Dispatch();
+				Assert.Empty(shownStates);
+
+				binder.GetInstance<HideLoadingSignal>().Dispatch();
+				binder.GetInstance<HideFentazaViewSignal>().Dispatch();
+				Assert.Equal(new[] { false }, shownStates);
+			}
+			finally
+			{
+				FentazaSDK.onViewStateChangedEvent -= handler;
+			}
+		}
+
+		[Fact]
+		public void ARetainedInitCommandEndsTheStartSequenceOnlyOnce()
+		{
+			StartRoot();
+			FentazaSDKDelegate.delegateInitComplete handler = ok => initCompleted++;
+			FentazaSDK.onInitCompleteEvent += handler;
+			try
+			{
+				FentazaSDK.Instance.iapService.Init();
+				Engine.Step();
+			}
+			finally
+			{
+				FentazaSDK.onInitCompleteEvent -= handler;
+			}
+
+			Assert.Equal(1, initCompleted);
+		}
+	}
+}
