@@ -51,5 +51,21 @@ namespace Game.Tests
 			Engine.Run(0.6f);
 			Assert.Equal(new Vector3(0f, 0f, -10f), cam.transform.localPosition);
 		}
+
+		[Fact]
+		public void BgmCrossfadeRunsOnUnscaledTimeWhileTheGameIsPaused()
+		{
+			Audio2D audio = new GameObject("Audio").AddComponent<Audio2D>();
+			Time.timeScale = 0f;
+			AudioSource bgm = audio.PlayBGM(new AudioClip());
+			Assert.Equal(0f, bgm.volume);
+			Assert.Equal(35, audio.GetComponents<AudioSource>().Length);
+
+			Engine.Run(0.25f);
+			Assert.InRange(bgm.volume, 0.3f, 0.7f);
+			Engine.Run(0.3f);
+			Assert.Equal(1f, bgm.volume);
+			Assert.Equal(34, audio.GetComponents<AudioSource>().Length);
+		}
 	}
 }
