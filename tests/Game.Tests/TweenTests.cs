@@ -1,4 +1,5 @@
 using DaikonForge.Tween;
+using Fentaza.Framework;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,22 @@ namespace Game.Tests
 			Engine.Run(0.3f);
 			Assert.Equal(1f, bgm.volume);
 			Assert.Equal(34, audio.GetComponents<AudioSource>().Length);
+		}
+
+		[Fact]
+		public void LoginFadesEndAtOnceAndThenRunTheirCallbacks()
+		{
+			LoginAnimator animator = new GameObject("Login").AddComponent<LoginAnimator>();
+			CanvasGroup fade = animator.fadeObjectGroup = new GameObject("Fade").AddComponent<CanvasGroup>();
+			float alphaSeen = -1f;
+			animator.PlayGotoSignUpTransition(() => alphaSeen = fade.alpha);
+			Assert.Equal(0f, alphaSeen);
+			Assert.Equal(1f, fade.alpha);
+
+			bool introDone = false;
+			animator.PlayIntroTransition(() => introDone = true);
+			Assert.True(introDone);
+			Assert.Equal(1f, fade.alpha);
 		}
 	}
 }
