@@ -19,7 +19,7 @@ public static class ObjectPoolExtensions
 			pooled[Of(prefab)] = new List<GameObject>();
 	}
 
-	public static T Spawn<T>(this T prefab, Transform parent, Vector3 position, Quaternion rotation) where T : Object
+	public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Object
 	{
 		GameObject original = Of(prefab), instance = null;
 		List<GameObject> list;
@@ -37,27 +37,22 @@ public static class ObjectPoolExtensions
 		}
 		else
 			instance = (GameObject)Object.Instantiate(original, position, rotation);
-		instance.transform.parent = parent;
+		instance.transform.parent = null;
 		instance.transform.localPosition = position;
 		instance.transform.localRotation = rotation;
 		instance.SetActive(true);
 		return instance as T ?? (T)(Object)instance.GetComponent(typeof(T));
 	}
 
-	public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Object
-	{
-		return Spawn(prefab, null, position, rotation);
-	}
-
 	public static T Spawn<T>(this T prefab, Vector3 position) where T : Object
 	{
-		return Spawn(prefab, null, position, Of(prefab).transform.localRotation);
+		return Spawn(prefab, position, Of(prefab).transform.localRotation);
 	}
 
 	public static T Spawn<T>(this T prefab) where T : Object
 	{
 		var transform = Of(prefab).transform;
-		return Spawn(prefab, null, transform.localPosition, transform.localRotation);
+		return Spawn(prefab, transform.localPosition, transform.localRotation);
 	}
 
 	public static void Recycle<T>(this T obj) where T : Object
