@@ -1,4 +1,5 @@
 using DaikonForge.Tween;
+using Fentaza.Framework;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,38 @@ namespace Game.Tests
 
 			Engine.Run(0.6f);
 			Assert.Equal(new Vector3(0f, 0f, -10f), cam.transform.localPosition);
+		}
+
+		[Fact]
+		public void BgmCrossfadeRunsOnUnscaledTimeWhileTheGameIsPaused()
+		{
+			Audio2D audio = new GameObject("Audio").AddComponent<Audio2D>();
+			Time.timeScale = 0f;
+			AudioSource bgm = audio.PlayBGM(new AudioClip());
+			Assert.Equal(0f, bgm.volume);
+			Assert.Equal(35, audio.GetComponents<AudioSource>().Length);
+
+			Engine.Run(0.25f);
+			Assert.InRange(bgm.volume, 0.3f, 0.7f);
+			Engine.Run(0.3f);
+			Assert.Equal(1f, bgm.volume);
+			Assert.Equal(34, audio.GetComponents<AudioSource>().Length);
+		}
+
+		[Fact]
+		public void LoginFadesEndAtOnceAndThenRunTheirCallbacks()
+		{
+			LoginAnimator animator = new GameObject("Login").AddComponent<LoginAnimator>();
+			CanvasGroup fade = animator.fadeObjectGroup = new GameObject("Fade").AddComponent<CanvasGroup>();
+			float alphaSeen = -1f;
+			animator.PlayGotoSignUpTransition(() => alphaSeen = fade.alpha);
+			Assert.Equal(0f, alphaSeen);
+			Assert.Equal(1f, fade.alpha);
+
+			bool introDone = false;
+			animator.PlayIntroTransition(() => introDone = true);
+			Assert.True(introDone);
+			Assert.Equal(1f, fade.alpha);
 		}
 	}
 }
