@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Fentaza.Framework;
 
 // The game's store service behind FentazaSDK.Instance.iapService. No store is connected yet: init
@@ -27,9 +28,19 @@ public class SoomlaService : IIAPService
 
 	public bool isIAPinProcess { get; private set; }
 
+	[Inject]
+	public IRoutineRunner routineRunner { get; set; }
+
 	public void Init()
 	{
 		isIAPready = false;
+		routineRunner.StartCoroutine(ReportInit());
+	}
+
+	// As with a store's own init, the answer comes on a later frame.
+	IEnumerator ReportInit()
+	{
+		yield return null;
 		if (onInitComplete != null)
 			onInitComplete(false);
 	}
