@@ -85,6 +85,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AViewPlacedUnderTheRootGetsItsMediatorOnStart()
+		{
+			FentazaSDKRoot root = StartRoot();
+			GameObject prefab = Prefab.Create("TT Reward Test");
+			prefab.AddComponent<TTRewardTestView>();
+			TTRewardTestView view = ((GameObject)Object.Instantiate(prefab)).GetComponent<TTRewardTestView>();
+			view.transform.SetParent(root.transform);
+			var shownStates = new System.Collections.Generic.List<bool>();
+			FentazaSDKDelegate.delegateFentazaViewStateHandler handler = shownStates.Add;
+			FentazaSDK.onViewStateChangedEvent += handler;
+			try
+			{
+				Engine.Step();
+				view.onCloseSignal.Dispatch();
+			}
+			finally
+			{
+				FentazaSDK.onViewStateChangedEvent -= handler;
+			}
+
+			Assert.NotNull(view.GetComponent<TTRewardTestMediator>());
+			Assert.Equal(new[] { false }, shownStates);
+		}
+
+		[Fact]
 		public void ARetainedInitCommandEndsTheStartSequenceOnlyOnce()
 		{
 			StartRoot();
