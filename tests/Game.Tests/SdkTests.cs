@@ -17,13 +17,12 @@ namespace Game.Tests
 
 		FentazaSDKRoot StartRoot()
 		{
-			GameObject prefab = Prefab.Create("Fentaza SDK");
-			prefab.AddComponent<FentazaSDKRoot>();
+			GameObject prefab = Host.Boot.FentazaSdkPrefab();
 			FentazaSDKDelegate.delegateInitComplete handler = ok => { initCompleted++; lastInitResult = ok; };
 			FentazaSDK.onInitCompleteEvent += handler;
 			try
 			{
-				FentazaSDKRoot root = ((GameObject)Object.Instantiate(prefab)).GetComponent<FentazaSDKRoot>();
+				FentazaSDKRoot root = prefab.Spawn().GetComponent<FentazaSDKRoot>();
 				Engine.Step();
 				return root;
 			}
