@@ -32,6 +32,7 @@ namespace UnityEngine
 			Vector3 r = lp + lr * Vector3.Scale(ls, p);
 			return (object)m_parent == null ? r : m_parent.TransformPoint(r);
 		}
+		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if ((object)m_parent != null) p = m_parent.InverseTransformPoint(p);
