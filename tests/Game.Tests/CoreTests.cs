@@ -30,15 +30,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DontDestroyThisKeepsItsObjectAcrossASceneLoad()
+		public void SceneChangerLoadsItsSceneAfterTheDelayKeepingOnlyPersistentObjects()
 		{
 			GameObject kept = null, dropped = null;
-			Application.RegisterScene("First", () => { kept = new GameObject("Kept", typeof(DontDestroyThis)); dropped = new GameObject("Dropped"); });
+			Application.RegisterScene("First", () =>
+			{
+				kept = new GameObject("Kept", typeof(DontDestroyThis));
+				dropped = new GameObject("Dropped");
+				SceneChanger changer = dropped.AddComponent<SceneChanger>();
+				changer.to = "Second";
+				changer.after = 1f;
+			});
 			Application.RegisterScene("Second", () => { });
 			Application.LoadLevel("First");
-			Engine.Step();
-			Application.LoadLevel("Second");
-			Engine.Step();
+
+			Engine.Run(0.9f);
+			Assert.Equal("First", Application.loadedLevelName);
+			Engine.Run(0.2f);
 
 			Assert.Equal("Second", Application.loadedLevelName);
 			Assert.True(kept);
