@@ -116,7 +116,7 @@ namespace UnityEngine
 			return r;
 		}
 
-		internal static IEnumerable<Object> Find(Type type, bool all)
+		internal static IEnumerable<Object> Find(Type type)
 		{
 			foreach (GameObject g in Live())
 			{

@@ -42,10 +42,8 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Clone.Instantiate(original, null, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Instantiate(original, null, true, position, rotation); }
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T[] FindObjectsOfType<T>() where T : Object { List<T> r = new List<T>(); foreach (Object o in Engine.Find(typeof(T), true)) r.Add((T)o); return r.ToArray(); }
-		public static Object FindObjectOfType(Type type) { foreach (Object o in Engine.Find(type, false)) return o; return null; }
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.Find(type, true)).ToArray(); }
+		public static T FindObjectOfType<T>() where T : Object { foreach (Object o in Engine.Find(typeof(T))) return (T)o; return null; }
+		public static T[] FindObjectsOfType<T>() where T : Object { List<T> r = new List<T>(); foreach (Object o in Engine.Find(typeof(T))) r.Add((T)o); return r.ToArray(); }
 	}
 
 	public partial class ScriptableObject : Object

@@ -68,11 +68,11 @@ namespace UnityEngine
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public static Camera main
 		{
-			get { foreach (Object o in Engine.Find(typeof(Camera), true)) { Camera c = (Camera)o; if (c.enabled && c.CompareTag("MainCamera")) return c; } return null; }
+			get { foreach (Object o in Engine.Find(typeof(Camera))) { Camera c = (Camera)o; if (c.enabled && c.CompareTag("MainCamera")) return c; } return null; }
 		}
 		public static Camera[] allCameras
 		{
-			get { List<Camera> r = new List<Camera>(); foreach (Object o in Engine.Find(typeof(Camera), true)) if (((Camera)o).enabled) r.Add((Camera)o); return r.ToArray(); }
+			get { List<Camera> r = new List<Camera>(); foreach (Object o in Engine.Find(typeof(Camera))) if (((Camera)o).enabled) r.Add((Camera)o); return r.ToArray(); }
 		}
 		public Rect pixelRect
 		{
