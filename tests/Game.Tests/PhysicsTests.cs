@@ -121,5 +121,82 @@ namespace Game.Tests
 			Engine.Run(0.5f);
 			Assert.Equal(x + 3f, arrow.transform.position.x, 1);
 		}
+
+		static DefaultBehavior Fighter(string name, float x, int layer)
+		{
+			GameObject g = Body(name, 0f);
+			g.transform.position = new Vector3(x, 0f, 0f);
+			g.layer = layer;
+			DefaultBehavior behavior = g.AddComponent<DefaultBehavior>();
+			behavior.stat.health = 100f;
+			g.AddComponent<Motion>();
+			g.AddComponent<Targetable>();
+			return behavior;
+		}
+
+		static AnimationClip Clip(string name, float length, bool loop, params AnimationEvent[] events)
+		{
+			return new AnimationClip { name = name, length = length, isLooping = loop, events = events };
+		}
+
+		[Fact]
+		public void AttackAnimationEventLandsTheSwingOnTheNearestTargetThenReturnsToIdle()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.layers.Add(new AnimatorControllerLayer { name = "Base", states = {
+				new AnimatorState { name = "idle", motion = Clip("idle", 1f, true) },
+				new AnimatorState { name = "attack", motion = Clip("attack", 0.5f, false, new AnimationEvent { time = 0.3f, functionName = "ConfirmAttack" }),
+					transitions = { new AnimatorStateTransition { destinationState = "idle", hasExitTime = true } } } } });
+			GameObject hero = Body("Hero", 0f);
+			GameObject sprite = Child(hero, "sprite", 0f, 0f).gameObject;
+			sprite.AddComponent<Animator>().runtimeAnimatorController = controller;
+			sprite.AddComponent<SpriteBehaviorInterface>();
+			DefaultBehavior behavior = hero.AddComponent<DefaultBehavior>();
+			behavior.stat.health = 100f;
+			behavior.stat.damage = 10f;
+			behavior.targetFilter = 1 << 12;
+			hero.AddComponent<Motion>();
+			hero.AddComponent<Targetable>();
+			BasicWeapon weapon = hero.AddComponent<BasicWeapon>();
+			weapon.variance = 0f;
+			weapon.start = Child(hero, "start", 0.2f, 1f);
+			weapon.end = Child(hero, "end", 2.5f, 1f);
+			Targetable far = Fighter("Far", 2f, 12).target, near = Fighter("Near", 1f, 12).target;
+			Engine.Run(0.5f);
+
+			weapon.Attack();
+			Engine.Run(0.2f);
+			Assert.True(weapon.isAttacking);
+			Assert.Equal(100f, near.health);
+
+			Engine.Run(0.2f);
+			Assert.Equal(90f, near.health, 3);
+			Assert.Equal(100f, far.health);
+			Assert.False(weapon.CanAttack);
+
+			Engine.Run(0.2f);
+			Assert.True(behavior.CheckAnimation("idle"));
+			Assert.True(weapon.CanAttack);
+		}
+
+		[Fact]
+		public void PickupCheckerThrowsBackAPickUpWhoseChildColliderEntersIt()
+		{
+			GameObject zone = new GameObject("Zone");
+			zone.AddComponent<BoxCollider2D>().isTrigger = true;
+			zone.AddComponent<PickupChecker>().throwVelocity = new Vector2(0f, 8f);
+			GameObject coin = new GameObject("Coin");
+			coin.transform.position = new Vector3(0f, 3f, 0f);
+			coin.AddComponent<PickUp>();
+			coin.AddComponent<Rigidbody2D>();
+			Child(coin, "Body", 0f, 0f).gameObject.AddComponent<CircleCollider2D>().radius = 0.25f;
+
+			Engine.Run(1f);
+
+			Assert.True(coin.GetComponent<Rigidbody2D>().velocity.y > 0f);
+			Engine.Run(0.3f);
+			Assert.True(coin.transform.position.y > 1f);
+		}
 	}
 }
