@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		void OnEnable()
 		{
-			body = GetComponentInParent<Rigidbody2D>();
 			Physics2D.Add(this);
 		}
 

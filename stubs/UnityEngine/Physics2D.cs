@@ -274,7 +274,10 @@ namespace UnityEngine
 			if (shapes.Length < n)
 				shapes = new Shape[n * 2];
 			for (int i = 0; i < n; i++)
+			{
+				colliders[i].body = colliders[i].GetComponentInParent<Rigidbody2D>();
 				shapes[i] = ShapeOf(colliders[i]);
+			}
 			next.Clear();
 			for (int i = 0; i < n; i++)
 			{
