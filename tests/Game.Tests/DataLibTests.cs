@@ -79,5 +79,23 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1, -1 }, wave.spawnList.ConvertAll(p => p.skinId));
 			Assert.Throws<FormatException>(() => new WaveData("{ \"canDuplicate\": tru }"));
 		}
+
+		[Fact]
+		public void DailyLoginStampIsKeptInSecurePrefsAcrossARestart()
+		{
+			var today = new DateTime(2026, 12, 14);
+			string persistent = Application.persistentDataPath, streaming = Application.streamingAssetsPath;
+
+			Assert.True(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today));
+			Assert.False(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today));
+			SecurePrefs.Save();
+			Application.SetDataPaths(Path.Combine(root, "other"), streaming);
+			Assert.True(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today, false));
+			Application.SetDataPaths(persistent, streaming);
+
+			Assert.False(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today.AddHours(20), false));
+			Assert.True(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today.AddDays(1)));
+			Assert.DoesNotContain("unique_login", File.ReadAllText(Path.Combine(persistent, "SecurePrefs.txt")));
+		}
 	}
 }
