@@ -299,9 +299,10 @@ public class BasicGame : GameController, RevivableGame
 
 	public void HideCommonControl()
 	{
-		VButtonControlGUI gui = UIController.Instance.GetComponentInChildren<VButtonControlGUI>();
-		if (gui != null)
-			gui.gameObject.SetActive(false);
+		PlayerControl control = player.GetComponent<PlayerControl>();
+		Transform common = control != null && control.gui != null ? control.gui.transform.Find("Common") : null;
+		if (common != null)
+			common.gameObject.SetActive(false);
 	}
 
 	public void InstallControl()
