@@ -280,7 +280,7 @@ public class StageGenerator : MonoBehaviour
                 // dropTableStrings fails below.
                 _dropTable.Add(kp.Key, obj);
             }
-            yield return ResourceManager.LoadAsync(kp.Value, ds);
+            yield return ResourceManager.LoadAsync<DropData>(kp.Value, ds);
         }
         // Goldy data might be missing
         if (data.goldyDrop == null || data.goldyDrop.Equals(string.Empty))
@@ -300,7 +300,7 @@ public class StageGenerator : MonoBehaviour
             {
                 _genericDrops.Add(obj);
             }
-            yield return ResourceManager.LoadAsync(key, gs);
+            yield return ResourceManager.LoadAsync<DropData>(key, gs);
         }
         dm.genericDrops = _genericDrops;
         script.AddComponent<Pausable>();
