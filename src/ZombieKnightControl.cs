@@ -137,7 +137,7 @@ public class ZombieKnightControl : GenericZombieControl
         if (spinSounds != null)
         {
             // Spin sounds may overlap each other instead of cutting each other off.
-            spinSounds.PlayOneShot(superImposed: true);
+            spinSounds.PlayOneShot(forcePlay: true);
         }
 
         int count = Physics2D.OverlapAreaNonAlloc(startSpin.position, endSpin.position, spinData, zombie.targetFilter.value);
