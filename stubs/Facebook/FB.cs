@@ -22,7 +22,7 @@ namespace Facebook.Unity
 		public string UserId { get; private set; }
 	}
 
-	public static class FB
+	public static partial class FB
 	{
 		private class Result : IResult
 		{
