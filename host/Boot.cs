@@ -11,6 +11,8 @@ namespace Host
 		public static void Start()
 		{
 			string assets = Path.Combine(AppContext.BaseDirectory, "assets");
+			SntpServer.Start();
+			if (Environment.GetEnvironmentVariable("NTP_SERVER") == null) Environment.SetEnvironmentVariable("NTP_SERVER", SntpServer.Address);
 			DataFile.Build(Path.Combine(assets, "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
 			string resources = Path.Combine(assets, "Resources");
 			foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))

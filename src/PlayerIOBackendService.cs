@@ -14,7 +14,7 @@ public class PlayerIOBackendService : MonoBehaviour, IBackendService {
 	public const string LAST_GIVEN_REWARD = "lastGivenReward";
 	public const string STARTER_PACK_START = "UserData3";
 	
-	private static readonly string ntpServer = "pool.ntp.org";
+	private static readonly string ntpServer = Environment.GetEnvironmentVariable("NTP_SERVER") ?? "pool.ntp.org";
 	
 	public string gameId;
 	public float timeSyncInterval = 300f; // in second

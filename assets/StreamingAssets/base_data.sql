@@ -5,7 +5,8 @@ PRAGMA user_version = 1;
 CREATE TABLE world (id INTEGER NOT NULL PRIMARY KEY, name TEXT, icon TEXT, icon_wide TEXT, icon_boss TEXT, type INTEGER NOT NULL);
 INSERT INTO world VALUES
 (0, 'Forest', 'icon_world_0', 'icon_world_wide_0', 'icon_world_boss_0', 0),
-(1, 'Graveyard', 'icon_world_1', 'icon_world_wide_1', 'icon_world_boss_1', 0);
+(1, 'Graveyard', 'icon_world_1', 'icon_world_wide_1', 'icon_world_boss_1', 0),
+(999, 'Olympus', 'icon_world_1', 'icon_world_wide_1', 'icon_world_boss_1', 1);
 
 -- type: 0 Normal, 1 Event. branch_0..2: the stages unlocked on a win (below -1: none).
 CREATE TABLE stage (id INTEGER NOT NULL, world_id INTEGER NOT NULL, name TEXT, icon TEXT, cost INTEGER NOT NULL, exp INTEGER NOT NULL, coin INTEGER NOT NULL,
