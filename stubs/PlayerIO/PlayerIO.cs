@@ -71,8 +71,8 @@ namespace PlayerIOClient
 
 		static void Deliver()
 		{
-			List<KeyValuePair<int, Action>> due = queue.FindAll(a => a.Key != Time.frameCount);
-			queue.RemoveAll(a => a.Key != Time.frameCount);
+			List<KeyValuePair<int, Action>> due = queue.FindAll(a => a.Key < Time.frameCount);
+			queue.RemoveAll(a => a.Key != Time.frameCount); // later than now: left by a clock that Engine.Reset turned back
 			foreach (KeyValuePair<int, Action> a in due)
 			{
 				try { a.Value(); }
