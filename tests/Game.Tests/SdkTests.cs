@@ -5,14 +5,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class SdkTests
+	public class SdkTests : System.IDisposable
 	{
+		readonly string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sdk-" + System.Guid.NewGuid().ToString("N"));
 		int initCompleted;
 		bool? lastInitResult;
 
 		public SdkTests()
 		{
 			Engine.Reset();
+			GameData.Open(root);
+		}
+
+		public void Dispose()
+		{
+			GameData.Close(root);
 		}
 
 		FentazaSDKRoot StartRoot()
@@ -42,7 +49,7 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("Bugsnag"));
 			Assert.NotNull(root.transform.Find("webView"));
 			Assert.Same(FentazaSDK.Instance.iapService, FentazaSDK.InAppPurchase);
-			Assert.False(FentazaSDK.Instance.iapService.isIAPready);
+			Assert.True(FentazaSDK.Instance.iapService.isIAPready);
 		}
 
 		[Fact]

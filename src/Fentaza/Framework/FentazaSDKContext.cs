@@ -88,5 +88,11 @@ namespace Fentaza.Framework
 		{
 			injectionBinder.GetInstance<StartSignal>().Dispatch();
 		}
+
+		public override void OnRemove()
+		{
+			injectionBinder.GetInstance<IIAPService>().Destroy();
+			base.OnRemove();
+		}
 	}
 }

@@ -1,9 +1,10 @@
 using System;
 using System.Collections;
 using Fentaza.Framework;
+using Soomla.Store;
 
-// The game's store service behind FentazaSDK.Instance.iapService. No store is connected yet: init
-// reports the market as not ready and no purchase ever succeeds.
+// The game's store service behind FentazaSDK.Instance.iapService: Soomla's store filled from the
+// game's StoreAsset. Real-money purchases go to the market, which answers on a later frame.
 public class SoomlaService : IIAPService
 {
 	public event FentazaSDKDelegate.IAPPurchaseCompleteHandler onPurchaseComplete;
@@ -31,9 +32,15 @@ public class SoomlaService : IIAPService
 	[Inject]
 	public IRoutineRunner routineRunner { get; set; }
 
+	// Paired with Destroy, which the SDK's context calls when its root goes.
 	public void Init()
 	{
-		isIAPready = false;
+		StoreEvents.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
+		StoreEvents.OnGoodBalanceChanged += OnGoodBalanceChanged;
+		StoreEvents.OnMarketPurchase += OnMarketPurchase;
+		StoreEvents.OnMarketPurchaseCancelled += OnMarketPurchaseCancelled;
+		SoomlaStore.Initialize(new StoreAsset());
+		Store.Init();
 		routineRunner.StartCoroutine(ReportInit());
 	}
 
@@ -41,18 +48,70 @@ public class SoomlaService : IIAPService
 	IEnumerator ReportInit()
 	{
 		yield return null;
+		isIAPready = true;
 		if (onInitComplete != null)
-			onInitComplete(false);
+			onInitComplete(true);
 	}
 
 	public void Destroy()
 	{
+		StoreEvents.OnCurrencyBalanceChanged -= OnCurrencyBalanceChanged;
+		StoreEvents.OnGoodBalanceChanged -= OnGoodBalanceChanged;
+		StoreEvents.OnMarketPurchase -= OnMarketPurchase;
+		StoreEvents.OnMarketPurchaseCancelled -= OnMarketPurchaseCancelled;
+		Store.Destroy();
+		isIAPready = false;
 	}
 
+	// A price in coins or gems is paid at once (or InsufficientFundsException, which Store.Buy
+	// shows); a market price waits for the market's answer.
 	public void Purchase(string itemID)
 	{
+		PurchasableVirtualItem item;
+		try
+		{
+			item = (PurchasableVirtualItem)StoreInfo.GetItemByItemId(itemID);
+		}
+		catch (VirtualItemNotFoundException)
+		{
+			if (onPurchaseFailed != null)
+				onPurchaseFailed(itemID);
+			return;
+		}
+		isIAPinProcess = item.PurchaseType is PurchaseWithMarket;
+		item.Buy(string.Empty);
+	}
+
+	void OnMarketPurchase(PurchasableVirtualItem item, string payload)
+	{
+		isIAPinProcess = false;
+		if (onPurchaseComplete != null)
+			onPurchaseComplete(item.ItemId);
+	}
+
+	void OnMarketPurchaseCancelled(PurchasableVirtualItem item)
+	{
+		isIAPinProcess = false;
 		if (onPurchaseFailed != null)
-			onPurchaseFailed(itemID);
+			onPurchaseFailed(item.ItemId);
+	}
+
+	void OnCurrencyBalanceChanged(VirtualCurrency currency, int balance, int added)
+	{
+		Action<int, int> handler = currency.ItemId == StoreAsset.CURRENCY_COIN_ID ? onCoinChanged : onGemChanged;
+		if (handler != null)
+			handler(balance, added);
+	}
+
+	// Characters and skins are the store's lifetime goods.
+	void OnGoodBalanceChanged(VirtualGood good, int balance, int added)
+	{
+		if (!(good is LifetimeVG) || added <= 0)
+			return;
+		bool isCharacter = Array.Exists(CharacterManager.GetAllCharacters(), c => c.storeId == good.ItemId);
+		Action handler = isCharacter ? onCharacterUnlocked : onSkinUnlocked;
+		if (handler != null)
+			handler();
 	}
 
 	public void Restore()
