@@ -32,9 +32,11 @@ public class SoomlaService : IIAPService
 	[Inject]
 	public IRoutineRunner routineRunner { get; set; }
 
-	// Paired with Destroy, which the SDK's context calls when its root goes.
+	// Paired with Destroy, which the SDK's context calls when its root goes. A second Init first
+	// undoes the first, so Store.Init is never doubled.
 	public void Init()
 	{
+		Destroy();
 		StoreEvents.OnCurrencyBalanceChanged += OnCurrencyBalanceChanged;
 		StoreEvents.OnGoodBalanceChanged += OnGoodBalanceChanged;
 		StoreEvents.OnMarketPurchase += OnMarketPurchase;
