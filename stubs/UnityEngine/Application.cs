@@ -147,25 +147,19 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
-	public partial class WWW : CustomYieldInstruction, IDisposable
+	public partial class WWW : IDisposable
 	{
 		public readonly string url;
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public override bool keepWaiting { get { return !isDone; } }
 		public WWW(string url)
 		{
 			this.url = url;
@@ -179,6 +173,5 @@ namespace UnityEngine
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); if (bytes != null) t.LoadImage(bytes); return t; } }
 		public void Dispose() { }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

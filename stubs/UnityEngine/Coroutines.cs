@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutines and yield instructions: Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, AsyncOperation.
+// Stands in for Unity's coroutines and yield instructions: Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,7 +48,7 @@ namespace UnityEngine
 			child = null;
 			if (wait is WaitForSeconds) until = Time.time + ((WaitForSeconds)wait).seconds;
 			else if (wait is Coroutine) child = (Coroutine)wait;
-			else if (wait is IEnumerator && !(wait is CustomYieldInstruction)) child = Start(owner, (IEnumerator)wait, null);
+			else if (wait is IEnumerator) child = Start(owner, (IEnumerator)wait, null);
 			resumeFrame = Time.frameCount + 1;
 			if (child != null && !child.done) { if (child.waiters == null) child.waiters = new List<Coroutine>(); child.waiters.Add(this); }
 			else if (child != null || wait is IEnumerator) wait = null;
@@ -61,11 +61,6 @@ namespace UnityEngine
 			if (p != Phase.Frame || Time.frameCount < resumeFrame) return false;
 			if (wait is WaitForSeconds) return Time.time + Engine.Epsilon >= until;
 			if (child != null) return child.done;
-			if (wait is CustomYieldInstruction)
-			{
-				try { return !((CustomYieldInstruction)wait).keepWaiting; }
-				catch (Exception e) { Debug.LogException(e); return true; }
-			}
 			if (wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
 			return true;
 		}
@@ -98,11 +93,6 @@ namespace UnityEngine
 	}
 	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract partial class CustomYieldInstruction
-	{
-		public abstract bool keepWaiting { get; }
-	}
 
 	public partial class AsyncOperation : YieldInstruction
 	{

@@ -319,7 +319,6 @@ namespace UnityEngine
 		public static float unscaledTime { get { return m_unscaled; } }
 		public static float unscaledDeltaTime { get { return m_unscaledDelta; } }
 		public static float realtimeSinceStartup { get { return m_unscaled; } }
-		public static float fixedTime { get { return m_fixedTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
 		public static float timeScale { get { return m_scale; } set { m_scale = Mathf.Max(0f, value); } }

@@ -58,22 +58,17 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T) return (T)(object)c; return default(T); }
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public Component GetComponent(string type) { foreach (Component c in components) if (c.GetType().Name == type) return c; return null; }
-		public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (Component c in components) if (c is T) results.Add((T)(object)c); }
+		public T[] GetComponents<T>() { List<T> r = new List<T>(); foreach (Component c in components) if (c is T) r.Add((T)(object)c); return r.ToArray(); }
 		public Component[] GetComponents(Type type) { List<Component> r = new List<Component>(); foreach (Component c in components) if (type.IsInstanceOfType(c)) r.Add(c); return r.ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { foreach (T c in InChildren<T>(includeInactive)) return c; return default(T); }
-		public Component GetComponentInChildren(Type type) { foreach (Component c in InChildren<Component>(false)) if (type.IsInstanceOfType(c)) return c; return null; }
+		public T GetComponentInChildren<T>() { foreach (T c in InChildren<T>(false)) return c; return default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return new List<T>(InChildren<T>(includeInactive)).ToArray(); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(InChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren(false, result); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		public Component[] GetComponentsInChildren(Type type)
 		{
 			List<Component> r = new List<Component>();
-			foreach (Component c in InChildren<Component>(includeInactive)) if (type.IsInstanceOfType(c)) r.Add(c);
+			foreach (Component c in InChildren<Component>(false)) if (type.IsInstanceOfType(c)) r.Add(c);
 			return r.ToArray();
 		}
 		IEnumerable<T> InChildren<T>(bool includeInactive)
@@ -91,14 +86,10 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, Engine.NoArg, options, 0); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Message(this, methodName, value, options, 0); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, Engine.NoArg, options, -1); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Message(this, methodName, value, options, -1); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, Engine.NoArg, options, 1); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Message(this, methodName, parameter, options, 1); }
 
 		public static GameObject Find(string name)
 		{

@@ -77,7 +77,7 @@ namespace Game.Tests
 			GameObject button = new GameObject("Button");
 			int longPresses = 0;
 			button.AddComponent<ObjectNotifier>().onLongPressDelegate = () => longPresses++;
-			button.SendMessage("OnPress", true);
+			button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 
 			Engine.Run(0.1f);
 			Assert.Equal(0, longPresses);
