@@ -42,7 +42,8 @@ public static class SecurePrefs
 	public static SecureInt GetInt(string key, int defaultValue)
 	{
 		string value;
-		return Values.TryGetValue(key, out value) ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+		int result;
+		return Values.TryGetValue(key, out value) && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
 	}
 
 	public static void SetInt(string key, int value)
@@ -53,7 +54,8 @@ public static class SecurePrefs
 	public static float GetFloat(string key, float defaultValue)
 	{
 		string value;
-		return Values.TryGetValue(key, out value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+		float result;
+		return Values.TryGetValue(key, out value) && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
 	}
 
 	public static void SetFloat(string key, float value)
