@@ -38,6 +38,51 @@ namespace Game.Tests
 			return t;
 		}
 
+		static DefaultBehavior Fighter(string name, float x, int layer)
+		{
+			GameObject g = Body(name, 0f);
+			g.transform.position = new Vector3(x, 0f, 0f);
+			g.layer = layer;
+			DefaultBehavior behavior = g.AddComponent<DefaultBehavior>();
+			behavior.stat.health = 100f;
+			g.AddComponent<Motion>();
+			g.AddComponent<Targetable>();
+			return behavior;
+		}
+
+		static AnimationClip Clip(string name, float length, bool loop, params AnimationEvent[] events)
+		{
+			return new AnimationClip { name = name, length = length, isLooping = loop, events = events };
+		}
+
+		static RuntimeAnimatorController Attacker()
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.layers.Add(new AnimatorControllerLayer { name = "Base", states = {
+				new AnimatorState { name = "idle", motion = Clip("idle", 1f, true) },
+				new AnimatorState { name = "attack", motion = Clip("attack", 0.5f, false, new AnimationEvent { time = 0.3f, functionName = "ConfirmAttack" }),
+					transitions = { new AnimatorStateTransition { destinationState = "idle", hasExitTime = true } } } } });
+			return controller;
+		}
+
+		static T Armed<T>(float damage) where T : BasicWeapon
+		{
+			GameObject hero = Body("Hero", 0f);
+			hero.layer = LayerMask.NameToLayer("Player");
+			GameObject sprite = Child(hero, "sprite", 0f, 0f).gameObject;
+			sprite.AddComponent<Animator>().runtimeAnimatorController = Attacker();
+			sprite.AddComponent<SpriteBehaviorInterface>();
+			DefaultBehavior behavior = hero.AddComponent<DefaultBehavior>();
+			behavior.stat.health = 100f;
+			behavior.stat.damage = damage;
+			behavior.targetFilter = 1 << 12;
+			hero.AddComponent<Motion>();
+			hero.AddComponent<Targetable>();
+			T weapon = hero.AddComponent<T>();
+			weapon.variance = 0f;
+			return weapon;
+		}
+
 		[Fact]
 		public void GroundCheckerLandsOnTheTerrainItFallsOn()
 		{
@@ -122,46 +167,14 @@ namespace Game.Tests
 			Assert.Equal(x + 3f, arrow.transform.position.x, 1);
 		}
 
-		static DefaultBehavior Fighter(string name, float x, int layer)
-		{
-			GameObject g = Body(name, 0f);
-			g.transform.position = new Vector3(x, 0f, 0f);
-			g.layer = layer;
-			DefaultBehavior behavior = g.AddComponent<DefaultBehavior>();
-			behavior.stat.health = 100f;
-			g.AddComponent<Motion>();
-			g.AddComponent<Targetable>();
-			return behavior;
-		}
-
-		static AnimationClip Clip(string name, float length, bool loop, params AnimationEvent[] events)
-		{
-			return new AnimationClip { name = name, length = length, isLooping = loop, events = events };
-		}
-
 		[Fact]
 		public void AttackAnimationEventLandsTheSwingOnTheNearestTargetThenReturnsToIdle()
 		{
 			Block("Ground", "Terrain", 0f, 40f);
-			RuntimeAnimatorController controller = new RuntimeAnimatorController();
-			controller.layers.Add(new AnimatorControllerLayer { name = "Base", states = {
-				new AnimatorState { name = "idle", motion = Clip("idle", 1f, true) },
-				new AnimatorState { name = "attack", motion = Clip("attack", 0.5f, false, new AnimationEvent { time = 0.3f, functionName = "ConfirmAttack" }),
-					transitions = { new AnimatorStateTransition { destinationState = "idle", hasExitTime = true } } } } });
-			GameObject hero = Body("Hero", 0f);
-			GameObject sprite = Child(hero, "sprite", 0f, 0f).gameObject;
-			sprite.AddComponent<Animator>().runtimeAnimatorController = controller;
-			sprite.AddComponent<SpriteBehaviorInterface>();
-			DefaultBehavior behavior = hero.AddComponent<DefaultBehavior>();
-			behavior.stat.health = 100f;
-			behavior.stat.damage = 10f;
-			behavior.targetFilter = 1 << 12;
-			hero.AddComponent<Motion>();
-			hero.AddComponent<Targetable>();
-			BasicWeapon weapon = hero.AddComponent<BasicWeapon>();
-			weapon.variance = 0f;
-			weapon.start = Child(hero, "start", 0.2f, 1f);
-			weapon.end = Child(hero, "end", 2.5f, 1f);
+			BasicWeapon weapon = Armed<BasicWeapon>(10f);
+			DefaultBehavior behavior = weapon.behavior;
+			weapon.start = Child(weapon.gameObject, "start", 0.2f, 1f);
+			weapon.end = Child(weapon.gameObject, "end", 2.5f, 1f);
 			Targetable far = Fighter("Far", 2f, 12).target, near = Fighter("Near", 1f, 12).target;
 			Engine.Run(0.5f);
 
@@ -197,6 +210,67 @@ namespace Game.Tests
 			Assert.True(coin.GetComponent<Rigidbody2D>().velocity.y > 0f);
 			Engine.Run(0.3f);
 			Assert.True(coin.transform.position.y > 1f);
+		}
+
+		[Fact]
+		public void BowAutoAttackShootsAnArrowThatFallsOnItsTargetThroughATrigger()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			GameObject arrow = Prefab.Create("Arrow");
+			arrow.AddComponent<Rigidbody2D>();
+			CircleCollider2D head = arrow.AddComponent<CircleCollider2D>();
+			head.isTrigger = true;
+			head.radius = 0.1f;
+			BasicProjectile projectile = arrow.AddComponent<BasicProjectile>();
+			projectile.speed = 10f;
+			projectile.filter = 1 << 12;
+			projectile.destroyOnHit = true;
+			BowWeapon bow = Armed<BowWeapon>(10f);
+			bow.projectile = projectile;
+			bow.autoAttack = true;
+			bow.cd = 10f;
+			bow.origin = Child(bow.gameObject, "origin", 0.3f, 1f);
+			bow.start = Child(bow.gameObject, "start", 0.5f, 1f);
+			bow.end = Child(bow.gameObject, "end", 9f, 1f);
+			Targetable target = Fighter("Target", 6f, 12).target;
+
+			Engine.Run(0.25f);
+			Assert.Equal(100f, target.health);
+			Assert.Empty(Object.FindObjectsOfType<BasicProjectile>());
+
+			Engine.Run(0.4f);
+			Assert.Single(Object.FindObjectsOfType<BasicProjectile>());
+			Assert.Equal(100f, target.health);
+
+			Engine.Run(1f);
+			Assert.Equal(90f, target.health, 3);
+			Assert.Empty(Object.FindObjectsOfType<BasicProjectile>());
+		}
+
+		[Fact]
+		public void ConditionalPlatformLetsABodyJumpUpThroughItAndLandOnTop()
+		{
+			Block("Ground", "Terrain", 0f, 40f);
+			GameObject platform = new GameObject("Platform");
+			platform.transform.position = new Vector3(0f, 4f, 0f);
+			platform.AddComponent<BoxCollider2D>().size = new Vector2(4f, 0.2f);
+			BoxCollider2D below = platform.AddComponent<BoxCollider2D>();
+			below.isTrigger = true;
+			below.size = new Vector2(4f, 2.4f);
+			below.offset = new Vector2(0f, -1.3f);
+			platform.AddComponent<ConditionalPlatform>();
+			GameObject jumper = Body("Jumper", 0f);
+			jumper.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 10f);
+			float peak = 0f;
+
+			for (int i = 0; i < 90; i++)
+			{
+				Engine.Step();
+				peak = Mathf.Max(peak, jumper.transform.position.y);
+			}
+
+			Assert.True(peak > 4.5f);
+			Assert.Equal(4.1f, jumper.transform.position.y, 2);
 		}
 	}
 }
