@@ -1,5 +1,0 @@
-// Namespaces that the SDK's files import but use nothing from.
-namespace FentazaJson { }
-namespace Signals { }
-namespace Helpers { }
-namespace TT.Utilities { }
