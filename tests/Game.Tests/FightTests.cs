@@ -89,5 +89,199 @@ namespace Game.Tests
 			Engine.Run(1.2f);
 			Assert.Equal(10f, hero.stat.modified.damage);
 		}
+	
+		static PlayerBehavior Hero()
+		{
+			GameObject go = new GameObject("Hero");
+			go.tag = "Player";
+			go.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			PlayerBehavior hero = go.AddComponent<PlayerBehavior>();
+			hero.stat.health = 100f;
+			go.AddComponent<Motion>();
+			go.AddComponent<PlayerTarget>();
+			return hero;
+		}
+
+		static WaveList EmptyWaves()
+		{
+			WaveList waves = ScriptableObject.CreateInstance<WaveList>();
+			waves.waveDatas = new[] { new WaveDataContainer { waveData = new WaveData { canDuplicate = true } } };
+			return waves;
+		}
+
+		static T Game<T>() where T : BasicGame
+		{
+			return Game<T, BasicZombieSpawner>();
+		}
+
+		static T Game<T, S>() where T : BasicGame where S : BasicZombieSpawner
+		{
+			Zombie.zombies.Clear();
+			BasicZombieSpawner.goldenChance = 0;
+			S spawner = new GameObject("spawner").AddComponent<S>();
+			spawner.spawnTable = EmptyWaves();
+			spawner.spawnInterval = 0.1f;
+			spawner.waveInterval = 0.2f;
+			spawner.minZombies = 1;
+			spawner.maxZombies = 5;
+			T game = new GameObject("GameController").AddComponent<T>();
+			game.player = Hero().gameObject;
+			return game;
+		}
+
+		static void Begin(BasicGame game)
+		{
+			game.state = GameController.GameState.Run;
+			typeof(BasicGame).GetMethod("OnStartGame", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(game, null);
+		}
+
+		[Fact]
+		public void NormalModeWinsWhenTheFinalWaveAfterTheLastWaveIsClearedWithThePlayerAlive()
+		{
+			NormalMode game = Game<NormalMode>();
+			game.maxWaveCount = 2;
+			game.finalWave = EmptyWaves();
+			int finalWaves = 0, ends = 0;
+			game.onFinalWave += () => finalWaves++;
+			game.onGameEnd += () => ends++;
+			Begin(game);
+
+			Engine.Run(0.1f);
+			Assert.Equal("1/2 waves", game.completionString);
+			Assert.Equal(0, finalWaves);
+			Engine.Run(1f);
+
+			Assert.Equal("2/2 waves", game.completionString);
+			Assert.Equal(1, finalWaves);
+			Assert.True(game.isWin);
+			Assert.Equal(GameController.GameState.GameOver, game.state);
+			Assert.Equal(1, ends);
+		}
+
+		[Fact]
+		public void NormalModeDoesNotWinWhileThePlayerIsDead()
+		{
+			NormalMode game = Game<NormalMode>();
+			game.maxWaveCount = 1;
+			game.finalWave = EmptyWaves();
+			game.player.GetComponent<PlayerTarget>().isDead = true;
+			Begin(game);
+
+			Engine.Run(1f);
+
+			Assert.True(game.isFinalWave);
+			Assert.False(game.isWin);
+			Assert.Equal(GameController.GameState.Run, game.state);
+		}
+
+		[Fact]
+		public void TimedAttackModeWinsWhenItsClockRunsOut()
+		{
+			TimedAttackMode game = Game<TimedAttackMode>();
+			game.duration = 2f;
+			Begin(game);
+
+			Engine.Run(0.5f);
+			Assert.Equal("0m 1s", game.completionString);
+			Assert.False(game.isWin);
+			Engine.Run(1.7f);
+
+			Assert.True(game.isWin);
+			Assert.Equal(GameController.GameState.GameOver, game.state);
+		}
+
+		[Fact]
+		public void BossModeCallsOneFinalWaveForAFullCrystalAndShieldsThePlayerOnceTheBossDies()
+		{
+			BossMode game = Game<BossMode, BossZombieSpawner>();
+			new GameObject("Fever", typeof(Pausable), typeof(FeverManager));
+			int finalWaves = 0;
+			game.onFinalWave += () => finalWaves++;
+			Begin(game);
+			Engine.Run(0.5f);
+			Assert.Equal(1, finalWaves);
+			Assert.Equal("0/0 souls", game.completionString);
+
+			Zombie boss = new GameObject("Boss", typeof(Rigidbody2D)).AddComponent<Zombie>();
+			boss.stat.health = 50f;
+			boss.gameObject.AddComponent<Motion>();
+			boss.gameObject.AddComponent<Targetable>();
+			boss.characterType = CharacterType.Boss;
+			boss.target.Hurt(100f, Vector2.zero, game.player.GetComponent<DefaultBehavior>());
+			Engine.Step();
+
+			Assert.True(boss.target.IsDead);
+			Assert.False(game.isPausable);
+			PlayerTarget hero = game.player.GetComponent<PlayerTarget>();
+			hero.Hurt(30f, Vector2.zero);
+			Assert.Equal(100f, hero.CurrentHealth);
+		}
+	
+		[Fact]
+		public void AKillingBlowReachesTheScoreGiverAndTheBodyLeavesTheZombieList()
+		{
+			string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fight-" + System.Guid.NewGuid().ToString("N"));
+			Application.SetDataPaths(System.IO.Path.Combine(root, "persistent"), System.IO.Path.Combine(root, "streaming"));
+			PlayerDataManager.Instance.Load();
+			new GameObject("Script", typeof(ComboManager));
+			new GameObject("Record").AddComponent<RecordMonitor>().ResetRecord(0);
+			BasicWeapon weapon = Weapon(Actor<DefaultBehavior>("Hero", 100f, 60f));
+			Zombie.zombies.Clear();
+			Zombie zombie = Actor<Zombie>("Zombie", 50f);
+			ScoreGiver giver = zombie.gameObject.AddComponent<ScoreGiver>();
+			giver.onDead = true;
+			giver.score = 7;
+			Assert.Contains(zombie, Zombie.zombies);
+
+			weapon.ApplyDamage(zombie.gameObject, zombie.transform.position);
+			Engine.Step();
+
+			Assert.True(zombie.target.IsDead);
+			Assert.Equal(7, RecordMonitor.score);
+			Assert.False(weapon.ApplyDamage(zombie.gameObject, zombie.transform.position));
+			Engine.Run(1.2f);
+			Assert.DoesNotContain(zombie, Zombie.zombies);
+			System.IO.Directory.Delete(root, true);
+		}
+	
+		static void Wire(BasicGame game)
+		{
+			game.player.GetComponent<PlayerBehavior>().OnPlayerDeath += (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), game, "OnPlayerDeath");
+		}
+
+		[Fact]
+		public void TimedAttackModeCountsThePlayersDeathAsAWin()
+		{
+			TimedAttackMode game = Game<TimedAttackMode>();
+			game.duration = 60f;
+			new GameObject("Script", typeof(ComboManager), typeof(Audio2D));
+			Begin(game);
+			Wire(game);
+
+			game.player.GetComponent<PlayerTarget>().Hurt(500f, Vector2.zero);
+			Engine.Step();
+
+			Assert.True(game.isWin);
+			Assert.Equal(GameController.GameState.GameOver, game.state);
+		}
+
+		[Fact]
+		public void ADeadPlayerLosesWhenTheReviveTimeRunsOut()
+		{
+			NormalMode game = Game<NormalMode>();
+			game.maxWaveCount = 5;
+			game.reviveDuration = 1f;
+			Begin(game);
+			Wire(game);
+
+			game.player.GetComponent<PlayerTarget>().Hurt(500f, Vector2.zero);
+			Engine.Run(0.5f);
+			Assert.Equal(GameController.GameState.Dead, game.state);
+			Assert.True(((RevivableGame)game).reviveTime > 0f);
+			Engine.Run(0.7f);
+
+			Assert.False(game.isWin);
+			Assert.Equal(GameController.GameState.GameOver, game.state);
+		}
 	}
 }
