@@ -34,6 +34,8 @@ public class GameController : MonoBehaviour
 
 	public static void ForceDestroy()
 	{
+		if (Instance != null && Instance.player != null)
+			Instance.player.Recycle();
 		Instance = null;
 	}
 
