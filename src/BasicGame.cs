@@ -229,6 +229,11 @@ public class BasicGame : GameController, RevivableGame
 		if (warningSound)
 			warningSound.PlayOneShot(false);
 		GameObject shown = warning ? UIController.Instance.Show(warning) : null;
+		if (forcedReward != null && DropManager.Instance != null)
+		{
+			DropManager.Instance.GetDrop(forcedReward, player.transform.position + Vector3.up);
+			forcedReward = null;
+		}
 		InvokeOnFinalWave();
 		CoroutineHelper.DoAfter(this, warningDuration, delegate
 		{
