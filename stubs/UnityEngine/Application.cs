@@ -44,7 +44,9 @@ namespace UnityEngine
 			pendingOp = null;
 			int index = scenes.FindIndex(s => s.Key == name);
 			if (index < 0) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
-			foreach (GameObject g in Engine.Live()) if ((object)g.transform.parent == null && !g.persistent) Engine.DestroyNow(g);
+			List<GameObject> old = Engine.Live();
+			old.Reverse();
+			foreach (GameObject g in old) if ((object)g.transform.parent == null && !g.persistent) Engine.DestroyNow(g);
 			loadedLevel = index;
 			loadedLevelName = name;
 			Engine.Suspend(true);

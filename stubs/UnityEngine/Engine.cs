@@ -293,7 +293,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && !g.isTemplate && (object)g.transform.parent == null) DestroyNow(g);
+			List<GameObject> all = Live();
+			all.Reverse();
+			foreach (GameObject g in all) if ((object)g.transform.parent == null) DestroyNow(g);
 			objects.RemoveAll(g => g.destroyed);
 			live.Clear();
 			pendingStart.Clear();
