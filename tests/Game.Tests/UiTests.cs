@@ -140,5 +140,58 @@ namespace Game.Tests
 			Assert.Equal("[00FF00]7[-] to go", new Mission(data, 3f).GetCompletionString());
 			Assert.Equal("Complete", new Mission(data, 10f).GetCompletionString());
 		}
+
+		// The game's UI controller under an NGUI root with its event camera, and a confirmation dialog prefab whose
+		// show/hide tween is ungrouped (tweenGroup -1, as UIController tracks) and whose buttons call Yes and No.
+		static UIController Controller()
+		{
+			GameObject root = new GameObject("UI Root", typeof(UIRoot));
+			UICamera camera = Child(root, "Camera").AddComponent<UICamera>();
+			UIController ui = Child(root, "UI").AddComponent<UIController>();
+			ui.source = camera;
+			GameObject confirm = Prefab.Create("Confirm");
+			confirm.AddComponent<UIPanel>();
+			TweenScale zoom = confirm.AddComponent<TweenScale>();
+			zoom.tweenGroup = -1;
+			zoom.duration = 0.5f;
+			zoom.from = new Vector3(0.5f, 0.5f, 1f);
+			zoom.enabled = false;
+			ConfirmationDialog dialog = confirm.AddComponent<ConfirmationDialog>();
+			dialog.title = Prefab.Child(confirm, "Title").AddComponent<UILabel>();
+			dialog.message = Prefab.Child(confirm, "Message").AddComponent<UILabel>();
+			Prefab.Child(confirm, "YesBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "Yes"));
+			Prefab.Child(confirm, "NoBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "No"));
+			ui.confirmationDialog = confirm;
+			return ui;
+		}
+
+		[Fact]
+		public void AConfirmationBlocksTouchesWhileItOpensAndYesHidesItAfterItsTween()
+		{
+			int yes = 0;
+			GameObject dialog = Controller().ShowConfirmation("Sure?", "Really?", () => yes++);
+			Commands.Execute("wait 0.1");
+
+			Assert.StartsWith("dropped", Commands.Execute("tap YesBtn"));
+			Commands.Execute("wait 1");
+			Assert.Contains("/Title: Sure?", Commands.Execute("screen"));
+			Assert.StartsWith("tapped", Commands.Execute("tap YesBtn"));
+			Assert.Equal(1, yes);
+			Assert.True(dialog.activeSelf);
+			Commands.Execute("wait 1");
+			Assert.False(dialog.activeSelf);
+		}
+
+		[Fact]
+		public void TheBackKeyAnswersNoOnTheConfirmation()
+		{
+			int yes = 0, no = 0;
+			Controller().ShowConfirmation("Sure?", "Really?", () => yes++, () => no++);
+			Commands.Execute("wait 1");
+
+			Commands.Execute("key escape");
+			Assert.Equal(0, yes);
+			Assert.Equal(1, no);
+		}
 	}
 }
