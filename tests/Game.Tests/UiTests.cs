@@ -193,5 +193,45 @@ namespace Game.Tests
 			Assert.Equal(0, yes);
 			Assert.Equal(1, no);
 		}
+
+		static UIToggle Tab(GameObject hub, RewardHubDialog dialog, string name)
+		{
+			GameObject tab = Prefab.Child(hub, name);
+			UIToggle toggle = tab.AddComponent<UIToggle>();
+			toggle.group = 1;
+			tab.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialog, "Select", toggle));
+			return toggle;
+		}
+
+		static GameObject Panel(string name, string text)
+		{
+			GameObject panel = Prefab.Create(name);
+			panel.AddComponent<UILabel>().text = text;
+			return panel;
+		}
+
+		[Fact]
+		public void RewardHubTabsAreAToggleGroupThatSwapsThePanel()
+		{
+			UIController ui = Controller();
+			GameObject hub = Prefab.Create("RewardHub");
+			RewardHubDialog dialog = hub.AddComponent<RewardHubDialog>();
+			dialog.menuRoot = Prefab.Child(hub, "Menus").transform;
+			dialog.rewardMenuList = new[] {
+				new RewardHubDialog.ButtonMenuPair { button = Tab(hub, dialog, "DailyTab"), menu = Panel("DailyPanel", "Daily bonus") },
+				new RewardHubDialog.ButtonMenuPair { button = Tab(hub, dialog, "ChestTab"), menu = Panel("ChestPanel", "Free chest") } };
+			ui.rewardHub = hub;
+			ui.OpenReward();
+			Commands.Execute("wait 0.5");
+
+			Commands.Execute("tap ChestTab");
+			Commands.Execute("tap DailyTab");
+
+			string screen = Commands.Execute("screen");
+			Assert.Contains("/Menus/DailyPanel(Clone): Daily bonus", screen);
+			Assert.DoesNotContain("Free chest", screen);
+			Assert.Contains("/DailyTab (on)", screen);
+			Assert.DoesNotContain("/ChestTab (on)", screen);
+		}
 	}
 }
