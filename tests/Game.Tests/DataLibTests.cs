@@ -19,6 +19,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			SQLite.Close();
 			Directory.Delete(root, true);
 		}
 
@@ -96,6 +97,55 @@ namespace Game.Tests
 			Assert.False(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today.AddHours(20), false));
 			Assert.True(DateTimeUtil.IsUniqueToday("unique_login_timestamp", today.AddDays(1)));
 			Assert.DoesNotContain("unique_login", File.ReadAllText(Path.Combine(persistent, "SecurePrefs.txt")));
+		}
+
+		[Fact]
+		public void SQLiteCopiesTheDataFileOnceThenReadsAndWritesIt()
+		{
+			Directory.CreateDirectory(Application.streamingAssetsPath);
+			SQLite.Open(Path.Combine(Application.streamingAssetsPath, "base_data.db"));
+			SQLite.ExecuteQuery("CREATE TABLE stage (id INTEGER PRIMARY KEY, name TEXT, duration REAL, icon BLOB, note TEXT)", false);
+			SQLite.ExecuteQuery("INSERT INTO stage VALUES (?, ?, ?, ?, ?)", false, 4, "Forest", 12.5, new byte[] { 1, 2 }, null);
+			SQLite.Close();
+
+			Assert.Equal(1, SQLite.OpenAtPersistent("base_data.db"));
+			var row = SQLite.ExecuteQuery("SELECT * FROM stage WHERE id = ?", true, 4)[0];
+			SQLite.ExecuteQuery("UPDATE stage SET name = ? WHERE id = ?", false, "Swamp", 4);
+			SQLite.Close();
+			Assert.Equal(0, SQLite.OpenAtPersistent("base_data.db"));
+			var renamed = SQLite.ExecuteQuery("SELECT name FROM stage", true);
+			SQLite.Close();
+
+			Assert.Equal(new object[] { 4, "Forest", 12.5, new byte[] { 1, 2 }, null }, new[] { row["id"], row["name"], row["duration"], row["icon"], row["note"] });
+			Assert.Equal("Swamp", Assert.Single(renamed)["name"]);
+		}
+
+		[Fact]
+		public void SQLiteRunsQueuedAsyncQueriesInOrderOverLaterFrames()
+		{
+			new GameObject("Coroutiner").AddComponent<Coroutiner>();
+			SQLite.Open(Path.Combine(Application.persistentDataPath, "async.db"));
+			SQLite.ExecuteQuery("CREATE TABLE unlockables (id INTEGER, progress REAL)", false);
+			var seen = new List<string>();
+			SQLite.ExecuteQueryAsync("INSERT INTO unlockables VALUES (?, ?)", false, r => seen.Add("insert"), 7, 0.5);
+			SQLite.ExecuteQueryAsync("SELECT id, progress FROM unlockables", true, r => seen.Add("read " + r[0]["id"] + " " + r[0]["progress"]));
+
+			Assert.Empty(seen);
+			Engine.Run(1f);
+			SQLite.Close();
+
+			Assert.Equal(new[] { "insert", "read 7 0.5" }, seen);
+		}
+
+		[Fact]
+		public void SQLiteRejectsBadSqlAndAnswersNullWhenClosed()
+		{
+			SQLite.Open(Path.Combine(Application.persistentDataPath, "bad.db"));
+			Assert.ThrowsAny<Exception>(() => SQLite.ExecuteQuery("SELEC 1", true));
+			SQLite.Close();
+
+			Assert.False(SQLite.isConnected);
+			Assert.Null(SQLite.ExecuteQuery("SELECT 1", true));
 		}
 	}
 }
