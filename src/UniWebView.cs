@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum UniWebViewOrientation { Portrait, LandScape }
+public enum UniWebViewOrientation { Portrait }
 
 public class UniWebView : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{

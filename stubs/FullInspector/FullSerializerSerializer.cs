@@ -12,7 +12,7 @@ namespace FullInspector
 	{
 		public static string SerializeToContent<T, TSerializer>(T value) where TSerializer : FullSerializerSerializer, new()
 		{
-			return new TSerializer().Serialize(typeof(T), value);
+			return new TSerializer().Serialize(value);
 		}
 
 		public static T DeserializeFromContent<T, TSerializer>(string content) where TSerializer : FullSerializerSerializer, new()
@@ -25,7 +25,7 @@ namespace FullInspector
 	{
 		private static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
-		public string Serialize(Type type, object value)
+		public string Serialize(object value)
 		{
 			var sb = new StringBuilder();
 			Write(sb, value);

@@ -31,11 +31,6 @@ public struct SecureInt
 		return new SecureInt((int)value + 1);
 	}
 
-	public static SecureInt operator --(SecureInt value)
-	{
-		return new SecureInt((int)value - 1);
-	}
-
 	public override string ToString()
 	{
 		return ((int)this).ToString();
