@@ -156,6 +156,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDailyRewardsAreTheFirstSevenDaysInDayOrder()
+		{
+			PlayerIO.ServerFolder = Path.Combine(root, "server");
+			Directory.CreateDirectory(PlayerIO.ServerFolder);
+			File.Copy(Path.Combine(serverFolder, "remotedata.json"), Path.Combine(PlayerIO.ServerFolder, "remotedata.json"));
+			string days = string.Join(",", new[] { 8, 3, 1, 7, 2, 5, 4, 6 }.Select(d => "\"d" + d + "\":{\"day\":" + d + ",\"id\":\"currency_coin\",\"amount\":" + d * 100 + "}"));
+			File.WriteAllText(Path.Combine(PlayerIO.ServerFolder, "dailyrewardcontent.json"), "{\"indexes\":{\"all\":\"day\"},\"objects\":{" + days + "}}");
+			PlayerIOBackendService backend = Backend();
+			bool connected = false;
+			backend.onConnected += () => connected = true;
+			backend.Connect();
+			StepUntil(() => connected);
+
+			backend.SyncRewards();
+			StepUntil(() => backend.GetDailyRewards() != null);
+
+			Assert.Equal(new[] { 100, 200, 300, 400, 500, 600, 700 }, backend.GetDailyRewards().Select(r => r.amount));
+		}
+
+		[Fact]
 		public void TheDailyRewardClaimedTodayStaysClaimedAtTheNextLaunch()
 		{
 			PlayerIOBackendService backend = Backend();
