@@ -65,7 +65,8 @@ public class NTPClient
   {
     var entry = Dns.EndGetHostEntry(iar);
 
-    addressList = entry.AddressList;
+    // IPv4 only, as the socket is ("127.0.0.1" resolves back through "localhost", which may also name ::1).
+    addressList = Array.FindAll(entry.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork);
 
     if (iar.AsyncState != null)
     {
@@ -118,7 +119,6 @@ public class NTPClient
   void GetTimeFromRandomAddress(Action<DateTime?> callback)
   {
     var ep = new IPEndPoint(addressList[rnd.Next(0, addressList.Length)], PORT);
-    // IPv4 only, so an IPv6 address in addressList fails to connect.
     var s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
     // ReceiveTimeout affects only blocking receives, not this BeginReceive.
     s.ReceiveTimeout = 3000;
