@@ -72,7 +72,7 @@ namespace PlayerIOClient
 		static void Deliver()
 		{
 			List<KeyValuePair<int, Action>> due = queue.FindAll(a => a.Key < Time.frameCount);
-			queue.RemoveAll(a => a.Key != Time.frameCount); // later than now: left by a clock that Engine.Reset turned back
+			queue.RemoveAll(a => a.Key != Time.frameCount); // the due ones, and any stamped later than now (from before an Engine.Reset)
 			foreach (KeyValuePair<int, Action> a in due)
 			{
 				try { a.Value(); }
