@@ -21,6 +21,8 @@ namespace Host
 			bool heard = UICamera.Press(go, pos) && UICamera.Release(go);
 			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.isActiveAndEnabled) { button.onClick.Invoke(); heard = true; }
+			UnityEngine.UI.Toggle toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (toggle != null && toggle.isActiveAndEnabled) { toggle.isOn = !toggle.isOn; heard = true; }
 			return heard ? "tapped " + PathOf(go) : "dropped: input is off or " + PathOf(go) + " is disabled";
 		}
 
@@ -69,11 +71,11 @@ namespace Host
 			return null;
 		}
 
-		// What a finger can hit: an object with a uGUI Button or a behaviour receiving OnClick or OnPress.
+		// What a finger can hit: an object with a uGUI Button or Toggle, or a behaviour receiving OnClick or OnPress.
 		static bool HasReceiver(GameObject g)
 		{
 			foreach (Component c in g.GetComponents<Component>())
-				if (c is UnityEngine.UI.Button || c is Behaviour && (Receives(c.GetType(), "OnClick") || Receives(c.GetType(), "OnPress"))) return true;
+				if (c is UnityEngine.UI.Button || c is UnityEngine.UI.Toggle || c is Behaviour && (Receives(c.GetType(), "OnClick") || Receives(c.GetType(), "OnPress"))) return true;
 			return false;
 		}
 

@@ -43,6 +43,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject g = new GameObject(src.m_name);
+			if (src.transform is RectTransform) ((RectTransform)g.Attach(typeof(RectTransform))).CopyRect((RectTransform)src.transform);
 			g.m_active = src.m_active;
 			g.layer = src.layer;
 			g.tag = src.tag;

@@ -40,6 +40,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
+			if ((object)m_transform != null && c is Transform) { TakeTransform((Transform)c); return c; }
 			components.Add(c);
 			return c;
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Fentaza.Framework;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -232,6 +233,29 @@ namespace Game.Tests
 			Assert.DoesNotContain("Free chest", screen);
 			Assert.Contains("/DailyTab (on)", screen);
 			Assert.DoesNotContain("/ChestTab (on)", screen);
+		}
+
+		[Fact]
+		public void SurveyOptionsHangUnderTheContainersRectTransformAndTheTickedOneIsTheAnswer()
+		{
+			GameObject option = Prefab.Create("Option");
+			option.AddComponent<RectTransform>();
+			UIAnswerOptionCheckbox template = option.AddComponent<UIAnswerOptionCheckbox>();
+			template.toggle = option.AddComponent<UnityEngine.UI.Toggle>();
+			template.label = Prefab.Child(option, "Label").AddComponent<UnityEngine.UI.Text>();
+			GameObject answers = new GameObject("Answers", typeof(RectTransform));
+			answers.SetActive(false);
+			UIAnswerCheckbox box = answers.AddComponent<UIAnswerCheckbox>();
+			box.answerOptionPrefab = template;
+			answers.SetActive(true);
+
+			box.LoadAnswers(new List<string> { "Red", "Green", "Blue" });
+			Assert.Same(answers.GetComponent<RectTransform>(), answers.transform);
+			Assert.Equal(3, answers.transform.childCount);
+			Transform green = answers.transform.GetChild(1);
+			Assert.Equal("Green", green.GetComponentInChildren<UnityEngine.UI.Text>().text);
+			green.GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+			Assert.Equal(new List<string> { "Green" }, box.UserAnswers);
 		}
 	}
 }

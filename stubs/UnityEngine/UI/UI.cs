@@ -18,6 +18,36 @@ namespace UnityEngine
 		{
 			if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
 		}
+
+		internal void CopyRect(RectTransform r)
+		{
+			anchoredPosition = r.anchoredPosition; anchorMin = r.anchorMin; anchorMax = r.anchorMax;
+			offsetMin = r.offsetMin; offsetMax = r.offsetMax; sizeDelta = r.sizeDelta;
+		}
+	}
+
+	public partial class Transform
+	{
+		// This transform takes the place of old in the hierarchy, with its local values.
+		internal void TakePlaceOf(Transform old)
+		{
+			lp = old.lp; lr = old.lr; ls = old.ls;
+			m_parent = old.m_parent;
+			if ((object)m_parent != null) m_parent.children[m_parent.children.IndexOf(old)] = this;
+			children.AddRange(old.children);
+			foreach (Transform c in children) c.m_parent = this;
+		}
+	}
+
+	// A RectTransform added to an object replaces its Transform, as in Unity.
+	public partial class GameObject
+	{
+		void TakeTransform(Transform t)
+		{
+			t.TakePlaceOf(m_transform);
+			components[components.IndexOf(m_transform)] = t;
+			m_transform = t;
+		}
 	}
 
 	public partial class Canvas : Behaviour { }
@@ -43,6 +73,8 @@ namespace UnityEngine.UI
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
+		[SerializeField] bool m_IsOn;
+		public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
 	}
 
 	public class Graphic : MonoBehaviour
