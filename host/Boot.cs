@@ -7,6 +7,7 @@ namespace Host
 	public static partial class Boot
 	{
 		public const string FirstScene = "Boot";
+		static bool built;
 
 		public static void Start()
 		{
@@ -14,13 +15,19 @@ namespace Host
 			SntpServer.Start();
 			if (Environment.GetEnvironmentVariable("NTP_SERVER") == null) Environment.SetEnvironmentVariable("NTP_SERVER", SntpServer.Address);
 			DataFile.Build(Path.Combine(assets, "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
+			if (built) return;
+			built = true;
 			string resources = Path.Combine(assets, "Resources");
 			foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
 			{
 				string path = Path.ChangeExtension(Path.GetRelativePath(resources, file), null).Replace('\\', '/');
 				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
-			Application.RegisterScene(FirstScene, () => { });
+			BuildTutorials();
+			BuildTitle();
+			BuildDialogs();
+			BuildMenuGroups();
+			RegisterScenes();
 		}
 	}
 }

@@ -35,7 +35,7 @@ public class NewsDetailDialog : BaseMenu
 				
 			// Seconds left until the news expires, measured against server time rather than the
 			// device clock.
-			cdLabel.duration = news.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime);
+			cdLabel.duration = (float)(news.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime));
 		}
 		
 		if (!String.IsNullOrEmpty(news.clickAction)) {

@@ -31,7 +31,7 @@ public class NewsDialog : BaseMenu
 		if (cdLabel != null) {
 			IBackendService backend = ApplicationController.Instance.GetBackendService();
 				
-			cdLabel.duration = news.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime);
+			cdLabel.duration = (float)(news.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime));
 		}
 		
 		LoadImage();

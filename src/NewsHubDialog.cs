@@ -45,7 +45,7 @@ public class NewsHubDialog : BaseMenu
 					CountDownLabel cdLabel = instance.GetComponentInChildren<CountDownLabel>();
 					
 					if (cdLabel != null) {
-						cdLabel.duration = n.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime);
+						cdLabel.duration = (float)(n.validityEnd - DateTimeUtil.ToUnix(backend.ServerTime));
 					}
 					
 					UITexture image = instance.GetComponentInChildren<UITexture>();

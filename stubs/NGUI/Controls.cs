@@ -34,10 +34,22 @@ public class EventDelegate
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (m.Name == methodName && m.GetParameters().Length == parameters.Length)
 				{
-					m.Invoke(target, parameters);
+					m.Invoke(target, Arguments(m.GetParameters()));
 					return;
 				}
 		Debug.LogError("EventDelegate: " + target.GetType() + " has no method " + methodName);
+	}
+
+	// A parameter that is a control while the method takes a value is bound to the control's value (as the inspector binds a toggle's "value").
+	object[] Arguments(ParameterInfo[] ps)
+	{
+		object[] args = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+		{
+			Object p = parameters[i];
+			args[i] = p == null || ps[i].ParameterType.IsInstanceOfType(p) ? p : p.GetType().GetProperty("value").GetValue(p);
+		}
+		return args;
 	}
 
 	public static void Execute(List<EventDelegate> list)

@@ -1,0 +1,71 @@
+using UnityEngine;
+
+namespace Host
+{
+	// What the Unity editor's inspector does for the host's scenes and prefabs: children, widgets, buttons wired to public methods, named blank assets.
+	public static class Build
+	{
+		public static GameObject Child(GameObject parent, string name) { return Prefab.Child(parent, name); }
+
+		public static T Child<T>(GameObject parent, string name) where T : Component { return Prefab.Child(parent, name).AddComponent<T>(); }
+
+		public static UILabel Label(GameObject parent, string name, string text = "")
+		{
+			UILabel label = Child<UILabel>(parent, name);
+			label.text = text;
+			return label;
+		}
+
+		// An NGUI button whose onClick calls target.method(args), as the inspector wires it.
+		public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params Object[] args)
+		{
+			UIButton button = Child<UIButton>(parent, name);
+			button.onClick.Add(new EventDelegate(target, method, args));
+			return button;
+		}
+
+		// A toggle whose onChange calls target.method(value) (the toggle itself as the argument, bound to its value), or target.method() with no argument.
+		public static UIToggle Toggle(GameObject parent, string name, MonoBehaviour target, string method, bool passValue = true, int group = 0)
+		{
+			UIToggle toggle = Child<UIToggle>(parent, name);
+			toggle.group = group;
+			toggle.onChange.Add(passValue ? new EventDelegate(target, method, toggle) : new EventDelegate(target, method));
+			return toggle;
+		}
+
+		// A marker (badge) object, hidden until its code shows it.
+		public static GameObject Marker(GameObject parent, string name)
+		{
+			GameObject marker = Child(parent, name);
+			marker.SetActive(false);
+			return marker;
+		}
+
+		// A menu of a MenuGroup: a direct child named as the code asks for it.
+		public static T Menu<T>(GameObject group, string name) where T : Component
+		{
+			GameObject menu = Child(group, name);
+			menu.AddComponent<MenuGroupMember>();
+			menu.SetActive(false);
+			return menu.AddComponent<T>();
+		}
+
+		// A prefab registered under its Resources path.
+		public static GameObject Resource(string path)
+		{
+			GameObject prefab = Prefab.Create(path.Substring(path.LastIndexOf('/') + 1));
+			Resources.Register(path, prefab);
+			return prefab;
+		}
+
+		public static T Asset<T>(string path, T asset) where T : Object
+		{
+			Resources.Register(path, asset);
+			return asset;
+		}
+
+		public static Sprite Sprite(string name) { return new Sprite { name = name, rect = new Rect(0f, 0f, 100f, 100f) }; }
+
+		public static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1f }; }
+	}
+}
