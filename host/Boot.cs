@@ -24,6 +24,7 @@ namespace Host
 				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
 			BuildTutorials();
+			BuildCharacterData();
 			BuildTitle();
 			BuildDialogs();
 			BuildMenuGroups();

@@ -16,7 +16,7 @@ namespace Fentaza.Framework
 			injectionBinder.Bind<IIAPService>().ToValue(injectionBinder.GetInstance<SoomlaService>());
 			injectionBinder.Bind<IAdsService>().To<TTAdsService>().ToSingleton();
 			injectionBinder.Bind<IAnalyticsService>().To<TTAnalyticsService>().ToSingleton();
-			injectionBinder.Bind<ITTNativeNotification>().To<TTStandaloneNativeNotification>().ToSingleton();
+			injectionBinder.Bind<ITTNativeNotification>().To<TTAndroidNativeNotification>().ToSingleton();
 			injectionBinder.Bind<IPushNotificationService>().To<TTPushNotificationService>().ToSingleton();
 			injectionBinder.Bind<ISocialService>().To<TTFacebookSocialService>().ToSingleton();
 			injectionBinder.Bind<ICrashlyticsService>().To<BugsnagCrashlyticsService>().ToSingleton();
