@@ -8,6 +8,16 @@ namespace Host
 	{
 		public const string FirstScene = "Boot";
 		static bool built;
+		static GameObject sdk;
+
+		// A player's start: the data folders, the project's scenes and assets, then the first scene's first frame.
+		public static void Launch(string persistent, string streaming)
+		{
+			Application.SetDataPaths(persistent, streaming);
+			Start();
+			Application.LoadLevel(FirstScene);
+			Engine.Step();
+		}
 
 		public static void Start()
 		{
@@ -23,6 +33,7 @@ namespace Host
 				string path = Path.ChangeExtension(Path.GetRelativePath(resources, file), null).Replace('\\', '/');
 				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
+			sdk = FentazaSdkPrefab();
 			BuildTutorials();
 			BuildCharacterData();
 			BuildTitle();

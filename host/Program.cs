@@ -9,10 +9,7 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			string dir = AppContext.BaseDirectory;
-			Application.SetDataPaths(Path.Combine(dir, "data"), Path.Combine(dir, "StreamingAssets"));
-			Boot.Start();
-			Application.LoadLevel(Boot.FirstScene);
-			Engine.Step();
+			Boot.Launch(Path.Combine(dir, "data"), Path.Combine(dir, "StreamingAssets"));
 			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
 			string line;
 			while (!Engine.QuitRequested && (line = input.ReadLine()) != null)

@@ -33,10 +33,11 @@ namespace Host
 			return toggle;
 		}
 
-		// A marker (badge) object, hidden until its code shows it.
-		public static GameObject Marker(GameObject parent, string name)
+		// A hidden object (a badge shows "!"), until its code shows it.
+		public static GameObject Marker(GameObject parent, string name, string text = null)
 		{
 			GameObject marker = Child(parent, name);
+			if (text != null) marker.AddComponent<UILabel>().text = text;
 			marker.SetActive(false);
 			return marker;
 		}

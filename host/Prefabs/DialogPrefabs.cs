@@ -5,10 +5,15 @@ namespace Host
 	// UIController's dialogs (also in Resources under "Dialogs/"), with the labels, buttons and fields their code binds.
 	public static partial class Boot
 	{
+		// A dialog in front of the menus (its widget's depth), destroyed when it closes so the next Show spawns it afresh.
 		static T Dialog<T>(string name) where T : Component
 		{
 			GameObject dialog = dialogs[name] = Build.Resource("Dialogs/" + name);
-			return dialog.AddComponent<T>();
+			dialog.AddComponent<UIWidget>().depth = 10;
+			T component = dialog.AddComponent<T>();
+			BaseMenu menu = component as BaseMenu;
+			if (menu != null) menu.destroyOnExit = true;
+			return component;
 		}
 
 		static void CloseButton(BaseMenu menu)
@@ -80,8 +85,8 @@ namespace Host
 			RewardHubDialog reward = Dialog<RewardHubDialog>("RewardHub");
 			reward.rewardMenuList = new RewardHubDialog.ButtonMenuPair[0];
 			reward.menuRoot = Build.Child(reward.gameObject, "MenuRoot").transform;
-			reward.dailyBonusMarker = Build.Marker(reward.gameObject, "DailyBonusMarker");
-			reward.freeChestMarker = Build.Marker(reward.gameObject, "FreeChestMarker");
+			reward.dailyBonusMarker = Build.Marker(reward.gameObject, "DailyBonusMarker", "!");
+			reward.freeChestMarker = Build.Marker(reward.gameObject, "FreeChestMarker", "!");
 			CloseButton(reward);
 
 			BuyGemConfirmation gem = Dialog<BuyGemConfirmation>("GemConfirmation");
@@ -92,7 +97,6 @@ namespace Host
 			MessageDialog message = Dialog<MessageDialog>("Message");
 			message.title = Build.Label(message.gameObject, "title");
 			message.message = Build.Label(message.gameObject, "message");
-			message.destroyOnExit = true;
 			Build.Button(message.gameObject, "BtnOk", message, "Close");
 
 			ConfirmationParts(Dialog<ConfirmationDialog>("Confirmation"));

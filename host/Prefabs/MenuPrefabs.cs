@@ -25,7 +25,7 @@ namespace Host
 
 			MainMenu menu = Build.Menu<MainMenu>(main, "MainMenu");
 			GameObject m = menu.gameObject;
-			menu.rewardMarker = Build.Marker(Build.Button(m, "BtnReward", menu, "OpenReward").gameObject, "RewardMarker");
+			menu.rewardMarker = Build.Marker(Build.Button(m, "BtnReward", menu, "OpenReward").gameObject, "RewardMarker", "!");
 			menu.firstRunModule = Module("FirstRun");
 			Build.Button(m, "BtnPlay", menu, "StartEndless");
 			Build.Button(m, "BtnLevelSelect", menu, "OpenLevelSelect");
@@ -33,8 +33,8 @@ namespace Host
 			TopPanel(m);
 			CharacterPanel(m);
 			SidePanel side = Build.Child<SidePanel>(m, "SidePanel");
-			side.templeMarker = Build.Marker(Build.Button(side.gameObject, "BtnTemple", side, "GoToTemple").gameObject, "TempleMarker");
-			side.allMarker = Build.Marker(side.gameObject, "AllMarker");
+			side.templeMarker = Build.Marker(Build.Button(side.gameObject, "BtnTemple", side, "GoToTemple").gameObject, "TempleMarker", "!");
+			side.allMarker = Build.Marker(side.gameObject, "AllMarker", "!");
 			foreach (string action in new[] { "Credits", "Option", "Intro", "Achievements", "Leaderboard" })
 				Build.Button(side.gameObject, "Btn" + action, side, "View" + action);
 			Build.Button(side.gameObject, "BtnQuit", side, "Quit");
@@ -44,12 +44,12 @@ namespace Host
 			hub.module = Module("FirstRun");
 			hub.topPanel = TopPanel(h).gameObject;
 			hub.chestStash = Dialog<ChestStashDialog>("ChestStash").gameObject;
-			hub.characterMarker = Build.Marker(Build.Button(h, "BtnCharacter", hub, "GoTo").gameObject, "Marker");
-			hub.almanacMarker = Build.Marker(Build.Button(h, "BtnAlmanac", hub, "GoTo").gameObject, "Marker");
-			hub.freeBlessingMarker = Build.Marker(Build.Button(h, "BtnFortuneWheel", hub, "GoTo").gameObject, "Marker");
-			hub.newSlotMarker = Build.Marker(Build.Button(h, "BtnRelic", hub, "GoTo").gameObject, "Marker");
-			hub.chestStashMarker = Build.Marker(Build.Button(h, "BtnChestStash", hub, "ViewChestInventory").gameObject, "Marker");
-			hub.rewardMarker = Build.Marker(Build.Button(h, "BtnReward", hub, "ViewReward").gameObject, "Marker");
+			hub.characterMarker = Build.Marker(Build.Button(h, "BtnCharacter", hub, "GoTo").gameObject, "Marker", "!");
+			hub.almanacMarker = Build.Marker(Build.Button(h, "BtnAlmanac", hub, "GoTo").gameObject, "Marker", "!");
+			hub.freeBlessingMarker = Build.Marker(Build.Button(h, "BtnFortuneWheel", hub, "GoTo").gameObject, "Marker", "!");
+			hub.newSlotMarker = Build.Marker(Build.Button(h, "BtnRelic", hub, "GoTo").gameObject, "Marker", "!");
+			hub.chestStashMarker = Build.Marker(Build.Button(h, "BtnChestStash", hub, "ViewChestInventory").gameObject, "Marker", "!");
+			hub.rewardMarker = Build.Marker(Build.Button(h, "BtnReward", hub, "ViewReward").gameObject, "Marker", "!");
 			foreach (UIButton b in h.GetComponentsInChildren<UIButton>(true))
 				if (b.onClick[0].methodName == "GoTo") b.onClick[0].parameters = new Object[] { b.gameObject };
 			foreach (string action in new[] { "Shop", "Option", "NewsHub" })
@@ -62,11 +62,11 @@ namespace Host
 			Build.Menu<BestiaryDialog>(detail, "Bestiary");
 			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
 			Build.Menu<CheatDialog>(detail, "Cheat");
-			Build.Menu<Transform>(detail, "FortuneWheel");
+			Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel");
 			AlmanacMenu almanac = Build.Menu<AlmanacMenu>(detail, "Almanac");
 			almanac.menuTitle = "general.title.Almanac";
-			almanac.bestiaryMarker = Build.Marker(almanac.gameObject, "BestiaryMarker");
-			almanac.newRelicMarker = Build.Marker(almanac.gameObject, "NewRelicMarker");
+			almanac.bestiaryMarker = Build.Marker(almanac.gameObject, "BestiaryMarker", "!");
+			almanac.newRelicMarker = Build.Marker(almanac.gameObject, "NewRelicMarker", "!");
 		}
 
 		// The top bar: title, the selected character, coins, gems and the three blessing tokens.

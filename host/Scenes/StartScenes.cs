@@ -82,7 +82,7 @@ namespace Host
 			ac.tutorialManager = tutorials.GetComponent<TutorialManager>();
 			ac.chestTutorial = Module("Chest");
 			ac.navModules = new[] { Module("Navigation") };
-			ac.fentazaSDK = FentazaSdkPrefab();
+			ac.fentazaSDK = sdk;
 		}
 
 		// MainScene (the title's live stage) and the stage scenes: the camera, the stage display's planes and the moving stage the crystal leads.
