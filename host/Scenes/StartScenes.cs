@@ -111,7 +111,11 @@ namespace Host
 			sdm.levelLabel = MessagePrefab("LevelLabel");
 
 			new GameObject("MovingStage").AddComponent<Follow>();
+			FightSceneObjects();
 		}
+
+		// What the fight adds to the stage scenes (another file).
+		static partial void FightSceneObjects();
 
 		// MenuScene: the last frame of the stage behind the detail menus.
 		static void MenuScene()

@@ -217,6 +217,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheMainMenuButtonsOpenRewardsNewsAndLevelSelect()
+		{
+			Launch();
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			ToMainMenu();
+			Do("tap MainMenu/BtnReward");
+			Assert.Contains("button UI Root/RewardHub(Clone)/BtnClose", Do("screen"));
+			Do("tap RewardHub(Clone)/BtnClose");
+			Do("tap MainMenu/BtnNews");
+			Assert.Contains("NewsHub(Clone)/Grid/NewsItem(Clone)/BtnView", Do("screen"));
+			Do("tap NewsHub(Clone)/BtnClose");
+			Do("tap MainMenu/BtnLevelSelect");
+			string screen = Do("screen");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", screen);
+			Assert.Contains("LevelSelect(Clone)/stageCost: 1", screen);
+			Do("tap LevelSelect(Clone)/BtnClose");
+			Assert.DoesNotContain("LevelSelect(Clone)", Do("screen"));
+		}
+
+		[Fact]
 		public void CreditsOpenFromTheSidePanelAndClose()
 		{
 			Launch();
