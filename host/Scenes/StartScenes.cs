@@ -54,7 +54,7 @@ namespace Host
 			cam.AddComponent<Camera>();
 			UIController ui = uiRoot.AddComponent<UIController>();
 			ui.source = cam.AddComponent<UICamera>();
-			ui.menuGroups = new MenuGroup[0];
+			ui.menuGroups = new[] { Resources.Load<MenuGroup>("MenuGroups/Main"), Resources.Load<MenuGroup>("MenuGroups/Detail"), Resources.Load<MenuGroup>("MenuGroups/Pause") };
 			Dialogs(ui);
 
 			GameObject loading = Build.Child(uiRoot, "InitLoading");

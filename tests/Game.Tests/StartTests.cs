@@ -20,6 +20,8 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			// The game's reward handler, static as the app's lifetime, would outlive this test's controller.
+			Soomla.CoreEvents.OnRewardGiven = null;
 			Engine.Reset();
 			SQLite.Close();
 			Directory.Delete(root, true);
