@@ -5,7 +5,7 @@ namespace Host
 	// The tutorial manager with its modules, the intro, the title, and what the title's live stage loads by name.
 	public static partial class Boot
 	{
-		static GameObject tutorials;
+		static GameObject tutorials, missionMessage, levelLabel;
 
 		// A module of the tutorial manager prefab (steps: none here; a tutorial job adds AbstractTutorial steps).
 		public static TutorialModule Module(string name)
@@ -36,6 +36,8 @@ namespace Host
 			skip.onClick.Add(new EventDelegate(end, "DestroySelf"));
 
 			Build.Resource("Title").AddComponent<Animator>();
+			missionMessage = MessagePrefab("MissionMessage");
+			levelLabel = MessagePrefab("LevelLabel");
 
 			foreach (string name in new[] { "Forest", "ForestLow" })
 			{

@@ -43,7 +43,7 @@ namespace Host
 			blessings.reviveModule = Module("Revive");
 
 			MissionManager missions = Build.Child<MissionManager>(app, "MissionManager");
-			missions.missionMessage = MessagePrefab("MissionMessage");
+			missions.missionMessage = missionMessage;
 
 			StageGeneratorSettings(Build.Child<StageGenerator>(app, "StageGenerator"));
 
@@ -108,7 +108,7 @@ namespace Host
 			sdm.floorAnchor = Build.Child(display, "floorAnchor").transform;
 			sdm.foreAnchor = Build.Child(display, "foreAnchor").transform;
 			sdm.particlePlanes = new Transform[0];
-			sdm.levelLabel = MessagePrefab("LevelLabel");
+			sdm.levelLabel = levelLabel;
 
 			new GameObject("MovingStage").AddComponent<Follow>();
 			FightSceneObjects();
