@@ -123,6 +123,8 @@ namespace Game.Tests
 		[Fact]
 		public void SQLiteRunsQueuedAsyncQueriesInOrderOverLaterFrames()
 		{
+			// A game that an earlier test left mid-query keeps its routine at the head of the static queue.
+			((Queue<System.Collections.IEnumerator>)typeof(SQLite).GetField("queryQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 			new GameObject("Coroutiner").AddComponent<Coroutiner>();
 			SQLite.Open(Path.Combine(Application.persistentDataPath, "async.db"));
 			SQLite.ExecuteQuery("CREATE TABLE unlockables (id INTEGER, progress REAL)", false);
