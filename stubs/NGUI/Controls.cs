@@ -65,7 +65,6 @@ public class UIButtonColor : UIWidgetContainer
 {
 	public enum State { Normal, Disabled }
 	protected State mState = State.Normal;
-	public State state { get { return mState; } }
 	public void SetState(State state, bool instant) { mState = state; }
 }
 

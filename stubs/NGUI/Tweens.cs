@@ -1,4 +1,4 @@
-// Stands in for NGUI's UITweener (AnimationOrTween.Direction, unscaled time by default, enabled = false and onFinished at the end) and the TweenAlpha/TweenPosition/TweenScale tweeners.
+// Stands in for NGUI's UITweener (AnimationOrTween.Direction, unscaled time by default, enabled = false and onFinished at the end) and its TweenScale.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,9 +9,6 @@ namespace AnimationOrTween
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
@@ -29,9 +26,7 @@ public abstract class UITweener : MonoBehaviour
 		if (!started) { started = true; wait = delay; }
 		if (wait > 0f) { wait -= dt; return; }
 		factor += duration > 0f ? sign * dt / duration : sign;
-		if (style == Style.Loop && factor > 1f) factor -= Mathf.Floor(factor);
-		else if (style == Style.PingPong && (factor > 1f || factor < 0f)) { factor = Mathf.Clamp01(factor); sign = -sign; }
-		if (style == Style.Once && (factor >= 1f || factor <= 0f))
+		if (factor >= 1f || factor <= 0f)
 		{
 			factor = Mathf.Clamp01(factor);
 			OnUpdate(factor);
@@ -60,22 +55,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	protected abstract void OnUpdate(float f);
-}
-
-public class TweenAlpha : UITweener
-{
-	public float from = 1f, to = 1f;
-	protected override void OnUpdate(float f)
-	{
-		UIRect r = GetComponent<UIRect>();
-		if (r != null) r.alpha = Mathf.Lerp(from, to, f);
-	}
-}
-
-public class TweenPosition : UITweener
-{
-	public Vector3 from, to;
-	protected override void OnUpdate(float f) { transform.localPosition = Vector3.Lerp(from, to, f); }
 }
 
 public class TweenScale : UITweener

@@ -190,7 +190,7 @@ public class UITexture : UIBasicSprite
 
 public class UIPanel : UIRect
 {
-	public enum RenderQueue { Automatic, StartAt, Explicit }
+	public enum RenderQueue { Automatic, StartAt }
 
 	[SerializeField] protected float mAlpha = 1f;
 	public int depth;

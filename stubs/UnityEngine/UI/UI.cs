@@ -77,10 +77,7 @@ namespace UnityEngine.UI
 		public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
 	}
 
-	public class Graphic : MonoBehaviour
-	{
-		public Color color = Color.white;
-	}
+	public class Graphic : MonoBehaviour { }
 
 	public class Text : Graphic
 	{
