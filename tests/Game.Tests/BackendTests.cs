@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Fentaza.Framework;
+using Host;
 using PlayerIOClient;
 using UnityEngine;
 using Xunit;
@@ -26,6 +29,8 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			PlayerIO.ServerFolder = serverFolder;
+			Soomla.CoreEvents.OnRewardGiven = null;
+			Engine.Reset();
 			SQLite.Close();
 			Directory.Delete(root, true);
 		}
@@ -108,6 +113,22 @@ namespace Game.Tests
 			Assert.Equal(999, stage.worldId);
 			Assert.Equal(StageType.Event, stage.type);
 			Assert.Equal(StageData.StageType.Normal, stage.GetStageData().stageType);
+		}
+
+		[Fact]
+		public void FromTheHostsStartTheStageNewsLeadsToTheEventStage()
+		{
+			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			SecurePrefs.SetInt("intro_viewed", 1);
+			Boot.Launch(Application.persistentDataPath, Application.streamingAssetsPath);
+			for (int i = 0; i < 200 && !Commands.Execute("screen").Contains("News(Clone)/BtnDetails"); i++) Commands.Execute("wait 0.2");
+
+			Commands.Execute("tap News(Clone)/BtnDetails");
+			Assert.Contains("NewsDetail(Clone)/title: Trial of Olympus", Commands.Execute("screen"));
+			Commands.Execute("tap NewsDetail(Clone)/BtnAction");
+
+			Assert.Contains("LevelSelect(Clone)/stageName: Trial of Olympus", Commands.Execute("screen"));
+			Assert.Equal(new[] { 100 }, StageManager.GetStages(999).Keys);
 		}
 
 		[Fact]
