@@ -9,16 +9,21 @@ public static class SntpServer
 	public const string Address = "127.0.0.1";
 	static UdpClient socket;
 
-	/// <summary>Starts once per process; a port already taken is taken by an NTP server that answers as well.</summary>
+	/// <summary>Starts once per process.</summary>
 	public static void Start()
 	{
 		if (socket != null) return;
-		try { socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, 123)); }
+		// Shared with the stand-ins of other processes (each answers while it lives), or left to an NTP server that holds the port alone.
+		UdpClient udp = new UdpClient();
+		udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+		try { udp.Client.Bind(new IPEndPoint(IPAddress.Loopback, 123)); }
 		catch (SocketException e)
 		{
+			udp.Dispose();
 			if (e.SocketErrorCode != SocketError.AddressAlreadyInUse) throw;
 			return;
 		}
+		socket = udp;
 		new Thread(Serve) { IsBackground = true, Name = "SNTP" }.Start();
 	}
 
