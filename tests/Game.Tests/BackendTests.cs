@@ -61,7 +61,7 @@ namespace Game.Tests
 		}
 
 		// The confirmation dialog that UIController shows (title, message, yes and no).
-		static ConfirmationDialog Dialogs()
+		static void Dialogs()
 		{
 			UIController ui = new GameObject("UI").AddComponent<UIController>();
 			ui.enabled = false;
@@ -70,7 +70,6 @@ namespace Game.Tests
 			dialog.title = Prefab.Child(prefab, "Title").AddComponent<UILabel>();
 			dialog.message = Prefab.Child(prefab, "Message").AddComponent<UILabel>();
 			ui.confirmationDialog = prefab;
-			return dialog;
 		}
 
 		static ConfirmationDialog Shown()
