@@ -98,5 +98,25 @@ namespace Game.Tests
 			Assert.Empty(RelicManager.InventoryEnumerator);
 			Assert.Null(RelicManager.GetEquipped(2, 1));
 		}
+
+		[Fact]
+		public void RunsAddUpToTotalsThatKeepKillsAndTheMostPlayedCharacter()
+		{
+			foreach (int charId in new[] { 2, 2, 1 })
+			{
+				RecordData run = new RecordData();
+				run.charId = charId;
+				run.score = 100 * charId;
+				run.AddKill(0, 3);
+				PlayerDataManager.Instance.SaveRecord(run);
+			}
+
+			Assert.Equal(9, PlayerDataManager.Instance.totalRecord.killCount[0]);
+			Assert.Equal(2, PlayerDataManager.Instance.totalRecord.charId);
+			Assert.Equal(200, (int)PlayerDataManager.Instance.totalRecord.score);
+			Assert.Equal(1, PlayerDataManager.Instance.lastRecord.charId);
+			Assert.True(PlayerDataManager.Instance.IsZombieUnlocked(0));
+			Assert.False(PlayerDataManager.Instance.IsZombieUnlocked(1));
+		}
 	}
 }
