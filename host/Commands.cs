@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 using UnityEngine;
 
 namespace Host
@@ -10,7 +9,7 @@ namespace Host
 	{
 		public const int FramesAfterCommand = 3;
 		static Dictionary<string, Func<string, string>> handlers;
-		static readonly bool coreCommands = Add("wait", Wait, false) && Add("screen", Scene, false) && Add("quit", Quit, false) && Add("key", Key, false);
+		static readonly bool coreCommands = Add("wait", Wait, false) && Add("quit", Quit, false) && Add("key", Key, false);
 
 		static bool Add(string name, Func<string, string> handler, bool replace = true)
 		{
@@ -51,14 +50,6 @@ namespace Host
 			if (!Enum.TryParse(arg, true, out key)) return "unknown key: " + arg;
 			Input.Tap(key);
 			return "";
-		}
-
-		public static string Scene(string arg)
-		{
-			StringBuilder b = new StringBuilder("scene: " + Application.loadedLevelName);
-			foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
-				if (g.transform.parent == null) b.Append("\nobject: ").Append(g.name);
-			return b.ToString();
 		}
 	}
 }
