@@ -100,7 +100,7 @@ namespace Host
 			sg.stageXMax = 8f;
 			sg.coinRain = "Effects/CoinRain";
 			sg.feverManager = "FeverManager";
-			sg.goldyId = 99;
+			sg.goldyId = 4;
 			sg.goldyChance = 5;
 			sg.goldyDrop = "DropGoldy";
 			sg.crystalExplode = "Effects/CrystalExplode";

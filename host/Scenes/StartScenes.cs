@@ -46,6 +46,7 @@ namespace Host
 			missions.missionMessage = MessagePrefab("MissionMessage");
 
 			StageGeneratorSettings(Build.Child<StageGenerator>(app, "StageGenerator"));
+			FightObjects(app);
 
 			GameObject uiRoot = new GameObject("UI Root");
 			uiRoot.AddComponent<DontDestroyThis>();

@@ -1,0 +1,282 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+	// What a stage loads by name: the heroes (Hoplite, Archer, Oracle) and their skins, the zombies and theirs, wave lists, drops, pick-ups, effects and sounds.
+	public static partial class Boot
+	{
+		const int ZombieLayer = 0, PlayerLayer = 8, TerrainLayer = 9, PickUpLayer = 1;
+
+		static T Load<T>(string path) where T : Object { return Resources.Load<T>(path); }
+
+		// A clip: "name length [loop] [Event@time...]".
+		static AnimationClip Clip(string spec)
+		{
+			string[] p = spec.Split(' ');
+			AnimationClip clip = new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture) };
+			List<AnimationEvent> events = new List<AnimationEvent>();
+			for (int i = 2; i < p.Length; i++)
+			{
+				if (p[i] == "loop") { clip.isLooping = true; continue; }
+				if (p[i].StartsWith(">")) continue;
+				string[] e = p[i].Split('@');
+				events.Add(new AnimationEvent { functionName = e[0], time = float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture) });
+			}
+			clip.events = events.ToArray();
+			return clip;
+		}
+
+		// A controller whose states are clip specs; ">next" leaves for next at the clip's end. The first state is the entry.
+		static RuntimeAnimatorController Controller(string name, params string[] states)
+		{
+			AnimatorControllerLayer layer = new AnimatorControllerLayer();
+			foreach (string spec in states)
+			{
+				AnimatorState state = new AnimatorState { name = spec.Split(' ')[0], motion = Clip(spec) };
+				int next = spec.IndexOf('>');
+				if (next >= 0) state.transitions.Add(new AnimatorStateTransition { destinationState = spec.Substring(next + 1), hasExitTime = true });
+				layer.states.Add(state);
+			}
+			RuntimeAnimatorController controller = new RuntimeAnimatorController { name = name };
+			controller.layers.Add(layer);
+			return controller;
+		}
+
+		static void Skin(string path, RuntimeAnimatorController controller)
+		{
+			Build.Asset(path, new AnimatorOverrideController { runtimeAnimatorController = controller });
+		}
+
+		static GameObject Effect(string path, float after = 1f)
+		{
+			GameObject effect = Build.Resource(path);
+			effect.AddComponent<SelfDestruct>().after = after;
+			return effect;
+		}
+
+		static Transform Point(GameObject parent, string name, float x, float y)
+		{
+			Transform t = Prefab.Child(parent, name).transform;
+			t.localPosition = new Vector3(x, y, 0f);
+			return t;
+		}
+
+		// A body standing on the ground: rigidbody, box collider, behaviour, motion, target, the animated "sprite" child and a ground checker.
+		static T Body<T, TTarget>(GameObject go, RuntimeAnimatorController controller, float health, float damage, float speed) where T : DefaultBehavior where TTarget : Targetable
+		{
+			go.AddComponent<Rigidbody2D>();
+			BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+			box.size = new Vector2(0.8f, 1.6f);
+			box.offset = new Vector2(0f, 0.8f);
+			GameObject sprite = Prefab.Child(go, "sprite");
+			sprite.AddComponent<SpriteRenderer>();
+			sprite.AddComponent<Animator>().runtimeAnimatorController = controller;
+			sprite.AddComponent<SpriteBehaviorInterface>();
+			T behavior = go.AddComponent<T>();
+			behavior.sprite = sprite.transform;
+			behavior.stat.health = health;
+			behavior.stat.damage = damage;
+			behavior.stat.speed = speed;
+			behavior.stat.force = 4f;
+			behavior.stat.critDamage = 1.5f;
+			go.AddComponent<Motion>();
+			go.AddComponent<TTarget>().invulTime = 0.2f;
+			GroundChecker ground = Prefab.Child(go, "ground").AddComponent<GroundChecker>();
+			ground.stakeA = Point(ground.gameObject, "stakeA", 0f, 0.05f);
+			ground.stakeB = Point(ground.gameObject, "stakeB", 0f, -0.1f);
+			ground.filter = 1 << TerrainLayer;
+			return behavior;
+		}
+
+		static W Weapon<W>(DefaultBehavior behavior, float reach, float cd) where W : BasicWeapon
+		{
+			W weapon = behavior.gameObject.AddComponent<W>();
+			weapon.start = Point(behavior.gameObject, "start", 0f, 0.8f);
+			weapon.end = Point(behavior.gameObject, "end", reach, 0.8f);
+			weapon.cd = cd;
+			return weapon;
+		}
+
+		static void BuildFight()
+		{
+			foreach (string path in new[] { "Sounds/PlayerSpawn", "Sounds/Warning", "Sounds/Day", "Sounds/Night", "Sounds/Zap", "Sounds/Dirt", "Sounds/ZombieSpawn", "WinJingle", "LoseJingle" })
+				Build.Asset(path, Build.Clip(path.Substring(path.LastIndexOf('/') + 1)));
+			Effect("Effects/PlayerSpawn");
+			Effect("Effects/Zap", 0.5f);
+			Build.Label(Effect("Effects/Warning", 5f), "Label", "Final wave!");
+
+			GameObject ground = Build.Resource("Ground");
+			ground.layer = TerrainLayer;
+			BoxCollider2D floor = ground.AddComponent<BoxCollider2D>();
+			floor.size = new Vector2(60f, 1f);
+			floor.offset = new Vector2(0f, -0.5f);
+			foreach (string name in new[] { "Forest", "ForestLow" }) Load<StageDisplayData>(name).floorDecor = ground;
+
+			BuildHeroes();
+			BuildZombies();
+		}
+
+		static void BuildHeroes()
+		{
+			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
+			RuntimeAnimatorController hoplite = Controller("Hoplite", Append(moves, "skill_start 0.3 ConfirmSkill@0.3 >skill_air", "skill_air 0.5 ConfirmSkill@0.5", "skill_end 0.3 ConfirmSkill@0.3 >idle"));
+			RuntimeAnimatorController archer = Controller("Archer", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
+			RuntimeAnimatorController oracle = Controller("Oracle", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
+			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
+			Skin("ArcherAnimator", archer); Skin("ArcherMoonAnimator", archer);
+			Skin("OracleAnimator", oracle); Skin("OracleSkyAnimator", oracle);
+
+			PlayerBehavior leon = Hero("Hoplite", hoplite);
+			Weapon<BasicWeapon>(leon, 1.6f, 0.2f).maxHit = 3;
+			RipOff rip = Skill<RipOff>(leon, 10f);
+			rip.jumpHeight = 3f;
+			rip.jumpDuration = 0.4f;
+			rip.attackDuration = 0.3f;
+			rip.minX = -8f;
+			rip.maxX = 8f;
+			rip.minRatio = 0.5f;
+			rip.maxRatio = 1f;
+			rip.ambient = rip.unlit = Color.black;
+
+			PlayerBehavior ariadne = Hero("Archer", archer);
+			BowWeapon bow = Weapon<BowWeapon>(ariadne, 6f, 0.3f);
+			bow.origin = bow.start;
+			bow.projectile = Projectile<BasicProjectile>("Arrow", 12f, 0.1f);
+			RainOfArrow rain = Skill<RainOfArrow>(ariadne, 10f);
+			rain.rainAfter = 0.3f;
+			rain.damageAfter = 0.6f;
+			rain.rootDuration = 1f;
+			rain.arrowEffect = Effect("Effects/ArrowShot");
+			rain.arrowRainEffect = Effect("Effects/ArrowRain");
+			rain.rootEffect = Effect("Effects/Root");
+			rain.minRatio = 0.5f;
+			rain.maxRatio = 1f;
+
+			PlayerBehavior zoe = Hero("Oracle", oracle);
+			FireBallWeapon fire = Weapon<FireBallWeapon>(zoe, 6f, 0.4f);
+			fire.startMelee = fire.start;
+			fire.endMelee = Point(zoe.gameObject, "endMelee", 1f, 0.8f);
+			fire.meleeScale = 0.5f;
+			fire.scale = 1f;
+			fire.origin = Point(zoe.gameObject, "origin", 0f, 6f);
+			fire.projectile = Projectile<ExplodingProjectile>("FireBall", 10f, 0.2f);
+			MeteorShower meteors = Skill<MeteorShower>(zoe, 10f);
+			meteors.damageAfter = 0.6f;
+			meteors.interval = 0.2f;
+			meteors.height = 6f;
+			meteors.minX = -8f;
+			meteors.maxX = 8f;
+			meteors.meteor = Effect("Effects/Meteor");
+			meteors.minRatio = 0.5f;
+			meteors.maxRatio = 1f;
+			meteors.ambient = meteors.unlit = Color.black;
+		}
+
+		static string[] Append(string[] a, params string[] b)
+		{
+			List<string> l = new List<string>(a);
+			l.AddRange(b);
+			return l.ToArray();
+		}
+
+		static PlayerBehavior Hero(string name, RuntimeAnimatorController controller)
+		{
+			GameObject go = Build.Resource(name);
+			go.tag = "Player";
+			go.layer = PlayerLayer;
+			go.transform.position = new Vector3(0f, 0.1f, 0f);
+			PlayerBehavior hero = Body<PlayerBehavior, PlayerTarget>(go, controller, 100f, 10f, 4f);
+			hero.characterType = CharacterType.Human;
+			hero.stat.jumpPower = 8f;
+			hero.targetFilter = 1 << ZombieLayer;
+			go.AddComponent<Bouncer>().bounceOn = 0;
+			Recorder recorder = go.AddComponent<Recorder>();
+			recorder.recordDeath = recorder.recordDamage = recorder.recordSkill = recorder.recordTravel = true;
+			return hero;
+		}
+
+		static S Skill<S>(DefaultBehavior hero, float cooldown) where S : PowerSkill
+		{
+			S skill = hero.gameObject.AddComponent<S>();
+			skill.cooldown = cooldown;
+			skill.baseDamage = 30f;
+			skill.defaultCooldownCut = 2f;
+			return skill;
+		}
+
+		static P Projectile<P>(string name, float speed, float radius) where P : BasicProjectile
+		{
+			GameObject go = Build.Resource("Projectiles/" + name);
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<CircleCollider2D>().radius = radius;
+			go.GetComponent<CircleCollider2D>().isTrigger = true;
+			go.AddComponent<SelfDestruct>().after = 3f;
+			P p = go.AddComponent<P>();
+			p.speed = speed;
+			p.filter = 1 << ZombieLayer | 1 << TerrainLayer;
+			return p;
+		}
+
+		static void BuildZombies()
+		{
+			RuntimeAnimatorController walker = Controller("Zombie", "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.6 ConfirmAttack@0.4 >idle");
+			foreach (string skin in new[] { "ZombieAnimator", "ZombieSoldierAnimator", "ZombieChargerAnimator", "ZombieHarpyAnimator", "LichKingAnimator", "ZombieGoldyAnimator" })
+				Skin(skin, walker);
+			foreach (string name in new[] { "Zombie", "ZombieCharger", "ZombieHarpy", "LichKing", "ZombieGoldy" })
+			{
+				GameObject go = Build.Resource(name);
+				go.layer = ZombieLayer;
+				Zombie zombie = Body<Zombie, Targetable>(go, walker, name == "LichKing" ? 300f : 30f, 5f, name == "ZombieCharger" ? 2.5f : 1.5f);
+				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
+				zombie.targetFilter = 1 << PlayerLayer;
+				Weapon<BasicWeapon>(zombie, 0.9f, 1f);
+				go.AddComponent<GenericZombieControl>().reactTime = 0.3f;
+				go.AddComponent<Recorder>().recordDeath = true;
+				ScoreGiver score = go.AddComponent<ScoreGiver>();
+				score.onDead = true;
+				score.score = 10;
+				ExpGiver exp = go.AddComponent<ExpGiver>();
+				exp.onDead = true;
+				exp.amount = 2;
+			}
+
+			GameObject coin = PickUp<Coin>("Coin").gameObject;
+			coin.GetComponent<Coin>().value = 5;
+			Health health = PickUp<Health>("HealthPickUp");
+			health.healPercent = 0.2f;
+			DropData drops = Load<DropData>("DropZombie");
+			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 2, obj = coin });
+			drops.dropList.Add(new RandomElement { chance = 0.2f, minCount = 1, maxCount = 1, obj = health.gameObject });
+			Load<DropData>("DropGoldy").dropList.Add(new RandomElement { chance = 1f, minCount = 5, maxCount = 5, obj = coin });
+
+			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
+			Waves("WavesNormalFinal", "0:1,0:1,1:2");
+		}
+
+		static P PickUp<P>(string name) where P : PickUp
+		{
+			GameObject go = Build.Resource("PickUps/" + name);
+			go.layer = PickUpLayer;
+			CircleCollider2D c = go.AddComponent<CircleCollider2D>();
+			c.radius = 0.4f;
+			c.offset = new Vector2(0f, 0.4f);
+			c.isTrigger = true;
+			return go.AddComponent<P>();
+		}
+
+		// A wave list: each wave is "zombie:skin,...".
+		static void Waves(string path, params string[] waves)
+		{
+			WaveList list = Build.Asset(path, ScriptableObject.CreateInstance<WaveList>());
+			list.waveDatas = new WaveDataContainer[waves.Length];
+			for (int i = 0; i < waves.Length; i++)
+			{
+				WaveData wave = new WaveData { canDuplicate = true };
+				foreach (string pair in waves[i].Split(','))
+					wave.spawnList.Add(new ZombieSkinPair { zombieId = int.Parse(pair.Split(':')[0]), skinId = int.Parse(pair.Split(':')[1]) });
+				list.waveDatas[i] = new WaveDataContainer { waveData = wave };
+			}
+		}
+	}
+}
