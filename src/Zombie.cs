@@ -40,6 +40,10 @@ public class Zombie : DefaultBehavior
 	{
 		if (characterType == CharacterType.Boss)
 			BossNotifier.Kill(this);
+		if (DropManager.Instance != null)
+			DropManager.Instance.GetDrop(data.id, transform.position);
+		if (ComboManager.Instance != null)
+			ComboManager.Instance.AddCombo();
 		Invoke("Dispose", disposeDelay);
 	}
 

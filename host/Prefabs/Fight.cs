@@ -106,15 +106,18 @@ namespace Host
 			Effect("Effects/Zap", 0.5f);
 			Build.Label(Effect("Effects/Warning", 5f), "Label", "Final wave!");
 
-			GameObject ground = Build.Resource("Ground");
+			BuildHeroes();
+			BuildZombies();
+		}
+
+		// The ground of the stage scenes: the terrain heroes and zombies stand on.
+		static void FightGround()
+		{
+			GameObject ground = new GameObject("Ground");
 			ground.layer = TerrainLayer;
 			BoxCollider2D floor = ground.AddComponent<BoxCollider2D>();
 			floor.size = new Vector2(60f, 1f);
 			floor.offset = new Vector2(0f, -0.5f);
-			foreach (string name in new[] { "Forest", "ForestLow" }) Load<StageDisplayData>(name).floorDecor = ground;
-
-			BuildHeroes();
-			BuildZombies();
 		}
 
 		static void BuildHeroes()
@@ -189,6 +192,7 @@ namespace Host
 			PlayerBehavior hero = Body<PlayerBehavior, PlayerTarget>(go, controller, 100f, 10f, 4f);
 			hero.characterType = CharacterType.Human;
 			hero.stat.jumpPower = 8f;
+			go.GetComponent<Rigidbody2D>().mass = 4f;
 			hero.targetFilter = 1 << ZombieLayer;
 			go.AddComponent<Bouncer>().bounceOn = 0;
 			Recorder recorder = go.AddComponent<Recorder>();
@@ -227,9 +231,10 @@ namespace Host
 			{
 				GameObject go = Build.Resource(name);
 				go.layer = ZombieLayer;
-				Zombie zombie = Body<Zombie, Targetable>(go, walker, name == "LichKing" ? 300f : 30f, 5f, name == "ZombieCharger" ? 2.5f : 1.5f);
+				Zombie zombie = Body<Zombie, Targetable>(go, walker, name == "LichKing" ? 300f : 20f, 3f, name == "ZombieCharger" ? 2.5f : 1.5f);
 				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
 				zombie.targetFilter = 1 << PlayerLayer;
+				zombie.stat.force = 2f;
 				Weapon<BasicWeapon>(zombie, 0.9f, 1f);
 				go.AddComponent<GenericZombieControl>().reactTime = 0.3f;
 				go.AddComponent<Recorder>().recordDeath = true;

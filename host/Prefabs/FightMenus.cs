@@ -55,6 +55,14 @@ namespace Host
 			combo.decayBar = Slider(combo.gameObject, "Decay");
 			combo.bonusCoinLabel = Build.Marker(combo.gameObject, "BonusCoin");
 			Build.Label(combo.bonusCoinLabel, "Label");
+			TweenAlpha fade = combo.gameObject.AddComponent<TweenAlpha>();
+			fade.from = 0f;
+			fade.duration = 0.2f;
+			TweenScale pulse = combo.gameObject.AddComponent<TweenScale>();
+			pulse.from = Vector3.one * 1.5f;
+			pulse.duration = 0.2f;
+			pulse.tweenGroup = 1;
+			combo.bonusCoinLabel.AddComponent<TweenScale>().tweenGroup = 2;
 			Build.Button(h, "BtnPause", hud, "PauseGame");
 		}
 

@@ -112,6 +112,7 @@ namespace Host
 			sdm.levelLabel = MessagePrefab("LevelLabel");
 
 			new GameObject("MovingStage").AddComponent<Follow>();
+			FightGround();
 		}
 
 		// MenuScene: the last frame of the stage behind the detail menus.
