@@ -111,7 +111,7 @@ namespace Host
 		}
 
 		// The ground of the stage scenes: the terrain heroes and zombies stand on.
-		static void FightGround()
+		static partial void FightSceneObjects()
 		{
 			GameObject ground = new GameObject("Ground");
 			ground.layer = TerrainLayer;

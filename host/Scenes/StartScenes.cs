@@ -43,7 +43,7 @@ namespace Host
 			blessings.reviveModule = Module("Revive");
 
 			MissionManager missions = Build.Child<MissionManager>(app, "MissionManager");
-			missions.missionMessage = MessagePrefab("MissionMessage");
+			missions.missionMessage = missionMessage;
 
 			StageGeneratorSettings(Build.Child<StageGenerator>(app, "StageGenerator"));
 			FightObjects(app);
@@ -55,7 +55,7 @@ namespace Host
 			cam.AddComponent<Camera>();
 			UIController ui = uiRoot.AddComponent<UIController>();
 			ui.source = cam.AddComponent<UICamera>();
-			ui.menuGroups = new MenuGroup[0];
+			ui.menuGroups = new[] { Resources.Load<MenuGroup>("MenuGroups/Main"), Resources.Load<MenuGroup>("MenuGroups/Detail"), Resources.Load<MenuGroup>("MenuGroups/Pause") };
 			Dialogs(ui);
 
 			GameObject loading = Build.Child(uiRoot, "InitLoading");
@@ -109,11 +109,14 @@ namespace Host
 			sdm.floorAnchor = Build.Child(display, "floorAnchor").transform;
 			sdm.foreAnchor = Build.Child(display, "foreAnchor").transform;
 			sdm.particlePlanes = new Transform[0];
-			sdm.levelLabel = MessagePrefab("LevelLabel");
+			sdm.levelLabel = levelLabel;
 
 			new GameObject("MovingStage").AddComponent<Follow>();
-			FightGround();
+			FightSceneObjects();
 		}
+
+		// What the fight adds to the stage scenes (another file).
+		static partial void FightSceneObjects();
 
 		// MenuScene: the last frame of the stage behind the detail menus.
 		static void MenuScene()

@@ -20,6 +20,8 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			// The game's reward handler, static as the app's lifetime, would outlive this test's controller.
+			Soomla.CoreEvents.OnRewardGiven = null;
 			Engine.Reset();
 			SQLite.Close();
 			Directory.Delete(root, true);
@@ -214,6 +216,26 @@ namespace Game.Tests
 			Assert.DoesNotContain("ToggleQuality (on)", screen);
 			Assert.DoesNotContain("ToggleParallax (on)", screen);
 			Assert.Equal("Touch", ControlScheme.GetControlString());
+		}
+
+		[Fact]
+		public void TheMainMenuButtonsOpenRewardsNewsAndLevelSelect()
+		{
+			Launch();
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			ToMainMenu();
+			Do("tap MainMenu/BtnReward");
+			Assert.Contains("button UI Root/RewardHub(Clone)/BtnClose", Do("screen"));
+			Do("tap RewardHub(Clone)/BtnClose");
+			Do("tap MainMenu/BtnNews");
+			Assert.Contains("NewsHub(Clone)/Grid/NewsItem(Clone)/BtnView", Do("screen"));
+			Do("tap NewsHub(Clone)/BtnClose");
+			Do("tap MainMenu/BtnLevelSelect");
+			string screen = Do("screen");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", screen);
+			Assert.Contains("LevelSelect(Clone)/stageCost: 1", screen);
+			Do("tap LevelSelect(Clone)/BtnClose");
+			Assert.DoesNotContain("LevelSelect(Clone)", Do("screen"));
 		}
 
 		[Fact]
