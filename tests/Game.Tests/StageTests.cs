@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Fentaza.Framework;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Playing a stage from the start: level select, the fight, pause, dying, the game-over dialog and what it saves, driven by the host's typed commands.
+	public class StageTests : IDisposable
+	{
+		const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
+		const string Walk = "repeat 1 press RightBtn; wait 1; release RightBtn; press LeftBtn; wait 2; release LeftBtn; press RightBtn; wait 1; release RightBtn";
+		readonly string root = Path.Combine(Path.GetTempPath(), "stage-" + Guid.NewGuid().ToString("N"));
+
+		public void Dispose()
+		{
+			Engine.Reset();
+			SQLite.Close();
+			Directory.Delete(root, true);
+		}
+
+		// The start as Program.Main does it, with the intro seen and (unless firstRun) the first-run tutorial done, up to the main menu with the news closed.
+		void Launch(bool firstRun = false)
+		{
+			Engine.Reset();
+			SQLite.Close();
+			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
+			SecurePrefs.Save();
+			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			string screen = "";
+			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
+			Do("tap News(Clone)/BtnClose");
+			Assert.Contains("menu: MainMenu", screen);
+		}
+
+		static string Do(string line) { return Commands.Execute(line); }
+
+		// Stage 0 from the level select, as the selected hero.
+		static string PlayStage0()
+		{
+			Do("tap BtnLevelSelect");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			return Do("screen");
+		}
+
+		// Strikes on both sides and walks over the drops, using the power skill when ready, until the game is over.
+		static string FightToTheEnd(Action<string> onScreen = null)
+		{
+			string screen = "";
+			for (int i = 0; i < 40 && !(screen = Do("screen")).Contains("menu: GameOverMenu"); i++)
+			{
+				if (onScreen != null) onScreen(screen);
+				Do(screen.Contains("SkillBtn (disabled)") ? Strike : "tap SkillBtn");
+				Do(Walk);
+			}
+			Do("wait 5");
+			return Do("screen");
+		}
+
+		[Fact]
+		public void LevelSelectStartsAStageForItsStaminaAndRefusesOneWithout()
+		{
+			Launch();
+			Do("tap BtnLevelSelect");
+			string screen = Do("screen");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", screen);
+			Assert.Contains("LevelSelect(Clone)/stageCost: 1", screen);
+			Do("tap LevelSelect(Clone)/BtnNext");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			screen = Do("screen");
+			Assert.Contains("menu: InGameMenu", screen);
+			Assert.Contains("InGameMenu/Hp: 100/100", screen);
+			Assert.Equal(4, CharacterManager.GetStamina(CharacterManager.selectedCharacter));
+
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 3");
+			Do("tap BtnMain");
+			Do("wait 3");
+			CharacterManager.UseStamina(CharacterManager.selectedCharacter, 4);
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			screen = Do("screen");
+			Assert.Contains("Not enough stamina", screen);
+			Assert.Contains("menu: MainMenu", screen);
+		}
+
+		[Theory]
+		[InlineData(0, "Hoplite")]
+		[InlineData(1, "Archer")]
+		[InlineData(2, "Oracle")]
+		public void EachHeroFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
+		{
+			Launch();
+			CharacterManager.SelectCharacter(CharacterManager.GetCharacter(hero));
+			Assert.Contains("menu: InGameMenu", PlayStage0());
+			Assert.Contains("hero " + prefab + "(Clone) x=0.0", Do("field"));
+			bool combo = false, skill = false, waves = false;
+			string end = FightToTheEnd(s =>
+			{
+				combo |= s.Contains("InGameMenu/Combo: 1");
+				skill |= s.Contains("SkillBtn\n");
+				waves |= s.Contains("Waves: 5/5 waves");
+			});
+			Assert.True(combo && skill && waves);
+			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
+			Assert.True(RecordMonitor.record.totalZombiesKilled >= 8);
+			Assert.True(RecordMonitor.coinCollected > 0);
+		}
+
+		[Fact]
+		public void PauseStopsTheGameResumeGoesOnAndEndingFromThePauseMenuLoses()
+		{
+			Launch();
+			PlayStage0();
+			Do("tap BtnPause");
+			Assert.Contains("menu: PauseMenu", Do("screen"));
+			Assert.Equal(0f, Time.timeScale);
+			string field = Do("field");
+			Do("wait 2");
+			Assert.Equal(field, Do("field"));
+			Do("tap BtnResume");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(1f, Time.timeScale);
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 3");
+			string screen = Do("screen");
+			Assert.Contains("menu: GameOverMenu", screen);
+			Assert.Contains("LoseDialog(Clone)/Title: Defeated", screen);
+		}
+
+		[Fact]
+		public void ADeadHeroIsOfferedARevivalThenSkippingLoses()
+		{
+			Launch();
+			StageGenerator.Instance.freeReviveChance = 1f;
+			PlayStage0();
+			string screen = "";
+			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Assert.Contains("BeforeEnd/Dialog/BtnFree", screen);
+			Do("tap BtnFree");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Contains("hp=100 idle", Do("field"));
+
+			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Assert.DoesNotContain("BtnFree", screen);
+			Do("tap BtnSkip");
+			Do("wait 3");
+			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
+		}
+
+		[Fact]
+		public void TheGameOverDialogCountsUpGivesAndSavesTheRunAndAVideoDoublesTheCoins()
+		{
+			Launch();
+			PlayStage0();
+			string end = FightToTheEnd();
+			int coins = RecordMonitor.coinCollected, exp = RecordMonitor.expGained, score = RecordMonitor.score;
+			Assert.Contains("WinDialog(Clone)/Coins: " + coins.ToString("#,0"), end);
+			Assert.Contains("WinDialog(Clone)/Score: " + score.ToString("#,0"), end);
+			Assert.Contains("WinDialog(Clone)/ExpLabel: " + exp + "/100", end);
+			Assert.Contains("HighScore/Label: High score!", end);
+			Assert.Equal(coins, Store.GetBalance("currency_coin"));
+			Assert.Equal(exp, CharacterManager.GetExp(CharacterManager.selectedCharacter));
+			Assert.Equal(score, (int)PlayerDataManager.Instance.totalRecord.score);
+			Assert.True(StageManager.IsUnlocked(1));
+			Assert.True(MissionManager.Instance != null);
+
+			Do("tap BtnDouble");
+			Do("wait 2");
+			Assert.Equal(2 * coins, Store.GetBalance("currency_coin"));
+			Assert.Contains("WinDialog(Clone)/Coins: " + (2 * coins).ToString("#,0"), Do("screen"));
+		}
+
+		[Fact]
+		public void RetryAndNextOpenTheLevelSelectAndMainGoesBackToTheMainMenu()
+		{
+			Launch();
+			PlayStage0();
+			FightToTheEnd();
+			Do("tap BtnNext");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Village", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnClose");
+			Do("tap BtnRetry");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			string screen = Do("screen");
+			Assert.Contains("menu: InGameMenu", screen);
+			Assert.DoesNotContain("WinDialog", screen);
+			Assert.Equal(3, CharacterManager.GetStamina(CharacterManager.selectedCharacter));
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 3");
+			Do("tap BtnMain");
+			Do("wait 3");
+			Assert.Contains("menu: MainMenu", Do("screen"));
+		}
+	}
+}
