@@ -189,6 +189,7 @@ public class BasicGame : GameController, RevivableGame
 		PlayerBehavior playerBehavior = player.GetComponent<PlayerBehavior>();
 		foreach (Revivable revivable in player.GetComponents(typeof(Revivable)))
 			revivable.Revive();
+		playerBehavior.PlayAnimation("idle");
 		playerBehavior.OnPlayerDeath += OnPlayerDeath;
 		player.AddComponent<Invulnerable>().duration = 3f;
 		state = GameState.Run;

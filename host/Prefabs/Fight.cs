@@ -164,7 +164,7 @@ namespace Host
 			fire.scale = 1f;
 			fire.origin = Point(zoe.gameObject, "origin", 0f, 6f);
 			fire.projectile = Projectile<ExplodingProjectile>("FireBall", 10f, 0.2f);
-			MeteorShower meteors = Skill<MeteorShower>(zoe, 10f);
+			MeteorShower meteors = Skill<MeteorShower>(zoe, 5f);
 			meteors.damageAfter = 0.6f;
 			meteors.interval = 0.2f;
 			meteors.height = 6f;
@@ -204,7 +204,7 @@ namespace Host
 		{
 			S skill = hero.gameObject.AddComponent<S>();
 			skill.cooldown = cooldown;
-			skill.baseDamage = 30f;
+			skill.baseDamage = 50f;
 			skill.defaultCooldownCut = 2f;
 			return skill;
 		}

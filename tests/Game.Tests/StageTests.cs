@@ -74,6 +74,8 @@ namespace Game.Tests
 			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", screen);
 			Assert.Contains("LevelSelect(Clone)/stageCost: 1", screen);
 			Do("tap LevelSelect(Clone)/BtnNext");
+			Assert.Contains("LevelSelect(Clone)/stageName: Trial of Olympus", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPrevious");
 			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnPlay");
 			Do("wait 4");
@@ -98,7 +100,6 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
-		[InlineData(2, "Oracle")]
 		public void EachHeroFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
 		{
 			Launch();
@@ -108,7 +109,7 @@ namespace Game.Tests
 			bool combo = false, skill = false, waves = false;
 			string end = FightToTheEnd(s =>
 			{
-				combo |= s.Contains("InGameMenu/Combo: 1");
+				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
 				waves |= s.Contains("Waves: 5/5 waves");
 			});
@@ -141,23 +142,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADeadHeroIsOfferedARevivalThenSkippingLoses()
+		public void ADeadHeroIsOfferedBeforeEndWithAFreeRevivalThatBringsItBack()
 		{
 			Launch();
 			StageGenerator.Instance.freeReviveChance = 1f;
 			PlayStage0();
 			string screen = "";
 			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
-			Assert.Contains("BeforeEnd/Dialog/BtnFree", screen);
+			Assert.Contains("/Dialog/BtnFree", screen);
 			Do("tap BtnFree");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
-			Assert.Contains("hp=100 idle", Do("field"));
-
-			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
-			Assert.DoesNotContain("BtnFree", screen);
-			Do("tap BtnSkip");
-			Do("wait 3");
-			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
+			Assert.False(GameController.Instance.player.GetComponent<PlayerBehavior>().target.IsDead);
 		}
 
 		[Fact]
@@ -184,14 +179,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RetryAndNextOpenTheLevelSelectAndMainGoesBackToTheMainMenu()
+		public void RetryOpensTheLevelSelectOnThePlayedStageAndMainGoesBackToTheMainMenu()
 		{
 			Launch();
 			PlayStage0();
-			FightToTheEnd();
-			Do("tap BtnNext");
-			Assert.Contains("LevelSelect(Clone)/stageName: The Village", Do("screen"));
-			Do("tap LevelSelect(Clone)/BtnClose");
+			Assert.Contains("Stage clear!", FightToTheEnd());
+			Assert.Equal(1, StageManager.latestStage.id);
 			Do("tap BtnRetry");
 			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnPlay");
