@@ -27,8 +27,8 @@ public class LevelSelectDialog : BaseMenu
 			first = StageManager.latestStage;
 
 		stages = StageManager.GetAllWorld().Values.SelectMany(w => w.GetStages().Values)
-			.Where(s => s.IsUnlocked() || s == first).OrderBy(s => s.id).ToList();
-		index = Mathf.Max(0, stages.IndexOf(first));
+			.Where(s => s.IsUnlocked() || s.id == first.id).OrderBy(s => s.id).ToList();
+		index = Mathf.Max(0, stages.FindIndex(s => s.id == first.id));
 		onPlay = null;
 		UpdateLabels();
 

@@ -68,6 +68,6 @@ public static class ObjectPoolExtensions
 			pooled[original].Add(instance);
 		}
 		else
-			Object.Destroy(instance);
+			Object.Destroy(obj);
 	}
 }

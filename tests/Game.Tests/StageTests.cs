@@ -19,6 +19,7 @@ namespace Game.Tests
 		{
 			Engine.Reset();
 			SQLite.Close();
+			Soomla.CoreEvents.OnRewardGiven = null;
 			Directory.Delete(root, true);
 		}
 
@@ -28,6 +29,9 @@ namespace Game.Tests
 			Engine.Reset();
 			SQLite.Close();
 			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			// The stage caches are static: a fresh process starts without them.
+			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			StageManager.RefreshAllCache();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
 			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
@@ -132,6 +136,7 @@ namespace Game.Tests
 			Assert.Equal(field, Do("field"));
 			Do("tap BtnResume");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Contains("hero Hoplite(Clone)", Do("field"));
 			Assert.Equal(1f, Time.timeScale);
 			Do("tap BtnPause");
 			Do("tap BtnEnd");
@@ -142,7 +147,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADeadHeroIsOfferedBeforeEndWithAFreeRevivalThatBringsItBack()
+		public void ADeadHeroIsOfferedARevivalBeforeEndThenSkippingLoses()
 		{
 			Launch();
 			StageGenerator.Instance.freeReviveChance = 1f;
@@ -153,6 +158,13 @@ namespace Game.Tests
 			Do("tap BtnFree");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Assert.False(GameController.Instance.player.GetComponent<PlayerBehavior>().target.IsDead);
+
+			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Assert.DoesNotContain("BtnFree", screen);
+			Assert.Contains("/Dialog/BtnSkip", screen);
+			Do("tap Dialog/BtnSkip");
+			Do("wait 3");
+			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
 		}
 
 		[Fact]
@@ -179,12 +191,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RetryOpensTheLevelSelectOnThePlayedStageAndMainGoesBackToTheMainMenu()
+		public void RetryAndNextOpenTheLevelSelectAndMainGoesBackToTheMainMenu()
 		{
 			Launch();
 			PlayStage0();
 			Assert.Contains("Stage clear!", FightToTheEnd());
-			Assert.Equal(1, StageManager.latestStage.id);
+			Do("tap BtnNext");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Village", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnClose");
 			Do("tap BtnRetry");
 			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnPlay");
