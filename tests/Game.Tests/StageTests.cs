@@ -104,16 +104,18 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
+		[InlineData(2, "Oracle")]
 		public void EachHeroFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
 		{
 			Launch();
 			CharacterManager.SelectCharacter(CharacterManager.GetCharacter(hero));
+			CharacterManager.SelectSkin(Array.Find(CharacterManager.GetAllSkin(), s => s.charId == hero));
 			Assert.Contains("menu: InGameMenu", PlayStage0());
 			Assert.Contains("hero " + prefab + "(Clone) x=0.0", Do("field"));
 			bool combo = false, skill = false, waves = false;
 			string end = FightToTheEnd(s =>
 			{
-				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo: [1-9]");
+				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
 				waves |= s.Contains("Waves: 5/5 waves");
 			});
