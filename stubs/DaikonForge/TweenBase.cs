@@ -19,6 +19,7 @@ namespace DaikonForge.Tween
 		{
 			Engine.OnFrame += () => Tick(false);
 			Engine.OnFixedStep += () => Tick(true);
+			Engine.OnReset += active.Clear;
 		}
 
 		static void Tick(bool fixedStep)

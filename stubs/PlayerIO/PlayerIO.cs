@@ -59,7 +59,7 @@ namespace PlayerIOClient
 	{
 		static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
 
-		static Later() { Engine.OnFrame += Deliver; }
+		static Later() { Engine.OnFrame += Deliver; Engine.OnReset += queue.Clear; }
 
 		public static void Post(Action answer) { queue.Add(new KeyValuePair<int, Action>(Time.frameCount, answer)); }
 
@@ -72,7 +72,7 @@ namespace PlayerIOClient
 		static void Deliver()
 		{
 			List<KeyValuePair<int, Action>> due = queue.FindAll(a => a.Key < Time.frameCount);
-			queue.RemoveAll(a => a.Key != Time.frameCount); // the due ones, and any stamped later than now (from before an Engine.Reset)
+			queue.RemoveAll(a => a.Key < Time.frameCount);
 			foreach (KeyValuePair<int, Action> a in due)
 			{
 				try { a.Value(); }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		public const float FrameLength = 1f / 30f;
 		internal const float Epsilon = 1e-5f;
-		public static event Action OnFixedStep, OnFrame;
+		public static event Action OnFixedStep, OnFrame, OnReset;
 		public static bool QuitRequested;
 		internal static readonly object NoArg = new object();
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -308,6 +308,7 @@ namespace UnityEngine
 			Application.Reset();
 			Random.InitState(Random.seed0);
 			Input.Reset();
+			if (OnReset != null) OnReset();
 		}
 	}
 
