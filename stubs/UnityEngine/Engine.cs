@@ -293,9 +293,13 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			List<GameObject> all = Live();
-			all.Reverse();
-			foreach (GameObject g in all) if ((object)g.transform.parent == null) DestroyNow(g);
+			// OnDisable/OnDestroy handlers may build new objects while the old ones go: repeat until none is left.
+			int passes = 0;
+			for (List<GameObject> all = Live(); all.Count > 0 && passes++ < 10; all = Live())
+			{
+				all.Reverse();
+				foreach (GameObject g in all) if ((object)g.transform.parent == null || g.transform.parent.gameObject.destroyed) DestroyNow(g);
+			}
 			objects.RemoveAll(g => g.destroyed);
 			live.Clear();
 			pendingStart.Clear();
