@@ -283,5 +283,37 @@ namespace Game.Tests
 			Assert.False(game.isWin);
 			Assert.Equal(GameController.GameState.GameOver, game.state);
 		}
+
+		static GameObject Villager()
+		{
+			GameObject go = Prefab.Create("Villager");
+			go.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			go.AddComponent<DefaultBehavior>().stat.health = 10f;
+			go.AddComponent<Motion>();
+			go.AddComponent<Targetable>();
+			return go;
+		}
+
+		[Fact]
+		public void DefendModeGivesItsVillagersTheStagesHealthAndWinsWhileOneOfThemLives()
+		{
+			DefendMode game = Game<DefendMode>();
+			game.maxWaveCount = 1;
+			game.finalWave = EmptyWaves();
+			game.npcs = new[] { Villager(), Villager() };
+			game.npcHealth = 40f;
+			Begin(game);
+			Engine.Step();
+			Targetable[] villagers = System.Array.FindAll(Object.FindObjectsOfType<Targetable>(), t => t.name.StartsWith("Villager"));
+			Assert.Equal(2, villagers.Length);
+			Assert.All(villagers, v => Assert.Equal(40f, v.CurrentHealth));
+
+			villagers[0].Hurt(100f, Vector2.zero);
+			Engine.Run(1f);
+
+			Assert.True(villagers[0].IsDead);
+			Assert.True(game.isWin);
+			Assert.Equal(GameController.GameState.GameOver, game.state);
+		}
 	}
 }
