@@ -315,5 +315,40 @@ namespace Game.Tests
 			Assert.True(game.isWin);
 			Assert.Equal(GameController.GameState.GameOver, game.state);
 		}
+
+		[Fact]
+		public void EachEndlessFallSavesTheLevelLeftAsTheBestStageNeverLowerThenShowsTheNextNewStageWithItsCrystal()
+		{
+			string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "endless-" + System.Guid.NewGuid().ToString("N"));
+			Application.SetDataPaths(System.IO.Path.Combine(root, "persistent"), System.IO.Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("maxEndlessStage", 1);
+			EndlessMode game = Game<EndlessMode, BossZombieSpawner>();
+			game.crystalValues = new[] { 10, 20, 30, 40 };
+			game.bossIDs = new[] { 3, 3, 3, 3 };
+			StageDisplayManager display = new GameObject("StageDisplay").AddComponent<StageDisplayManager>();
+			display.sky = display.background = display.farMid = display.nearMid = display.floor = display.foreground = display.gameObject.AddComponent<SpriteRenderer>();
+			display.stages = new StageDisplayData[4];
+			for (int i = 0; i < display.stages.Length; i++) display.stages[i] = ScriptableObject.CreateInstance<StageDisplayData>();
+			FeverManager fever = new GameObject("Fever", typeof(Pausable), typeof(FeverManager)).GetComponent<FeverManager>();
+			Engine.Step();
+			Begin(game);
+			System.Action fall = () => ((System.Action<float>)typeof(FeverManager).GetField("_onFall", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(fever))(0f);
+			BossZombieSpawner spawner = (BossZombieSpawner)BasicZombieSpawner.Instance;
+
+			fall();
+			Assert.Equal(1, (int)SecurePrefs.GetInt("maxEndlessStage", 0));
+			Assert.True(display.currentStageId <= 1);
+			fall();
+			Assert.Equal(2, display.currentStageId);
+			Assert.Equal(30, spawner.bossCrystalValue);
+			fall();
+
+			Assert.Equal(3, game.levelCounter);
+			Assert.Equal(2, (int)SecurePrefs.GetInt("maxEndlessStage", 0));
+			Assert.Equal(3, display.currentStageId);
+			Assert.Equal(40, spawner.bossCrystalValue);
+			Assert.Equal("0/40 souls", game.completionString);
+			System.IO.Directory.Delete(root, true);
+		}
 	}
 }
