@@ -40,6 +40,7 @@ namespace Host
 			BuildDialogs();
 			BuildNewsDetail();
 			BuildMenuGroups();
+			BuildModes();
 			RegisterScenes();
 		}
 	}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Fentaza.Framework;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The other modes' stages as the host boots them: the Defend stage built from the data file's row, with its villagers.
+	public class ModeTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "mode-" + Guid.NewGuid().ToString("N"));
+
+		public void Dispose()
+		{
+			Engine.Reset();
+			SQLite.Close();
+			Soomla.CoreEvents.OnRewardGiven = null;
+			Directory.Delete(root, true);
+		}
+
+		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
+		void Launch()
+		{
+			Engine.Reset();
+			SQLite.Close();
+			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			StageManager.RefreshAllCache();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			SecurePrefs.Save();
+			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			string screen = "";
+			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
+			Do("tap News(Clone)/BtnClose");
+			Assert.Contains("menu: MainMenu", screen);
+		}
+
+		static string Do(string line) { return Commands.Execute(line); }
+
+		[Fact]
+		public void ADefendStageIsLostOnceEveryVillagerIsDeadThoughTheHeroLives()
+		{
+			Launch();
+			Assert.True(StageManager.GetStage(1).Play());
+			Do("wait 4");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Matches(@"Villager\(Clone\) x=\S+ y=0.0 hp=100 (idle|walk)", Do("field"));
+
+			foreach (VillagerControl villager in UnityEngine.Object.FindObjectsOfType<VillagerControl>())
+				villager.GetComponent<Targetable>().Hurt(1000f, Vector2.zero);
+			Do("wait 0.5");
+			Assert.Contains("menu: BeforeEnd", Do("screen"));
+			Assert.Equal(0.5f, Time.timeScale);
+			Do("wait 6");
+
+			string screen = Do("screen");
+			Assert.Contains("LoseDialog(Clone)/Title: Defeated", screen);
+			Assert.False(GameController.Instance.player.GetComponent<PlayerBehavior>().target.IsDead);
+			Assert.False(StageManager.IsUnlocked(2));
+		}
+	}
+}
