@@ -40,8 +40,8 @@ namespace Host
 			BuildDialogs();
 			BuildNewsDetail();
 			BuildMenuGroups();
-			BuildModes();
 			RegisterScenes();
+			BuildModes();
 		}
 	}
 }

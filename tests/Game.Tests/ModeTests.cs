@@ -63,5 +63,39 @@ namespace Game.Tests
 			Assert.False(GameController.Instance.player.GetComponent<PlayerBehavior>().target.IsDead);
 			Assert.False(StageManager.IsUnlocked(2));
 		}
+
+		// An endless run from the main menu's play button, ended from the pause menu after the given seconds; returns the game-over screen.
+		static string PlayEndless(int seconds)
+		{
+			Do("tap BtnPlay");
+			Do("wait " + seconds);
+			string screen = Do("screen");
+			Assert.Contains("scene: EndlessScene", screen);
+			Assert.Contains("InGameMenu/Waves: 0/15 souls", screen);
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 5");
+			return Do("screen");
+		}
+
+		[Fact]
+		public void AnEndlessRunsScoreBecomesTheSavedBestWhichALowerRunNeitherBeatsNorLowers()
+		{
+			Launch();
+			string screen = PlayEndless(8);
+			int best = RecordMonitor.score;
+			Assert.InRange(best, 5 * 6, 5 * 8);
+			Assert.Contains("LoseDialog(Clone)/HighScore/Label: High score!", screen);
+			Assert.Equal(best, (int)PlayerDataManager.Instance.totalRecord.score);
+
+			Do("tap BtnMain");
+			Do("wait 3");
+			screen = PlayEndless(3);
+
+			Assert.InRange(RecordMonitor.score, 5, best - 5);
+			Assert.DoesNotContain("High score!", screen);
+			Assert.Equal(best, (int)PlayerDataManager.Instance.totalRecord.score);
+			Assert.Equal(2, (int)PlayerDataManager.Instance.totalRecord.totalGamesPlayed);
+		}
 	}
 }
