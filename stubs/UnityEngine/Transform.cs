@@ -66,7 +66,7 @@ namespace UnityEngine
 		}
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public void SetSiblingIndex(int index)
+		void SetSiblingIndex(int index)
 		{
 			if ((object)m_parent == null) return;
 			List<Transform> l = m_parent.children;
