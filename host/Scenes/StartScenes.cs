@@ -11,7 +11,6 @@ namespace Host
 			Application.RegisterScene(FirstScene, () => new GameObject("ObbLoader").AddComponent<ObbLoader>().nextScene = "Init");
 			Application.RegisterScene("Init", InitScene);
 			Application.RegisterScene("MainScene", StageScene);
-			Application.RegisterScene("EndlessScene", StageScene);
 			Application.RegisterScene("MenuScene", MenuScene);
 		}
 
