@@ -24,7 +24,7 @@ namespace Host
 
 		static string State(DefaultBehavior d)
 		{
-			foreach (string s in new[] { "idle", "walk", "attack", "dead", "skill", "skill_start", "skill_air", "skill_end" })
+			foreach (string s in new[] { "idle", "walk", "attack", "dead", "skill" })
 				if (d.CheckAnimation(s)) return s;
 			return "";
 		}

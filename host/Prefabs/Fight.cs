@@ -123,7 +123,7 @@ namespace Host
 		static void BuildHeroes()
 		{
 			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
-			RuntimeAnimatorController hoplite = Controller("Hoplite", Append(moves, "skill_start 0.3 ConfirmSkill@0.3 >skill_air", "skill_air 0.5 ConfirmSkill@0.5", "skill_end 0.3 ConfirmSkill@0.3 >idle"));
+			RuntimeAnimatorController hoplite = Controller("Hoplite", moves);
 			RuntimeAnimatorController archer = Controller("Archer", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
 			RuntimeAnimatorController oracle = Controller("Oracle", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
 			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
@@ -132,15 +132,13 @@ namespace Host
 
 			PlayerBehavior leon = Hero("Hoplite", hoplite);
 			Weapon<BasicWeapon>(leon, 1.6f, 0.2f).maxHit = 3;
-			RipOff rip = Skill<RipOff>(leon, 10f);
-			rip.jumpHeight = 3f;
-			rip.jumpDuration = 0.4f;
-			rip.attackDuration = 0.3f;
-			rip.minX = -8f;
-			rip.maxX = 8f;
-			rip.minRatio = 0.5f;
-			rip.maxRatio = 1f;
-			rip.ambient = rip.unlit = Color.black;
+			Skyfall fall = Skill<Skyfall>(leon, 10f);
+			fall.flyTo = new Vector3(0f, 5f, 0f);
+			fall.flyTime = 0.5f;
+			fall.stompSpeed = 15f;
+			fall.stompForce = 5f;
+			fall.minRatio = 0.5f;
+			fall.maxRatio = 1f;
 
 			PlayerBehavior ariadne = Hero("Archer", archer);
 			BowWeapon bow = Weapon<BowWeapon>(ariadne, 6f, 0.3f);

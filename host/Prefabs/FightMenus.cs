@@ -25,6 +25,7 @@ namespace Host
 		static void FightObjects(GameObject app)
 		{
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
+			SkinEffects(app);
 		}
 
 		static UISlider Slider(GameObject parent, string name)

@@ -57,7 +57,7 @@ namespace Host
 			Build.Button(h, "BtnBack", hub, "Back");
 			Build.Button(h, "BtnQuit", hub, "Quit");
 
-			Build.Menu<CharacterDialog>(detail, "Character");
+			CharacterMenu(Build.Menu<CharacterDialog>(detail, "Character"));
 			Build.Menu<RelicDialog>(detail, "Relic");
 			Build.Menu<BestiaryDialog>(detail, "Bestiary");
 			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
