@@ -292,6 +292,8 @@ public class BasicGame : GameController, RevivableGame
 		BasicZombieSpawner.Instance.StopSpawn();
 		OnEndGame();
 		state = GameState.GameOver;
+		if (MissionManager.Instance != null)
+			MissionManager.Instance.Save();
 		Zombie.SleepAll();
 		foreach (PickUp pickUp in UnityEngine.Object.FindObjectsOfType<PickUp>())
 			ObjectPoolExtensions.Recycle(pickUp.gameObject);

@@ -253,7 +253,12 @@ namespace Host
 			coin.GetComponent<Coin>().value = 5;
 			Health health = PickUp<Health>("HealthPickUp");
 			health.healPercent = 0.2f;
+			GameObject gem = PickUp<GemPickUp>("Gem").gameObject;
+			VirtualItemPickUp zeus = PickUp<VirtualItemPickUp>("Zeus");
+			zeus.storeId = "blessing_zeus";
 			DropData drops = Load<DropData>("DropZombie");
+			drops.dropList.Add(new RandomElement { chance = 0.1f, minCount = 1, maxCount = 1, obj = gem });
+			drops.dropList.Add(new RandomElement { chance = 0.1f, minCount = 1, maxCount = 1, obj = zeus.gameObject });
 			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 2, obj = coin });
 			drops.dropList.Add(new RandomElement { chance = 0.2f, minCount = 1, maxCount = 1, obj = health.gameObject });
 			Load<DropData>("DropGoldy").dropList.Add(new RandomElement { chance = 1f, minCount = 5, maxCount = 5, obj = coin });

@@ -157,8 +157,10 @@ namespace Host
 			dialog.grid = Build.Child(g, "Items").transform;
 			for (int i = 0; i < 6; i++) Build.Child(dialog.grid.gameObject, i.ToString("00"));
 			dialog.template = Build.Marker(g, "ItemTemplate");
+			dialog.template.AddComponent<UISprite>();
 			Build.Label(dialog.template, "Count");
 			dialog.sprite2dTemplate = Build.Marker(g, "Sprite2dTemplate");
+			dialog.sprite2dTemplate.AddComponent<UI2DSprite>();
 			Build.Label(dialog.sprite2dTemplate, "Count");
 			dialog.starTemplate = Build.Marker(g, "Stars").AddComponent<DiscreteBar>();
 			dialog.starTemplate.barElements = new GameObject[0];

@@ -105,12 +105,26 @@ namespace Game.Tests
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
 		[InlineData(2, "Oracle")]
-		public void EachHeroFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
+		public void EachHeroChosenInTheCharacterMenuFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
 		{
 			Launch();
-			CharacterManager.SelectCharacter(CharacterManager.GetCharacter(hero));
-			CharacterManager.SelectSkin(Array.Find(CharacterManager.GetAllSkin(), s => s.charId == hero));
-			Assert.Contains("menu: InGameMenu", PlayStage0());
+			Store.AddGem(500);
+			Do("tap CharacterPanel/BtnCharacter");
+			Do("wait 2");
+			Do("tap " + CharacterManager.GetCharacter(hero).id.ToString("00") + "." + CharacterManager.GetCharacter(hero).name + "/Btn");
+			Do("wait 1");
+			if (hero > 0)
+			{
+				Do("tap Character/BtnBuy");
+				Do("tap BtnYes");
+				Do("wait 1");
+			}
+			Do("tap Character/BtnPlay");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(hero, CharacterManager.selectedCharacter.id);
 			Assert.Contains("hero " + prefab + "(Clone) x=0.0", Do("field"));
 			bool combo = false, skill = false, waves = false;
 			string end = FightToTheEnd(s =>
@@ -181,10 +195,15 @@ namespace Game.Tests
 			Assert.Contains("WinDialog(Clone)/ExpLabel: " + exp + "/100", end);
 			Assert.Contains("HighScore/Label: High score!", end);
 			Assert.Equal(coins, Store.GetBalance("currency_coin"));
+			Assert.Contains("WinDialog(Clone)/Gems: " + RecordMonitor.gemCollected, end);
+			Assert.NotEmpty(RecordMonitor.record.collectedItems);
+			foreach (var item in RecordMonitor.record.collectedItems)
+				Assert.Equal((int)item.Value, Store.GetBalance(item.Key));
 			Assert.Equal(exp, CharacterManager.GetExp(CharacterManager.selectedCharacter));
 			Assert.Equal(score, (int)PlayerDataManager.Instance.totalRecord.score);
 			Assert.True(StageManager.IsUnlocked(1));
-			Assert.True(MissionManager.Instance != null);
+			Do("wait 2");
+			Assert.Equal(RecordMonitor.record.totalZombiesKilled, Convert.ToInt32(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 0")[0]["progress"]));
 
 			Do("tap BtnDouble");
 			Do("wait 2");
