@@ -140,6 +140,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithTheTouchSchemeTheHeroWalksWhileHeldStrikesOnATapAndJumpsOnATapAbove()
+		{
+			Launch();
+			Do("tap SidePanel/BtnOption");
+			Do("tap ToggleTouch");
+			Do("tap Options(Clone)/BtnClose");
+			Assert.Contains("button UI Root/Touch(Clone)/MainInput", PlayStage0());
+			Transform hero = GameController.Instance.player.transform;
+			Do("press MainInput 100 100");
+			Do("wait 1");
+			Do("release MainInput 100 100");
+			Assert.True(hero.position.x < -2f);
+			Do("tap MainInput 900 100");
+			Assert.Contains("attack", Do("field").Split('\n')[0]);
+			Do("wait 1");
+			Do("tap MainInput 900 600");
+			Do("wait 0.1");
+			Assert.True(hero.position.y > 0.5f);
+		}
+
+		[Fact]
 		public void PauseStopsTheGameResumeGoesOnAndEndingFromThePauseMenuLoses()
 		{
 			Launch();
