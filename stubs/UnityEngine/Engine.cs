@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		public const float FrameLength = 1f / 30f;
 		internal const float Epsilon = 1e-5f;
-		public static event Action OnFixedStep, OnFrame;
+		public static event Action OnFixedStep, OnFrame, OnReset;
 		public static bool QuitRequested;
 		internal static readonly object NoArg = new object();
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -293,9 +293,13 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			List<GameObject> all = Live();
-			all.Reverse();
-			foreach (GameObject g in all) if ((object)g.transform.parent == null) DestroyNow(g);
+			// OnDisable/OnDestroy handlers may build new objects while the old ones go: repeat until none is left.
+			int passes = 0;
+			for (List<GameObject> all = Live(); all.Count > 0 && passes++ < 10; all = Live())
+			{
+				all.Reverse();
+				foreach (GameObject g in all) if ((object)g.transform.parent == null || g.transform.parent.gameObject.destroyed) DestroyNow(g);
+			}
 			objects.RemoveAll(g => g.destroyed);
 			live.Clear();
 			pendingStart.Clear();
@@ -308,6 +312,7 @@ namespace UnityEngine
 			Application.Reset();
 			Random.InitState(Random.seed0);
 			Input.Reset();
+			if (OnReset != null) OnReset();
 		}
 	}
 
