@@ -29,9 +29,10 @@ namespace Game.Tests
 			Engine.Reset();
 			SQLite.Close();
 			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			// The stage caches are static: a fresh process starts without them.
+			// The stage caches and the queue of data file queries are static: a fresh process starts without them.
 			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			StageManager.RefreshAllCache();
+			((System.Collections.Generic.Queue<System.Collections.IEnumerator>)typeof(SQLite).GetField("queryQueue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
 			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
