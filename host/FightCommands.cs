@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The fight as a player sees it ("field": the hero, the zombies and the pick-ups with where they stand) and "repeat N COMMAND[; COMMAND...]" for keeping at the buttons.
+	// The fight as a player sees it ("field": the hero, the zombies, the villagers and the pick-ups with where they stand) and "repeat N COMMAND[; COMMAND...]" for keeping at the buttons.
 	public static partial class Commands
 	{
 		static readonly bool fightCommands = Add("field", Field) && Add("repeat", Repeat);
@@ -13,7 +13,7 @@ namespace Host
 		{
 			StringBuilder b = new StringBuilder();
 			foreach (DefaultBehavior d in Object.FindObjectsOfType<DefaultBehavior>())
-				b.Append(b.Length > 0 ? "\n" : "").Append(d is PlayerBehavior ? "hero " : "zombie ").Append(d.name)
+				b.Append(b.Length > 0 ? "\n" : "").Append(d is PlayerBehavior ? "hero " : d is Zombie ? "zombie " : "npc ").Append(d.name)
 					.Append(" x=").Append(d.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture))
 					.Append(" y=").Append(d.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture))
 					.Append(" hp=").Append(Mathf.CeilToInt(d.target.CurrentHealth)).Append(" ").Append(State(d));

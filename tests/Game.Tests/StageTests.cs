@@ -132,7 +132,7 @@ namespace Game.Tests
 			{
 				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
-				waves |= s.Contains("Waves: 5/5 waves");
+				waves |= s.Contains("Progress: 5/5 waves");
 			});
 			Assert.True(combo && skill && waves);
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
@@ -159,6 +159,24 @@ namespace Game.Tests
 			Do("tap MainInput 900 600");
 			Do("wait 0.1");
 			Assert.True(hero.position.y > 0.5f);
+		}
+
+		[Theory]
+		[InlineData(1, "Villager")]
+		[InlineData(2, "")]
+		[InlineData(3, "")]
+		public void TheOtherShippedStagesStartWithTheirModesProgressOnTheHUD(int stage, string npc)
+		{
+			Launch();
+			for (int i = 1; i <= stage; i++) PlayerDataManager.Instance.UnlockStage(i);
+			Do("tap BtnLevelSelect");
+			for (int i = 0; i < stage; i++) Do("tap LevelSelect(Clone)/BtnNext");
+			Assert.Contains("stageName: " + StageManager.GetStage(stage).name, Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 6");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Contains(GameController.Instance.completionString, Do("screen"));
+			if (npc.Length > 0) Assert.Contains("npc " + npc, Do("field"));
 		}
 
 		[Fact]
