@@ -26,6 +26,7 @@ namespace Host
 		{
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
 			SkinEffects(app);
+			Build.Child<GUIText>(app, "GameTimer").gameObject.AddComponent<GameTimer>();
 		}
 
 		static UISlider Slider(GameObject parent, string name)
