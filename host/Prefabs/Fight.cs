@@ -11,7 +11,7 @@ namespace Host
 		static T Load<T>(string path) where T : Object { return Resources.Load<T>(path); }
 
 		// A clip: "name length [loop] [Event@time...]".
-		static AnimationClip Clip(string spec)
+		static AnimationClip AnimClip(string spec)
 		{
 			string[] p = spec.Split(' ');
 			AnimationClip clip = new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture) };
@@ -33,7 +33,7 @@ namespace Host
 			AnimatorControllerLayer layer = new AnimatorControllerLayer();
 			foreach (string spec in states)
 			{
-				AnimatorState state = new AnimatorState { name = spec.Split(' ')[0], motion = Clip(spec) };
+				AnimatorState state = new AnimatorState { name = spec.Split(' ')[0], motion = AnimClip(spec) };
 				int next = spec.IndexOf('>');
 				if (next >= 0) state.transitions.Add(new AnimatorStateTransition { destinationState = spec.Substring(next + 1), hasExitTime = true });
 				layer.states.Add(state);
@@ -124,11 +124,10 @@ namespace Host
 		{
 			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
 			RuntimeAnimatorController hoplite = Controller("Hoplite", moves);
-			RuntimeAnimatorController archer = Controller("Archer", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
-			RuntimeAnimatorController oracle = Controller("Oracle", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
+			RuntimeAnimatorController caster = Controller("Caster", new List<string>(moves) { "skill 0.6 ConfirmSkill@0.3 >idle" }.ToArray());
 			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
-			Skin("ArcherAnimator", archer); Skin("ArcherMoonAnimator", archer);
-			Skin("OracleAnimator", oracle); Skin("OracleSkyAnimator", oracle);
+			Skin("ArcherAnimator", caster); Skin("ArcherMoonAnimator", caster);
+			Skin("OracleAnimator", caster); Skin("OracleSkyAnimator", caster);
 
 			PlayerBehavior leon = Hero("Hoplite", hoplite);
 			Weapon<BasicWeapon>(leon, 1.6f, 0.2f).maxHit = 3;
@@ -140,7 +139,7 @@ namespace Host
 			fall.minRatio = 0.5f;
 			fall.maxRatio = 1f;
 
-			PlayerBehavior ariadne = Hero("Archer", archer);
+			PlayerBehavior ariadne = Hero("Archer", caster);
 			BowWeapon bow = Weapon<BowWeapon>(ariadne, 6f, 0.3f);
 			bow.origin = bow.start;
 			bow.projectile = Projectile<BasicProjectile>("Arrow", 12f, 0.1f);
@@ -154,7 +153,7 @@ namespace Host
 			rain.minRatio = 0.5f;
 			rain.maxRatio = 1f;
 
-			PlayerBehavior zoe = Hero("Oracle", oracle);
+			PlayerBehavior zoe = Hero("Oracle", caster);
 			FireBallWeapon fire = Weapon<FireBallWeapon>(zoe, 6f, 0.4f);
 			fire.startMelee = fire.start;
 			fire.endMelee = Point(zoe.gameObject, "endMelee", 1f, 0.8f);
@@ -177,13 +176,6 @@ namespace Host
 			meteors.minRatio = 0.5f;
 			meteors.maxRatio = 1f;
 			meteors.ambient = meteors.unlit = Color.black;
-		}
-
-		static string[] Append(string[] a, params string[] b)
-		{
-			List<string> l = new List<string>(a);
-			l.AddRange(b);
-			return l.ToArray();
 		}
 
 		static PlayerBehavior Hero(string name, RuntimeAnimatorController controller)
