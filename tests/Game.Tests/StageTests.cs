@@ -40,8 +40,8 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			string screen = "";
 			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
-			Do("tap News(Clone)/BtnClose");
 			Assert.Contains("menu: MainMenu", screen);
+			for (int i = 0; i < 10 && Do("screen").Contains("News(Clone)/BtnClose"); i++) Do("tap News(Clone)/BtnClose");
 		}
 
 		static string Do(string line) { return Commands.Execute(line); }
@@ -180,7 +180,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PauseStopsTheGameResumeGoesOnAndEndingFromThePauseMenuLoses()
+		public void PauseStopsTheGameResumeOrTheBackKeyGoesOnAndEndingFromThePauseMenuLoses()
 		{
 			Launch();
 			PlayStage0();
@@ -194,6 +194,10 @@ namespace Game.Tests
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Assert.Contains("hero Hoplite(Clone)", Do("field"));
 			Assert.Equal(1f, Time.timeScale);
+			Do("key escape");
+			Assert.Contains("menu: PauseMenu", Do("screen"));
+			Do("key escape");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Do("tap BtnPause");
 			Do("tap BtnEnd");
 			Do("wait 3");
