@@ -133,6 +133,7 @@ namespace Host
 			dialog.levelUpEffect = Build.Marker(g, "LevelUp");
 			dialog.gemRewardLabel = Build.Marker(g, "GemReward");
 			Build.Label(dialog.gemRewardLabel, "Label");
+			dialog.gemRewardLabel.AddComponent<TweenScale>().from = Vector3.zero;
 			dialog.levelGlow = Build.Child<ParticleSystem>(g, "LevelGlow");
 			dialog.expSlider = Build.Child<UISlider>(g, "Exp");
 			dialog.expLabel = Build.Label(g, "ExpLabel");

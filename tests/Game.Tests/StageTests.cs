@@ -256,6 +256,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARunThatCompletesALevelShowsTheLevelUpAndPaysItsGems()
+		{
+			Launch();
+			CharacterManager.AddExp(0, 90);
+			PlayStage0();
+			string end = FightToTheEnd();
+			Assert.Contains("WinDialog(Clone)/Level: 2", end);
+			Assert.Contains("GemReward/Label: +5", end);
+			Assert.Equal(1, CharacterManager.GetLevel(CharacterManager.selectedCharacter));
+			Assert.Equal(90 + RecordMonitor.expGained - 100, CharacterManager.GetExp(CharacterManager.selectedCharacter));
+			Assert.Equal(5 + RecordMonitor.gemCollected, Store.gem);
+		}
+
+		[Fact]
 		public void RetryAndNextOpenTheLevelSelectAndMainGoesBackToTheMainMenu()
 		{
 			Launch();
