@@ -105,6 +105,7 @@ namespace Host
 			Effect("Effects/PlayerSpawn");
 			Effect("Effects/Zap", 0.5f);
 			Build.Label(Effect("Effects/Warning", 5f), "Label", "Final wave!");
+			Effect("Effects/ZombieDebris").AddComponent<Rigidbody2D>();
 
 			BuildHeroes();
 			BuildZombies();

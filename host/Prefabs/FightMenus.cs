@@ -27,6 +27,7 @@ namespace Host
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
 			SkinEffects(app);
 			Build.Child<GUIText>(app, "GameTimer").gameObject.AddComponent<GameTimer>();
+			app.GetComponentInChildren<BlessingManager>().zombieDebrisPrefab = "Effects/ZombieDebris";
 		}
 
 		static UISlider Slider(GameObject parent, string name)

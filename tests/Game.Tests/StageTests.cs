@@ -180,6 +180,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ZeusAndPoseidonButtonsSpendATokenAndStrikeTheZombies()
+		{
+			Launch();
+			Store.Give("blessing_zeus", 1);
+			Store.Give("blessing_poseidon", 1);
+			string screen = PlayStage0();
+			Assert.Contains("ZeusBtn/Count: 1", screen);
+			Assert.DoesNotContain("ZeusBtn (disabled)", screen);
+			Do("tap ZeusBtn");
+			Do("wait 2");
+			Assert.Equal(0, Store.GetBalance("blessing_zeus"));
+			Assert.True(RecordMonitor.record.totalZombiesKilled > 0);
+			Assert.Contains("ZeusBtn (disabled)", Do("screen"));
+			Do("wait 5");
+			int zombies = Zombie.zombies.Count;
+			Do("tap PoseidonBtn");
+			Do("wait 2");
+			Assert.Equal(0, Store.GetBalance("blessing_poseidon"));
+			Assert.True(Zombie.zombies.Count < zombies);
+		}
+
+		[Fact]
 		public void PauseStopsTheGameResumeOrTheBackKeyGoesOnAndEndingFromThePauseMenuLoses()
 		{
 			Launch();
