@@ -11,7 +11,7 @@ namespace Host
 		static T Load<T>(string path) where T : Object { return Resources.Load<T>(path); }
 
 		// A clip: "name length [loop] [Event@time...]".
-		static AnimationClip Clip(string spec)
+		static AnimationClip AnimClip(string spec)
 		{
 			string[] p = spec.Split(' ');
 			AnimationClip clip = new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture) };
@@ -33,7 +33,7 @@ namespace Host
 			AnimatorControllerLayer layer = new AnimatorControllerLayer();
 			foreach (string spec in states)
 			{
-				AnimatorState state = new AnimatorState { name = spec.Split(' ')[0], motion = Clip(spec) };
+				AnimatorState state = new AnimatorState { name = spec.Split(' ')[0], motion = AnimClip(spec) };
 				int next = spec.IndexOf('>');
 				if (next >= 0) state.transitions.Add(new AnimatorStateTransition { destinationState = spec.Substring(next + 1), hasExitTime = true });
 				layer.states.Add(state);
@@ -105,6 +105,7 @@ namespace Host
 			Effect("Effects/PlayerSpawn");
 			Effect("Effects/Zap", 0.5f);
 			Build.Label(Effect("Effects/Warning", 5f), "Label", "Final wave!");
+			Effect("Effects/ZombieDebris").AddComponent<Rigidbody2D>();
 
 			BuildHeroes();
 			BuildZombies();
@@ -123,26 +124,23 @@ namespace Host
 		static void BuildHeroes()
 		{
 			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
-			RuntimeAnimatorController hoplite = Controller("Hoplite", Append(moves, "skill_start 0.3 ConfirmSkill@0.3 >skill_air", "skill_air 0.5 ConfirmSkill@0.5", "skill_end 0.3 ConfirmSkill@0.3 >idle"));
-			RuntimeAnimatorController archer = Controller("Archer", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
-			RuntimeAnimatorController oracle = Controller("Oracle", Append(moves, "skill 0.6 ConfirmSkill@0.3 >idle"));
+			RuntimeAnimatorController hoplite = Controller("Hoplite", moves);
+			RuntimeAnimatorController caster = Controller("Caster", new List<string>(moves) { "skill 0.6 ConfirmSkill@0.3 >idle" }.ToArray());
 			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
-			Skin("ArcherAnimator", archer); Skin("ArcherMoonAnimator", archer);
-			Skin("OracleAnimator", oracle); Skin("OracleSkyAnimator", oracle);
+			Skin("ArcherAnimator", caster); Skin("ArcherMoonAnimator", caster);
+			Skin("OracleAnimator", caster); Skin("OracleSkyAnimator", caster);
 
 			PlayerBehavior leon = Hero("Hoplite", hoplite);
 			Weapon<BasicWeapon>(leon, 1.6f, 0.2f).maxHit = 3;
-			RipOff rip = Skill<RipOff>(leon, 10f);
-			rip.jumpHeight = 3f;
-			rip.jumpDuration = 0.4f;
-			rip.attackDuration = 0.3f;
-			rip.minX = -8f;
-			rip.maxX = 8f;
-			rip.minRatio = 0.5f;
-			rip.maxRatio = 1f;
-			rip.ambient = rip.unlit = Color.black;
+			Skyfall fall = Skill<Skyfall>(leon, 10f);
+			fall.flyTo = new Vector3(0f, 5f, 0f);
+			fall.flyTime = 0.5f;
+			fall.stompSpeed = 15f;
+			fall.stompForce = 5f;
+			fall.minRatio = 0.5f;
+			fall.maxRatio = 1f;
 
-			PlayerBehavior ariadne = Hero("Archer", archer);
+			PlayerBehavior ariadne = Hero("Archer", caster);
 			BowWeapon bow = Weapon<BowWeapon>(ariadne, 6f, 0.3f);
 			bow.origin = bow.start;
 			bow.projectile = Projectile<BasicProjectile>("Arrow", 12f, 0.1f);
@@ -156,7 +154,7 @@ namespace Host
 			rain.minRatio = 0.5f;
 			rain.maxRatio = 1f;
 
-			PlayerBehavior zoe = Hero("Oracle", oracle);
+			PlayerBehavior zoe = Hero("Oracle", caster);
 			FireBallWeapon fire = Weapon<FireBallWeapon>(zoe, 6f, 0.4f);
 			fire.startMelee = fire.start;
 			fire.endMelee = Point(zoe.gameObject, "endMelee", 1f, 0.8f);
@@ -179,13 +177,6 @@ namespace Host
 			meteors.minRatio = 0.5f;
 			meteors.maxRatio = 1f;
 			meteors.ambient = meteors.unlit = Color.black;
-		}
-
-		static string[] Append(string[] a, params string[] b)
-		{
-			List<string> l = new List<string>(a);
-			l.AddRange(b);
-			return l.ToArray();
 		}
 
 		static PlayerBehavior Hero(string name, RuntimeAnimatorController controller)
@@ -255,13 +246,41 @@ namespace Host
 			coin.GetComponent<Coin>().value = 5;
 			Health health = PickUp<Health>("HealthPickUp");
 			health.healPercent = 0.2f;
+			GameObject gem = PickUp<GemPickUp>("Gem").gameObject;
+			VirtualItemPickUp zeus = PickUp<VirtualItemPickUp>("Zeus");
+			zeus.storeId = "blessing_zeus";
 			DropData drops = Load<DropData>("DropZombie");
+			drops.dropList.Add(new RandomElement { chance = 0.1f, minCount = 1, maxCount = 1, obj = gem });
+			drops.dropList.Add(new RandomElement { chance = 0.1f, minCount = 1, maxCount = 1, obj = zeus.gameObject });
 			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 2, obj = coin });
 			drops.dropList.Add(new RandomElement { chance = 0.2f, minCount = 1, maxCount = 1, obj = health.gameObject });
 			Load<DropData>("DropGoldy").dropList.Add(new RandomElement { chance = 1f, minCount = 5, maxCount = 5, obj = coin });
 
 			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
 			Waves("WavesNormalFinal", "0:1,0:1,1:2");
+			Waves("WavesDefend", "0:0", "0:0,1:2");
+			Waves("WavesDefendFinal", "0:1,1:2");
+			Waves("WavesTimed", "0:0,2:3", "0:0,0:1");
+			Waves("WavesBoss", "0:0", "0:1");
+			Waves("WavesBossFinal", "3:4");
+			DropData boss = Build.Asset("DropBoss", ScriptableObject.CreateInstance<DropData>());
+			boss.dropList = new List<RandomElement> { new RandomElement { chance = 1f, minCount = 10, maxCount = 10, obj = coin } };
+			foreach (string name in new[] { "Graveyard", "GraveyardLow" })
+			{
+				StageDisplayData display = Build.Asset(name, (StageDisplayData)Object.Instantiate(Load<StageDisplayData>("Forest")));
+				display.name = "Graveyard";
+			}
+
+			// The villagers a Defend stage asks its hero to keep alive.
+			RuntimeAnimatorController villager = Controller("Villager", "idle 1 loop", "walk 1 loop", "dead 1", "lost 1", "win 1");
+			GameObject v = Build.Resource("Villager");
+			v.tag = "Player";
+			v.layer = PlayerLayer;
+			Body<DefaultBehavior, Targetable>(v, villager, 50f, 0f, 2f).characterType = CharacterType.Human;
+			VillagerControl control = v.AddComponent<VillagerControl>();
+			control.reactionTime = 0.5f;
+			control.xMin = -6f;
+			control.xMax = 6f;
 		}
 
 		static P PickUp<P>(string name) where P : PickUp

@@ -25,6 +25,9 @@ namespace Host
 		static void FightObjects(GameObject app)
 		{
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
+			SkinEffects(app);
+			Build.Child<GUIText>(app, "GameTimer").gameObject.AddComponent<GameTimer>();
+			app.GetComponentInChildren<BlessingManager>().zombieDebrisPrefab = "Effects/ZombieDebris";
 		}
 
 		static UISlider Slider(GameObject parent, string name)
@@ -39,8 +42,8 @@ namespace Host
 			InGameMenu hud = Build.Menu<InGameMenu>(group, "InGameMenu");
 			GameObject h = hud.gameObject;
 			hud.coinLabel = Build.Label(h, "Coins", "0");
-			hud.killBar = Slider(h, "WaveBar");
-			hud.killLabel = Build.Label(h, "Waves");
+			hud.killBar = Slider(h, "ProgressBar");
+			hud.killLabel = Build.Label(h, "Progress");
 			hud.charIcon = Build.Child<UI2DSprite>(h, "CharIcon");
 			hud.relicIcons = new[] { Build.Child<UI2DSprite>(h, "Relic1"), Build.Child<UI2DSprite>(h, "Relic2") };
 			hud.playerLevel = Build.Label(h, "Level");
@@ -131,6 +134,7 @@ namespace Host
 			dialog.levelUpEffect = Build.Marker(g, "LevelUp");
 			dialog.gemRewardLabel = Build.Marker(g, "GemReward");
 			Build.Label(dialog.gemRewardLabel, "Label");
+			dialog.gemRewardLabel.AddComponent<TweenScale>().from = Vector3.zero;
 			dialog.levelGlow = Build.Child<ParticleSystem>(g, "LevelGlow");
 			dialog.expSlider = Build.Child<UISlider>(g, "Exp");
 			dialog.expLabel = Build.Label(g, "ExpLabel");
@@ -156,8 +160,10 @@ namespace Host
 			dialog.grid = Build.Child(g, "Items").transform;
 			for (int i = 0; i < 6; i++) Build.Child(dialog.grid.gameObject, i.ToString("00"));
 			dialog.template = Build.Marker(g, "ItemTemplate");
+			dialog.template.AddComponent<UISprite>();
 			Build.Label(dialog.template, "Count");
 			dialog.sprite2dTemplate = Build.Marker(g, "Sprite2dTemplate");
+			dialog.sprite2dTemplate.AddComponent<UI2DSprite>();
 			Build.Label(dialog.sprite2dTemplate, "Count");
 			dialog.starTemplate = Build.Marker(g, "Stars").AddComponent<DiscreteBar>();
 			dialog.starTemplate.barElements = new GameObject[0];

@@ -29,9 +29,10 @@ namespace Game.Tests
 			Engine.Reset();
 			SQLite.Close();
 			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			// The stage caches are static: a fresh process starts without them.
+			// The stage caches and the queue of data file queries are static: a fresh process starts without them.
 			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			StageManager.RefreshAllCache();
+			((System.Collections.Generic.Queue<System.Collections.IEnumerator>)typeof(SQLite).GetField("queryQueue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
 			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
@@ -39,8 +40,8 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			string screen = "";
 			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
-			Do("tap News(Clone)/BtnClose");
 			Assert.Contains("menu: MainMenu", screen);
+			for (int i = 0; i < 10 && Do("screen").Contains("News(Clone)/BtnClose"); i++) Do("tap News(Clone)/BtnClose");
 		}
 
 		static string Do(string line) { return Commands.Execute(line); }
@@ -105,19 +106,33 @@ namespace Game.Tests
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
 		[InlineData(2, "Oracle")]
-		public void EachHeroFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
+		public void EachHeroChosenInTheCharacterMenuFightsTheWavesWithTheButtonsAndWinsStage0(int hero, string prefab)
 		{
 			Launch();
-			CharacterManager.SelectCharacter(CharacterManager.GetCharacter(hero));
-			CharacterManager.SelectSkin(Array.Find(CharacterManager.GetAllSkin(), s => s.charId == hero));
-			Assert.Contains("menu: InGameMenu", PlayStage0());
+			Store.AddGem(500);
+			Do("tap CharacterPanel/BtnCharacter");
+			Do("wait 2");
+			Do("tap " + CharacterManager.GetCharacter(hero).id.ToString("00") + "." + CharacterManager.GetCharacter(hero).name + "/Btn");
+			Do("wait 1");
+			if (hero > 0)
+			{
+				Do("tap Character/BtnBuy");
+				Do("tap BtnYes");
+				Do("wait 1");
+			}
+			Do("tap Character/BtnPlay");
+			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(hero, CharacterManager.selectedCharacter.id);
 			Assert.Contains("hero " + prefab + "(Clone) x=0.0", Do("field"));
 			bool combo = false, skill = false, waves = false;
 			string end = FightToTheEnd(s =>
 			{
 				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
-				waves |= s.Contains("Waves: 5/5 waves");
+				waves |= s.Contains("Progress: 5/5 waves");
 			});
 			Assert.True(combo && skill && waves);
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
@@ -126,7 +141,68 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PauseStopsTheGameResumeGoesOnAndEndingFromThePauseMenuLoses()
+		public void WithTheTouchSchemeTheHeroWalksWhileHeldStrikesOnATapAndJumpsOnATapAbove()
+		{
+			Launch();
+			Do("tap SidePanel/BtnOption");
+			Do("tap ToggleTouch");
+			Do("tap Options(Clone)/BtnClose");
+			Assert.Contains("button UI Root/Touch(Clone)/MainInput", PlayStage0());
+			Transform hero = GameController.Instance.player.transform;
+			Do("press MainInput 100 100");
+			Do("wait 1");
+			Do("release MainInput 100 100");
+			Assert.True(hero.position.x < -2f);
+			Do("tap MainInput 900 100");
+			Assert.Contains("attack", Do("field").Split('\n')[0]);
+			Do("wait 1");
+			Do("tap MainInput 900 600");
+			Do("wait 0.1");
+			Assert.True(hero.position.y > 0.5f);
+		}
+
+		[Theory]
+		[InlineData(1, "Villager")]
+		[InlineData(2, "")]
+		[InlineData(3, "")]
+		public void TheOtherShippedStagesStartWithTheirModesProgressOnTheHUD(int stage, string npc)
+		{
+			Launch();
+			for (int i = 1; i <= stage; i++) PlayerDataManager.Instance.UnlockStage(i);
+			Do("tap BtnLevelSelect");
+			for (int i = 0; i < stage; i++) Do("tap LevelSelect(Clone)/BtnNext");
+			Assert.Contains("stageName: " + StageManager.GetStage(stage).name, Do("screen"));
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 6");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Contains(GameController.Instance.completionString, Do("screen"));
+			if (npc.Length > 0) Assert.Contains("npc " + npc, Do("field"));
+		}
+
+		[Fact]
+		public void ZeusAndPoseidonButtonsSpendATokenAndStrikeTheZombies()
+		{
+			Launch();
+			Store.Give("blessing_zeus", 1);
+			Store.Give("blessing_poseidon", 1);
+			string screen = PlayStage0();
+			Assert.Contains("ZeusBtn/Count: 1", screen);
+			Assert.DoesNotContain("ZeusBtn (disabled)", screen);
+			Do("tap ZeusBtn");
+			Do("wait 2");
+			Assert.Equal(0, Store.GetBalance("blessing_zeus"));
+			Assert.True(RecordMonitor.record.totalZombiesKilled > 0);
+			Assert.Contains("ZeusBtn (disabled)", Do("screen"));
+			Do("wait 5");
+			int zombies = Zombie.zombies.Count;
+			Do("tap PoseidonBtn");
+			Do("wait 2");
+			Assert.Equal(0, Store.GetBalance("blessing_poseidon"));
+			Assert.True(Zombie.zombies.Count < zombies);
+		}
+
+		[Fact]
+		public void PauseStopsTheGameResumeOrTheBackKeyGoesOnAndEndingFromThePauseMenuLoses()
 		{
 			Launch();
 			PlayStage0();
@@ -140,6 +216,10 @@ namespace Game.Tests
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Assert.Contains("hero Hoplite(Clone)", Do("field"));
 			Assert.Equal(1f, Time.timeScale);
+			Do("key escape");
+			Assert.Contains("menu: PauseMenu", Do("screen"));
+			Do("key escape");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Do("tap BtnPause");
 			Do("tap BtnEnd");
 			Do("wait 3");
@@ -181,15 +261,34 @@ namespace Game.Tests
 			Assert.Contains("WinDialog(Clone)/ExpLabel: " + exp + "/100", end);
 			Assert.Contains("HighScore/Label: High score!", end);
 			Assert.Equal(coins, Store.GetBalance("currency_coin"));
+			Assert.Contains("WinDialog(Clone)/Gems: " + RecordMonitor.gemCollected, end);
+			Assert.NotEmpty(RecordMonitor.record.collectedItems);
+			foreach (var item in RecordMonitor.record.collectedItems)
+				Assert.Equal((int)item.Value, Store.GetBalance(item.Key));
 			Assert.Equal(exp, CharacterManager.GetExp(CharacterManager.selectedCharacter));
 			Assert.Equal(score, (int)PlayerDataManager.Instance.totalRecord.score);
 			Assert.True(StageManager.IsUnlocked(1));
-			Assert.True(MissionManager.Instance != null);
+			Do("wait 2");
+			Assert.Equal(RecordMonitor.record.totalZombiesKilled, Convert.ToInt32(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 0")[0]["progress"]));
 
 			Do("tap BtnDouble");
 			Do("wait 2");
 			Assert.Equal(2 * coins, Store.GetBalance("currency_coin"));
 			Assert.Contains("WinDialog(Clone)/Coins: " + (2 * coins).ToString("#,0"), Do("screen"));
+		}
+
+		[Fact]
+		public void ARunThatCompletesALevelShowsTheLevelUpAndPaysItsGems()
+		{
+			Launch();
+			CharacterManager.AddExp(0, 90);
+			PlayStage0();
+			string end = FightToTheEnd();
+			Assert.Contains("WinDialog(Clone)/Level: 2", end);
+			Assert.Contains("GemReward/Label: +5", end);
+			Assert.Equal(1, CharacterManager.GetLevel(CharacterManager.selectedCharacter));
+			Assert.Equal(90 + RecordMonitor.expGained - 100, CharacterManager.GetExp(CharacterManager.selectedCharacter));
+			Assert.Equal(5 + RecordMonitor.gemCollected, Store.gem);
 		}
 
 		[Fact]
