@@ -102,6 +102,18 @@ namespace Game.Tests
 			Assert.Contains("menu: MainMenu", screen);
 		}
 
+		[Fact]
+		public void BeforeTheFirstRunTutorialIsDoneTheLevelSelectButtonPlaysStage0AtOnce()
+		{
+			Launch(true);
+			Do("tap BtnLevelSelect");
+			Do("wait 4");
+			string screen = Do("screen");
+			Assert.Contains("menu: InGameMenu", screen);
+			Assert.DoesNotContain("LevelSelect(Clone)", screen);
+			Assert.Equal(0, StageManager.playedStage.id);
+		}
+
 		[Theory]
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
