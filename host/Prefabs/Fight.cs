@@ -106,6 +106,7 @@ namespace Host
 			Effect("Effects/Zap", 0.5f);
 			Build.Label(Effect("Effects/Warning", 5f), "Label", "Final wave!");
 			Effect("Effects/ZombieDebris").AddComponent<Rigidbody2D>();
+			Effect("Effects/Hades", 2f);
 
 			BuildHeroes();
 			BuildZombies();

@@ -27,7 +27,9 @@ namespace Host
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
 			SkinEffects(app);
 			Build.Child<GUIText>(app, "GameTimer").gameObject.AddComponent<GameTimer>();
-			app.GetComponentInChildren<BlessingManager>().zombieDebrisPrefab = "Effects/ZombieDebris";
+			BlessingManager blessings = app.GetComponentInChildren<BlessingManager>();
+			blessings.zombieDebrisPrefab = "Effects/ZombieDebris";
+			blessings.hadesCharacter = "Effects/Hades";
 		}
 
 		static UISlider Slider(GameObject parent, string name)

@@ -241,7 +241,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADeadHeroIsOfferedARevivalBeforeEndThenSkippingLoses()
+		public void ADeadHeroIsRevivedFreeThenByHadesThenSkippingLoses()
 		{
 			Launch();
 			StageGenerator.Instance.freeReviveChance = 1f;
@@ -255,7 +255,12 @@ namespace Game.Tests
 
 			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
 			Assert.DoesNotContain("BtnFree", screen);
-			Assert.Contains("/Dialog/BtnSkip", screen);
+			Do("tap Dialog/BtnHades");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(1, (int)((BasicGame)GameController.Instance).reviveCounter);
+
+			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Assert.Contains("BtnHades/Price: 2", screen);
 			Do("tap Dialog/BtnSkip");
 			Do("wait 3");
 			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
