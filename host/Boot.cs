@@ -41,6 +41,7 @@ namespace Host
 			BuildNewsDetail();
 			BuildMenuGroups();
 			RegisterScenes();
+			BuildModes();
 		}
 	}
 }
