@@ -259,8 +259,6 @@ namespace Host
 
 			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
 			Waves("WavesNormalFinal", "0:1,0:1,1:2");
-			Waves("WavesDefend", "0:0", "0:0,1:2");
-			Waves("WavesDefendFinal", "0:1,1:2");
 			Waves("WavesTimed", "0:0,2:3", "0:0,0:1");
 			Waves("WavesBoss", "0:0", "0:1");
 			Waves("WavesBossFinal", "3:4");
@@ -271,17 +269,6 @@ namespace Host
 				StageDisplayData display = Build.Asset(name, (StageDisplayData)Object.Instantiate(Load<StageDisplayData>("Forest")));
 				display.name = "Graveyard";
 			}
-
-			// The villagers a Defend stage asks its hero to keep alive.
-			RuntimeAnimatorController villager = Controller("Villager", "idle 1 loop", "walk 1 loop", "dead 1", "lost 1", "win 1");
-			GameObject v = Build.Resource("Villager");
-			v.tag = "Player";
-			v.layer = PlayerLayer;
-			Body<DefaultBehavior, Targetable>(v, villager, 50f, 0f, 2f).characterType = CharacterType.Human;
-			VillagerControl control = v.AddComponent<VillagerControl>();
-			control.reactionTime = 0.5f;
-			control.xMin = -6f;
-			control.xMax = 6f;
 		}
 
 		static P PickUp<P>(string name) where P : PickUp

@@ -44,8 +44,8 @@ namespace Host
 			InGameMenu hud = Build.Menu<InGameMenu>(group, "InGameMenu");
 			GameObject h = hud.gameObject;
 			hud.coinLabel = Build.Label(h, "Coins", "0");
-			hud.killBar = Slider(h, "ProgressBar");
-			hud.killLabel = Build.Label(h, "Progress");
+			hud.killBar = Slider(h, "WaveBar");
+			hud.killLabel = Build.Label(h, "Waves");
 			hud.charIcon = Build.Child<UI2DSprite>(h, "CharIcon");
 			hud.relicIcons = new[] { Build.Child<UI2DSprite>(h, "Relic1"), Build.Child<UI2DSprite>(h, "Relic2") };
 			hud.playerLevel = Build.Label(h, "Level");

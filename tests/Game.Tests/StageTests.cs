@@ -144,7 +144,7 @@ namespace Game.Tests
 			{
 				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
-				waves |= s.Contains("Progress: 5/5 waves");
+				waves |= s.Contains("Waves: 5/5 waves");
 			});
 			Assert.True(combo && skill && waves);
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
