@@ -27,7 +27,9 @@ namespace Host
 			Build.Child<RecordMonitor>(app, "RecordMonitor");
 			SkinEffects(app);
 			Build.Child<GUIText>(app, "GameTimer").gameObject.AddComponent<GameTimer>();
-			app.GetComponentInChildren<BlessingManager>().zombieDebrisPrefab = "Effects/ZombieDebris";
+			BlessingManager blessings = app.GetComponentInChildren<BlessingManager>();
+			blessings.zombieDebrisPrefab = "Effects/ZombieDebris";
+			blessings.hadesCharacter = "Effects/Hades";
 		}
 
 		static UISlider Slider(GameObject parent, string name)
@@ -42,8 +44,8 @@ namespace Host
 			InGameMenu hud = Build.Menu<InGameMenu>(group, "InGameMenu");
 			GameObject h = hud.gameObject;
 			hud.coinLabel = Build.Label(h, "Coins", "0");
-			hud.killBar = Slider(h, "ProgressBar");
-			hud.killLabel = Build.Label(h, "Progress");
+			hud.killBar = Slider(h, "WaveBar");
+			hud.killLabel = Build.Label(h, "Waves");
 			hud.charIcon = Build.Child<UI2DSprite>(h, "CharIcon");
 			hud.relicIcons = new[] { Build.Child<UI2DSprite>(h, "Relic1"), Build.Child<UI2DSprite>(h, "Relic2") };
 			hud.playerLevel = Build.Label(h, "Level");

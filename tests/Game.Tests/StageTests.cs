@@ -102,6 +102,18 @@ namespace Game.Tests
 			Assert.Contains("menu: MainMenu", screen);
 		}
 
+		[Fact]
+		public void BeforeTheFirstRunTutorialIsDoneTheLevelSelectButtonPlaysStage0AtOnce()
+		{
+			Launch(true);
+			Do("tap BtnLevelSelect");
+			Do("wait 4");
+			string screen = Do("screen");
+			Assert.Contains("menu: InGameMenu", screen);
+			Assert.DoesNotContain("LevelSelect(Clone)", screen);
+			Assert.Equal(0, StageManager.playedStage.id);
+		}
+
 		[Theory]
 		[InlineData(0, "Hoplite")]
 		[InlineData(1, "Archer")]
@@ -132,7 +144,7 @@ namespace Game.Tests
 			{
 				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
-				waves |= s.Contains("Progress: 5/5 waves");
+				waves |= s.Contains("Waves: 5/5 waves");
 			});
 			Assert.True(combo && skill && waves);
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
@@ -229,7 +241,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADeadHeroIsOfferedARevivalBeforeEndThenSkippingLoses()
+		public void ADeadHeroIsRevivedFreeThenByHadesThenSkippingLoses()
 		{
 			Launch();
 			StageGenerator.Instance.freeReviveChance = 1f;
@@ -243,7 +255,12 @@ namespace Game.Tests
 
 			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
 			Assert.DoesNotContain("BtnFree", screen);
-			Assert.Contains("/Dialog/BtnSkip", screen);
+			Do("tap Dialog/BtnHades");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(1, (int)((BasicGame)GameController.Instance).reviveCounter);
+
+			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Assert.Contains("BtnHades/Price: 2", screen);
 			Do("tap Dialog/BtnSkip");
 			Do("wait 3");
 			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
