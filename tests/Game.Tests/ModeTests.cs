@@ -71,7 +71,7 @@ namespace Game.Tests
 			Do("wait " + seconds);
 			string screen = Do("screen");
 			Assert.Contains("scene: EndlessScene", screen);
-			Assert.Contains("InGameMenu/Progress: 0/15 souls", screen);
+			Assert.Contains("InGameMenu/Waves: 0/15 souls", screen);
 			Do("tap BtnPause");
 			Do("tap BtnEnd");
 			Do("wait 5");
