@@ -15,32 +15,22 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			Engine.Reset();
-			SQLite.Close();
-			Soomla.CoreEvents.OnRewardGiven = null;
-			Directory.Delete(root, true);
+			HostRun.End(root);
 		}
 
 		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
 		void Launch()
 		{
-			Engine.Reset();
-			SQLite.Close();
-			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			StageManager.RefreshAllCache();
+			HostRun.Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
 			SecurePrefs.SetInt("tutorial_firstrun", 1);
 			SecurePrefs.Save();
-			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			string screen = "";
-			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
-			Do("tap News(Clone)/BtnClose");
-			Assert.Contains("menu: MainMenu", screen);
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
 		}
 
-		static string Do(string line) { return Commands.Execute(line); }
+		static string Do(string line) { return HostRun.Do(line); }
 
 		[Fact]
 		public void ADefendStageIsLostOnceEveryVillagerIsDeadThoughTheHeroLives()

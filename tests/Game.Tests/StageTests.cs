@@ -17,34 +17,22 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			Engine.Reset();
-			SQLite.Close();
-			Soomla.CoreEvents.OnRewardGiven = null;
-			Directory.Delete(root, true);
+			HostRun.End(root);
 		}
 
 		// The start as Program.Main does it, with the intro seen and (unless firstRun) the first-run tutorial done, up to the main menu with the news closed.
 		void Launch(bool firstRun = false)
 		{
-			Engine.Reset();
-			SQLite.Close();
-			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			// The stage caches and the queue of data file queries are static: a fresh process starts without them.
-			typeof(StageManager).GetField("_latestStage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			StageManager.RefreshAllCache();
-			((System.Collections.Generic.Queue<System.Collections.IEnumerator>)typeof(SQLite).GetField("queryQueue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			HostRun.Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
 			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
 			SecurePrefs.Save();
-			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			string screen = "";
-			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
-			Assert.Contains("menu: MainMenu", screen);
-			for (int i = 0; i < 10 && Do("screen").Contains("News(Clone)/BtnClose"); i++) Do("tap News(Clone)/BtnClose");
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
 		}
 
-		static string Do(string line) { return Commands.Execute(line); }
+		static string Do(string line) { return HostRun.Do(line); }
 
 		// Stage 0 from the level select, as the selected hero.
 		static string PlayStage0()

@@ -20,27 +20,20 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			// The game's reward handler, static as the app's lifetime, would outlive this test's controller.
-			Soomla.CoreEvents.OnRewardGiven = null;
-			Engine.Reset();
-			SQLite.Close();
-			Directory.Delete(root, true);
+			HostRun.End(root);
 		}
 
 		// A player's start (as Program.Main does it) on this test's data folder; a second call is a restart, which forgets what was not saved.
 		void Launch(bool introViewed = true)
 		{
-			Engine.Reset();
-			SQLite.Close();
-			// The controller of an earlier start in this process stays subscribed to the SDK's static init event.
-			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			HostRun.Fresh();
 			Reload();
 			if (introViewed)
 			{
 				SecurePrefs.SetInt("intro_viewed", 1);
 				SecurePrefs.Save();
 			}
-			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			HostRun.Launch(root);
 		}
 
 		// The saved prefs as a fresh process would read them.
@@ -51,21 +44,9 @@ namespace Game.Tests
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
-		static string Do(string line) { return Commands.Execute(line); }
+		static string Do(string line) { return HostRun.Do(line); }
 
-		// Runs until the screen shows the main menu with the news popped over it (the title comes after titleDelay).
-		static string ToMainMenu()
-		{
-			string screen = "";
-			for (int i = 0; i < 200 && !(screen = Do("screen")).Contains("News(Clone)"); i++) Do("wait 0.2");
-			Assert.Contains("menu: MainMenu", screen);
-			for (int i = 0; i < 10 && screen.Contains("News(Clone)/BtnClose"); i++)
-			{
-				Do("tap News(Clone)/BtnClose");
-				screen = Do("screen");
-			}
-			return screen;
-		}
+		static string ToMainMenu() { return HostRun.ToMainMenu(); }
 
 		static string Boots()
 		{
