@@ -69,8 +69,8 @@ CREATE TABLE character (id INTEGER NOT NULL PRIMARY KEY, name TEXT, store_id TEX
 	icon TEXT, icon_wide TEXT, icon_skill TEXT, prefab TEXT, tutorial TEXT, upgrade TEXT);
 INSERT INTO character VALUES
 (0, 'Leon', 'char_hoplite', 0, 5, 'icon_hoplite', 'icon_wide_hoplite', 'icon_skill_hoplite', 'Hoplite', 'TutorialHoplite', 'UpgradeHoplite'),
-(1, 'Ariadne', 'char_archer', 150, 5, 'icon_archer', 'icon_wide_archer', 'icon_skill_archer', 'Archer', 'TutorialArcher', 'UpgradeArcher'),
-(2, 'Zoe', 'char_oracle', 300, 5, 'icon_oracle', 'icon_wide_oracle', 'icon_skill_oracle', 'Oracle', 'TutorialOracle', 'UpgradeOracle');
+(1, 'Ariadne', 'char_archer', 5, 5, 'icon_archer', 'icon_wide_archer', 'icon_skill_archer', 'Archer', 'TutorialArcher', 'UpgradeArcher'),
+(2, 'Zoe', 'char_oracle', 10, 5, 'icon_oracle', 'icon_wide_oracle', 'icon_skill_oracle', 'Oracle', 'TutorialOracle', 'UpgradeOracle');
 
 -- unlock_id: the unlockables row whose mission gives the skin (-1: none). A skin with neither price nor mission is the character's own.
 CREATE TABLE skin (id INTEGER NOT NULL PRIMARY KEY, char_id INTEGER NOT NULL, name TEXT, store_id TEXT, price INTEGER NOT NULL, unlock_id INTEGER NOT NULL, animator TEXT, effect TEXT);
