@@ -42,6 +42,7 @@ namespace Host
 			BuildMenuGroups();
 			RegisterScenes();
 			BuildModes();
+			TutorialSteps();
 		}
 	}
 }

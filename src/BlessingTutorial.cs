@@ -77,7 +77,8 @@ public class BlessingTutorial : AbstractTutorial {
 
     IEnumerator ShowBlessingLimit()
     {
-        // Ends at once, so nothing below runs and OnEnd is never reached from this chain.
+        // The blessing limit highlight below is left out: the step ends here.
+        OnEnd();
         yield break;
         InGameMenu dialog = null;
 

@@ -37,11 +37,9 @@ public class WaitForTarget : AbstractTutorial
 		}
 	}
 
-	/// <summary>
-	/// Only unregisters and does not call base.OnEnd.
-	/// </summary>
 	public override void OnEnd()
 	{
 		controller.RemoveUpdate(this);
+		base.OnEnd();
 	}
 }

@@ -16,10 +16,11 @@ namespace Host
 			return label;
 		}
 
-		// An NGUI button whose onClick calls target.method(args), as the inspector wires it.
+		// An NGUI button (with its background sprite) whose onClick calls target.method(args), as the inspector wires it.
 		public static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, params Object[] args)
 		{
 			UIButton button = Child<UIButton>(parent, name);
+			button.gameObject.AddComponent<UISprite>();
 			button.onClick.Add(new EventDelegate(target, method, args));
 			return button;
 		}

@@ -70,7 +70,7 @@ namespace Host
 			box.size = new Vector2(0.8f, 1.6f);
 			box.offset = new Vector2(0f, 0.8f);
 			GameObject sprite = Prefab.Child(go, "sprite");
-			sprite.AddComponent<SpriteRenderer>();
+			sprite.AddComponent<SpriteRenderer>().sprite = Build.Sprite(go.name);
 			sprite.AddComponent<Animator>().runtimeAnimatorController = controller;
 			sprite.AddComponent<SpriteBehaviorInterface>();
 			T behavior = go.AddComponent<T>();

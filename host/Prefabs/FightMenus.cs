@@ -79,16 +79,20 @@ namespace Host
 			revive.dialog = Build.Child(r, "Dialog").transform;
 			revive.additionalLoot = Build.Child(r, "Loot").transform;
 			revive.grid = Build.Child<UIGrid>(revive.additionalLoot.gameObject, "Grid");
-			foreach (string name in new[] { "DialogNormal", "DialogWithItem", "ItemHidden", "ItemShown" }) Build.Child(r, name);
-			revive.dialogNormal = r.transform.Find("DialogNormal");
-			revive.dialogWithItem = r.transform.Find("DialogWithItem");
+			TweenScale open = r.AddComponent<TweenScale>();
+			open.duration = 0.2f;
+			open.from = Vector3.one * 0.8f;
+			GameObject anchors = Build.Child(r, "Anchors");
+			revive.dialogNormal = Build.Child(anchors, "dialogNormal").transform;
+			revive.dialogWithItem = Build.Child(anchors, "dialogWithItem").transform;
+			foreach (string name in new[] { "ItemHidden", "ItemShown" }) Build.Child(r, name);
 			revive.itemHidden = r.transform.Find("ItemHidden");
 			revive.itemShown = r.transform.Find("ItemShown");
 			GameObject d = revive.dialog.gameObject;
 			Build.Label(d, "Title", "Revive?");
 			revive.freeBtn = Build.Button(d, "BtnFree", revive, "Revive");
 			revive.freeBtn.onClick[0].parameters = new Object[] { revive.freeBtn.gameObject };
-			revive.hadesBtn = Build.Button(d, "BtnHades", revive, "Revive");
+			revive.hadesBtn = Build.Button(Build.Child(Build.Child(d, "Background"), "Grid"), "HadesRevive", revive, "Revive");
 			revive.hadesBtn.onClick[0].parameters = new Object[] { revive.hadesBtn.gameObject };
 			revive.reqHades = Build.Label(revive.hadesBtn.gameObject, "Price");
 			Build.Button(d, "BtnSkip", revive, "Skip");
@@ -107,7 +111,7 @@ namespace Host
 				input.AddComponent<UIEventListener>();
 			}
 			else
-				foreach (string name in new[] { "LeftBtn", "RightBtn", "JumpBtn", "AttackBtn" }) Build.Child<UIEventListener>(common, name);
+				foreach (string name in new[] { "LeftBtn", "RightBtn", "JumpBtn", "AttackBtn" }) Build.Child<UIEventListener>(common, name).gameObject.AddComponent<UISprite>();
 			gui.skillBtn = Build.Child<UIButton>(common, "SkillBtn");
 			gui.skillBtn.gameObject.AddComponent<UIEventListener>();
 			gui.skillSlider = Slider(gui.skillBtn.gameObject, "Cooldown").gameObject.AddComponent<UIAnimatedSlider>();

@@ -7,21 +7,26 @@ namespace Host
 	{
 		static GameObject tutorials, missionMessage, levelLabel;
 
-		// A module of the tutorial manager prefab (steps: none here; a tutorial job adds AbstractTutorial steps).
+		// A module of the tutorial manager prefab (its steps: host/Prefabs/Tutorials.cs).
 		public static TutorialModule Module(string name)
 		{
 			return tutorials.transform.Find(name).GetComponent<TutorialModule>();
 		}
 
+		// The modules; each saves its completion under "tutorial_" and its lower-case name (HowTo none: it runs whenever it is started).
+		public static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop" };
+
 		static void BuildTutorials()
 		{
 			tutorials = Prefab.Create("TutorialManager");
 			TutorialManager manager = tutorials.AddComponent<TutorialManager>();
+			tutorials.AddComponent<DontDestroyThis>();
 			manager.modules = new System.Collections.Generic.List<TutorialModule>();
-			foreach (string name in new[] { "FirstRun", "Navigation", "Chest", "Revive", "HowTo", "VButton", "Touch" })
+			foreach (string name in TutorialModules)
 			{
 				TutorialModule module = Build.Child<TutorialModule>(tutorials, name);
-				module.saveKey = "tutorial_" + name.ToLowerInvariant();
+				module.saveKey = name == "HowTo" ? null : "tutorial_" + name.ToLowerInvariant();
+				module.autoStart = name != "VButton" && name != "Touch" && name != "Chest";
 				manager.modules.Add(module);
 			}
 		}

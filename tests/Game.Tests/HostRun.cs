@@ -31,6 +31,12 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
+		// Every tutorial module done, as for a player past them (before the start).
+		internal static void TutorialsDone()
+		{
+			foreach (string module in Boot.TutorialModules) SecurePrefs.SetInt("tutorial_" + module.ToLowerInvariant(), 1);
+		}
+
 		internal static string Do(string line) { return Commands.Execute(line); }
 
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.

@@ -18,13 +18,13 @@ namespace Game.Tests
 			HostRun.End(root);
 		}
 
-		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
+		// The start as Program.Main does it, with the intro and the tutorials seen, up to the main menu with the news closed.
 		void Launch()
 		{
 			HostRun.Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			HostRun.TutorialsDone();
 			SecurePrefs.Save();
 			HostRun.Launch(root);
 			HostRun.ToMainMenu();

@@ -20,13 +20,13 @@ namespace Game.Tests
 			HostRun.End(root);
 		}
 
-		// The start as Program.Main does it, with the intro seen and (unless firstRun) the first-run tutorial done, up to the main menu with the news closed.
+		// The start as Program.Main does it, with the intro seen and (unless firstRun) the tutorials done, up to the main menu with the news closed.
 		void Launch(bool firstRun = false)
 		{
 			HostRun.Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
+			if (!firstRun) HostRun.TutorialsDone();
 			SecurePrefs.Save();
 			HostRun.Launch(root);
 			HostRun.ToMainMenu();
@@ -232,6 +232,7 @@ namespace Game.Tests
 		public void ADeadHeroIsRevivedFreeThenByHadesThenSkippingLoses()
 		{
 			Launch();
+			SecurePrefs.SetInt("tutorial_revive", 0);
 			StageGenerator.Instance.freeReviveChance = 1f;
 			PlayStage0();
 			string screen = "";
@@ -243,12 +244,12 @@ namespace Game.Tests
 
 			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
 			Assert.DoesNotContain("BtnFree", screen);
-			Do("tap Dialog/BtnHades");
+			Do("tap HadesRevive");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Assert.Equal(1, (int)((BasicGame)GameController.Instance).reviveCounter);
 
 			for (int i = 0; i < 100 && !(screen = Do("screen")).Contains("menu: BeforeEnd"); i++) Do("wait 1");
-			Assert.Contains("BtnHades/Price: 2", screen);
+			Assert.Contains("HadesRevive/Price: 2", screen);
 			Do("tap Dialog/BtnSkip");
 			Do("wait 3");
 			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));

@@ -17,8 +17,73 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			Soomla.CoreEvents.OnRewardGiven = null;
 			Engine.Reset();
+			SQLite.Close();
 			if (Directory.Exists(root)) Directory.Delete(root, true);
+		}
+
+		const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
+
+		static string Do(string line) { return HostRun.Do(line); }
+
+		// Plays (one command at a time) until the screen shows text.
+		static string Until(string text, string play = "wait 1")
+		{
+			string screen = "";
+			for (int i = 0; i < 60 && !(screen = Do("screen")).Contains(text); i++) Do(play);
+			Assert.Contains(text, screen);
+			return screen;
+		}
+
+		// From a new save (the intro seen): what the first run's steps show, each ended as a player would.
+		void NewSave()
+		{
+			HostRun.Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.Save();
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
+		}
+
+		[Fact]
+		public void AFirstRunGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
+		{
+			NewSave();
+			Do("tap BtnLevelSelect");
+			Until("Conversation(Clone)/Message: Zombies are coming to the gate!");
+			Do("tap Conversation(Clone)/BtnNext");
+			Do("tap Conversation(Clone)/BtnNext");
+			Assert.StartsWith("dropped", Do("tap BtnPause"));
+			Assert.DoesNotContain("Common/SkillBtn", Do("screen"));
+			foreach (string step in new[] { "Tap to walk right.", "Tap to strike.", "Jump on a zombie to bounce.", "Tap to call the blessing of Zeus.", "Tap to call the blessing of Poseidon." })
+			{
+				Until("Highlight(Clone)/Label: " + step);
+				Do("tap Mask");
+			}
+			Until("Highlight(Clone)/Label: Tap to use your skill.", Strike);
+			Assert.Contains("Common/SkillBtn", Do("screen"));
+			Do("tap Mask");
+			Until("Conversation(Clone)/Message: The gate holds", Strike);
+			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_firstrun", 0));
+			Do("tap Conversation(Clone)/BtnNext");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_firstrun", 0));
+			Until("Highlight(Clone)/Label: Visit the temple.");
+			Do("tap Mask");
+			Until("Highlight(Clone)/Label: Meet your heroes here.");
+			Do("tap Mask");
+			Until("menu: Character");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_navigation", 0));
+
+			Do("wait 1");
+			Do("tap Character/BtnPlay");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Until("Highlight(Clone)/Label: Tap to revive.");
+			Do("tap Mask");
+			Until("menu: InGameMenu");
+			Assert.Equal(0, BlessingManager.Instance.GetBlessing(BlessingType.blessing_hades));
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_revive", 0));
 		}
 
 		static TutorialModule Module(TutorialManager manager, string key, params ITutorial[] steps)

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	// The tutorial modules' steps, the blockers and conversation dialog they show, the Conversation assets, and the tutorial parts of other prefabs (pause button, hidden skill button, named widgets).
+	public static partial class Boot
+	{
+		static GameObject highlight, conversation;
+
+		// A step of a module (in the order it runs); the module's tutorial manager hands it on.
+		static void Steps(string module, params ITutorial[] steps)
+		{
+			Module(module).steps.AddRange(steps);
+		}
+
+		static ShowConversation Talk(string name, params string[] lines)
+		{
+			Conversation talk = Build.Asset("Conversations/" + name, ScriptableObject.CreateInstance<Conversation>());
+			talk.actorList = new Dictionary<string, string> { { "Guide", "Portraits/Guide" } };
+			talk.conversationList = new ConversationState[lines.Length];
+			for (int i = 0; i < lines.Length; i++)
+			{
+				object line = new ConversationState { actorName = "Guide" };
+				typeof(ConversationState).GetField("_message", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(line, lines[i]);
+				talk.conversationList[i] = (ConversationState)line;
+			}
+			ShowConversation step = new ShowConversation();
+			typeof(ShowConversation).GetProperty("dialogPrefab").SetValue(step, conversation);
+			typeof(ShowConversation).GetProperty("conversation").SetValue(step, talk);
+			return step;
+		}
+
+		static BlockWidget Highlight(string menuType, string label, params string[] path)
+		{
+			return new BlockWidget { dynamicBlocker = highlight, menuType = menuType, widgetNames = path, label = label, pauseGame = menuType == "VButtonControlGUI", deepSearch = true };
+		}
+
+		// The dim overlay with a hole: a tap on the hole (Mask) reaches the target and closes the overlay; its label tells what to do.
+		static GameObject Blocker(string path)
+		{
+			GameObject g = Build.Resource(path);
+			g.AddComponent<UIWidget>().depth = 20;
+			DynamicBlocker blocker = g.AddComponent<DynamicBlocker>();
+			blocker.destroyOnExit = true;
+			blocker.mask = Build.Child<UIWidget>(g, "Mask");
+			blocker.eventForwarder = blocker.mask.gameObject.AddComponent<UIForwardEvents>();
+			blocker.mask.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(blocker, "Close"));
+			blocker.label = Build.Label(g, "Label");
+			return g;
+		}
+
+		static void TutorialSteps()
+		{
+			highlight = Blocker("Tutorials/Highlight");
+			ConversationDialog talk = Build.Resource("Tutorials/Conversation").AddComponent<ConversationDialog>();
+			conversation = talk.gameObject;
+			conversation.AddComponent<UIWidget>().depth = 20;
+			talk.destroyOnExit = true;
+			talk.actor = Build.Child<UITexture>(conversation, "Actor");
+			talk.message = Build.Label(conversation, "Message");
+			Build.Button(conversation, "BtnNext", talk, "Next");
+			Build.Asset("Portraits/Guide", new Texture2D(64, 64));
+
+			// The first run's final-wave drop: a Zeus token.
+			DropData firstDrop = ScriptableObject.CreateInstance<DropData>();
+			firstDrop.dropList = new List<RandomElement> { new RandomElement { chance = 1f, minCount = 1, maxCount = 1, obj = Load<GameObject>("PickUps/Zeus") } };
+
+			Steps("FirstRun",
+				new RecordTutorial { eventKey = AnalyticsEvent.tutorial_initiate },
+				new RecordTutorial { eventKey = AnalyticsEvent.tutorial_complete, tutorialStep = "first_run" },
+				new FirstRun { spawnDelay = 6f },
+				new CloseModule { moduleToClose = Module("Blessing") },
+				Talk("Victory", "The gate holds, hero! The temple waits for you."),
+				new RecordTutorial { eventKey = AnalyticsEvent.tutorial_complete, tutorialStep = "first_run" },
+				new CompleteTutorial());
+			Steps("HowTo", new WaitGame { onStartGame = true }, new ControlTutorial { touchManualModule = Module("Touch"), vButtonModule = Module("VButton") });
+			Steps("VButton",
+				new SetPausableState { pausableState = false, waitIfNotExist = true },
+				new SetUseButtonState { useButtonState = false },
+				Talk("Controls", "Zombies are coming to the gate!", "Walk with the arrows and strike with the sword."),
+				new ForceChangeDropTable { newTable = new Dictionary<int, DropData> { { 0, Load<DropData>("DropZombie") } } },
+				Highlight("VButtonControlGUI", "Tap to walk right.", "Common", "RightBtn"),
+				Highlight("VButtonControlGUI", "Tap to strike.", "Common", "AttackBtn"),
+				new WaitForTarget(),
+				new BounceTutorial { minDistance = 0.5f, maxDistance = 3f, blocker = highlight, leftBlocker = highlight, rightBlocker = highlight },
+				new SetUseButtonState { useButtonState = true },
+				new SetPausableState { pausableState = true, waitIfNotExist = true });
+			Steps("Touch",
+				new ShowModalAndContinue { modal = TouchModal(), onPress = true },
+				new WaitForTarget(),
+				new BounceTutorial { minDistance = 0.5f, maxDistance = 3f, blocker = highlight, leftBlocker = highlight, rightBlocker = highlight });
+			Steps("Skill", new SkillTutorial { delay = 1f, dynamicBlocker = highlight });
+			Steps("Blessing", new BlessingTutorial { emptyBlocker = dialogs["Blocker"], dynamicBlocker = highlight, delay = 15f });
+			Steps("Drop", new DropTutorial { newTable = new Dictionary<int, DropData> { { 0, firstDrop } }, endOnStageId = 0 });
+			Steps("Revive",
+				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0 },
+				new ReviveTutorial { dynamicBlocker = highlight, clickableBlocker = highlight, delay = 0.5f });
+			Steps("Navigation",
+				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0 },
+				new WaitForWidget { menuType = "ConversationDialog", widgetNames = new string[0], maxWaiting = 2f },
+				new MenuSpecificTutorial { menuName = "GameOverMenu", tutorial = Highlight("GameOverDialog", "Visit the temple.", "BtnMenu") },
+				new WaitForMenu { menuName = "MenuHub" },
+				new BlockWidgetByName { dynamicBlocker = highlight, widgetName = "BtnCharacter", label = "Meet your heroes here." },
+				new WaitForMenu { menuName = "Character" },
+				new CompleteTutorial());
+
+			// The pause button is held back until the first run is done and while a control tutorial runs; the skill button shows once the first run is done (the skill step shows it earlier).
+			Transform common = Load<ControlScheme>("Button").ui.transform.Find("Common");
+			Transform touchCommon = Load<ControlScheme>("Touch").ui.transform.Find("Common");
+			foreach (Transform c in new[] { common, touchCommon })
+				c.Find("SkillBtn").gameObject.AddComponent<DisableObjectWaitingModule>().modulesToWait = new[] { Module("FirstRun") };
+			PauseButtonDisabler pause = Load<GameObject>("MenuGroups/Main").transform.Find("InGameMenu/BtnPause").gameObject.AddComponent<PauseButtonDisabler>();
+			pause.firstRunModule = Module("FirstRun");
+			pause.howToModule = Module("HowTo");
+			pause.touchModule = Module("Touch");
+			pause.buttonModule = Module("VButton");
+			Load<GameObject>("MenuGroups/Detail").transform.Find("MenuHub/BtnCharacter").gameObject.AddComponent<NamedObject>();
+		}
+
+		static GameObject TouchModal()
+		{
+			GameObject modal = Build.Resource("Tutorials/TouchModal");
+			modal.AddComponent<UIWidget>().depth = 20;
+			Build.Label(modal, "Label", "Touch the left or right of the screen to walk; tap to strike.");
+			return modal;
+		}
+	}
+}
