@@ -54,12 +54,17 @@ namespace Host
 			bool at = parts.Length > 2 && float.TryParse(parts[parts.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 				&& float.TryParse(parts[parts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
 			string name = at ? string.Join(" ", parts, 0, parts.Length - 2) : arg;
-			if (name.Length == 0) return "usage: tap|press|release NAME [X Y]";
+			// NAME#N: the Nth of the buttons with that path (items cloned from one template).
+			int hash = name.LastIndexOf('#'), nth;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0) name = name.Substring(0, hash);
+			else nth = 0;
+			if (name.Length == 0) return "usage: tap|press|release NAME[#N] [X Y]";
 			foreach (GameObject g in ActiveObjects())
 			{
 				string path = PathOf(g);
 				if (path != name && !path.EndsWith("/" + name)) continue;
-				if (go == null || !HasReceiver(go) && HasReceiver(g)) go = g;
+				if (nth > 0) { if (HasReceiver(g) && --nth == 0) { go = g; break; } }
+				else if (go == null || !HasReceiver(go) && HasReceiver(g)) go = g;
 			}
 			if (go == null) return "no active object " + name;
 			if (at) pos = new Vector2(x, y);
@@ -97,6 +102,8 @@ namespace Host
 			{
 				UILabel l = g.GetComponent<UILabel>();
 				UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
+				UITexture image = g.GetComponent<UITexture>();
+				if (image != null && image.mainTexture != null) b.Append("\nimage ").Append(PathOf(g)).Append(": ").Append(image.mainTexture.width).Append('x').Append(image.mainTexture.height);
 				if (l != null && l.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(l.text);
 				else if (t != null && t.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(t.text);
 			}

@@ -134,7 +134,6 @@ namespace Host
 			Build.Button(news.gameObject, "BtnDetails", news, "ViewDetails");
 			Build.Toggle(news.gameObject, "ToggleDontDisplay", news, "DontDisplayToday");
 			CloseButton(news);
-			Dialog<QuestCard>("QuestCard").rewards = new UISprite[0];
 			CloseButton(Dialog<CreditsMenu>("Credits"));
 			Build.Label(Dialog<Transform>("Loading").gameObject, "Label", "Loading...");
 			Dialog<Transform>("LoadingSimple");

@@ -168,6 +168,8 @@ namespace UnityEngine
 			isDone = true;
 			string path = url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)) : url;
 			if (path.Contains("://")) { error = "Cannot connect to destination host"; return; }
+			// A relative address (the server stand-in's images) is a file beside the executable.
+			if (!System.IO.Path.IsPathRooted(path)) path = System.IO.Path.Combine(AppContext.BaseDirectory, path);
 			try { bytes = System.IO.File.ReadAllBytes(path); }
 			catch (Exception e) { error = e.Message; }
 		}

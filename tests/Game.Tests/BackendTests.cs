@@ -99,10 +99,10 @@ namespace Game.Tests
 			backend.SyncAll(() => synced = true);
 			StepUntil(() => synced);
 
-			Assert.Equal(new[] { 1, 2, 3 }, backend.GetNews().Select(n => n.id).OrderBy(id => id));
+			Assert.Equal(Enumerable.Range(1, 7), backend.GetNews().Select(n => n.id).OrderBy(id => id));
 			Assert.All(backend.GetNews(), n => Assert.True(n.isValid));
 			EventQuest quest = Assert.Single(backend.GetEventQuests());
-			Assert.Equal(new[] { 50, 150, 300 }, quest.goals.Select(g => (int)g));
+			Assert.Equal(new[] { 5, 20, 40 }, quest.goals.Select(g => (int)g));
 			Assert.Contains(backend.GetPromotions(), p => p.type == Promotion.PromoType.SpecialWheel && p.isValid);
 			Assert.Equal(Enumerable.Range(0, 10), backend.GetWheelData().Select(w => Convert.ToInt32(w["id"])));
 			Assert.Equal(new[] { 3, 4 }, backend.GetChestTable(0).Select(r => Convert.ToInt32(r["relic_id"])));

@@ -31,6 +31,18 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
+		// A returning player's start (intro and first-run tutorial seen) up to the main menu with the news closed.
+		internal static string Returning(string root)
+		{
+			Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			SecurePrefs.Save();
+			Launch(root);
+			return ToMainMenu();
+		}
+
 		internal static string Do(string line) { return Commands.Execute(line); }
 
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using PlayerIOClient;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The news, their actions, event quests, notifications, analytics, the start's other branches and More Games, played from the host's start.
+	public class NewsTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "news-" + Guid.NewGuid().ToString("N"));
+		readonly string serverFolder = PlayerIO.ServerFolder;
+
+		public void Dispose()
+		{
+			PlayerIO.ServerFolder = serverFolder;
+			HostRun.End(root);
+		}
+
+		static string Do(string line) { return HostRun.Do(line); }
+
+		// A copy of the server stand-in's tables with these news objects added ("KEY": {...}).
+		void ServerWithNews(string objects)
+		{
+			PlayerIO.ServerFolder = Path.Combine(root, "server");
+			Directory.CreateDirectory(PlayerIO.ServerFolder);
+			foreach (string file in Directory.GetFiles(serverFolder))
+				File.Copy(file, Path.Combine(PlayerIO.ServerFolder, Path.GetFileName(file)));
+			string news = Path.Combine(PlayerIO.ServerFolder, "news.json");
+			string text = File.ReadAllText(news);
+			int end = text.LastIndexOf('}', text.LastIndexOf('}') - 1);
+			File.WriteAllText(news, text.Substring(0, end).TrimEnd() + ",\n" + objects + "\n\t}\n}");
+		}
+
+		[Fact]
+		public void TheHubListsTheNewsWithTheirImagesAndANewsHeldBackTodayDoesNotPopAgain()
+		{
+			HostRun.Fresh();
+			UnityEngine.Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			HostRun.Launch(root);
+			for (int i = 0; i < 300 && !Do("screen").Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
+			Do("tap News(Clone)/ToggleDontDisplay");
+			HostRun.ToMainMenu();
+
+			Do("tap BtnNews");
+			string screen = Do("screen");
+			Assert.Equal(7, Regex.Matches(screen, @"image UI Root/NewsHub\(Clone\)/Grid/NewsItem\(Clone\)/Image: 200x100").Count);
+			Do("tap BtnView#2");
+			screen = Do("screen");
+			Assert.Contains("EventDetail(Clone)/title: Zombie Hunt", screen);
+			Assert.Contains("EventDetail(Clone)/QuestCard/ProgressLabel: 5 more for Coin", screen);
+
+			// The next start pops the news from the second on: the first was held back for today.
+			Do("quit");
+			HostRun.Fresh();
+			HostRun.Launch(root);
+			for (int i = 0; i < 300 && !Do("screen").Contains("News(Clone)/BtnDetails"); i++) Do("wait 0.2");
+			Do("tap News(Clone)/BtnDetails");
+			Assert.Contains("EventDetail(Clone)/title: Zombie Hunt", Do("screen"));
+		}
+
+		[Fact]
+		public void EachNewsActionOpensItsDialogOrMenu()
+		{
+			HostRun.Returning(root);
+			string[] expected = { "LevelSelect(Clone)/stageName: Trial of Olympus", "QuestCard(Clone)/Progress/Tier3/Goal: 40", "", "TabGem (on)", "TabBundle (on)", "", "TabChest (on)" };
+			for (int i = 1; i <= 7; i++)
+			{
+				if (expected[i - 1] == "") continue;
+				Do("tap BtnNews");
+				Do("tap BtnView#" + i);
+				Do("tap BtnAction");
+				Do("wait 1");
+				string screen = Do("screen");
+				Assert.Contains(expected[i - 1], screen);
+				Assert.DoesNotContain("NewsHub(Clone)", screen);
+				foreach (string close in new[] { "LevelSelect(Clone)/BtnClose", "QuestCard(Clone)/BtnClose", "Shop(Clone)/BtnClose" })
+					if (screen.Contains(close)) Do("tap " + close);
+				Do("wait 1");
+			}
+
+			Do("tap BtnNews");
+			Do("tap BtnView#6");
+			Do("tap BtnAction");
+			Do("wait 3");
+			Assert.Contains("menu: Character", Do("screen"));
+			Do("key escape");
+			Do("wait 2");
+			Do("tap BtnNewsHub");
+			Do("tap BtnView#3");
+			Do("tap BtnAction");
+			Do("wait 3");
+			Assert.Contains("menu: FortuneWheel", Do("screen"));
+		}
+
+		[Fact]
+		public void AnExpiredNewsIsNotListedAndAnActionForAMissingStageLeavesTheDetailsOpen()
+		{
+			ServerWithNews(
+				"\"8\": { \"id\": 8, \"image_url\": \"\", \"title\": \"Old\", \"message\": \"Gone.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"stage 100\", \"click_message\": \"Play\", \"validity_start\": 1500000000, \"validity_end\": 1500000001 },\n" +
+				"\"9\": { \"id\": 9, \"image_url\": \"\", \"title\": \"Lost Stage\", \"message\": \"No such stage.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"stage 4242\", \"click_message\": \"Play\", \"validity_start\": 1500000000, \"validity_end\": 4102444800 }");
+			HostRun.Returning(root);
+
+			Do("tap BtnNews");
+			string screen = Do("screen");
+			Assert.Equal(8, Regex.Matches(screen, @"NewsItem\(Clone\)/BtnView").Count);
+			Do("tap BtnView#8");
+			Assert.Contains("NewsDetail(Clone)/title: Lost Stage", Do("screen"));
+			Do("tap BtnAction");
+			screen = Do("screen");
+			Assert.Contains("NewsDetail(Clone)/title: Lost Stage", screen);
+			Assert.DoesNotContain("LevelSelect(Clone)", screen);
+		}
+	}
+}
