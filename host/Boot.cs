@@ -34,6 +34,7 @@ namespace Host
 				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
 			sdk = FentazaSdkPrefab();
+			BuildSdkViews();
 			BuildTutorials();
 			BuildCharacterData();
 			BuildTitle();

@@ -96,9 +96,8 @@ namespace Host
 			foreach (GameObject g in all)
 			{
 				UILabel l = g.GetComponent<UILabel>();
-				UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
 				if (l != null && l.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(l.text);
-				else if (t != null && t.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(t.text);
+				else b.Append(UguiText(g));
 			}
 			foreach (GameObject g in all)
 			{

@@ -1,4 +1,4 @@
-// Stands in for the engine parts that only hold values here: rendering, camera, audio, particles, screen, input, quality, system info, Android bridge, Gizmos and the immediate-mode GUI.
+// Stands in for the engine parts that only hold values here: rendering, camera, audio, particles, screen, input, quality, system info, the Android bridge (the SDK's locale and device id answered from this machine), Gizmos and the immediate-mode GUI.
 using System;
 using System.Collections.Generic;
 
@@ -199,11 +199,24 @@ namespace UnityEngine
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
 	}
 
+	// The Android bridge: the SDK's device helpers answer with this machine's locale and id (the C locale is English, with no country); other Java calls answer nothing.
 	public partial class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly string className;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		public void Call(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			bool invariant = culture.Name.Length == 0;
+			switch (className + "." + methodName)
+			{
+				case "com.fentaza.util.LocaleDetector.GetLanguage": return (T)(object)(invariant ? "en" : culture.TwoLetterISOLanguageName);
+				case "com.fentaza.util.LocaleDetector.GetLocale": return (T)(object)(invariant || culture.IsNeutralCulture ? "" : new System.Globalization.RegionInfo(culture.Name).TwoLetterISORegionName);
+				case "com.fentaza.util.DeviceInfo.GetUUID": return (T)(object)SystemInfo.deviceUniqueIdentifier;
+			}
+			return default(T);
+		}
 		public void Dispose() { }
 	}
 
