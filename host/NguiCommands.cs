@@ -101,11 +101,10 @@ namespace Host
 			foreach (GameObject g in all)
 			{
 				UILabel l = g.GetComponent<UILabel>();
-				UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
 				UITexture image = g.GetComponent<UITexture>();
 				if (image != null && image.mainTexture != null) b.Append("\nimage ").Append(PathOf(g)).Append(": ").Append(image.mainTexture.width).Append('x').Append(image.mainTexture.height);
 				if (l != null && l.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(l.text);
-				else if (t != null && t.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(t.text);
+				else b.Append(UguiText(g));
 			}
 			foreach (GameObject g in all)
 			{
