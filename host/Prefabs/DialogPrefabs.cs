@@ -83,10 +83,8 @@ namespace Host
 			CloseButton(shop);
 
 			RewardHubDialog reward = Dialog<RewardHubDialog>("RewardHub");
-			reward.rewardMenuList = new RewardHubDialog.ButtonMenuPair[0];
+			RewardHubPanels(reward);
 			reward.menuRoot = Build.Child(reward.gameObject, "MenuRoot").transform;
-			reward.dailyBonusMarker = Build.Marker(reward.gameObject, "DailyBonusMarker", "!");
-			reward.freeChestMarker = Build.Marker(reward.gameObject, "FreeChestMarker", "!");
 			CloseButton(reward);
 
 			BuyGemConfirmation gem = Dialog<BuyGemConfirmation>("GemConfirmation");
