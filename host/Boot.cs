@@ -43,6 +43,7 @@ namespace Host
 			BuildMenuGroups();
 			RegisterScenes();
 			BuildModes();
+			BuildEventDrops();
 		}
 	}
 }

@@ -21,6 +21,10 @@ public class BasicGame : GameController, RevivableGame
 	private float _reviveTime;
 	private bool _freeRevive;
 	private ControlScheme _control;
+	private bool _isLatest;
+
+	// The story or event stage being played (none in the other scenes, such as the endless one).
+	public static Stage playedStage { get { return Application.loadedLevelName.Equals("MainScene") ? StageManager.playedStage : null; } }
 
 	public SecureInt reviveCounter { get { return _reviveCounter; } }
 	public float reviveTime { get { return _reviveTime; } }
@@ -129,6 +133,9 @@ public class BasicGame : GameController, RevivableGame
 		StageDisplayManager.Instance.ShowLevelName(null);
 		Audio2D.Instance.PlayBGM(1);
 		InvokeOnGameStart();
+		_isLatest = playedStage != null && playedStage == StageManager.latestStage;
+		if (playedStage != null)
+			WelleFen.RecordStageStart(playedStage);
 	}
 
 	public override void PauseGame()
@@ -257,8 +264,8 @@ public class BasicGame : GameController, RevivableGame
 		isWin = true;
 		if (winJingle)
 			winJingle.PlayOneShot(false);
-		if (StageManager.playedStage != null && Application.loadedLevelName.Equals("MainScene"))
-			StageManager.playedStage.UnlockNext();
+		if (playedStage != null)
+			playedStage.UnlockNext();
 		Finish();
 	}
 
@@ -291,6 +298,13 @@ public class BasicGame : GameController, RevivableGame
 		UninstallRecorder();
 		BasicZombieSpawner.Instance.StopSpawn();
 		OnEndGame();
+		if (playedStage != null)
+		{
+			PlayerCharacter pc = playerBehavior.pcData;
+			RelicInventorySlot slot1 = RelicManager.GetEquipped(pc, 0), slot2 = RelicManager.GetEquipped(pc, 1);
+			WelleFen.RecordStageFinish(playedStage, isWin, _isLatest, (int)RecordMonitor.record.playTime, pc,
+				RelicManager.GetRelic(slot1), slot1 != null ? slot1.star : 1, RelicManager.GetRelic(slot2), slot2 != null ? slot2.star : 1);
+		}
 		state = GameState.GameOver;
 		if (MissionManager.Instance != null)
 			MissionManager.Instance.Save();

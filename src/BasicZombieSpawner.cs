@@ -57,6 +57,8 @@ public class BasicZombieSpawner : AbstractZombieSpawner, ISpawnByWave
 	public void SpawnWave(WaveData waveData)
 	{
 		waveCounter++;
+		if (BasicGame.playedStage != null)
+			WelleFen.RecordNewWave(BasicGame.playedStage, Zombie.zombies.Count == 0 ? AnalyticsStringValues.WAVE_TRIGGER_NOZOMBIE : AnalyticsStringValues.WAVE_TRIGGER_TIMEOUT, waveTimer, waveCounter);
 		waveTimer = 0f;
 		if (spawnSound != null && spawnSound.Length > 0)
 			Audio2DExtension.PlayOneShot(spawnSound);

@@ -208,6 +208,41 @@ public class RecordMonitor : MonoBehaviour
         CharacterManager.AddExp(_record.charId, _record.expGained);
         PlayerDataManager.Instance.SaveRecord(_record);
         isSubmitted = true;
+        int eventItem = SaveEventProgress();
+        if (BasicGame.playedStage != null)
+            WelleFen.RecordStageFinishPost(BasicGame.playedStage, eventItem, coinCollected, gemCollected, normalCollected, pandoraCollected);
+    }
+
+    /// <summary>
+    /// Adds what the run collected of each running event quest's goal item to the quest's progress
+    /// on the server; each tier it reaches gives its reward, and the quest card shows the progress.
+    /// Returns how many event items the run collected.
+    /// </summary>
+    int SaveEventProgress()
+    {
+        int eventItems = 0;
+        IBackendService backend = ApplicationController.Instance != null ? ApplicationController.Instance.GetBackendService() : null;
+        if (backend == null)
+            return eventItems;
+        foreach (EventQuest quest in backend.GetEventQuests())
+        {
+            SecureInt collected = 0;
+            if (!quest.isValid || !_record.collectedItems.TryGetValue(quest.targetId, out collected) || collected <= 0)
+                continue;
+            eventItems += collected;
+            EventQuest q = quest;
+            backend.SaveEventProgress(q.id, collected, (oldProgress, newProgress, reached) =>
+            {
+                foreach (int tier in reached)
+                {
+                    Store.Give(q.rewards[tier], q.amounts[tier]);
+                    WelleFen.RecordEventRewardGain(q, tier + 1);
+                }
+                if (newProgress > oldProgress)
+                    UIController.Instance.ShowQuestCard(q).GetComponent<QuestCard>().AnimateProgress(oldProgress, newProgress, 1f);
+            });
+        }
+        return eventItems;
     }
 
     #region MonitorAtNPC

@@ -180,6 +180,10 @@ public class Recorder : MonoBehaviour
             else
             {
                 RecordMonitor.RecordDeath(killer.characterType);
+                var player = behavior as PlayerBehavior;
+                var zombie = killer as Zombie;
+                if (player != null && zombie != null && BasicGame.playedStage != null)
+                    WelleFen.RecordKilledEvent(BasicGame.playedStage, player.pcData, zombie.skin, player.pcData.GetEquipped(0), player.pcData.GetEquipped(1), GetComponents<Buff>().Length);
             }
         }
     }

@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
 {
 	// The news detail dialogs that the server's news name (detail_dialog "Dialogs/NewsDetail", "Dialogs/EventDetail": the quest's card beside the
-	// details) and the quest card that an event quest's "Join" shows.
+	// details), the quest card that an event quest's "Join" shows, and the event stage's drops with the quest's item (the Olive Branch).
 	public static partial class Boot
 	{
 		static void BuildNewsDetail()
@@ -19,6 +20,16 @@ namespace Host
 			// The store icons that the quest's goal and tiers show (blank art).
 			foreach (string icon in new[] { "icon_collectible_0", "icon_chest_pandora" })
 				if (Resources.Load<Sprite>(icon) == null) Build.Asset(icon, Build.Sprite(icon));
+		}
+
+		// The event stage's drop table ("DropEvent" in the server's eventstagedata): the zombies' drops and an Olive Branch from each zombie.
+		static void BuildEventDrops()
+		{
+			VirtualItemPickUp olive = PickUp<VirtualItemPickUp>("OliveBranch");
+			olive.storeId = Collectible.PREFIX + 0;
+			DropData drops = Build.Asset("DropEvent", ScriptableObject.CreateInstance<DropData>());
+			drops.dropList = new List<RandomElement>(Load<DropData>("DropZombie").dropList);
+			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 1, obj = olive.gameObject });
 		}
 
 		static void DetailParts(NewsDetailDialog detail)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -31,19 +32,24 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
-		// A returning player's start (intro and first-run tutorial seen) up to the main menu with the news closed.
-		internal static string Returning(string root)
-		{
-			Fresh();
-			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", 1);
-			SecurePrefs.Save();
-			Launch(root);
-			return ToMainMenu();
-		}
-
 		internal static string Do(string line) { return Commands.Execute(line); }
+
+		internal const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
+		internal const string Walk = "repeat 1 press RightBtn; wait 1; release RightBtn; press LeftBtn; wait 2; release LeftBtn; press RightBtn; wait 1; release RightBtn";
+
+		// Strikes on both sides and walks over the drops (the power skill when ready) until the game-over menu; returns its screen.
+		internal static string FightToTheEnd(Action<string> onScreen = null)
+		{
+			string screen = "";
+			for (int i = 0; i < 40 && !(screen = Do("screen")).Contains("menu: GameOverMenu"); i++)
+			{
+				if (onScreen != null) onScreen(screen);
+				Do(screen.Contains("SkillBtn (disabled)") ? Strike : "tap SkillBtn");
+				Do(Walk);
+			}
+			Do("wait 5");
+			return Do("screen");
+		}
 
 		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first-run tutorial done, up to the main menu with the news closed.
 		internal static string Start(string root, bool firstRun = false)

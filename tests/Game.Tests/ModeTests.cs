@@ -21,7 +21,7 @@ namespace Game.Tests
 		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
 		void Launch()
 		{
-			HostRun.Returning(root);
+			HostRun.Start(root);
 		}
 
 		static string Do(string line) { return HostRun.Do(line); }

@@ -64,7 +64,7 @@ namespace Game.Tests
 		[Fact]
 		public void EachNewsActionOpensItsDialogOrMenu()
 		{
-			HostRun.Returning(root);
+			HostRun.Start(root);
 			string[] expected = { "LevelSelect(Clone)/stageName: Trial of Olympus", "QuestCard(Clone)/Progress/Tier3/Goal: 40", "", "TabGem (on)", "TabBundle (on)", "", "TabChest (on)" };
 			for (int i = 1; i <= 7; i++)
 			{
@@ -96,22 +96,76 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnExpiredNewsIsNotListedAndAnActionForAMissingStageLeavesTheDetailsOpen()
+		public void AnExpiredNewsIsNotListedAMissingStageLeavesTheDetailsOpenAndAMissingQuestShowsNoCard()
 		{
 			ServerWithNews(
 				"\"8\": { \"id\": 8, \"image_url\": \"\", \"title\": \"Old\", \"message\": \"Gone.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"stage 100\", \"click_message\": \"Play\", \"validity_start\": 1500000000, \"validity_end\": 1500000001 },\n" +
-				"\"9\": { \"id\": 9, \"image_url\": \"\", \"title\": \"Lost Stage\", \"message\": \"No such stage.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"stage 4242\", \"click_message\": \"Play\", \"validity_start\": 1500000000, \"validity_end\": 4102444800 }");
-			HostRun.Returning(root);
+				"\"9\": { \"id\": 9, \"image_url\": \"\", \"title\": \"Lost Stage\", \"message\": \"No such stage.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"stage 4242\", \"click_message\": \"Play\", \"validity_start\": 1500000000, \"validity_end\": 4102444800 },\n" +
+				"\"10\": { \"id\": 10, \"image_url\": \"\", \"title\": \"Past Hunt\", \"message\": \"A quest that is over.\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"quest_event 99\", \"click_message\": \"Join\", \"validity_start\": 1500000000, \"validity_end\": 4102444800 }");
+			HostRun.Start(root);
 
 			Do("tap BtnNews");
 			string screen = Do("screen");
-			Assert.Equal(8, Regex.Matches(screen, @"NewsItem\(Clone\)/BtnView").Count);
+			Assert.Equal(9, Regex.Matches(screen, @"NewsItem\(Clone\)/BtnView").Count);
 			Do("tap BtnView#8");
 			Assert.Contains("NewsDetail(Clone)/title: Lost Stage", Do("screen"));
 			Do("tap BtnAction");
 			screen = Do("screen");
 			Assert.Contains("NewsDetail(Clone)/title: Lost Stage", screen);
 			Assert.DoesNotContain("LevelSelect(Clone)", screen);
+
+			// A quest the server no longer has: "Join" closes the news and shows no card.
+			Do("tap NewsDetail(Clone)/BtnClose");
+			Do("tap BtnView#9");
+			Do("tap BtnAction");
+			screen = Do("screen");
+			Assert.DoesNotContain("NewsDetail(Clone)", screen);
+			Assert.DoesNotContain("QuestCard(Clone)", screen);
+		}
+
+		[Fact]
+		public void AnEventStageRunAddsItsOliveBranchesToTheQuestOnTheServerAndPaysTheTierReached()
+		{
+			HostRun.Start(root);
+			Do("tap BtnNews");
+			Do("tap BtnView#1");
+			Do("tap BtnAction");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			string end = HostRun.FightToTheEnd();
+
+			int olives = RecordMonitor.record.collectedItems["collectible_0"];
+			Assert.InRange(olives, 5, 19);
+			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", end);
+			Assert.Contains("QuestCard(Clone)/Progress/Tier1/Check: done", end);
+			Assert.Contains("QuestCard(Clone)/ProgressLabel: " + (20 - olives) + " more for Gem", end);
+			Assert.Equal(RecordMonitor.coinCollected + 500, Store.coin);
+			Assert.Matches("\"1\":\\s*" + olives + "\\b", File.ReadAllText(Path.Combine(root, "persistent", "BigDB", "eventprogress.json")));
+			Assert.Contains("analytics: event_reward_get event_milestone=event_milestone_01 event_id=event_id_0001", Do("analytics"));
+
+			// The next start reads the progress back from the server: the card in the quest's news shows it.
+			Do("quit");
+			HostRun.Start(root);
+			Do("tap BtnNews");
+			Do("tap BtnView#2");
+			Assert.Contains("EventDetail(Clone)/QuestCard/ProgressLabel: " + (20 - olives) + " more for Gem", Do("screen"));
+		}
+
+		[Fact]
+		public void AStageRunSendsItsStartWavesTheHerosDeathAndItsFinish()
+		{
+			HostRun.Start(root);
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 50");
+			Assert.Contains("LoseDialog(Clone)/Title: Defeated", Do("screen"));
+
+			string analytics = Do("analytics");
+			Assert.Contains("analytics: stage_start stage_name=stage_story_000", analytics);
+			Assert.Contains("analytics: wave_new stage_name=stage_story_000 wave_trigger=wave_trigger_timeout wave_interval=8 wave_counter=2", analytics);
+			Assert.Contains("analytics: character_killed stage_name=stage_story_000 character_name=character_name_leon zombie_name=zombie_name_zombie", analytics);
+			Assert.Contains("analytics: stage_finish stage_name=stage_story_000 stage_won=FALSE stage_is_latest=TRUE", analytics);
+			Assert.Contains("analytics: stage_finish_post stage_name=stage_story_000 event_item_gain=0", analytics);
 		}
 	}
 }

@@ -11,8 +11,6 @@ namespace Game.Tests
 	// Playing a stage from the start: level select, the fight, pause, dying, the game-over dialog and what it saves, driven by the host's typed commands.
 	public class StageTests : IDisposable
 	{
-		const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
-		const string Walk = "repeat 1 press RightBtn; wait 1; release RightBtn; press LeftBtn; wait 2; release LeftBtn; press RightBtn; wait 1; release RightBtn";
 		readonly string root = Path.Combine(Path.GetTempPath(), "stage-" + Guid.NewGuid().ToString("N"));
 
 		public void Dispose()
@@ -41,20 +39,6 @@ namespace Game.Tests
 			Assert.Contains("LevelSelect(Clone)/stageName: The Gate", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnPlay");
 			Do("wait 4");
-			return Do("screen");
-		}
-
-		// Strikes on both sides and walks over the drops, using the power skill when ready, until the game is over.
-		static string FightToTheEnd(Action<string> onScreen = null)
-		{
-			string screen = "";
-			for (int i = 0; i < 40 && !(screen = Do("screen")).Contains("menu: GameOverMenu"); i++)
-			{
-				if (onScreen != null) onScreen(screen);
-				Do(screen.Contains("SkillBtn (disabled)") ? Strike : "tap SkillBtn");
-				Do(Walk);
-			}
-			Do("wait 5");
 			return Do("screen");
 		}
 
@@ -128,7 +112,7 @@ namespace Game.Tests
 			Assert.Equal(hero, CharacterManager.selectedCharacter.id);
 			Assert.Contains("hero " + prefab + "(Clone) x=0.0", Do("field"));
 			bool combo = false, skill = false, waves = false;
-			string end = FightToTheEnd(s =>
+			string end = HostRun.FightToTheEnd(s =>
 			{
 				combo |= System.Text.RegularExpressions.Regex.IsMatch(s, "InGameMenu/Combo/Count: [1-9]");
 				skill |= s.Contains("SkillBtn\n");
@@ -259,7 +243,7 @@ namespace Game.Tests
 		{
 			Launch();
 			PlayStage0();
-			string end = FightToTheEnd();
+			string end = HostRun.FightToTheEnd();
 			int coins = RecordMonitor.coinCollected, exp = RecordMonitor.expGained, score = RecordMonitor.score;
 			Assert.Contains("WinDialog(Clone)/Coins: " + coins.ToString("#,0"), end);
 			Assert.Contains("WinDialog(Clone)/Score: " + score.ToString("#,0"), end);
@@ -288,7 +272,7 @@ namespace Game.Tests
 			Launch();
 			CharacterManager.AddExp(0, 90);
 			PlayStage0();
-			string end = FightToTheEnd();
+			string end = HostRun.FightToTheEnd();
 			Assert.Contains("WinDialog(Clone)/Level: 2", end);
 			Assert.Contains("GemReward/Label: +5", end);
 			Assert.Equal(1, CharacterManager.GetLevel(CharacterManager.selectedCharacter));
@@ -301,7 +285,7 @@ namespace Game.Tests
 		{
 			Launch();
 			PlayStage0();
-			Assert.Contains("Stage clear!", FightToTheEnd());
+			Assert.Contains("Stage clear!", HostRun.FightToTheEnd());
 			Do("tap BtnNext");
 			Assert.Contains("LevelSelect(Clone)/stageName: The Village", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnClose");
