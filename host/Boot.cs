@@ -24,6 +24,8 @@ namespace Host
 			string assets = Path.Combine(AppContext.BaseDirectory, "assets");
 			SntpServer.Start();
 			if (Environment.GetEnvironmentVariable("NTP_SERVER") == null) Environment.SetEnvironmentVariable("NTP_SERVER", SntpServer.Address);
+			RestServer.Start(Path.Combine(assets, "RestServer", "seed.json"));
+			if (Environment.GetEnvironmentVariable("FENTAZA_SERVER") == null) Environment.SetEnvironmentVariable("FENTAZA_SERVER", RestServer.Address);
 			DataFile.Build(Path.Combine(assets, "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
 			if (built) return;
 			built = true;

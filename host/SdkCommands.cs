@@ -14,7 +14,7 @@ namespace Host
 	// The SDK's surface: `sdk SIGNAL [ARGS]` dispatches one of its signals through its context as a caller would; `screen` shows its uGUI texts; `analytics` the events it collected.
 	public static partial class Commands
 	{
-		static readonly bool sdkCommands = Add("analytics", Analytics) && Add("sdk", Sdk);
+		static readonly bool sdkCommands = Add("analytics", Analytics) && Add("sdk", Sdk) && Add("type", TypeText);
 
 		static string Analytics(string arg)
 		{
@@ -93,6 +93,21 @@ namespace Host
 				return ((IList)value).Count + " [" + string.Join(", ", items) + "]";
 			}
 			return value == null ? "null" : value.ToString();
+		}
+
+		// `type NAME TEXT`: writes TEXT into a uGUI input field, as the on-screen keyboard would.
+		static string TypeText(string arg)
+		{
+			int space = arg.LastIndexOf(' ');
+			if (space < 0) return "usage: type NAME TEXT";
+			GameObject go;
+			Vector2 pos;
+			string name = arg.Substring(0, space), error = Target(name, out go, out pos);
+			if (error != null) return error;
+			UnityEngine.UI.InputField input = go.GetComponent<UnityEngine.UI.InputField>();
+			if (input == null) return PathOf(go) + " is no input field";
+			input.text = arg.Substring(space + 1);
+			return "typed into " + PathOf(go);
 		}
 
 		// The uGUI part of `screen`: a Text's or InputField's text, and a shown web view's page.

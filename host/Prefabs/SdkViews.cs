@@ -21,6 +21,65 @@ namespace Host
 			TTToastView toastView = toast.AddComponent<TTToastView>();
 			toastView.button = toast.AddComponent<Button>();
 			toastView.messageText = UiText(toast, "Message");
+
+			GameObject leaderboard = SdkScreen("Views/TT Leaderboard");
+			UiText(leaderboard, "Title", "Leaderboard");
+			GameObject scroll = Build.Child(leaderboard, "ScrollView");
+			Build.Child<RectTransform>(scroll, "Content");
+			UILeaderboardItem score = LeaderboardRow(scroll, "Score"), open = LeaderboardRow(scroll, "OpenForChallenge"), play = LeaderboardRow(scroll, "PlayMatch"),
+				waiting = LeaderboardRow(scroll, "WaitingMatch"), end = LeaderboardRow(scroll, "EndMatch"), archive = LeaderboardRow(scroll, "ArchiveMatch");
+			UILeaderboardScrollView scrollView = scroll.AddComponent<UILeaderboardScrollView>();
+			scrollView.scorePrefab = score;
+			scrollView.openForChallengePrefab = open;
+			scrollView.playMatchPrefab = play;
+			scrollView.waitingMatchPrefab = waiting;
+			scrollView.endMatchPrefab = end;
+			scrollView.archiveMatchPrefab = archive;
+
+			LoginModal("TT Social Login", "Sign in to play with your friends", false, false, null, "Email", TTLoginModal.CHECK_USER);
+			LoginModal("TT Insert Email", "Your e-mail", true, false, null, "Next", TTLoginModal.LOGIN_FENTAZA, "SignUp", TTLoginModal.SIGNUP_FENTAZA);
+			LoginModal("TT Login Fentaza", "Log in", true, true, "Login", "ForgotPassword", TTLoginModal.FORGOT_PASSWORD, "SignUp", TTLoginModal.SIGNUP_FENTAZA);
+			LoginModal("TT SignUp Fentaza", "Sign up", true, true, "SignUp", "Login", TTLoginModal.LOGIN_FENTAZA);
+			LoginModal("TT Request Code", "Get a reset code", true, false, null, "SendCode", TTLoginModal.RESET_PASSWORD);
+			LoginModal("TT Reset Password", "New password", false, true, null, "ChangePassword", TTLoginModal.LOGIN_FENTAZA);
+			LoginModal("TT Login Success", "Welcome!", false, false, null, null, 0).closeCancels = false;
+		}
+
+		// A login modal: its title, inputs and buttons; submit signs in, go and other move to those modals.
+		static TTLoginModalView LoginModal(string name, string title, bool email, bool password, string submit, string go, TTLoginModal goModal, string other = null, TTLoginModal otherModal = 0)
+		{
+			GameObject modal = SdkScreen("Modals/Authentication/" + name);
+			TTLoginModalView view = modal.AddComponent<TTLoginModalView>();
+			UiText(modal, "Title", title);
+			if (email) view.emailInput = Build.Child<InputField>(modal, "Email");
+			if (password) view.passwordInput = Build.Child<InputField>(modal, "Password");
+			if (submit != null) view.submitButton = UiButton(modal, "Btn" + submit, submit);
+			if (go != null) view.goButton = UiButton(modal, "Btn" + go, go);
+			view.goModal = goModal;
+			if (other != null) view.otherButton = UiButton(modal, "Btn" + other, other);
+			view.otherModal = otherModal;
+			view.closeButton = UiButton(modal, "BtnClose", "X");
+			return view;
+		}
+
+		// A leaderboard row: rank, name and score; a match's outcome rows also hold the win and lose icons.
+		static UILeaderboardItem LeaderboardRow(GameObject scroll, string name)
+		{
+			GameObject row = Build.Child(scroll, name);
+			row.AddComponent<RectTransform>();
+			UILeaderboardItem item = row.AddComponent<UILeaderboardItem>();
+			item.rankText = UiText(row, "Rank");
+			item.nameText = UiText(row, "Name");
+			item.scoreText = UiText(row, "Score");
+			if (name == "EndMatch" || name == "ArchiveMatch")
+			{
+				UILeaderboardItemInfo info = row.AddComponent<UILeaderboardItemInfo>();
+				info.winIcon = UiText(row, "Win", "WIN").gameObject;
+				info.loseIcon = UiText(row, "Lose", "LOSE").gameObject;
+				info.winIcon.SetActive(false);
+				info.loseIcon.SetActive(false);
+			}
+			return item;
 		}
 
 		// A screen's root: a RectTransform the controller stretches, and the CanvasGroup it locks.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -50,6 +51,31 @@ namespace Game.Tests
 			Assert.DoesNotContain("TT Alert", Do("screen"));
 
 			Assert.Contains("the crash reporter recorded: InvalidOperationException: Non-fatal", Do("sdk ForceAppCrash"));
+		}
+
+		[Fact]
+		public void ScoresOfTwoPlayersAreRankedPerTimeFrameAndAServerDownShowsTheFailure()
+		{
+			const string board = "5b0000000000000000000001";
+			Do("sdk ShowView LEADERBOARD");
+			foreach (string player in new[] { "ann 1200", "bob 1500" })
+			{
+				Do("sdk LoginFentaza " + player.Split(' ')[0] + "@example.com");
+				Do("sdk SubmitScore " + board + " " + player.Split(' ')[1]);
+			}
+			Assert.Equal(2, Regex.Matches(callbacks.ToString(), "callback of SubmitScoreSignal: True").Count);
+
+			Do("sdk GetGlobalLeaderboard " + board + " AllTime");
+			Assert.Matches("Rank: 1\\n.*Name: bob\\n.*Score: 1500\\n.*Rank: 2\\n.*Name: ann\\n.*Score: 1200\\n.*Rank: 3\\n.*Name: Zed\\n.*Score: 900", Do("screen"));
+			Do("sdk GetGlobalLeaderboard " + board + " Weekly");
+			string weekly = Do("screen");
+			Assert.Contains("Score: 1200", weekly);
+			Assert.DoesNotContain("Zed", weekly);
+
+			RestServer.Stop();
+			try { Do("sdk GetGlobalLeaderboard " + board + " Weekly"); }
+			finally { RestServer.Start(Path.Combine(AppContext.BaseDirectory, "assets", "RestServer", "seed.json")); }
+			Assert.Contains("TT Alert(Clone)/Message: The leaderboard could not be loaded.", Do("screen"));
 		}
 	}
 }

@@ -11,5 +11,11 @@ namespace Fentaza.Framework
 		public const float TOAST_TIMEOUT_SECOND = 2f;
 
 		public const string GAME_PHOTO = "";
+
+		// The company's REST server; FENTAZA_SERVER points runs and tests at another (the host's stand-in).
+		public static string SERVER_URL
+		{
+			get { return System.Environment.GetEnvironmentVariable("FENTAZA_SERVER") ?? "https://api4.leaderboards.example"; }
+		}
 	}
 }

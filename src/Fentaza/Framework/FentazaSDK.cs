@@ -134,6 +134,11 @@ namespace Fentaza.Framework
 			socialService.Login();
 		}
 
+		public void LoggedIn()
+		{
+			isLoggedin = true;
+		}
+
 		public void Logout()
 		{
 			isLoggedin = false;

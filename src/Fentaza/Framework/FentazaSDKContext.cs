@@ -21,6 +21,7 @@ namespace Fentaza.Framework
 			injectionBinder.Bind<ISocialService>().To<TTFacebookSocialService>().ToSingleton();
 			injectionBinder.Bind<ICrashlyticsService>().To<BugsnagCrashlyticsService>().ToSingleton();
 			injectionBinder.Bind<MoreGamesService>().ToSingleton();
+			injectionBinder.Bind<ITTRestService>().To<TTRestService>();
 
 			TTNavigationController nav = contextView.GetComponentInChildren<TTNavigationController>();
 			if (nav == null)
@@ -58,6 +59,7 @@ namespace Fentaza.Framework
 			commandBinder.Bind<ShowFeedbackFormSignal>().To<ShowFeedbackFormCommand>();
 			commandBinder.Bind<ShowMoreGamesSignal>().To<ShowMoreGamesCommand>();
 			commandBinder.Bind<OnMoreGamesClosedSignal>().To<HideFentazaViewCommand>();
+			commandBinder.Bind<DestroyMoreGamesSignal>().To<DestroyMoreGamesCommand>();
 
 			// Leaderboard
 			commandBinder.Bind<GetLeaderboardInfoSignal>().To<RequestLeaderboardInfoCommand>();
@@ -66,6 +68,9 @@ namespace Fentaza.Framework
 			commandBinder.Bind<GetGlobalLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestGlobalScoresCommand>().To<RequestGlobalLeaderboardCompleteCommand>().InSequence();
 			commandBinder.Bind<GetSocialLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestPlayerFriendsCommand>().To<RequestSocialScoresCommand>().To<RequestSocialLeaderboardCompleteCommand>().InSequence();
 			commandBinder.Bind<SubmitScoreSignal>().To<SubmitScoreCommand>();
+
+			// Account
+			commandBinder.Bind<LoginFentazaSignal>().To<LoginFentazaCommand>();
 
 			// Views
 			mediationBinder.Bind<TTRewardView>().To<TTRewardMediator>();
@@ -78,6 +83,8 @@ namespace Fentaza.Framework
 			mediationBinder.Bind<TTRewardSurveyView>().To<TTRewardSurveyMediator>();
 			mediationBinder.Bind<TTRewardTestView>().To<TTRewardTestMediator>();
 			mediationBinder.Bind<TTStartMatchView>().To<TTStartMatchMediator>();
+			mediationBinder.Bind<TTLoginModalView>().To<TTLoginModalMediator>();
+			mediationBinder.Bind<UILeaderboardScrollView>().To<UILeaderboardScrollViewMediator>();
 
 			// The facade the game calls
 			injectionBinder.Bind<IFentazaSDKConfig>().To<FentazaSDK>().ToSingleton();

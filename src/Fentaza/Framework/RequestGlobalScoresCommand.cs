@@ -35,7 +35,7 @@ namespace Fentaza.Framework
             TTDebug.Log("[Leaderboard] Requesting Global Scores");
             // The time frame enum name is sent in lower case, for example AllTime becomes
             // "alltime".
-            string rest = "https://api4.leaderboards.example/api/player/leaderboards/" + requestModel.LeaderboardId +
+            string rest = FentazaPlatformSettings.SERVER_URL + "/api/player/leaderboards/" + requestModel.LeaderboardId +
                           string.Format("/scores/global?timeFrame={0}&limit={1}", requestModel.TimeFrame.ToString().ToLower(), limit);
 
             var restService = injectionBinder.GetInstance<ITTRestService>();

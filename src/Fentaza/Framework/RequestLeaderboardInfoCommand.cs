@@ -40,7 +40,7 @@ namespace Fentaza.Framework
             // Retained until the REST callback; OnError reaches Fail but not Release.
             Retain();
             TTDebug.Log("[Leadeboard] Requesting Leadeboard Info");
-            var rest = "https://api4.leaderboards.example/api/player/leaderboards/" + requestModel.LeaderboardId;
+            var rest = FentazaPlatformSettings.SERVER_URL + "/api/player/leaderboards/" + requestModel.LeaderboardId;
             TTDebug.Log("Rest : " + rest);
             TTDebug.Log("Membership Token : " + (string.IsNullOrEmpty(token.membershipToken) ? "none" : "set"));
             var restService = injectionBinder.GetInstance<ITTRestService>();

@@ -49,7 +49,7 @@ namespace Fentaza.Framework
 
             // Body example: {"friendsList":["123","456"]}, encoded as UTF-8.
             var data = Encoding.UTF8.GetBytes(JsonMapper.ToJson(characterStatusData));
-            string rest = "https://api4.leaderboards.example/api/player/leaderboards/" + requestModel.LeaderboardId +
+            string rest = FentazaPlatformSettings.SERVER_URL + "/api/player/leaderboards/" + requestModel.LeaderboardId +
                           string.Format("/scores/facebook?timeFrame={0}&limit={1}", requestModel.TimeFrame.ToString().ToLower(), limit);
 
             var restService = injectionBinder.GetInstance<ITTRestService>();

@@ -35,7 +35,7 @@ namespace Fentaza.Framework
             characterStatusData.Add("value", score);
             var data = Encoding.UTF8.GetBytes(JsonMapper.ToJson(characterStatusData));
 
-            string rest = "https://api4.leaderboards.example/api/player/leaderboards/" + leaderboardId + "/scores";
+            string rest = FentazaPlatformSettings.SERVER_URL + "/api/player/leaderboards/" + leaderboardId + "/scores";
             var restService = injectionBinder.GetInstance<ITTRestService>();
             restService.SetRequest(new Uri(rest), TThttpMethod.Post, OnRequestComplete, OnError);
             restService.SetHeader("Authorization", "Bearer " + token.membershipToken);

@@ -11,6 +11,13 @@ namespace Fentaza.Framework
 	{
 	}
 
+	/// <summary>
+	/// The e-mail to sign in with, and the result's callback.
+	/// </summary>
+	public class LoginFentazaSignal : Signal<string, Action<bool>>
+	{
+	}
+
 	public class CreateMatchSignal : Signal<string, TTPlayerModel, Action<TTMatchModel>>
 	{
 	}

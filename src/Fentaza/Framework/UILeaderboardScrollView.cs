@@ -71,7 +71,7 @@ namespace Fentaza.Framework
             // second click handler.
             ClearItems();
 
-            for (int i = 1; i < leaderboardItemModels.Count; i++)
+            for (int i = 0; i < leaderboardItemModels.Count; i++)
             {
                 var leaderboardItem = AddLeaderboardItem(leaderboardItemModels[i]);
                 SetPosition(leaderboardItem, i);
@@ -86,6 +86,7 @@ namespace Fentaza.Framework
             // one.
             rect.SetParent(contentView);
             rect.localScale = Vector3.one;
+            leaderboardItem.SetRank(index + 1);
 
             rect.gameObject.SetActive(true);
         }
