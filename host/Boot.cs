@@ -38,6 +38,7 @@ namespace Host
 			BuildCharacterData();
 			BuildTitle();
 			BuildDialogs();
+			BuildRelics();
 			BuildNewsDetail();
 			BuildMenuGroups();
 			RegisterScenes();

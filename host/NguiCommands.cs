@@ -99,6 +99,8 @@ namespace Host
 				UnityEngine.UI.Text t = g.GetComponent<UnityEngine.UI.Text>();
 				if (l != null && l.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(l.text);
 				else if (t != null && t.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(t.text);
+				UI2DSprite s = g.GetComponent<UI2DSprite>();
+				if (s != null && s.enabled && s.sprite2D != null) b.Append("\nsprite ").Append(PathOf(g)).Append(": ").Append(s.sprite2D.name).Append(s.color == Color.black ? " (dark)" : "");
 			}
 			foreach (GameObject g in all)
 			{

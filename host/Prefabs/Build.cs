@@ -68,5 +68,10 @@ namespace Host
 		public static Sprite Sprite(string name) { return new Sprite { name = name, rect = new Rect(0f, 0f, 100f, 100f) }; }
 
 		public static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1f }; }
+
+		// A whole number as an inspector-wired argument (NGUI's parameter value), for a method that takes an int.
+		public static Object Int(int value) { IntArg arg = ScriptableObject.CreateInstance<IntArg>(); arg.value = value; return arg; }
 	}
+
+	public class IntArg : ScriptableObject { public int value { get; set; } }
 }

@@ -77,6 +77,7 @@ namespace Host
 			shop.normalPrice = prices[0]; shop.pandoraPrice = prices[1]; shop.titanPrice = prices[2];
 			shop.normalDiscPanel = discs[0]; shop.pandoraDiscPanel = discs[1]; shop.titanDiscPanel = discs[2];
 			shop.normalDiscLabel = discLabels[0]; shop.pandoraDiscLabel = discLabels[1]; shop.titanDiscLabel = discLabels[2];
+			ShopChests(shop);
 			shop.normalCol = Color.white;
 			shop.promoCol = Color.yellow;
 			Build.Button(s, "BtnFreeGem", shop, "GetFreeGem");

@@ -192,6 +192,7 @@ namespace Host
 			go.GetComponent<Rigidbody2D>().mass = 4f;
 			hero.targetFilter = 1 << ZombieLayer;
 			go.AddComponent<Bouncer>().bounceOn = 0;
+			go.AddComponent<EquipRelic>().numberOfEquip = 2;
 			Recorder recorder = go.AddComponent<Recorder>();
 			recorder.recordDeath = recorder.recordDamage = recorder.recordSkill = recorder.recordTravel = true;
 			return hero;

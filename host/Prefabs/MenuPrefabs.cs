@@ -43,7 +43,7 @@ namespace Host
 			GameObject h = hub.gameObject;
 			hub.module = Module("FirstRun");
 			hub.topPanel = TopPanel(h).gameObject;
-			hub.chestStash = Dialog<ChestStashDialog>("ChestStash").gameObject;
+			hub.chestStash = ChestStash(Dialog<ChestStashDialog>("ChestStash")).gameObject;
 			hub.characterMarker = Build.Marker(Build.Button(h, "BtnCharacter", hub, "GoTo").gameObject, "Marker", "!");
 			hub.almanacMarker = Build.Marker(Build.Button(h, "BtnAlmanac", hub, "GoTo").gameObject, "Marker", "!");
 			hub.freeBlessingMarker = Build.Marker(Build.Button(h, "BtnFortuneWheel", hub, "GoTo").gameObject, "Marker", "!");
@@ -58,9 +58,9 @@ namespace Host
 			Build.Button(h, "BtnQuit", hub, "Quit");
 
 			CharacterMenu(Build.Menu<CharacterDialog>(detail, "Character"));
-			Build.Menu<RelicDialog>(detail, "Relic");
+			RelicMenu(Build.Menu<RelicDialog>(detail, "Relic"));
 			Build.Menu<BestiaryDialog>(detail, "Bestiary");
-			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
+			RelicGallery(Build.Menu<RelicGalleryMenu>(detail, "RelicGallery"));
 			Build.Menu<CheatDialog>(detail, "Cheat");
 			Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel");
 			AlmanacMenu almanac = Build.Menu<AlmanacMenu>(detail, "Almanac");
@@ -94,8 +94,8 @@ namespace Host
 			CharacterPanel panel = Build.Child<CharacterPanel>(parent, "CharacterPanel");
 			GameObject p = panel.gameObject;
 			panel.characterIcon = Build.Button(p, "BtnCharacter", panel, "GoToCharacter").gameObject.AddComponent<UI2DSprite>();
-			panel.relicIcon1 = Build.Child<UI2DSprite>(p, "Relic1");
-			panel.relicIcon2 = Build.Child<UI2DSprite>(p, "Relic2");
+			panel.relicIcon1 = Build.Button(p, "Relic1", panel, "GoToInventory", Build.Int(0)).gameObject.AddComponent<UI2DSprite>();
+			panel.relicIcon2 = Build.Button(p, "Relic2", panel, "GoToInventory", Build.Int(1)).gameObject.AddComponent<UI2DSprite>();
 			panel.relicScale = 0.3f;
 			panel.characterLevel = Build.Label(p, "Level");
 			panel.expSlider = Build.Child<UISlider>(p, "Exp");
@@ -107,7 +107,7 @@ namespace Host
 			Build.Button(p, "BtnQuest", panel, "ViewQuest");
 			panel.missionDialog = Dialog<QuestDialog>("Quest").gameObject;
 			panel.speedUpDialog = Dialog<SpeedUpDialog>("SpeedUp").gameObject;
-			panel.relicSelectDialog = Dialog<RelicSelectDialog>("RelicSelect").gameObject;
+			panel.relicSelectDialog = RelicSelect(Dialog<RelicSelectDialog>("RelicSelect")).gameObject;
 		}
 	}
 }

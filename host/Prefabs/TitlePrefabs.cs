@@ -18,7 +18,7 @@ namespace Host
 			tutorials = Prefab.Create("TutorialManager");
 			TutorialManager manager = tutorials.AddComponent<TutorialManager>();
 			manager.modules = new System.Collections.Generic.List<TutorialModule>();
-			foreach (string name in new[] { "FirstRun", "Navigation", "Chest", "Revive", "HowTo", "VButton", "Touch" })
+			foreach (string name in new[] { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch" })
 			{
 				TutorialModule module = Build.Child<TutorialModule>(tutorials, name);
 				module.saveKey = "tutorial_" + name.ToLowerInvariant();

@@ -33,6 +33,18 @@ namespace Game.Tests
 
 		internal static string Do(string line) { return Commands.Execute(line); }
 
+		// The start as Program.Main does it, with the intro seen and the tutorials named by their saved keys done, up to the main menu with the news closed.
+		internal static void Start(string root, params string[] tutorialsDone)
+		{
+			Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			foreach (string key in tutorialsDone) SecurePrefs.SetInt(key, 1);
+			SecurePrefs.Save();
+			Launch(root);
+			ToMainMenu();
+		}
+
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.
 		internal static string ToMainMenu()
 		{

@@ -21,13 +21,7 @@ namespace Game.Tests
 		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
 		void Launch()
 		{
-			HostRun.Fresh();
-			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", 1);
-			SecurePrefs.Save();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
+			HostRun.Start(root, "tutorial_firstrun");
 		}
 
 		static string Do(string line) { return HostRun.Do(line); }

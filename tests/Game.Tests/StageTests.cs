@@ -23,13 +23,7 @@ namespace Game.Tests
 		// The start as Program.Main does it, with the intro seen and (unless firstRun) the first-run tutorial done, up to the main menu with the news closed.
 		void Launch(bool firstRun = false)
 		{
-			HostRun.Fresh();
-			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
-			SecurePrefs.Save();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
+			HostRun.Start(root, firstRun ? new string[0] : new[] { "tutorial_firstrun" });
 		}
 
 		static string Do(string line) { return HostRun.Do(line); }
