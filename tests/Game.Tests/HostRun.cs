@@ -33,16 +33,17 @@ namespace Game.Tests
 
 		internal static string Do(string line) { return Commands.Execute(line); }
 
-		// The start as Program.Main does it, with the intro seen and the tutorials named by their saved keys done, up to the main menu with the news closed.
-		internal static void Start(string root, params string[] tutorialsDone)
+		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first-run tutorial done (and the tutorials named by their saved keys), up to the main menu with the news closed.
+		internal static string Start(string root, bool firstRun = false, params string[] tutorialsDone)
 		{
 			Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
 			foreach (string key in tutorialsDone) SecurePrefs.SetInt(key, 1);
 			SecurePrefs.Save();
 			Launch(root);
-			ToMainMenu();
+			return ToMainMenu();
 		}
 
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.

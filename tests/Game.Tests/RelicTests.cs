@@ -19,7 +19,7 @@ namespace Game.Tests
 		// The start with the intro and the first-run tutorial done (and the chest and fuse tutorials when asked), up to the menu hub.
 		void Launch(bool tutorialsDone = false)
 		{
-			HostRun.Start(root, tutorialsDone ? new[] { "tutorial_firstrun", "tutorial_chest", "tutorial_fuse" } : new[] { "tutorial_firstrun" });
+			HostRun.Start(root, false, tutorialsDone ? new[] { "tutorial_chest", "tutorial_fuse" } : new string[0]);
 		}
 
 		static string Do(string line) { return HostRun.Do(line); }

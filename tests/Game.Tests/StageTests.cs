@@ -23,7 +23,7 @@ namespace Game.Tests
 		// The start as Program.Main does it, with the intro seen and (unless firstRun) the first-run tutorial done, up to the main menu with the news closed.
 		void Launch(bool firstRun = false)
 		{
-			HostRun.Start(root, firstRun ? new string[0] : new[] { "tutorial_firstrun" });
+			HostRun.Start(root, firstRun);
 		}
 
 		static string Do(string line) { return HostRun.Do(line); }
