@@ -31,6 +31,12 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
+		// A returning player's start (intro and first-run tutorial seen) up to the main menu with the news closed.
+		internal static string Returning(string root)
+		{
+			return Start(root);
+		}
+
 		internal static string Do(string line) { return Commands.Execute(line); }
 
 		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first-run tutorial done (and the tutorials named by their saved keys), up to the main menu with the news closed.
