@@ -41,6 +41,7 @@ namespace Host
 			BuildCharacterData();
 			BuildTitle();
 			BuildDialogs();
+			BuildRelics();
 			BuildNewsDetail();
 			BuildMenuGroups();
 			RegisterScenes();
