@@ -105,6 +105,8 @@ namespace Host
 				if (image != null && image.mainTexture != null) b.Append("\nimage ").Append(PathOf(g)).Append(": ").Append(image.mainTexture.width).Append('x').Append(image.mainTexture.height);
 				if (l != null && l.enabled) b.Append("\nlabel ").Append(PathOf(g)).Append(": ").Append(l.text);
 				else b.Append(UguiText(g));
+				UI2DSprite s = g.GetComponent<UI2DSprite>();
+				if (s != null && s.enabled && s.sprite2D != null) b.Append("\nsprite ").Append(PathOf(g)).Append(": ").Append(s.sprite2D.name).Append(s.color == Color.black ? " (dark)" : "");
 			}
 			foreach (GameObject g in all)
 			{
