@@ -80,7 +80,6 @@ namespace Host
 				new SetPausableState { pausableState = false, waitIfNotExist = true },
 				new SetUseButtonState { useButtonState = false },
 				Talk("Controls", "Zombies are coming to the gate!", "Walk with the arrows and strike with the sword."),
-				new ForceChangeDropTable { newTable = new Dictionary<int, DropData> { { 0, Load<DropData>("DropZombie") } } },
 				Highlight("VButtonControlGUI", "Tap to walk right.", "Common", "RightBtn"),
 				Highlight("VButtonControlGUI", "Tap to strike.", "Common", "AttackBtn"),
 				new WaitForTarget(),
@@ -93,7 +92,9 @@ namespace Host
 				new BounceTutorial { minDistance = 0.5f, maxDistance = 3f, blocker = highlight, leftBlocker = highlight, rightBlocker = highlight });
 			Steps("Skill", new SkillTutorial { delay = 1f, dynamicBlocker = highlight });
 			Steps("Blessing", new BlessingTutorial { emptyBlocker = dialogs["Blocker"], dynamicBlocker = highlight, delay = 15f });
-			Steps("Drop", new DropTutorial { newTable = new Dictionary<int, DropData> { { 0, firstDrop } }, endOnStageId = 0 });
+			Steps("Drop",
+				new DropTutorial { newTable = new Dictionary<int, DropData> { { 0, firstDrop } }, endOnStageId = 0 },
+				new ForceChangeDropTable { newTable = new Dictionary<int, DropData> { { 0, Load<DropData>("DropZombie") } } });
 			Steps("Revive",
 				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0 },
 				new ReviveTutorial { dynamicBlocker = highlight, clickableBlocker = highlight, delay = 0.5f });

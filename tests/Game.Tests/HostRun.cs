@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,15 @@ namespace Game.Tests
 			typeof(StageManager).GetField("_latestStage", Static).SetValue(null, null);
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
+			// The tutorial manager prefab's modules and steps unstarted (an earlier test's options may have started its HowTo module).
+			GameObject tutorials = (GameObject)typeof(Boot).GetField("tutorials", Static).GetValue(null);
+			if (tutorials == null) return;
+			foreach (TutorialModule module in tutorials.GetComponentsInChildren<TutorialModule>(true))
+			{
+				typeof(TutorialModule).GetField("<isStarted>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(module, false);
+				foreach (ITutorial step in module.steps)
+					if (step is AbstractTutorial) typeof(AbstractTutorial).GetField("_isStarted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(step, false);
+			}
 		}
 
 		internal static void Launch(string root)
@@ -31,13 +41,40 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
-		// Every tutorial module done, as for a player past them (before the start).
-		internal static void TutorialsDone()
+		internal static string Do(string line) { return Commands.Execute(line); }
+
+		internal const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
+		internal const string Walk = "repeat 1 press RightBtn; wait 1; release RightBtn; press LeftBtn; wait 2; release LeftBtn; press RightBtn; wait 1; release RightBtn";
+
+		// Strikes on both sides and walks over the drops (the power skill when ready) until the game-over menu; returns its screen.
+		internal static string FightToTheEnd(Action<string> onScreen = null)
 		{
-			foreach (string module in Boot.TutorialModules) SecurePrefs.SetInt("tutorial_" + module.ToLowerInvariant(), 1);
+			string screen = "";
+			for (int i = 0; i < 40 && !(screen = Do("screen")).Contains("menu: GameOverMenu"); i++)
+			{
+				if (onScreen != null) onScreen(screen);
+				Do(screen.Contains("SkillBtn (disabled)") ? Strike : "tap SkillBtn");
+				Do(Walk);
+			}
+			Do("wait 5");
+			return Do("screen");
 		}
 
-		internal static string Do(string line) { return Commands.Execute(line); }
+		// The modules of a first run (the first stage, the revive after it, the way back to the menus).
+		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop" };
+
+		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first run's tutorials done (and the tutorials named by their saved keys), up to the main menu with the news closed.
+		internal static string Start(string root, bool firstRun = false, params string[] tutorialsDone)
+		{
+			Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			foreach (string module in firstRunTutorials) SecurePrefs.SetInt("tutorial_" + module, firstRun ? 0 : 1);
+			foreach (string key in tutorialsDone) SecurePrefs.SetInt(key, 1);
+			SecurePrefs.Save();
+			Launch(root);
+			return ToMainMenu();
+		}
 
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.
 		internal static string ToMainMenu()

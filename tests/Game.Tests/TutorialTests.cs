@@ -36,21 +36,10 @@ namespace Game.Tests
 			return screen;
 		}
 
-		// From a new save (the intro seen): what the first run's steps show, each ended as a player would.
-		void NewSave()
-		{
-			HostRun.Fresh();
-			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.Save();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
-		}
-
 		[Fact]
 		public void AFirstRunGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
 		{
-			NewSave();
+			HostRun.Start(root, true);
 			Do("tap BtnLevelSelect");
 			Until("Conversation(Clone)/Message: Zombies are coming to the gate!");
 			Do("tap Conversation(Clone)/BtnNext");
@@ -78,6 +67,7 @@ namespace Game.Tests
 
 			Do("wait 1");
 			Do("tap Character/BtnPlay");
+			Do("tap LevelSelect(Clone)/BtnPrevious");
 			Do("tap LevelSelect(Clone)/BtnPlay");
 			Until("Highlight(Clone)/Label: Tap to revive.");
 			Do("tap Mask");
