@@ -21,7 +21,7 @@ namespace Host
 		static string Resume(string arg)
 		{
 			Engine.Pause(false);
-			return "resumed";
+			return "resumed; notifications scheduled: " + NativeNotification.scheduled.Count;
 		}
 	}
 }

@@ -167,5 +167,28 @@ namespace Game.Tests
 			Assert.Contains("analytics: stage_finish stage_name=stage_story_000 stage_won=FALSE stage_is_latest=TRUE", analytics);
 			Assert.Contains("analytics: stage_finish_post stage_name=stage_story_000 event_item_gain=0", analytics);
 		}
+
+		[Fact]
+		public void PauseSchedulesTheStaminaAndReminderNotificationsResumeClearsThemAndATappedOnesSourceReachesTheGame()
+		{
+			HostRun.Fresh();
+			UnityEngine.Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			HostRun.Launch(root);
+			// Sent to the background while still loading: nothing to schedule yet.
+			Assert.Equal("paused", Do("pause"));
+			Do("resume");
+			HostRun.ToMainMenu();
+			Do("tap BtnLevelSelect");
+			Do("wait 4");
+
+			string paused = Do("pause");
+			Assert.Contains("notification 0 in 600 s: Hooray! / Leon is fully rested!", paused);
+			Assert.Contains("notification 1001 in 86400 s: Where are you? / Your warriors are waiting for you.", paused);
+			Assert.Equal("resumed; notifications scheduled: 0", Do("resume"));
+			Do("pause");
+			Assert.Contains("session source: session_source_leon_full", Do("notification 0"));
+			Assert.Equal("session_source_leon_full", Notification.NotificationSource);
+			Assert.Empty(NativeNotification.scheduled);
+		}
 	}
 }
