@@ -67,6 +67,10 @@ namespace Host
 				else if (go == null || !HasReceiver(go) && HasReceiver(g)) go = g;
 			}
 			if (go == null) return "no active object " + name;
+			// The game's input blocker is a full-screen collider in front of its NGUI root: a finger lands on it, not on the NGUI objects behind.
+			GameObject blocker = UIController.Instance != null ? UIController.Instance.blocker : null;
+			string blockerPath = blocker != null && blocker.activeInHierarchy ? PathOf(blocker) : null;
+			if (blockerPath != null && PathOf(go).StartsWith(blockerPath.Split('/')[0] + "/") && !PathOf(go).StartsWith(blockerPath)) return "dropped: input is blocked (" + blockerPath + ")";
 			if (at) pos = new Vector2(x, y);
 			else
 			{

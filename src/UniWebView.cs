@@ -14,7 +14,8 @@ public class UniWebView : MonoBehaviour
 	public event Action<UniWebView, UniWebViewMessage> OnReceivedMessage;
 	public event Func<UniWebView, bool> OnWebViewShouldClose;
 	public event Func<UniWebView, UniWebViewOrientation, UniWebViewEdgeInsets> InsetsForScreenOreitation;
-	private readonly List<string> schemes = new List<string>();
+	// The plug-in listens to its own "uniwebview://" scheme from the start; AddUrlScheme adds others.
+	private readonly List<string> schemes = new List<string> { "uniwebview" };
 	private bool loading;
 
 	public void AddUrlScheme(string scheme)

@@ -38,6 +38,7 @@ namespace Host
 			foreach (string action in new[] { "Credits", "Option", "Intro", "Achievements", "Leaderboard" })
 				Build.Button(side.gameObject, "Btn" + action, side, "View" + action);
 			Build.Button(side.gameObject, "BtnQuit", side, "Quit");
+			Build.Button(side.gameObject, "BtnMoreGames", side.gameObject.AddComponent<MoreGamesFentaza>(), "ButtonClick");
 
 			MenuHub hub = Build.Menu<MenuHub>(detail, "MenuHub");
 			GameObject h = hub.gameObject;

@@ -190,5 +190,28 @@ namespace Game.Tests
 			Assert.Equal("session_source_leon_full", Notification.NotificationSource);
 			Assert.Empty(NativeNotification.scheduled);
 		}
+
+		[Fact]
+		public void MoreGamesShowsTheWebViewWhichBlocksInputUntilThePageClosesItOrItsCloseButton()
+		{
+			HostRun.Start(root);
+			Do("tap SidePanel/BtnMoreGames");
+			Do("wait 1");
+			Assert.Contains("web view UI Root/Main(Clone)/MainMenu/SidePanel: http://m.games.example/moregames-android", Do("screen"));
+			Assert.StartsWith("dropped: input is blocked", Do("tap SidePanel/BtnOption"));
+			// Another message from the page leaves the view as it is.
+			Do("page uniwebview://refresh");
+			Assert.Contains("web view", Do("screen"));
+			Do("page uniwebview://closepage");
+			Assert.DoesNotContain("web view", Do("screen"));
+			Assert.StartsWith("tapped", Do("tap SidePanel/BtnOption"));
+			Do("tap Options(Clone)/BtnClose");
+
+			Do("tap SidePanel/BtnMoreGames");
+			Do("wait 1");
+			Assert.Equal("closed the web view", Do("page close"));
+			Assert.DoesNotContain("web view", Do("screen"));
+			Assert.StartsWith("tapped", Do("tap SidePanel/BtnOption"));
+		}
 	}
 }
