@@ -50,6 +50,7 @@ namespace Host
 			hub.newSlotMarker = Build.Marker(Build.Button(h, "BtnRelic", hub, "GoTo").gameObject, "Marker", "!");
 			hub.chestStashMarker = Build.Marker(Build.Button(h, "BtnChestStash", hub, "ViewChestInventory").gameObject, "Marker", "!");
 			hub.rewardMarker = Build.Marker(Build.Button(h, "BtnReward", hub, "ViewReward").gameObject, "Marker", "!");
+			Build.Button(h, "BtnCheat", hub, "GoTo");
 			foreach (UIButton b in h.GetComponentsInChildren<UIButton>(true))
 				if (b.onClick[0].methodName == "GoTo") b.onClick[0].parameters = new Object[] { b.gameObject };
 			foreach (string action in new[] { "Shop", "Option", "NewsHub" })
@@ -61,7 +62,7 @@ namespace Host
 			Build.Menu<RelicDialog>(detail, "Relic");
 			Build.Menu<BestiaryDialog>(detail, "Bestiary");
 			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
-			Build.Menu<CheatDialog>(detail, "Cheat");
+			CheatMenu(Build.Menu<CheatDialog>(detail, "Cheat"));
 			Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel");
 			AlmanacMenu almanac = Build.Menu<AlmanacMenu>(detail, "Almanac");
 			almanac.menuTitle = "general.title.Almanac";

@@ -31,6 +31,18 @@ namespace Game.Tests
 			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 		}
 
+		// A new save with the intro and the first-run tutorial seen, started up to the main menu with the news closed.
+		internal static void NewSaveToMainMenu(string root)
+		{
+			Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			SecurePrefs.Save();
+			Launch(root);
+			ToMainMenu();
+		}
+
 		internal static string Do(string line) { return Commands.Execute(line); }
 
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.

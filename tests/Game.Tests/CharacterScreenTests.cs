@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The character screens and the cheat dialog, played from the host's start with the typed commands on a new save.
+	public class CharacterScreenTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "chars-" + Guid.NewGuid().ToString("N"));
+
+		public CharacterScreenTests()
+		{
+			HostRun.NewSaveToMainMenu(root);
+		}
+
+		public void Dispose()
+		{
+			HostRun.End(root);
+		}
+
+		static string Do(string line) { return HostRun.Do(line); }
+
+		static string Go(string button)
+		{
+			Do("tap " + button);
+			Do("wait 1");
+			return Do("screen");
+		}
+
+		[Fact]
+		public void TheCheatDialogFromTheHubChangesCoinsGemsLevelsHeroesRelicsAndStages()
+		{
+			Go("SidePanel/BtnTemple");
+			Assert.Contains("menu: Cheat", Go("MenuHub/BtnCheat"));
+			Do("tap BtnInstantPoor");
+			Do("tap BtnInstantRich");
+			Do("tap BtnAddSpartan");
+			Assert.Contains("Cheat/SpartanLvl: 2", Do("screen"));
+			Do("tap BtnGiveRelic3");
+			Do("tap BtnGiveRelic3");
+			Do("tap BtnUnlockAllStage");
+			Do("key escape");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("menu: MenuHub", screen);
+			Assert.Contains("TopPanel/Coin/Label: 100,000", screen);
+			Assert.Contains("TopPanel/Gem/Label: 1,000", screen);
+			Assert.Contains("TopPanel/Zeus: 10", screen);
+			Assert.Contains("Characters/00.Leon/Level: 2", Go("MenuHub/BtnCharacter"));
+			Assert.Equal(RelicManager.GetAllRelics().Count, PlayerDataManager.Instance.GetAllRelicSlot().Count(s => s.star == 3));
+			Assert.True(StageManager.IsUnlocked(1) && StageManager.IsUnlocked(2));
+
+			Do("tap 01.Ariadne/Btn");
+			Do("tap Character/BtnBuy");
+			Assert.DoesNotContain("Character/BtnBuy", Do("screen"));
+			Do("key escape");
+			Do("wait 1");
+			Go("MenuHub/BtnCheat");
+			Do("tap BtnDeleteArcher");
+			Do("tap BtnInstantPoor");
+			Do("key escape");
+			Do("wait 1");
+			Assert.Contains("TopPanel/Gem/Label: 0", Do("screen"));
+			Go("MenuHub/BtnCharacter");
+			Do("tap 01.Ariadne/Btn");
+			Assert.Contains("Character/BtnBuy", Do("screen"));
+		}
+	}
+}
