@@ -34,10 +34,12 @@ namespace Host
 				Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
 			}
 			sdk = FentazaSdkPrefab();
+			BuildSdkViews();
 			BuildTutorials();
 			BuildCharacterData();
 			BuildTitle();
 			BuildDialogs();
+			BuildRelics();
 			BuildNewsDetail();
 			BuildMenuGroups();
 			RegisterScenes();

@@ -14,7 +14,7 @@ namespace Game.Tests
 
 		public CharacterScreenTests()
 		{
-			HostRun.NewSaveToMainMenu(root);
+			HostRun.Start(root);
 		}
 
 		public void Dispose()
