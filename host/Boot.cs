@@ -46,6 +46,7 @@ namespace Host
 			BuildMenuGroups();
 			RegisterScenes();
 			BuildModes();
+			BuildEventDrops();
 		}
 	}
 }
