@@ -140,9 +140,10 @@ INSERT INTO shop VALUES
 (3, 'gems_3', 'Chest of Gems', '<value> gems', 'gem_pack_3', 650, 9.99, '$9.99'),
 (4, 'gems_4', 'Vault of Gems', '<value> gems', 'gem_pack_4', 1400, 19.99, '$19.99'),
 (5, 'gems_5', 'Treasury of Gems', '<value> gems', 'gem_pack_5', 3800, 49.99, '$49.99'),
-(6, 'starter_pack', 'Starter Pack', 'Gems, coins and a relic', '', 0, 2.99, '$2.99');
+(6, 'starter_pack', 'Starter Pack', 'Gems, coins and a relic', '', 0, 2.99, '$2.99'),
+(7, 'hero_bundle', 'Hero Bundle', 'Gems and tokens', '', 1, 4.99, '$4.99');
 CREATE TABLE bundle_content (bundle_id INTEGER NOT NULL, store_id TEXT, amount INTEGER NOT NULL);
-INSERT INTO bundle_content VALUES (0, 'currency_gem', 100), (0, 'currency_coin', 5000), (0, 'relic_3', 3);
+INSERT INTO bundle_content VALUES (0, 'currency_gem', 100), (0, 'currency_coin', 5000), (0, 'relic_3', 3), (1, 'currency_gem', 200), (1, 'blessing_zeus', 3);
 
 CREATE TABLE collectibles (id INTEGER NOT NULL PRIMARY KEY, name TEXT, description TEXT, icon TEXT);
 INSERT INTO collectibles VALUES (0, 'Olive Branch', 'Gathered in event quests.', 'icon_collectible_0');

@@ -154,7 +154,10 @@ namespace Host
 			if (bundle)
 			{
 				Build.Child<UITexture>(item, "Icon");
-				Build.Child<CountDownLabel>(item, "Timer").targetLabel = Build.Label(item.transform.Find("Timer").gameObject, "Label");
+				CountDownLabel timer = Build.Child<CountDownLabel>(item, "Timer");
+				timer.targetLabel = Build.Label(timer.gameObject, "Label");
+				timer.threshold = 86400f;
+				timer.suffix = " days";
 			}
 			else
 			{

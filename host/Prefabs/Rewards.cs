@@ -62,5 +62,15 @@ namespace Host
 			chest.claimBtn = Build.Button(panel, "BtnClaim", chest, "Claim").gameObject;
 			return panel;
 		}
+
+		// The starter pack: a bundle promotion of shop row 6, bought once, for three days from the end of the first-run tutorial.
+		static void StarterPack(PlayerIOBackendService backend)
+		{
+			backend.spPromoId = 100;
+			backend.spPromoType = Promotion.PromoType.Bundles;
+			backend.spPromoTargetId = 6;
+			backend.spPromoValue = 1f;
+			backend.spDuration = 259200;
+		}
 	}
 }

@@ -26,6 +26,7 @@ namespace Host
 			PlayerIOBackendService backend = Build.Child<PlayerIOBackendService>(app, "Backend");
 			backend.gameId = "game";
 			backend.moduleToWait = Module("FirstRun");
+			StarterPack(backend);
 
 			Audio2D audio = Build.Child<Audio2D>(app, "Audio2D");
 			audio.bgm = new[] { Build.Clip("MainTheme") };

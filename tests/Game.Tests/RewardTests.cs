@@ -102,5 +102,70 @@ namespace Game.Tests
 			HostRun.Start(root);
 			Assert.Contains(day1, DailyBonus(day1));
 		}
+
+		// The shop from the top bar's gem button.
+		static string Shop()
+		{
+			Do("tap TopPanel/Gem");
+			Do("wait 1");
+			return Do("screen");
+		}
+
+		[Fact]
+		public void AGemPackIsUnpaidUntilATestPaysThenItsGemsAndPurchaseAnalyticsFollow()
+		{
+			HostRun.Start(root);
+			Assert.Contains("GemGrid/item00001/Description: 110 gems", Shop());
+			Do("tap item00001/BuyBtn");
+			Do("wait 1");
+			Assert.Contains("TopPanel/Gem/Label: 0", Do("screen"));
+			Assert.DoesNotContain("iap_pid=gems_1", Do("analytics"));
+
+			Soomla.Store.SoomlaStore.PayNextMarketPurchase();
+			Do("tap item00001/BuyBtn");
+			Do("wait 1");
+			Assert.Contains("TopPanel/Gem/Label: 110", Do("screen"));
+			Assert.Contains("iap_pid=gems_1", Do("analytics"));
+		}
+
+		[Fact]
+		public void AVideoPlayedToItsEndGivesOneGemAndOneClosedEarlyGivesNothing()
+		{
+			HostRun.Start(root);
+			Shop();
+			AdNetwork.Complete = false;
+			try
+			{
+				Do("tap BtnFreeGem");
+				string screen = Do("screen");
+				Assert.Contains("Message(Clone)/message: The video was closed before the end. No reward this time.", screen);
+				Assert.Contains("TopPanel/Gem/Label: 0", screen);
+			}
+			finally { AdNetwork.Complete = true; }
+			Do("tap Message(Clone)/BtnOk");
+			Do("wait 1");
+
+			Do("tap BtnFreeGem");
+			string after = Do("screen");
+			Assert.Contains("Message(Clone)/message: Received 1 Gem", after);
+			Assert.Contains("TopPanel/Gem/Label: 1", after);
+			Assert.Contains("video_ads_source=ads_source_gem", Do("analytics"));
+		}
+
+		[Fact]
+		public void TheBundleTabListsThePromotedBundlesWithTheirCountdownAndBuyingOneIsUnpaid()
+		{
+			HostRun.Start(root, true);
+			Do("tap TopPanel/Gem");
+			Do("tap TabBundle");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("BundleGrid/item00007/BuyBtn/Price: $4.99", screen);
+			Assert.Matches("BundleGrid/item00007/Timer/Label: \\d+ days", screen);
+			Assert.DoesNotContain("item00006", screen);
+			Do("tap BundleGrid/item00007/BuyBtn");
+			Do("wait 1");
+			Assert.Contains("TopPanel/Gem/Label: 0", Do("screen"));
+		}
 	}
 }
