@@ -47,7 +47,7 @@ namespace Host
 			int next = 1;
 			try
 			{
-				for (int i = 0; i < types.Length; i++) args[i] = SdkArgument(types[i], name, words, ref next, types.Length - i - 1);
+				for (int i = 0; i < types.Length; i++) args[i] = SdkArgument(types[i], name, words, ref next, Array.FindAll(types[(i + 1)..], t => !typeof(Delegate).IsAssignableFrom(t)).Length);
 			}
 			catch (Exception e)
 			{

@@ -36,6 +36,31 @@ namespace Host
 			scrollView.endMatchPrefab = end;
 			scrollView.archiveMatchPrefab = archive;
 
+			GameObject inbox = SdkScreen("Views/TT Notification");
+			UiText(inbox, "Title", "Inbox");
+			GameObject list = Build.Child(inbox, "ScrollView");
+			Build.Child<RectTransform>(list, "Content");
+			GameObject row = Build.Child(list, "Item");
+			row.AddComponent<RectTransform>();
+			GameObject main = Build.Child(row, "Main");
+			UINotificationItem item = row.AddComponent<UINotificationItem>();
+			item.mainButtonTransform = main.AddComponent<RectTransform>();
+			main.AddComponent<Button>();
+			item.title = UiText(main, "Title");
+			item.description = UiText(main, "Description");
+			item.subButtonA = UiButton(row, "BtnA", "OK|Redeem");
+			item.subButtonB = UiButton(row, "BtnB", "Deny|Info");
+			item.imageSubButtonA = item.subButtonA.gameObject.AddComponent<Image>();
+			item.imageSubButtonB = item.subButtonB.gameObject.AddComponent<Image>();
+			item.okSprite = Build.Sprite("OK");
+			item.denySprite = Build.Sprite("Deny");
+			item.redeemSprite = Build.Sprite("Redeem");
+			item.infoSprite = Build.Sprite("Info");
+			item.itemImage = Build.Child<UIImageLoader>(row, "Image");
+			item.itemImage.image = item.itemImage.gameObject.AddComponent<Image>();
+			list.AddComponent<UINotificationScrollView>().itemPrefab = item;
+			inbox.AddComponent<TTNotificationView>().scrollView = list.GetComponent<UINotificationScrollView>();
+
 			LoginModal("TT Social Login", "Sign in to play with your friends", false, false, null, "Email", TTLoginModal.CHECK_USER);
 			LoginModal("TT Insert Email", "Your e-mail", true, false, null, "Next", TTLoginModal.LOGIN_FENTAZA, "SignUp", TTLoginModal.SIGNUP_FENTAZA);
 			LoginModal("TT Login Fentaza", "Log in", true, true, "Login", "ForgotPassword", TTLoginModal.FORGOT_PASSWORD, "SignUp", TTLoginModal.SIGNUP_FENTAZA);

@@ -173,6 +173,7 @@ public static partial class RestServer
 			if (player != null) friends.Add(player);
 			return Ranked(p.Groups[1].Value, q, friends, out answer);
 		});
+		AddPlayerRoutes();
 	}
 
 	// Each player's best score on the board within the time frame (alltime, monthly, weekly from Monday, daily; UTC), best first by the board's sort (1 lowest first, else highest).

@@ -66,7 +66,7 @@ namespace Game.Tests
 			Assert.Equal(2, Regex.Matches(callbacks.ToString(), "callback of SubmitScoreSignal: True").Count);
 
 			Do("sdk GetGlobalLeaderboard " + board + " AllTime");
-			Assert.Matches("Rank: 1\\n.*Name: bob\\n.*Score: 1500\\n.*Rank: 2\\n.*Name: ann\\n.*Score: 1200\\n.*Rank: 3\\n.*Name: Zed\\n.*Score: 900", Do("screen"));
+			Assert.Matches("Rank: 1\\n.*Name: bob\\n.*Score: 1500\\n.*Rank: 2\\n.*Name: Ann\\n.*Score: 1200\\n.*Rank: 3\\n.*Name: Zed\\n.*Score: 900", Do("screen"));
 			Do("sdk GetGlobalLeaderboard " + board + " Weekly");
 			string weekly = Do("screen");
 			Assert.Contains("Score: 1200", weekly);
@@ -76,6 +76,25 @@ namespace Game.Tests
 			try { Do("sdk GetGlobalLeaderboard " + board + " Weekly"); }
 			finally { RestServer.Start(Path.Combine(AppContext.BaseDirectory, "assets", "RestServer", "seed.json")); }
 			Assert.Contains("TT Alert(Clone)/Message: The leaderboard could not be loaded.", Do("screen"));
+		}
+
+		[Fact]
+		public void TheInboxListsMatchRewardAndRequestAndAFulfilledRequestLeavesIt()
+		{
+			Do("sdk LoginFentaza ann@example.com");
+			Do("sdk ShowView NOTIFICATION");
+			Do("sdk RequestNotification 5b0000000000000000000001");
+			Assert.Matches("Main/Description: Highest Score\\n(.*\\n)*.*Main/Title: Zombie T-Shirt\\n(.*\\n)*.*Main/Description: Extra Life", Do("screen"));
+
+			Do("tap Item(Clone)/Main#3");
+			Do("tap Item(Clone)/BtnA#3");
+			string screen = Do("screen");
+			Assert.Contains("TT Toast(Clone)/Message: The item has been sent.", screen);
+			Assert.DoesNotContain("Extra Life", screen);
+			Do("sdk RequestNotification 5b0000000000000000000001");
+			Do("tap Item(Clone)/Main#3");
+			Do("tap Item(Clone)/BtnB#3");
+			Assert.Contains("The request could not be turned down.", Do("screen"));
 		}
 	}
 }

@@ -69,6 +69,10 @@ namespace Fentaza.Framework
 			commandBinder.Bind<GetSocialLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestPlayerFriendsCommand>().To<RequestSocialScoresCommand>().To<RequestSocialLeaderboardCompleteCommand>().InSequence();
 			commandBinder.Bind<SubmitScoreSignal>().To<SubmitScoreCommand>();
 
+			// Notification inbox
+			commandBinder.Bind<RequestNotificationSignal>().To<RequestNotificationCommand>().To<GenerateNotificationItemsCommand>().InSequence();
+			commandBinder.Bind<AnswerItemRequestSignal>().To<FulfillItemRequestCommand>();
+
 			// Account
 			commandBinder.Bind<LoginFentazaSignal>().To<LoginFentazaCommand>();
 
@@ -83,6 +87,7 @@ namespace Fentaza.Framework
 			mediationBinder.Bind<TTRewardSurveyView>().To<TTRewardSurveyMediator>();
 			mediationBinder.Bind<TTRewardTestView>().To<TTRewardTestMediator>();
 			mediationBinder.Bind<TTStartMatchView>().To<TTStartMatchMediator>();
+			mediationBinder.Bind<TTNotificationView>().To<TTNotificationMediator>();
 			mediationBinder.Bind<TTLoginModalView>().To<TTLoginModalMediator>();
 			mediationBinder.Bind<UILeaderboardScrollView>().To<UILeaderboardScrollViewMediator>();
 

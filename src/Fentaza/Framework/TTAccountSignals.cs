@@ -18,6 +18,13 @@ namespace Fentaza.Framework
 	{
 	}
 
+	/// <summary>
+	/// An item request the player was asked for, and whether it is fulfilled (true) or turned down.
+	/// </summary>
+	public class AnswerItemRequestSignal : Signal<TTItemRequestModel, bool>
+	{
+	}
+
 	public class CreateMatchSignal : Signal<string, TTPlayerModel, Action<TTMatchModel>>
 	{
 	}

@@ -7,6 +7,7 @@ namespace Fentaza.Framework
 
 	public class TTItemRequestModel
 	{
+		public string ObjectID { get; set; }
 		public TTPlayerModel Sender { get; set; }
 		public TTPlayerModel Giver { get; set; }
 		public TTItemModel Item { get; set; }

@@ -1,7 +1,27 @@
+using LitJson;
+
 namespace Fentaza.Framework
 {
 	public class TTMatchModel
 	{
+		public TTMatchModel()
+		{
+		}
+
+		// A match as the server sends it: both players, their scores, its leaderboard and status.
+		public TTMatchModel(JsonData data)
+		{
+			ObjectID = (string)data["_id"];
+			Attacker = new TTPlayerModel(data["attacker"]);
+			Defender = new TTPlayerModel(data["defender"]);
+			AttackerScore = (int)data["attackerScore"];
+			DefenderScore = (int)data["defenderScore"];
+			Leaderboard = new TTLeaderboardModel(data["leaderboard"]);
+			Status = (string)data["status"];
+			Winner = data.Keys.Contains("winner") ? (string)data["winner"] : null;
+		}
+
+		public string ObjectID { get; set; }
 		public TTPlayerModel Attacker { get; set; }
 		public TTPlayerModel Defender { get; set; }
 		public int AttackerScore { get; set; }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LitJson;
 
@@ -39,16 +40,27 @@ namespace Fentaza.Framework
 		}
 	}
 
-	// The item request server answers are not known: a list is kept but nothing fills it.
 	public class TTItemRequestRepositoryModel : ITTItemRequestRepositoryModel
 	{
 		readonly List<TTItemRequestModel> _itemRequests = new List<TTItemRequestModel>();
 
 		public List<TTItemRequestModel> ItemRequests { get { return _itemRequests; } }
 
+		// The server's requests: their id, the player who asks, the one asked, the item and the status.
 		public void CreateList(JsonData jsonData)
 		{
 			_itemRequests.Clear();
+			for (int i = 0; i < jsonData.Count; i++)
+			{
+				_itemRequests.Add(new TTItemRequestModel
+				{
+					ObjectID = (string)jsonData[i]["_id"],
+					Sender = new TTPlayerModel(jsonData[i]["sender"]),
+					Giver = new TTPlayerModel(jsonData[i]["giver"]),
+					Item = new TTItemModel { Name = (string)jsonData[i]["item"]["name"] },
+					Status = (TTItemRequestStatus)Enum.Parse(typeof(TTItemRequestStatus), (string)jsonData[i]["status"], true)
+				});
+			}
 		}
 	}
 }
