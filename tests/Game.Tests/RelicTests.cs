@@ -67,5 +67,229 @@ namespace Game.Tests
 			Assert.Contains("Message(Clone)/title: Inventory Full", Do("screen"));
 			Assert.Equal(100 - RelicManager.GetPromoPrice(1), Store.gem);
 		}
+
+		[Fact]
+		public void TheRelicMenuListsTheInventoryAndTakesARelicOffItsWearerOrDiscardsIt()
+		{
+			Launch();
+			RelicInventorySlot helm = RelicManager.GetRelic(30).Add(1), ring = RelicManager.GetRelic(0).Add(2);
+			RelicManager.Equip(ring, 0);
+			ToHub();
+			Do("tap MenuHub/BtnRelic");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("Relic/Grid/00000/Notification: new", screen);
+			Assert.Contains("Relic/Grid/00001/Stars/2: *", screen);
+			Assert.Contains("sprite UI Root/Detail(Clone)/Relic/Grid/00001/EquipInfo/Wearer: icon_hoplite", screen);
+
+			Do("tap Grid/00000");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.DoesNotContain("Relic/Grid/00000/Notification", screen);
+			Assert.Contains("Relic/Detail/Name: Helm of Ares", screen);
+			Assert.Contains("Relic/Detail/Exp/Label: 0/30", screen);
+			Do("tap Detail/BtnEquip");
+			Assert.DoesNotContain("Confirmation(Clone)", Do("screen"));
+
+			Do("tap Grid/00001");
+			Do("wait 1");
+			Assert.Contains("Relic/Detail/Description: Heals 2 health with each hit.", Do("screen"));
+			Do("tap Detail/BtnEquip");
+			Assert.Contains("Confirmation(Clone)/message: Ring of Life is worn by Leon. Take it off?", Do("screen"));
+			Do("tap BtnYes");
+			Do("wait 1");
+			Assert.False(RelicManager.IsEquipped(ring));
+			Assert.DoesNotContain("EquipInfo/Wearer", Do("screen"));
+
+			Do("tap Detail/BtnDiscard");
+			Do("tap BtnYes");
+			Do("wait 1");
+			Assert.Equal(new[] { helm.inventoryId }, PlayerDataManager.Instance.GetAllRelicSlot().ConvertAll(r => r.inventoryId));
+			Assert.DoesNotContain("Relic/Grid/00001", Do("screen"));
+
+			Do("tap Relic/BtnBuy");
+			Assert.Contains("button UI Root/Shop(Clone)/TabGem (on)", Do("screen"));
+			Do("tap Shop(Clone)/BtnClose");
+			Do("tap Relic/BtnBack");
+			Do("wait 1");
+			Assert.Contains("menu: MenuHub", Do("screen"));
+		}
+
+		[Fact]
+		public void FusingAddsTheMaterialsXpForItsCoinPriceAndRefusesMoreOnceTheXpIsFull()
+		{
+			Launch(true);
+			RelicInventorySlot helm = RelicManager.GetRelic(30).Add(1);
+			RelicManager.GetRelic(30).Add(1);
+			RelicManager.GetRelic(0).Add(1);
+			RelicManager.GetRelic(0).Add(1);
+			Store.AddCoin(1000);
+			ToHub();
+			Do("tap MenuHub/BtnRelic");
+			Do("wait 1");
+			Do("tap Grid/00000");
+			Do("wait 1");
+			Do("tap Detail/BtnFuse");
+			Do("wait 1");
+			Do("tap Grid/00001");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("FuseMenu/ExpIncrease/Label: +20", screen);
+			Assert.Contains("FuseMenu/BtnConfirm/Price: 100", screen);
+			Do("tap Grid/00002");
+			Do("wait 1");
+			Do("tap Grid/00003");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.Contains("FuseMenu/ExpIncrease/Label: +30", screen);
+			Assert.Contains("FuseMenu/BtnConfirm/Price: 200", screen);
+			Assert.DoesNotContain("Relic/Grid/00003 (on)", screen);
+
+			Do("tap FuseMenu/BtnConfirm");
+			Do("wait 2");
+			screen = Do("screen");
+			Assert.Equal(800, Store.coin);
+			Assert.Equal(new[] { 0, 3 }, PlayerDataManager.Instance.GetAllRelicSlot().ConvertAll(r => r.inventoryId));
+			Assert.Equal(30, helm.xp);
+			Assert.Contains("Relic/Detail/Exp/Label: Max", screen);
+			Assert.Contains("Relic/Detail/BtnPromote", screen);
+		}
+
+		[Fact]
+		public void PromotingARelicWithFullXpTakesThreeMaterialsOfItsStarAndGivesItAStar()
+		{
+			Launch();
+			RelicInventorySlot helm = RelicManager.GetRelic(30).Add(2);
+			helm.xp = 60;
+			for (int i = 0; i < 4; i++) RelicManager.GetRelic(i).Add(2);
+			ToHub();
+			Do("tap MenuHub/BtnRelic");
+			Do("wait 1");
+			Do("tap Grid/00000");
+			Do("wait 1");
+			Do("tap Detail/BtnPromote");
+			Do("wait 1");
+			for (int i = 1; i <= 3; i++) Do("tap Grid/0000" + i);
+			Do("wait 1");
+			Assert.Contains("PromoteMenu/BtnConfirm", Do("screen"));
+			Do("tap Grid/00004");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("PromoteMenu/Material3/00003/Stars/2: *", screen);
+			Assert.DoesNotContain("/00004 (on)", screen);
+
+			Do("tap PromoteMenu/BtnConfirm");
+			Do("wait 2");
+			screen = Do("screen");
+			Assert.Equal(new[] { 0, 4 }, PlayerDataManager.Instance.GetAllRelicSlot().ConvertAll(r => r.inventoryId));
+			Assert.Equal(3, helm.star);
+			Assert.Equal(0, helm.xp);
+			Assert.Contains("Relic/Detail/Stars/3: *", screen);
+		}
+
+		[Fact]
+		public void RelicsEquippedFromTheCharacterPanelStayAfterARestartAndActInAStage()
+		{
+			Launch();
+			RelicManager.GetRelic(30).Add(1);
+			RelicManager.GetRelic(30).Add(1);
+			RelicManager.GetRelic(4).Add(1);
+			Do("tap CharacterPanel/Relic1");
+			Do("wait 1");
+			Do("tap RelicSelect(Clone)/Grid/00000");
+			Do("wait 1");
+			Assert.Contains("RelicSelect(Clone)/Name: Helm of Ares", Do("screen"));
+			Do("tap RelicSelect(Clone)/Slot2");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("RelicSelect(Clone)/Slot2/Selected: active", screen);
+			Assert.DoesNotContain("RelicSelect(Clone)/Grid/00001", screen);
+			Do("tap RelicSelect(Clone)/Grid/00002");
+			Do("wait 1");
+			Do("tap RelicSelect(Clone)/BtnBuy");
+			Assert.Contains("button UI Root/Shop(Clone)/TabChest (on)", Do("screen"));
+			Do("tap Shop(Clone)/BtnClose");
+			Do("tap RelicSelect(Clone)/BtnConfirm");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.Contains("sprite UI Root/Main(Clone)/MainMenu/CharacterPanel/Relic2: icon_relic_4", screen);
+
+			HostRun.Start(root);
+			Assert.Contains("sprite UI Root/Main(Clone)/MainMenu/CharacterPanel/Relic1: icon_relic_30", Do("screen"));
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Contains("sprite UI Root/Main(Clone)/InGameMenu/Relic2: icon_relic_4", Do("screen"));
+			bool struck = false;
+			for (int i = 0; i < 15 && !struck; i++)
+			{
+				Do("wait 1");
+				struck = System.Text.RegularExpressions.Regex.IsMatch(Do("field"), "zombie .* dead");
+			}
+			Assert.True(struck);
+		}
+
+		[Fact]
+		public void StashedChestsOpenOneByOneIntoRelicsWhileTheInventoryHasRoom()
+		{
+			Launch();
+			Store.Give("chest_pandora", 2);
+			HostRun.Start(root);
+			while (Relics < 19) RelicManager.GetRelic(0).Add(1);
+			ToHub();
+			Assert.Contains("MenuHub/BtnChestStash/Marker: !", Do("screen"));
+			Do("tap MenuHub/BtnChestStash");
+			string screen = Do("screen");
+			Assert.Contains("ChestStash(Clone)/Pandora: 2", screen);
+			Assert.DoesNotContain("ChestStash(Clone)/BtnNormal", screen);
+			Do("tap ChestStash(Clone)/BtnPandora");
+			Assert.Contains("OpenChestPandora(Clone)/Stars/2: *", Do("screen"));
+			Do("tap OpenChestPandora(Clone)/BtnClose");
+			Assert.Contains("ChestStash(Clone)/Pandora: 1", Do("screen"));
+			Assert.Equal(20, Relics);
+
+			Do("tap ChestStash(Clone)/BtnPandora");
+			Assert.Contains("Message(Clone)/title: Inventory Full", Do("screen"));
+			Do("tap Message(Clone)/BtnOk");
+			Assert.Equal(1, Store.GetBalance("chest_pandora"));
+
+			RelicManager.Remove(0);
+			Do("tap ChestStash(Clone)/BtnPandora");
+			Do("tap OpenChestPandora(Clone)/BtnClose");
+			screen = Do("screen");
+			Assert.Contains("ChestStash(Clone)/Pandora: 0", screen);
+			Assert.DoesNotContain("ChestStash(Clone)/BtnPandora", screen);
+			Assert.DoesNotContain("MenuHub/BtnChestStash/Marker", screen);
+		}
+
+		[Fact]
+		public void TheGalleryShowsLockedRelicsDarkAndAnUnlockedOnesFiveStarTextAndClearsItsNewMark()
+		{
+			Launch();
+			ToHub();
+			Do("tap MenuHub/BtnShop");
+			Do("tap Shop(Clone)/BtnNormal");
+			Do("tap OpenChestNormal(Clone)/BtnClose");
+			Do("tap Shop(Clone)/BtnClose");
+			Do("wait 1");
+			Assert.Contains("MenuHub/BtnAlmanac/Marker: !", Do("screen"));
+			ApplicationController.Instance.GoToMenu("RelicGallery");
+			Do("wait 2");
+			string screen = Do("screen");
+			Assert.Contains("sprite UI Root/Detail(Clone)/RelicGallery/Grid/00000/Icon: icon_relic_0 (dark)", screen);
+			Assert.Contains("sprite UI Root/Detail(Clone)/RelicGallery/Grid/00030/Icon: icon_relic_30\n", screen);
+			Assert.Contains("RelicGallery/Grid/00030/Notification: new", screen);
+			Do("tap RelicGallery/Grid/00030");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.Contains("RelicGallery/Name: Helm of Ares", screen);
+			Assert.Contains("RelicGallery/Stars/5: *", screen);
+			Assert.Contains("RelicGallery/Description: Below half health, +5 attack for every tenth of health lost.", screen);
+			Assert.DoesNotContain("Notification", screen);
+			Do("tap RelicGallery/BtnBack");
+			Do("wait 2");
+			Assert.Contains("menu: Almanac", Do("screen"));
+			Assert.False(UIController.Instance.isNewRelicAvailable);
+		}
 	}
 }
