@@ -90,7 +90,7 @@ public static class RewardManager {
     public static bool CanClaimFreeChest () {
         var backendSerivice = ApplicationController.Instance.GetBackendService ();
         // The false argument only checks the day without marking it, unlike ClaimFreeChest below.
-        return DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime, false);
+        return DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime.Date, false);
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public static class RewardManager {
             var backendSerivice = ApplicationController.Instance.GetBackendService ();
             // Passing true marks today as used, so a second claim on the same server day gives
             // nothing.
-            if (DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime, true)) {
+            if (DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime.Date, true)) {
                 DailyFreeChest.Give ();
             }
         } else {

@@ -167,5 +167,65 @@ namespace Game.Tests
 			Do("wait 1");
 			Assert.Contains("TopPanel/Gem/Label: 0", Do("screen"));
 		}
+
+		[Fact]
+		public void TheDailyFreeChestOpensIntoARelicOncePerServerDayAndWaitsWhileTheRelicInventoryIsFull()
+		{
+			HostRun.Start(root);
+			Do("tap MainMenu/BtnReward");
+			Do("tap TabFreeChest");
+			Do("tap BtnClaim");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Matches("OpenChestNormal\\(Clone\\)/Name: \\w", screen);
+			Assert.Matches("DailyFreeChest\\(Clone\\)/Timer: \\d\\dh \\d\\dm \\d\\ds", screen);
+			Assert.DoesNotContain("BtnClaim", screen);
+			Assert.DoesNotContain("TabFreeChest/Marker", screen);
+			Assert.Equal(1, PlayerDataManager.Instance.GetRelicSlotCount());
+			Do("tap OpenChestNormal(Clone)/BtnClose");
+
+			// A server day later, with the inventory full: the chest stays to be claimed.
+			SecurePrefs.SetInt(RewardManager.REWARD_FREE_CHEST, SecurePrefs.GetInt(RewardManager.REWARD_FREE_CHEST, 0) - 86400);
+			while (!RelicManager.isInventoryFull) RelicManager.GetRelic(30).Add(1);
+			Do("tap TabDailyBonus");
+			Do("tap TabFreeChest");
+			Do("tap BtnClaim");
+			screen = Do("screen");
+			Assert.Contains("Message(Clone)/message: Your relic inventory is full. Fuse or discard relics first.", screen);
+			Assert.Contains("button UI Root/RewardHub(Clone)/MenuRoot/DailyFreeChest(Clone)/BtnClaim", screen);
+			Assert.Equal(20, PlayerDataManager.Instance.GetRelicSlotCount());
+		}
+
+		[Fact]
+		public void ShortOfCoinsTheGemsForTheRestAreAskedAndShortOfGemsTheShopOpensAndThePurchaseIsTriedAgainWhenItCloses()
+		{
+			HostRun.Start(root, false, "tutorial_chest");
+			Store.AddCoin(300);
+			Do("tap TopPanel/Gem");
+			Do("tap TabChest");
+			Do("tap Shop(Clone)/BtnNormal");
+			string screen = Do("screen");
+			Assert.Contains("GemConfirmation(Clone)/coin: 700", screen);
+			Assert.Contains("GemConfirmation(Clone)/gem: 7", screen);
+			Do("tap GemConfirmation(Clone)/BtnNo");
+			Do("wait 1");
+			Assert.DoesNotContain("Confirmation(Clone)", Do("screen"));
+			Assert.Equal(300, Store.coin);
+
+			Do("tap Shop(Clone)/BtnNormal");
+			Do("tap GemConfirmation(Clone)/BtnYes");
+			Do("wait 1");
+			Assert.Contains("Confirmation(Clone)/message: You need more gems. Visit the shop?", Do("screen"));
+			Do("tap Confirmation(Clone)/BtnYes");
+			Do("wait 1");
+			Do("repeat 7 tap BtnFreeGem; tap Message(Clone)/BtnOk; wait 0.5");
+			Assert.Contains("TopPanel/Gem/Label: 7", Do("screen"));
+			Do("tap Shop(Clone)/BtnClose");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.Matches("OpenChestNormal\\(Clone\\)/Name: \\w", screen);
+			Assert.Contains("TopPanel/Coin/Label: 0", screen);
+			Assert.Contains("TopPanel/Gem/Label: 0", screen);
+		}
 	}
 }
