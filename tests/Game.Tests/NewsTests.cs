@@ -167,5 +167,51 @@ namespace Game.Tests
 			Assert.Contains("analytics: stage_finish stage_name=stage_story_000 stage_won=FALSE stage_is_latest=TRUE", analytics);
 			Assert.Contains("analytics: stage_finish_post stage_name=stage_story_000 event_item_gain=0", analytics);
 		}
+
+		[Fact]
+		public void PauseSchedulesTheStaminaAndReminderNotificationsResumeClearsThemAndATappedOnesSourceReachesTheGame()
+		{
+			HostRun.Fresh();
+			UnityEngine.Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			HostRun.Launch(root);
+			// Sent to the background while still loading: nothing to schedule yet.
+			Assert.Equal("paused", Do("pause"));
+			Do("resume");
+			HostRun.ToMainMenu();
+			Do("tap BtnLevelSelect");
+			Do("wait 4");
+
+			string paused = Do("pause");
+			Assert.Contains("notification 0 in 600 s: Hooray! / Leon is fully rested!", paused);
+			Assert.Contains("notification 1001 in 86400 s: Where are you? / Your warriors are waiting for you.", paused);
+			Assert.Equal("resumed; notifications scheduled: 0", Do("resume"));
+			Do("pause");
+			Assert.Contains("session source: session_source_leon_full", Do("notification 0"));
+			Assert.Equal("session_source_leon_full", Notification.NotificationSource);
+			Assert.Empty(NativeNotification.scheduled);
+		}
+
+		[Fact]
+		public void MoreGamesShowsTheWebViewWhichBlocksInputUntilThePageClosesItOrItsCloseButton()
+		{
+			HostRun.Start(root);
+			Do("tap SidePanel/BtnMoreGames");
+			Do("wait 1");
+			Assert.Contains("web view UI Root/Main(Clone)/MainMenu/SidePanel: http://m.games.example/moregames-android", Do("screen"));
+			Assert.StartsWith("dropped: input is blocked", Do("tap SidePanel/BtnOption"));
+			// Another message from the page leaves the view as it is.
+			Do("page uniwebview://refresh");
+			Assert.Contains("web view", Do("screen"));
+			Do("page uniwebview://closepage");
+			Assert.DoesNotContain("web view", Do("screen"));
+			Assert.StartsWith("tapped", Do("tap SidePanel/BtnOption"));
+			Do("tap Options(Clone)/BtnClose");
+
+			Do("tap SidePanel/BtnMoreGames");
+			Do("wait 1");
+			Assert.Equal("closed the web view", Do("page close"));
+			Assert.DoesNotContain("web view", Do("screen"));
+			Assert.StartsWith("tapped", Do("tap SidePanel/BtnOption"));
+		}
 	}
 }
