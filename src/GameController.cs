@@ -9,7 +9,7 @@ public class GameController : MonoBehaviour
 
 	public static GameController Instance { get; private set; }
 
-	public GameState state;
+	public GameState state = GameState.GameOver;
 	public GameObject player;
 	public bool isWin;
 	public bool isPausable = true;

@@ -28,7 +28,7 @@ INSERT INTO stage_data VALUES
 (0, 0, 'Normal', 'WinDialog', 'LoseDialog', 'WinJingle', 'LoseJingle', 5, '', 0, 0, 'Forest', 0, 60, 30, 3, 'Day', 0.5, '{"0":"DropZombie","1":"DropZombie"}', '', 2, 6, 8, 'WavesNormal', -1, '', '-8,8,0,0', 1, 1, 1, 0, -1),
 (1, 0, 'Defend', 'WinDialog', 'LoseDialog', 'WinJingle', 'LoseJingle', 5, 'Villager', 100, 0, 'Forest', 0, 60, 30, 3, 'Day', 0.5, '{"0":"DropZombie","1":"DropZombie"}', '', 2, 6, 8, 'WavesDefend', -1, '', '-8,8,0,0', 1, 1, 1, 0, -1),
 (2, 0, 'TimedAttack', 'WinDialog', 'LoseDialog', 'WinJingle', 'LoseJingle', 0, '', 0, 90, 'Forest', 0, 60, 30, 3, 'Night', 0.5, '{"0":"DropZombie","2":"DropZombie"}', '', 3, 8, 6, 'WavesTimed', -1, '', '-8,8,0,0', 1, 1, 1, 0, -1),
-(3, 1, 'Boss', 'WinDialog', 'LoseDialog', 'WinJingle', 'LoseJingle', 0, '', 0, 0, 'Graveyard', 0, 60, 30, 3, 'Night', 0.5, '{"0":"DropZombie","3":"DropBoss"}', '', 2, 5, 10, 'WavesBoss', -1, '', '-8,8,0,0', 1, 1, 1, 100, 3);
+(3, 1, 'Boss', 'WinDialog', 'LoseDialog', 'WinJingle', 'LoseJingle', 0, '', 0, 0, 'Graveyard', 0, 60, 30, 3, 'Night', 0.5, '{"0":"DropZombie","3":"DropBoss"}', '', 2, 5, 10, 'WavesBoss', -1, '', '-8,8,0,0', 1, 1, 1, 15, 3);
 
 CREATE TABLE zombie (id INTEGER NOT NULL PRIMARY KEY, name TEXT, prefab TEXT);
 INSERT INTO zombie VALUES

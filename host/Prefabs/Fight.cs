@@ -110,6 +110,7 @@ namespace Host
 
 			BuildHeroes();
 			BuildZombies();
+			BuildBoss();
 		}
 
 		// The ground of the stage scenes: the terrain heroes and zombies stand on.
@@ -124,7 +125,7 @@ namespace Host
 
 		static void BuildHeroes()
 		{
-			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
+			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle", "fever 1 loop" };
 			RuntimeAnimatorController hoplite = Controller("Hoplite", moves);
 			RuntimeAnimatorController caster = Controller("Caster", new List<string>(moves) { "skill 0.6 ConfirmSkill@0.3 >idle" }.ToArray());
 			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
@@ -192,6 +193,7 @@ namespace Host
 			go.GetComponent<Rigidbody2D>().mass = 4f;
 			hero.targetFilter = 1 << ZombieLayer;
 			go.AddComponent<Bouncer>().bounceOn = 0;
+			go.AddComponent<FeverObject>().feverObjects = new[] { Build.Marker(go, "FeverTrail") };
 			Recorder recorder = go.AddComponent<Recorder>();
 			recorder.recordDeath = recorder.recordDamage = recorder.recordSkill = recorder.recordTravel = true;
 			return hero;

@@ -69,6 +69,7 @@ namespace Host
 			pulse.tweenGroup = 1;
 			combo.bonusCoinLabel.AddComponent<TweenScale>().tweenGroup = 2;
 			Build.Button(h, "BtnPause", hud, "PauseGame");
+			BossHUD(h);
 		}
 
 		static void BeforeEnd(GameObject group)

@@ -106,19 +106,8 @@ namespace Host
 			Pausable sp = s.AddComponent<Pausable>();
 			sp.skipCollider = sp.skipRenderer = true;
 
-			FeverManager fever = new GameObject("FeverManager", typeof(Pausable)).AddComponent<FeverManager>();
-			fever.heights = new[] { 20f, 30f };
-			fever.crumbleTime = 1f;
-			fever.flySpeed = 10f;
-			fever.fallSpeed = 8f;
-			fever.speedDiff = 2f;
-			fever.spawnAfter = 0.5f;
-			fever.minHeight = 3f;
-			fever.distance = 3f;
-			fever.specialDistance = 2f;
-			fever.moveSpeed = 5f;
-			fever.finishHeight = 0.5f;
-			fever.finishDelay = 1f;
+			CoinParticle rain = Load<GameObject>(sg.coinRain).Spawn().GetComponent<CoinParticle>();
+			Load<GameObject>(sg.feverManager).Spawn().GetComponent<FeverManager>().coinRain = rain;
 		}
 	}
 }

@@ -33,6 +33,18 @@ namespace Game.Tests
 
 		internal static string Do(string line) { return Commands.Execute(line); }
 
+		// The start on a save whose intro (and, unless firstRun, first-run tutorial) was seen, up to the main menu with the news closed.
+		internal static string Start(string root, bool firstRun = false)
+		{
+			Fresh();
+			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
+			SecurePrefs.Save();
+			Launch(root);
+			return ToMainMenu();
+		}
+
 		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.
 		internal static string ToMainMenu()
 		{

@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The Boss and Timed stages played from the level select with the host's typed commands: the crystal, the Lich King, the fever and the countdown.
+	public class BossTests : IDisposable
+	{
+		const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
+		readonly string root = Path.Combine(Path.GetTempPath(), "boss-" + Guid.NewGuid().ToString("N"));
+
+		public void Dispose()
+		{
+			HostRun.End(root);
+		}
+
+		static string Do(string line) { return HostRun.Do(line); }
+
+		// The start with the intro and the first-run tutorial seen, the stages up to the given one unlocked; the stage played from the level select.
+		void Play(int stage)
+		{
+			HostRun.Start(root);
+			for (int i = 1; i <= stage; i++) PlayerDataManager.Instance.UnlockStage(i);
+			Do("tap BtnLevelSelect");
+			for (int i = 0; i < stage; i++) Do("tap LevelSelect(Clone)/BtnNext");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+		}
+
+		// Strikes on both sides (rounds of the given count), using the power skill when it is ready, until the screen is done; returns it.
+		static string Fight(Func<string, bool> done, int strikes = 4)
+		{
+			string screen = "";
+			for (int i = 0; i < 100 && !done(screen = Do("screen")); i++)
+				Do(screen.Contains("SkillBtn (disabled)") ? Strike.Replace("repeat 4", "repeat " + strikes) : "tap SkillBtn");
+			Assert.True(done(screen), screen);
+			return screen;
+		}
+
+		[Fact]
+		public void TheBossStageFillsTheCrystalThenItsLichKingsDeathEndsInTheFeverAndTheWin()
+		{
+			Play(3);
+			Assert.Contains("InGameMenu/Waves: 0/15 souls", Do("screen"));
+			Assert.DoesNotContain("BossHP", Do("screen"));
+
+			string screen = Fight(s => s.Contains("BossHP/Name: Lich King"));
+			Assert.Contains("Waves: 15/15 souls", screen);
+			Assert.True(((BasicGame)GameController.Instance).isFinalWave);
+			Assert.Matches(@"zombie LichKing\(Clone\) x=\S+ y=0.0 hp=\d+ ", Do("field"));
+
+			// The boss's death stops the spawning; the fly-off can't be paused (a harmless tap) and the hero can't be hurt.
+			Fight(s => !s.Contains("BossHP"), 1);
+			Do("tap BtnPause");
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Transform hero = GameController.Instance.player.transform;
+			Assert.NotNull(hero.GetComponent<Invulnerable>());
+			int coins = RecordMonitor.coinCollected;
+			bool exploded = false, caughtShown = false;
+			float top = 0f;
+			for (int i = 0; i < 80 && !(screen = Do("screen")).Contains("GameOverMenu"); i++)
+			{
+				exploded |= GameObject.Find("CrystalExplode(Clone)") != null;
+				caughtShown |= screen.Contains("InGameMenu/Fever/Count: ");
+				top = Mathf.Max(top, hero.position.y);
+				Do("wait 0.25");
+			}
+			Assert.True(exploded);
+			Assert.True(top > 15f, "flew to " + top);
+			Assert.True(caughtShown);
+			Assert.True(hero.position.y < 1f);
+			Assert.True(RecordMonitor.coinCollected > coins);
+			Do("wait 5");
+			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", Do("screen"));
+			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
+		}
+
+		static float Countdown(string screen)
+		{
+			Match m = Regex.Match(screen, @"InGameMenu/Waves: (\d+)m (\d+)s");
+			Assert.True(m.Success, screen);
+			return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value);
+		}
+
+		[Fact]
+		public void TheTimedStagesCountdownStopsWhilePausedAndItsEndIsAWin()
+		{
+			Play(2);
+			float left = Countdown(Do("screen"));
+			Assert.InRange(left, 80, 89);
+
+			// Paused (a tap on the pause button mid-fight), the countdown holds.
+			Do("tap BtnPause");
+			Do("wait 10");
+			Assert.Contains("menu: PauseMenu", Do("screen"));
+			Do("tap BtnResume");
+			Assert.InRange(Countdown(Do("screen")), left - 1, left);
+
+			string screen = Fight(s => s.Contains("GameOverMenu"));
+			Do("wait 5");
+			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", Do("screen"));
+			Assert.True(StageManager.IsUnlocked(3));
+		}
+
+		[Fact]
+		public void DyingInTheTimedStageEndsItInAWinToo()
+		{
+			Play(2);
+			Assert.False(StageManager.IsUnlocked(3));
+			GameController.Instance.player.GetComponent<PlayerBehavior>().target.Hurt(1000f, Vector2.zero);
+			Do("wait 6");
+			string screen = Do("screen");
+			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", screen);
+			Assert.DoesNotContain("BeforeEnd", screen);
+			Assert.True(StageManager.IsUnlocked(3));
+		}
+	}
+}
