@@ -77,16 +77,15 @@ namespace Host
 			shop.normalPrice = prices[0]; shop.pandoraPrice = prices[1]; shop.titanPrice = prices[2];
 			shop.normalDiscPanel = discs[0]; shop.pandoraDiscPanel = discs[1]; shop.titanDiscPanel = discs[2];
 			shop.normalDiscLabel = discLabels[0]; shop.pandoraDiscLabel = discLabels[1]; shop.titanDiscLabel = discLabels[2];
+			ShopChests(shop);
 			shop.normalCol = Color.white;
 			shop.promoCol = Color.yellow;
 			Build.Button(s, "BtnFreeGem", shop, "GetFreeGem");
 			CloseButton(shop);
 
 			RewardHubDialog reward = Dialog<RewardHubDialog>("RewardHub");
-			reward.rewardMenuList = new RewardHubDialog.ButtonMenuPair[0];
+			RewardHubPanels(reward);
 			reward.menuRoot = Build.Child(reward.gameObject, "MenuRoot").transform;
-			reward.dailyBonusMarker = Build.Marker(reward.gameObject, "DailyBonusMarker", "!");
-			reward.freeChestMarker = Build.Marker(reward.gameObject, "FreeChestMarker", "!");
 			CloseButton(reward);
 
 			BuyGemConfirmation gem = Dialog<BuyGemConfirmation>("GemConfirmation");
@@ -134,7 +133,6 @@ namespace Host
 			Build.Button(news.gameObject, "BtnDetails", news, "ViewDetails");
 			Build.Toggle(news.gameObject, "ToggleDontDisplay", news, "DontDisplayToday");
 			CloseButton(news);
-			Dialog<QuestCard>("QuestCard").rewards = new UISprite[0];
 			CloseButton(Dialog<CreditsMenu>("Credits"));
 			Build.Label(Dialog<Transform>("Loading").gameObject, "Label", "Loading...");
 			Dialog<Transform>("LoadingSimple");
@@ -156,7 +154,10 @@ namespace Host
 			if (bundle)
 			{
 				Build.Child<UITexture>(item, "Icon");
-				Build.Child<CountDownLabel>(item, "Timer").targetLabel = Build.Label(item.transform.Find("Timer").gameObject, "Label");
+				CountDownLabel timer = Build.Child<CountDownLabel>(item, "Timer");
+				timer.targetLabel = Build.Label(timer.gameObject, "Label");
+				timer.threshold = 86400f;
+				timer.suffix = " days";
 			}
 			else
 			{

@@ -194,6 +194,7 @@ namespace Host
 			hero.targetFilter = 1 << ZombieLayer;
 			go.AddComponent<Bouncer>().bounceOn = 0;
 			go.AddComponent<FeverObject>().feverObjects = new[] { Build.Marker(go, "FeverTrail") };
+			go.AddComponent<EquipRelic>().numberOfEquip = 2;
 			Recorder recorder = go.AddComponent<Recorder>();
 			recorder.recordDeath = recorder.recordDamage = recorder.recordSkill = recorder.recordTravel = true;
 			return hero;

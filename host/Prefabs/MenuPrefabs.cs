@@ -38,18 +38,20 @@ namespace Host
 			foreach (string action in new[] { "Credits", "Option", "Intro", "Achievements", "Leaderboard" })
 				Build.Button(side.gameObject, "Btn" + action, side, "View" + action);
 			Build.Button(side.gameObject, "BtnQuit", side, "Quit");
+			Build.Button(side.gameObject, "BtnMoreGames", side.gameObject.AddComponent<MoreGamesFentaza>(), "ButtonClick");
 
 			MenuHub hub = Build.Menu<MenuHub>(detail, "MenuHub");
 			GameObject h = hub.gameObject;
 			hub.module = Module("FirstRun");
 			hub.topPanel = TopPanel(h).gameObject;
-			hub.chestStash = Dialog<ChestStashDialog>("ChestStash").gameObject;
+			hub.chestStash = ChestStash(Dialog<ChestStashDialog>("ChestStash")).gameObject;
 			hub.characterMarker = Build.Marker(Build.Button(h, "BtnCharacter", hub, "GoTo").gameObject, "Marker", "!");
 			hub.almanacMarker = Build.Marker(Build.Button(h, "BtnAlmanac", hub, "GoTo").gameObject, "Marker", "!");
 			hub.freeBlessingMarker = Build.Marker(Build.Button(h, "BtnFortuneWheel", hub, "GoTo").gameObject, "Marker", "!");
 			hub.newSlotMarker = Build.Marker(Build.Button(h, "BtnRelic", hub, "GoTo").gameObject, "Marker", "!");
 			hub.chestStashMarker = Build.Marker(Build.Button(h, "BtnChestStash", hub, "ViewChestInventory").gameObject, "Marker", "!");
 			hub.rewardMarker = Build.Marker(Build.Button(h, "BtnReward", hub, "ViewReward").gameObject, "Marker", "!");
+			Build.Button(h, "BtnCheat", hub, "GoTo");
 			foreach (UIButton b in h.GetComponentsInChildren<UIButton>(true))
 				if (b.onClick[0].methodName == "GoTo") b.onClick[0].parameters = new Object[] { b.gameObject };
 			foreach (string action in new[] { "Shop", "Option", "NewsHub" })
@@ -58,10 +60,10 @@ namespace Host
 			Build.Button(h, "BtnQuit", hub, "Quit");
 
 			CharacterMenu(Build.Menu<CharacterDialog>(detail, "Character"));
-			Build.Menu<RelicDialog>(detail, "Relic");
+			RelicMenu(Build.Menu<RelicDialog>(detail, "Relic"));
 			Build.Menu<BestiaryDialog>(detail, "Bestiary");
-			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
-			Build.Menu<CheatDialog>(detail, "Cheat");
+			RelicGallery(Build.Menu<RelicGalleryMenu>(detail, "RelicGallery"));
+			CheatMenu(Build.Menu<CheatDialog>(detail, "Cheat"));
 			Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel");
 			AlmanacMenu almanac = Build.Menu<AlmanacMenu>(detail, "Almanac");
 			almanac.menuTitle = "general.title.Almanac";
@@ -94,8 +96,8 @@ namespace Host
 			CharacterPanel panel = Build.Child<CharacterPanel>(parent, "CharacterPanel");
 			GameObject p = panel.gameObject;
 			panel.characterIcon = Build.Button(p, "BtnCharacter", panel, "GoToCharacter").gameObject.AddComponent<UI2DSprite>();
-			panel.relicIcon1 = Build.Child<UI2DSprite>(p, "Relic1");
-			panel.relicIcon2 = Build.Child<UI2DSprite>(p, "Relic2");
+			panel.relicIcon1 = Build.Button(p, "Relic1", panel, "GoToInventory", Build.Int(0)).gameObject.AddComponent<UI2DSprite>();
+			panel.relicIcon2 = Build.Button(p, "Relic2", panel, "GoToInventory", Build.Int(1)).gameObject.AddComponent<UI2DSprite>();
 			panel.relicScale = 0.3f;
 			panel.characterLevel = Build.Label(p, "Level");
 			panel.expSlider = Build.Child<UISlider>(p, "Exp");
@@ -107,7 +109,7 @@ namespace Host
 			Build.Button(p, "BtnQuest", panel, "ViewQuest");
 			panel.missionDialog = Dialog<QuestDialog>("Quest").gameObject;
 			panel.speedUpDialog = Dialog<SpeedUpDialog>("SpeedUp").gameObject;
-			panel.relicSelectDialog = Dialog<RelicSelectDialog>("RelicSelect").gameObject;
+			panel.relicSelectDialog = RelicSelect(Dialog<RelicSelectDialog>("RelicSelect")).gameObject;
 		}
 	}
 }

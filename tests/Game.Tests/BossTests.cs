@@ -10,7 +10,6 @@ namespace Game.Tests
 	// The Boss and Timed stages played from the level select with the host's typed commands: the crystal, the Lich King, the fever and the countdown.
 	public class BossTests : IDisposable
 	{
-		const string Strike = "repeat 4 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3";
 		readonly string root = Path.Combine(Path.GetTempPath(), "boss-" + Guid.NewGuid().ToString("N"));
 
 		public void Dispose()
@@ -36,7 +35,7 @@ namespace Game.Tests
 		{
 			string screen = "";
 			for (int i = 0; i < 100 && !done(screen = Do("screen")); i++)
-				Do(screen.Contains("SkillBtn (disabled)") ? Strike.Replace("repeat 4", "repeat " + strikes) : "tap SkillBtn");
+				Do(screen.Contains("SkillBtn (disabled)") ? HostRun.Strike.Replace("repeat 4", "repeat " + strikes) : "tap SkillBtn");
 			Assert.True(done(screen), screen);
 			return screen;
 		}
