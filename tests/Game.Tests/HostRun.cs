@@ -82,8 +82,8 @@ namespace Game.Tests
 		{
 			// The game's reward handler, static as the app's lifetime, would outlive this test's controller.
 			Soomla.CoreEvents.OnRewardGiven = null;
-			Engine.Reset();
-			SQLite.Close();
+			// The stage caches too, which the run's unlocks (its latest stage) would leave to the next test.
+			Fresh();
 			Directory.Delete(root, true);
 		}
 	}
