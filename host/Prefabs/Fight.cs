@@ -257,6 +257,7 @@ namespace Host
 			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 2, obj = coin });
 			drops.dropList.Add(new RandomElement { chance = 0.2f, minCount = 1, maxCount = 1, obj = health.gameObject });
 			Load<DropData>("DropGoldy").dropList.Add(new RandomElement { chance = 1f, minCount = 5, maxCount = 5, obj = coin });
+			ChestDrop(Load<DropData>("DropGoldy"));
 
 			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
 			Waves("WavesNormalFinal", "0:1,0:1,1:2");

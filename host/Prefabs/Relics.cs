@@ -202,6 +202,12 @@ namespace Host
 			Build.Button(g, "BtnBack", gallery, "RespondToBackButton");
 		}
 
+		// A Normal chest that a golden zombie may drop: the results open it (or stash it when the inventory is full).
+		static void ChestDrop(DropData drops)
+		{
+			drops.dropList.Add(new RandomElement { chance = 0.5f, minCount = 1, maxCount = 1, obj = PickUp<ChestPickUp>("Chest").gameObject });
+		}
+
 		static void ShopChests(ShopDialog shop)
 		{
 			foreach (string chest in new[] { "Normal", "Pandora", "Titan" }) Build.Button(shop.gameObject, "Btn" + chest, shop, "Buy" + chest);
