@@ -10,12 +10,12 @@ namespace Host
 		static bool built;
 		static GameObject sdk;
 
-		// A player's start: the data folders, the project's scenes and assets, then the first scene's first frame.
-		public static void Launch(string persistent, string streaming)
+		// A player's start: the data folders, the project's scenes and assets, then the first scene's (or the named scene's) first frame.
+		public static void Launch(string persistent, string streaming, string scene = FirstScene)
 		{
 			Application.SetDataPaths(persistent, streaming);
 			Start();
-			Application.LoadLevel(FirstScene);
+			Application.LoadLevel(scene);
 			Engine.Step();
 		}
 
@@ -41,6 +41,7 @@ namespace Host
 			BuildNewsDetail();
 			BuildMenuGroups();
 			RegisterScenes();
+			RegisterTestScenes();
 			BuildModes();
 		}
 	}

@@ -109,6 +109,7 @@ namespace Host
 				if (button != null && !button.isEnabled) b.Append(" (disabled)");
 				if (toggle != null && toggle.value) b.Append(" (on)");
 			}
+			GuiText(b);
 			return b.ToString();
 		}
 

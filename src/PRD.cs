@@ -60,7 +60,7 @@ public class PRD
     {
       if (probability < seedTable.Length)
       {
-        // Adds before rolling, so the first roll after Reset uses twice seedProb.
+        // Adds before rolling, so the first roll after Reset uses seedProb, the next twice it, and so on.
         currentProb += seedProb;
         var result = UnityEngine.Random.value < currentProb;
         if (result == true)
@@ -74,6 +74,6 @@ public class PRD
 
   public void Reset()
   {
-    currentProb = seedProb;
+    currentProb = 0f;
   }
 }

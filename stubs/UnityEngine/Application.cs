@@ -148,10 +148,27 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
-		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+		static readonly Queue<string> recent = new Queue<string>();
+		public static void Log(object message) { Write("" + message); }
+		public static void LogWarning(object message) { Write("Warning: " + message); }
+		public static void LogError(object message) { Write("Error: " + message); }
+		public static void LogException(Exception exception) { Write("Exception: " + exception); }
+
+		// The console: every line goes to standard error; the last hundred are kept for a reader (the host's screen of an IMGUI scene).
+		static void Write(string line)
+		{
+			Console.Error.WriteLine(line);
+			recent.Enqueue(line);
+			if (recent.Count > 100) recent.Dequeue();
+		}
+
+		// The lines logged since the last call.
+		public static List<string> TakeRecent()
+		{
+			List<string> lines = new List<string>(recent);
+			recent.Clear();
+			return lines;
+		}
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 	}
 

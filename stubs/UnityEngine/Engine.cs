@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal class Msg { public MethodInfo m; public Type p; }
 		internal class TypeInfo
 		{
-			public Msg Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy;
+			public Msg Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy, OnGUI;
 			public RequireComponent[] requires;
 			public bool ticks;
 		}
@@ -39,10 +39,10 @@ namespace UnityEngine
 			i = new TypeInfo
 			{
 				Awake = Plain(t, "Awake"), Start = Plain(t, "Start"), Update = Plain(t, "Update"), LateUpdate = Plain(t, "LateUpdate"),
-				FixedUpdate = Plain(t, "FixedUpdate"), OnEnable = Plain(t, "OnEnable"), OnDisable = Plain(t, "OnDisable"), OnDestroy = Plain(t, "OnDestroy"),
+				FixedUpdate = Plain(t, "FixedUpdate"), OnEnable = Plain(t, "OnEnable"), OnDisable = Plain(t, "OnDisable"), OnDestroy = Plain(t, "OnDestroy"), OnGUI = Plain(t, "OnGUI"),
 				requires = (RequireComponent[])t.GetCustomAttributes(typeof(RequireComponent), true)
 			};
-			i.ticks = i.Update != null || i.LateUpdate != null || i.FixedUpdate != null;
+			i.ticks = i.Update != null || i.LateUpdate != null || i.FixedUpdate != null || i.OnGUI != null;
 			return infos[t] = i;
 		}
 		static Msg Plain(Type t, string name) { foreach (Msg m in Methods(t, name)) if (m.p == null) return m; return null; }
@@ -212,7 +212,7 @@ namespace UnityEngine
 				Component c = live[k];
 				if (c.liveState != 1 || !c.started || c.destroyed) continue;
 				TypeInfo i = Info(c.GetType());
-				Call(c, which == 0 ? i.FixedUpdate : which == 1 ? i.Update : i.LateUpdate);
+				Call(c, which == 0 ? i.FixedUpdate : which == 1 ? i.Update : which == 2 ? i.LateUpdate : i.OnGUI);
 			}
 		}
 
@@ -270,6 +270,9 @@ namespace UnityEngine
 			Coroutine.Resume(Coroutine.Phase.Frame);
 			Raise(OnFrame);
 			Tick(2);
+			GUI.BeginPass();
+			Tick(3);
+			GUI.EndPass();
 			Coroutine.Resume(Coroutine.Phase.EndOfFrame);
 			Flush();
 		}
@@ -312,6 +315,7 @@ namespace UnityEngine
 			Application.Reset();
 			Random.InitState(Random.seed0);
 			Input.Reset();
+			GUI.Reset();
 			if (OnReset != null) OnReset();
 		}
 	}

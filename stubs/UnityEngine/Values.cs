@@ -222,18 +222,6 @@ namespace UnityEngine
 	public partial class GUIStyle { public int fontSize; }
 	public partial class GUISkin { public GUIStyle label = new GUIStyle(); }
 	public partial class GUILayoutOption { }
-	public static partial class GUI
-	{
-		public static GUISkin skin = new GUISkin();
-	}
-	public static partial class GUILayout
-	{
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Space(float pixels) { }
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-	}
 }
 
 namespace UnityEngine.Analytics

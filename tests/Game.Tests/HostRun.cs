@@ -26,9 +26,9 @@ namespace Game.Tests
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
 		}
 
-		internal static void Launch(string root)
+		internal static void Launch(string root, string scene = Boot.FirstScene)
 		{
-			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"), scene);
 		}
 
 		internal static string Do(string line) { return Commands.Execute(line); }

@@ -45,6 +45,11 @@ namespace com.fentaza.sdk.demo
 			Instance = this;
 		}
 
+		void Start()
+		{
+			ChangeView(DemoViewType.Main);
+		}
+
 		public void ChangeView(DemoViewType viewType)
 		{
 			if (current != null)
