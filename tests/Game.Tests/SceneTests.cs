@@ -80,6 +80,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SampleUiShowsTheDeviceAndTheLocaleTheAndroidBridgeAnswers()
+		{
+			string screen = Start("SampleUI") + Do("screen");
+			Assert.Contains("gui label Device Name: " + SystemInfo.deviceName, screen);
+			Assert.Contains("gui label Processor Count: " + Environment.ProcessorCount, screen);
+			Assert.Matches("gui label Unique Id: [0-9a-f]{32}", screen);
+			Assert.Matches("gui label Language: [a-z]{2}", screen);
+		}
+
+		[Fact]
 		public void ThePrdTesterHitRateComesToItsChance()
 		{
 			Start("PRDTester");
