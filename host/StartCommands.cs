@@ -4,10 +4,10 @@ using UnityEngine;
 
 namespace Host
 {
-	// The app sent to the background and back, as the OS does it: `pause` (prints the notifications then scheduled) and `resume`; `notification ID` taps a scheduled notification.
+	// The app sent to the background and back, as the OS does it: `pause` (prints the notifications then scheduled) and `resume`.
 	public static partial class Commands
 	{
-		static readonly bool startCommands = Add("pause", Pause) && Add("resume", Resume) && Add("notification", TapNotification);
+		static readonly bool startCommands = Add("pause", Pause) && Add("resume", Resume);
 
 		static string Pause(string arg)
 		{
@@ -22,15 +22,6 @@ namespace Host
 		{
 			Engine.Pause(false);
 			return "resumed; notifications scheduled: " + NativeNotification.scheduled.Count;
-		}
-
-		// The player taps notification ID (scheduled and not cancelled): the plug-in hands its data to the app.
-		static string TapNotification(string arg)
-		{
-			NativeNotification.Scheduled n = NativeNotification.scheduled.Find(s => s.id.ToString(CultureInfo.InvariantCulture) == arg);
-			if (n == null) return "no notification " + arg;
-			if (NativeNotificationAgent.OnNotificationClicked != null) NativeNotificationAgent.OnNotificationClicked(n.data);
-			return "tapped notification " + arg;
 		}
 	}
 }

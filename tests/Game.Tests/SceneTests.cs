@@ -46,12 +46,12 @@ namespace Game.Tests
 			Assert.Contains("log: ========= Complete Video =========", ads);
 
 			Click("Goto Main View", "Local Native Notification", "Create Standard Native Local Notification", "Create Scheduled Native Local Notification");
-			Assert.Equal("tapped notification 1", Do("notification 1"));
+			Assert.StartsWith("tapped notification 1", Do("notification 1"));
 			Assert.Contains("gui label Notification Message : On Native Notification Clicked : STANDARD", Do("screen"));
 			Click("Cancel Scheduled Native Local Notification");
-			Assert.Equal("no notification 2", Do("notification 2"));
+			Assert.Equal("no scheduled notification 2", Do("notification 2"));
 			Click("Cancel All Scheduled Native Local Notification");
-			Assert.Equal("no notification 1", Do("notification 1"));
+			Assert.Equal("no scheduled notification 1", Do("notification 1"));
 
 			Assert.Contains("log: [Fentaza] [Push] Registered : False", Click("Goto Main", "Push Notification", "Register Push Notification"));
 
