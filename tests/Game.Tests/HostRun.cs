@@ -36,9 +36,9 @@ namespace Game.Tests
 			}
 		}
 
-		internal static void Launch(string root)
+		internal static void Launch(string root, string scene = Boot.FirstScene)
 		{
-			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			Boot.Launch(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"), scene);
 		}
 
 		internal static string Do(string line) { return Commands.Execute(line); }
@@ -94,8 +94,8 @@ namespace Game.Tests
 		{
 			// The game's reward handler, static as the app's lifetime, would outlive this test's controller.
 			Soomla.CoreEvents.OnRewardGiven = null;
-			Engine.Reset();
-			SQLite.Close();
+			// The stage caches too, which the run's unlocks (its latest stage) would leave to the next test.
+			Fresh();
 			Directory.Delete(root, true);
 		}
 	}
