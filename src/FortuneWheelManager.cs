@@ -19,7 +19,8 @@ public static class FortuneWheelManager
     {
         get
         {
-            if (!ApplicationController.Instance.moduleToWait.IsDone || !ApplicationController.Instance.chestTutorial.IsDone)
+            var wait = ApplicationController.Instance.moduleToWait;
+            if ((wait != null && !wait.IsDone) || !ApplicationController.Instance.chestTutorial.IsDone)
                 return false;
             if ((specialResults == null || specialResults.Count <= 0))
                 return false;

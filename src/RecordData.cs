@@ -39,7 +39,7 @@ public struct RecordData
 
     //Zombie Dispatch
     public int totalZombiesKilled;
-    private Dictionary<int, int> _killCount;
+    [SerializeField] private Dictionary<int, int> _killCount;
     public Dictionary<int, int> killCount
     {
         get

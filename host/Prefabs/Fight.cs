@@ -234,7 +234,8 @@ namespace Host
 				zombie.stat.force = 2f;
 				Weapon<BasicWeapon>(zombie, 0.9f, 1f);
 				go.AddComponent<GenericZombieControl>().reactTime = 0.3f;
-				go.AddComponent<Recorder>().recordDeath = true;
+				Recorder recorder = go.AddComponent<Recorder>();
+				recorder.recordDeath = recorder.recordSpawn = true;
 				ScoreGiver score = go.AddComponent<ScoreGiver>();
 				score.onDead = true;
 				score.score = 10;

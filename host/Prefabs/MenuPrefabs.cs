@@ -42,7 +42,7 @@ namespace Host
 			MenuHub hub = Build.Menu<MenuHub>(detail, "MenuHub");
 			GameObject h = hub.gameObject;
 			hub.module = Module("FirstRun");
-			hub.topPanel = TopPanel(h).gameObject;
+			hub.topPanel = TopPanel(detail).gameObject;
 			hub.chestStash = Dialog<ChestStashDialog>("ChestStash").gameObject;
 			hub.characterMarker = Build.Marker(Build.Button(h, "BtnCharacter", hub, "GoTo").gameObject, "Marker", "!");
 			hub.almanacMarker = Build.Marker(Build.Button(h, "BtnAlmanac", hub, "GoTo").gameObject, "Marker", "!");
@@ -59,14 +59,15 @@ namespace Host
 
 			CharacterMenu(Build.Menu<CharacterDialog>(detail, "Character"));
 			Build.Menu<RelicDialog>(detail, "Relic");
-			Build.Menu<BestiaryDialog>(detail, "Bestiary");
+			BestiaryMenu(Build.Menu<BestiaryDialog>(detail, "Bestiary"));
 			Build.Menu<RelicGalleryMenu>(detail, "RelicGallery");
 			Build.Menu<CheatDialog>(detail, "Cheat");
-			Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel");
+			FortuneWheelMenu(Build.Menu<FortuneWheelDialog>(detail, "FortuneWheel"));
 			AlmanacMenu almanac = Build.Menu<AlmanacMenu>(detail, "Almanac");
 			almanac.menuTitle = "general.title.Almanac";
 			almanac.bestiaryMarker = Build.Marker(almanac.gameObject, "BestiaryMarker", "!");
 			almanac.newRelicMarker = Build.Marker(almanac.gameObject, "NewRelicMarker", "!");
+			AlmanacButtons(almanac, hub);
 		}
 
 		// The top bar: title, the selected character, coins, gems and the three blessing tokens.

@@ -33,7 +33,7 @@ namespace Host
 
 			BlessingManager blessings = Build.Child<BlessingManager>(app, "BlessingManager");
 			blessings.maxBlessings = 3;
-			blessings.regenDuration = 14400;
+			blessings.regenDuration = 86400;
 			blessings.rollPrice = 10;
 			blessings.revivePrice = 5;
 			blessings.maxWeight = 100f;

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UICamera: the input switches, the current touch, and the point where the host's finger (Press/Release) sends OnPress/OnClick.
+// Stands in for NGUI's UICamera: the input switches, the current touch, and the point where the host's finger (Press/Drag/Release) sends OnPress/OnDrag/OnClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +9,7 @@ public class UICamera : MonoBehaviour
 	{
 		public Vector2 pos;
 		public GameObject pressed;
+		public bool dragged;
 	}
 
 	static readonly List<UICamera> list = new List<UICamera>();
@@ -44,15 +45,29 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// The finger lifts: the pressed object gets OnPress(false), then OnClick when the finger is still over it (go).
+	// The held finger moves to pos: the pressed object gets OnDragStart on the first move, then OnDrag with the move.
+	public static bool Drag(Vector2 pos)
+	{
+		UICamera cam = listening;
+		if (held == null || cam == null) return false;
+		Vector2 delta = pos - held.pos;
+		held.pos = pos;
+		if (!held.dragged) Notify(cam, held, held.pressed, "OnDragStart", null);
+		held.dragged = true;
+		Notify(cam, held, held.pressed, "OnDrag", delta);
+		return true;
+	}
+
+	// The finger lifts: the pressed object gets OnDragEnd after a drag and OnPress(false), then OnClick when the finger did not drag and is still over it (go).
 	public static bool Release(GameObject go)
 	{
 		MouseOrTouch touch = held;
 		held = null;
 		UICamera cam = listening;
 		if (touch == null || cam == null) return false;
+		if (touch.dragged) Notify(cam, touch, touch.pressed, "OnDragEnd", null);
 		Notify(cam, touch, touch.pressed, "OnPress", false);
-		if (go == touch.pressed) Notify(cam, touch, go, "OnClick", null);
+		if (go == touch.pressed && !touch.dragged) Notify(cam, touch, go, "OnClick", null);
 		return true;
 	}
 

@@ -244,6 +244,7 @@ namespace UnityEngine
 	public partial class AnimationCurve
 	{
 		public Keyframe[] keys;
+		public AnimationCurve() { keys = new Keyframe[0]; }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public float Evaluate(float t)
 		{
