@@ -20,14 +20,7 @@ namespace Game.Tests
 		// The start with the intro and the first-run tutorial seen (and the given tutorials too), up to the menu hub.
 		void Launch(params string[] tutorialsDone)
 		{
-			HostRun.Fresh();
-			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
-			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", 1);
-			foreach (string tutorial in tutorialsDone) SecurePrefs.SetInt(tutorial, 1);
-			SecurePrefs.Save();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
+			HostRun.Start(root, false, tutorialsDone);
 			Do("tap SidePanel/BtnTemple");
 			Do("wait 2");
 		}
