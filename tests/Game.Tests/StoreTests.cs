@@ -14,6 +14,7 @@ namespace Game.Tests
 	{
 		internal static void Open(string root)
 		{
+			HostRun.Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			DataFile.Build(Path.Combine(AppContext.BaseDirectory, "assets", "StreamingAssets", "base_data.sql"), Path.Combine(Application.streamingAssetsPath, "base_data.db"));
 			PlayerDataManager.Instance.Load();
