@@ -291,5 +291,29 @@ namespace Game.Tests
 			Assert.Contains("menu: Almanac", Do("screen"));
 			Assert.False(UIController.Instance.isNewRelicAvailable);
 		}
+
+		// The rules the menus rest on: one wearer per relic, no hero wearing one relic twice, a discarded relic taken off, a promotion only with same-star materials; and every relic's asset at every star.
+		[Fact]
+		public void ARelicHasOneWearerAndAHeroWearsEachRelicOnce()
+		{
+			Launch();
+			RelicInventorySlot helm = RelicManager.GetRelic(30).Add(1), helm2 = RelicManager.GetRelic(30).Add(1), ring = RelicManager.GetRelic(0).Add(2);
+			RelicManager.Equip(helm, 0);
+			RelicManager.Equip(helm2, 0, 1);
+			Assert.Equal(-1, PlayerDataManager.Instance.GetEquippedRelic(0, 1));
+			RelicManager.Equip(helm, 1, 1);
+			Assert.Equal(-1, PlayerDataManager.Instance.GetEquippedRelic(0, 0));
+			Assert.Equal(1, RelicManager.GetEquipper(helm).id);
+			RelicManager.Remove(helm);
+			Assert.Equal(-1, PlayerDataManager.Instance.GetEquippedRelic(1, 1));
+
+			helm2.xp = 30;
+			RelicManager.Promote(helm2, null, ring, RelicManager.GetRelic(1).Add(1), RelicManager.GetRelic(2).Add(1));
+			Assert.Equal(1, helm2.star);
+			Assert.Equal(4, Relics);
+
+			foreach (RelicData relic in RelicManager.GetAllRelics().Values)
+				for (int star = 1; star <= 5; star++) Assert.NotNull(relic.GetRelic(star));
+		}
 	}
 }
