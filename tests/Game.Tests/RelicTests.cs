@@ -47,6 +47,10 @@ namespace Game.Tests
 			Assert.DoesNotContain("OpenChestNormal(Clone)/Stars/2", screen);
 			Assert.Equal(0, Store.coin);
 			Do("tap OpenChestNormal(Clone)/BtnClose");
+			SecurePrefs.SetInt("tutorial_chest", 1);
+			Do("tap Shop(Clone)/BtnNormal");
+			Assert.Contains("GemConfirmation(Clone)/coin: 1,000", Do("screen"));
+			Do("tap GemConfirmation(Clone)/BtnNo");
 
 			Do("tap Shop(Clone)/BtnPandora");
 			Assert.Contains("Confirmation(Clone)/title: Not Enough Gems", Do("screen"));
