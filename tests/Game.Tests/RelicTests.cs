@@ -277,7 +277,10 @@ namespace Game.Tests
 			Do("tap Shop(Clone)/BtnClose");
 			Do("wait 1");
 			Assert.Contains("MenuHub/BtnAlmanac/Marker: !", Do("screen"));
-			ApplicationController.Instance.GoToMenu("RelicGallery");
+			Do("tap MenuHub/BtnAlmanac");
+			Do("wait 1");
+			Assert.Contains("Almanac/NewRelicMarker: !", Do("screen"));
+			Do("tap Almanac/BtnRelicGallery");
 			Do("wait 2");
 			string screen = Do("screen");
 			Assert.Contains("sprite UI Root/Detail(Clone)/RelicGallery/Grid/00000/Icon: icon_relic_0 (dark)", screen);
@@ -292,8 +295,9 @@ namespace Game.Tests
 			Assert.DoesNotContain("Notification", screen);
 			Do("tap RelicGallery/BtnBack");
 			Do("wait 2");
-			Assert.Contains("menu: Almanac", Do("screen"));
-			Assert.False(UIController.Instance.isNewRelicAvailable);
+			screen = Do("screen");
+			Assert.Contains("menu: Almanac", screen);
+			Assert.DoesNotContain("NewRelicMarker", screen);
 		}
 
 		// The rules the menus rest on: one wearer per relic, no hero wearing one relic twice, a discarded relic taken off, a promotion only with same-star materials; and every relic's asset at every star.
