@@ -68,6 +68,29 @@ namespace Game.Tests
 			Do("tap Almanac/BtnBack");
 			Do("wait 1");
 			Assert.StartsWith("menu: MenuHub", Menu());
+
+			// New relics (from the Cheat menu) mark the Almanac until each is seen in the gallery.
+			Do("tap MenuHub/BtnCheat");
+			Do("wait 1");
+			Do("tap BtnGiveRelic1");
+			Do("key escape");
+			Do("wait 2");
+			Assert.Contains("MenuHub/BtnAlmanac/Marker: !", Do("screen"));
+			Do("tap MenuHub/BtnAlmanac");
+			Do("wait 1");
+			Assert.Contains("Almanac/NewRelicMarker: !", Do("screen"));
+			Do("tap Almanac/BtnRelicGallery");
+			Do("wait 2");
+			Assert.StartsWith("menu: RelicGallery", Menu());
+			foreach (string relic in new[] { "00001", "00002", "00003", "00004", "00030" }) Do("tap RelicGallery/Grid/" + relic);
+			Do("tap RelicGallery/BtnBack");
+			Do("wait 1");
+			screen = Menu();
+			Assert.StartsWith("menu: Almanac", screen);
+			Assert.DoesNotContain("Marker", screen);
+			Do("tap Almanac/BtnBack");
+			Do("wait 1");
+			Assert.DoesNotContain("BtnAlmanac/Marker", Do("screen"));
 		}
 
 		[Fact]
@@ -143,6 +166,14 @@ namespace Game.Tests
 			Assert.Contains("Record/Grid/018/Value: 3", screen);
 			Assert.Contains("Record/Grid/024/Label: Distance (m)", screen);
 			Assert.DoesNotContain("Record/Grid/025", screen);
+			// The Bestiary unlocks the zombies killed, by the kill counts read back.
+			Do("tap Record/BtnAlmanac");
+			Do("wait 1");
+			Do("tap Almanac/BtnBestiary");
+			Do("wait 2");
+			screen = Do("screen");
+			Assert.DoesNotContain("Grid/00002/Mystery", screen);
+			Assert.Contains("Grid/00003/Mystery: ?", screen);
 		}
 
 		static bool Rolling() { return UnityEngine.Object.FindObjectOfType<FortuneWheelDialog>().isRolling; }
@@ -162,8 +193,9 @@ namespace Game.Tests
 			Assert.True(Rolling());
 			Do("wait 7");
 			string screen = Do("screen");
-			// The very first free spin lands on all three tokens.
+			// The very first free spin lands on all three tokens, the wheel slowed down to stop at that segment's lower edge.
 			Assert.Contains("Message(Clone)/title: All three Tokens", screen);
+			Assert.Equal(360f - 138f, UnityEngine.Object.FindObjectOfType<FortuneWheelDialog>().wheel.localRotation.eulerAngles.z, 2);
 			Assert.Contains("TopPanel/Zeus: 1", screen);
 			Assert.Contains("TopPanel/Hades: 1", screen);
 			Do("tap Message(Clone)/BtnOk");
