@@ -112,6 +112,7 @@ namespace Host
 			dialog.discardBtn = Build.Button(detail, "BtnDiscard", dialog, "Discard").gameObject;
 			dialog.fuseBtn = Build.Button(detail, "BtnFuse", dialog, "ChangeToFuseMode").gameObject;
 			dialog.changeToPromoteBtn = Build.Button(detail, "BtnPromote", dialog, "ChangeToPromoteMode").gameObject;
+			dialog.changeToPromoteBtn.SetActive(false);
 
 			GameObject fuse = Build.Child(d, "FuseMenu");
 			dialog.fuseMenu = fuse.transform;
