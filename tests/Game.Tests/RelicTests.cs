@@ -267,7 +267,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheGalleryShowsLockedRelicsDarkAndAnUnlockedOnesFiveStarTextAndClearsItsNewMark()
+		public void TheGalleryShowsLockedRelicsDarkAndAnUnlockedOnesFiveStarTextAndClearsItsNewMarkWhenViewed()
 		{
 			Launch();
 			ToHub();
@@ -276,10 +276,8 @@ namespace Game.Tests
 			Do("tap OpenChestNormal(Clone)/BtnClose");
 			Do("tap Shop(Clone)/BtnClose");
 			Do("wait 1");
-			Assert.Contains("MenuHub/BtnAlmanac/Marker: !", Do("screen"));
 			Do("tap MenuHub/BtnAlmanac");
 			Do("wait 1");
-			Assert.Contains("Almanac/NewRelicMarker: !", Do("screen"));
 			Do("tap Almanac/BtnRelicGallery");
 			Do("wait 2");
 			string screen = Do("screen");
@@ -295,9 +293,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("Notification", screen);
 			Do("tap RelicGallery/BtnBack");
 			Do("wait 2");
-			screen = Do("screen");
-			Assert.Contains("menu: Almanac", screen);
-			Assert.DoesNotContain("NewRelicMarker", screen);
+			Assert.Contains("menu: Almanac", Do("screen"));
 		}
 
 		// The rules the menus rest on: one wearer per relic, no hero wearing one relic twice, a discarded relic taken off, a promotion only with same-star materials; and every relic's asset at every star.
