@@ -36,7 +36,7 @@ namespace Host
 			FentazaSDKRoot root = UnityEngine.Object.FindObjectOfType<FentazaSDKRoot>();
 			if (root == null || root.context == null) return "the SDK has not started";
 			List<string> words = new List<string>();
-			foreach (Match m in Regex.Matches(arg, "\"([^\"]*)\"|(\\S+)")) words.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Value);
+			foreach (Match m in Regex.Matches(arg, "\\{.*\\}|\"([^\"]*)\"|\\S+")) words.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Value);
 			if (words.Count == 0) return "usage: sdk SIGNAL [ARGS]";
 			string name = words[0].EndsWith("Signal") ? words[0] : words[0] + "Signal";
 			Type type = typeof(FentazaSDKRoot).Assembly.GetType("Fentaza.Framework." + name);

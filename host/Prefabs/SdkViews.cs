@@ -61,6 +61,15 @@ namespace Host
 			list.AddComponent<UINotificationScrollView>().itemPrefab = item;
 			inbox.AddComponent<TTNotificationView>().scrollView = list.GetComponent<UINotificationScrollView>();
 
+			TTStartMatchView start = MatchModal<TTStartMatchView>("TT Start Match");
+			start.startButton = UiButton(start.gameObject, "BtnStart", "Start");
+			start.cancelButton = UiButton(start.gameObject, "BtnCancel", "Cancel");
+			foreach (string name in new[] { "TT Match Sent", "TT Play Match", "TT Archive Match", "TT End Match" })
+			{
+				TTMatchInfoView info = MatchModal<TTMatchInfoView>(name);
+				info.closeButton = UiButton(info.gameObject, "BtnClose", "X");
+			}
+
 			LoginModal("TT Social Login", "Sign in to play with your friends", false, false, null, "Email", TTLoginModal.CHECK_USER);
 			LoginModal("TT Insert Email", "Your e-mail", true, false, null, "Next", TTLoginModal.LOGIN_FENTAZA, "SignUp", TTLoginModal.SIGNUP_FENTAZA);
 			LoginModal("TT Login Fentaza", "Log in", true, true, "Login", "ForgotPassword", TTLoginModal.FORGOT_PASSWORD, "SignUp", TTLoginModal.SIGNUP_FENTAZA);
@@ -68,6 +77,25 @@ namespace Host
 			LoginModal("TT Request Code", "Get a reset code", true, false, null, "SendCode", TTLoginModal.RESET_PASSWORD);
 			LoginModal("TT Reset Password", "New password", false, true, null, "ChangePassword", TTLoginModal.LOGIN_FENTAZA);
 			LoginModal("TT Login Success", "Welcome!", false, false, null, null, 0).closeCancels = false;
+		}
+
+		// A match modal: the leaderboard's name and both players with their scores.
+		static T MatchModal<T>(string name) where T : TTMatchModalView
+		{
+			GameObject modal = SdkScreen("Modals/Match/" + name);
+			UiText(modal, "Title", name.Substring(3));
+			Text description = UiText(modal, "Description");
+			TTMatchAvatarView attacker = Build.Child<TTMatchAvatarView>(modal, "Attacker"), defender = Build.Child<TTMatchAvatarView>(modal, "Defender");
+			foreach (TTMatchAvatarView avatar in new[] { attacker, defender })
+			{
+				avatar.nameText = UiText(avatar.gameObject, "Name");
+				avatar.scoreText = UiText(avatar.gameObject, "Score");
+			}
+			T view = modal.AddComponent<T>();
+			view.descriptionText = description;
+			view.attackerAvatar = attacker;
+			view.defenderAvatar = defender;
+			return view;
 		}
 
 		// A login modal: its title, inputs and buttons; submit signs in, go and other move to those modals.

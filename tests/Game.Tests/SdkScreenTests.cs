@@ -96,5 +96,27 @@ namespace Game.Tests
 			Do("tap Item(Clone)/BtnB#3");
 			Assert.Contains("The request could not be turned down.", Do("screen"));
 		}
+
+		[Fact]
+		public void LoginModalsMoveAndCancelAndAStartedMatchIsCreatedAndShownToPlay()
+		{
+			Do("sdk ShowView LEADERBOARD");
+			Do("tap BtnEmail");
+			Do("tap BtnSignUp");
+			Assert.Contains("TT SignUp Fentaza(Clone)/Title: Sign up", Do("screen"));
+			Do("tap TT SignUp Fentaza(Clone)/BtnClose");
+			Assert.DoesNotContain("Fentaza SDK(Clone)/Canvas/", Do("screen"));
+			Assert.False(Fentaza.Framework.FentazaSDK.IsFentazaShown);
+
+			Do("sdk LoginFentaza ann@example.com");
+			string open = "sdk ShowMatchModal START_MATCH {\"_id\":\"0\",\"attacker\":{\"_id\":\"5a0000000000000000000002\",\"name\":\"Ann\"},\"defender\":{\"_id\":\"5a0000000000000000000001\",\"name\":\"Zed\"},"
+				+ "\"attackerScore\":0,\"defenderScore\":900,\"leaderboard\":{\"_id\":\"5b0000000000000000000001\",\"name\":\"Highest Score\"},\"status\":\"open\"}";
+			Do(open);
+			Assert.Contains("TT Start Match(Clone)/Defender/Score: 900", Do("screen"));
+			Do("tap BtnStart");
+			string screen = Do("screen");
+			Assert.DoesNotContain("TT Start Match", screen);
+			Assert.Matches("TT Play Match\\(Clone\\)/Attacker/Name: Ann\\n.*Score: 0\\n.*Defender/Name: Zed\\n.*Defender/Score: 0", screen);
+		}
 	}
 }

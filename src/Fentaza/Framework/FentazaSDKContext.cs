@@ -66,15 +66,16 @@ namespace Fentaza.Framework
 			commandBinder.Bind<GetGlobalScoresSignal>().To<RequestGlobalScoresCommand>();
 			commandBinder.Bind<GetSocialScoresSignal>().To<RequestPlayerFriendsCommand>().To<RequestSocialScoresCommand>().InSequence();
 			commandBinder.Bind<GetGlobalLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestGlobalScoresCommand>().To<RequestGlobalLeaderboardCompleteCommand>().InSequence();
-			commandBinder.Bind<GetSocialLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestPlayerFriendsCommand>().To<RequestSocialScoresCommand>().To<RequestSocialLeaderboardCompleteCommand>().InSequence();
+			commandBinder.Bind<GetSocialLeaderboardSignal>().To<RequestLeaderboardInfoCommand>().To<RequestPlayerFriendsCommand>().To<RequestSocialScoresCommand>().To<RequestMatchListCommand>().To<RequestSocialLeaderboardCompleteCommand>().InSequence();
 			commandBinder.Bind<SubmitScoreSignal>().To<SubmitScoreCommand>();
 
 			// Notification inbox
-			commandBinder.Bind<RequestNotificationSignal>().To<RequestNotificationCommand>().To<GenerateNotificationItemsCommand>().InSequence();
+			commandBinder.Bind<RequestNotificationSignal>().To<RequestMatchListCommand>().To<RequestNotificationCommand>().To<GenerateNotificationItemsCommand>().InSequence();
 			commandBinder.Bind<AnswerItemRequestSignal>().To<FulfillItemRequestCommand>();
 
 			// Account
 			commandBinder.Bind<LoginFentazaSignal>().To<LoginFentazaCommand>();
+			commandBinder.Bind<CreateMatchSignal>().To<CreateMatchCommand>();
 
 			// Views
 			mediationBinder.Bind<TTRewardView>().To<TTRewardMediator>();
@@ -87,6 +88,7 @@ namespace Fentaza.Framework
 			mediationBinder.Bind<TTRewardSurveyView>().To<TTRewardSurveyMediator>();
 			mediationBinder.Bind<TTRewardTestView>().To<TTRewardTestMediator>();
 			mediationBinder.Bind<TTStartMatchView>().To<TTStartMatchMediator>();
+			mediationBinder.Bind<TTMatchInfoView>().To<TTMatchInfoMediator>();
 			mediationBinder.Bind<TTNotificationView>().To<TTNotificationMediator>();
 			mediationBinder.Bind<TTLoginModalView>().To<TTLoginModalMediator>();
 			mediationBinder.Bind<UILeaderboardScrollView>().To<UILeaderboardScrollViewMediator>();

@@ -5,19 +5,37 @@ using LitJson;
 namespace Fentaza.Framework
 {
 	/// <summary>
-	/// Fetches what the notification inbox lists: the player's matches on the leaderboard, reward transactions and
-	/// item requests, into their repositories, handing the two lists to the callbacks; a failure stops the sequence.
+	/// Fetches the player's matches on the leaderboard into the leaderboard repository; a failure stops the sequence.
 	/// </summary>
-	public class RequestNotificationCommand : TTServerCommand
+	public class RequestMatchListCommand : TTServerCommand
 	{
 		[Inject]
 		public ITTLeaderboardRepositoryModel leaderboardRepo { get; set; }
 		[Inject]
+		public LeaderboardRequestModel requestModel { get; set; }
+
+		public override void Execute()
+		{
+			Request(TThttpMethod.Get, "/api/player/leaderboards/" + requestModel.LeaderboardId + "/matches", null, answer =>
+			{
+				var matches = new List<TTMatchModel>();
+				for (int i = 0; i < answer.Count; i++)
+					matches.Add(new TTMatchModel(answer[i]));
+				leaderboardRepo.AddMatches(matches);
+			}, error => Fail());
+		}
+	}
+
+	/// <summary>
+	/// Fetches the rest of what the notification inbox lists: the player's reward transactions and item requests, into
+	/// their repositories, handing the two lists to the callbacks; a failure stops the sequence.
+	/// </summary>
+	public class RequestNotificationCommand : TTServerCommand
+	{
+		[Inject]
 		public ITTRewardRepositoryModel rewardRepo { get; set; }
 		[Inject]
 		public ITTItemRequestRepositoryModel itemRequestRepo { get; set; }
-		[Inject]
-		public LeaderboardRequestModel requestModel { get; set; }
 		[Inject]
 		public Action<List<TTRewardTransactionModel>> onRewardTransactions { get; set; }
 		[Inject]
@@ -25,16 +43,7 @@ namespace Fentaza.Framework
 
 		public override void Execute()
 		{
-			Request(TThttpMethod.Get, "/api/player/leaderboards/" + requestModel.LeaderboardId + "/matches", null, OnMatches, OnFailure);
-		}
-
-		void OnMatches(JsonData answer)
-		{
-			var matches = new List<TTMatchModel>();
-			for (int i = 0; i < answer.Count; i++)
-				matches.Add(new TTMatchModel(answer[i]));
-			leaderboardRepo.AddMatches(matches);
-			Request(TThttpMethod.Get, "/api/player/rewards/transactions", null, OnTransactions, OnFailure);
+			Request(TThttpMethod.Get, "/api/player/rewards/transactions", null, OnTransactions, error => Fail());
 		}
 
 		void OnTransactions(JsonData answer)
@@ -42,7 +51,7 @@ namespace Fentaza.Framework
 			rewardRepo.CreateRewardTransactionList(answer);
 			if (onRewardTransactions != null)
 				onRewardTransactions(rewardRepo.RewardTransactionList);
-			Request(TThttpMethod.Get, "/api/player/requests", null, OnRequests, OnFailure);
+			Request(TThttpMethod.Get, "/api/player/requests", null, OnRequests, error => Fail());
 		}
 
 		void OnRequests(JsonData answer)
@@ -50,11 +59,6 @@ namespace Fentaza.Framework
 			itemRequestRepo.CreateList(answer);
 			if (onItemRequests != null)
 				onItemRequests(itemRequestRepo.ItemRequests);
-		}
-
-		void OnFailure(string error)
-		{
-			Fail();
 		}
 	}
 
