@@ -110,6 +110,7 @@ namespace Host
 
 			BuildHeroes();
 			BuildZombies();
+			BuildBoss();
 		}
 
 		// The ground of the stage scenes: the terrain heroes and zombies stand on.
@@ -124,7 +125,7 @@ namespace Host
 
 		static void BuildHeroes()
 		{
-			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle" };
+			string[] moves = { "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.4 ConfirmAttack@0.2 >idle", "fever 1 loop" };
 			RuntimeAnimatorController hoplite = Controller("Hoplite", moves);
 			RuntimeAnimatorController caster = Controller("Caster", new List<string>(moves) { "skill 0.6 ConfirmSkill@0.3 >idle" }.ToArray());
 			Skin("HopliteAnimator", hoplite); Skin("HopliteBronzeAnimator", hoplite);
@@ -192,6 +193,7 @@ namespace Host
 			go.GetComponent<Rigidbody2D>().mass = 4f;
 			hero.targetFilter = 1 << ZombieLayer;
 			go.AddComponent<Bouncer>().bounceOn = 0;
+			go.AddComponent<FeverObject>().feverObjects = new[] { Build.Marker(go, "FeverTrail") };
 			go.AddComponent<EquipRelic>().numberOfEquip = 2;
 			Recorder recorder = go.AddComponent<Recorder>();
 			recorder.recordDeath = recorder.recordDamage = recorder.recordSkill = recorder.recordTravel = true;
@@ -257,6 +259,7 @@ namespace Host
 			drops.dropList.Add(new RandomElement { chance = 1f, minCount = 1, maxCount = 2, obj = coin });
 			drops.dropList.Add(new RandomElement { chance = 0.2f, minCount = 1, maxCount = 1, obj = health.gameObject });
 			Load<DropData>("DropGoldy").dropList.Add(new RandomElement { chance = 1f, minCount = 5, maxCount = 5, obj = coin });
+			ChestDrop(Load<DropData>("DropGoldy"));
 
 			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
 			Waves("WavesNormalFinal", "0:1,0:1,1:2");
