@@ -89,9 +89,11 @@ namespace Host
 			return bar;
 		}
 
+		// The Relic menu, in front of the hub's top bar (its widget's depth) for the back key.
 		static void RelicMenu(RelicDialog dialog)
 		{
 			GameObject d = dialog.gameObject;
+			d.AddComponent<UIWidget>().depth = 1;
 			dialog.grid = Build.Child<UIGrid>(d, "Grid");
 			dialog.template = RelicButton(d, dialog, true);
 			dialog.iconScale = dialog.relicIconScale = dialog.materialScale = dialog.baseScale = dialog.promoteMaterialScale = dialog.promoteBaseScale = 1f;
@@ -192,6 +194,7 @@ namespace Host
 		static void RelicGallery(RelicGalleryMenu gallery)
 		{
 			GameObject g = gallery.gameObject;
+			g.AddComponent<UIWidget>().depth = 1;
 			gallery.grid = Build.Child<UIGrid>(g, "Grid");
 			gallery.template = RelicButton(g, gallery, false);
 			gallery.iconScale = gallery.relicIconScale = 1f;

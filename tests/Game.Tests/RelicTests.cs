@@ -114,7 +114,7 @@ namespace Game.Tests
 			Do("tap Relic/BtnBuy");
 			Assert.Contains("button UI Root/Shop(Clone)/TabGem (on)", Do("screen"));
 			Do("tap Shop(Clone)/BtnClose");
-			Do("tap Relic/BtnBack");
+			Do("key escape");
 			Do("wait 1");
 			Assert.Contains("menu: MenuHub", Do("screen"));
 		}
@@ -291,7 +291,7 @@ namespace Game.Tests
 			Assert.Contains("RelicGallery/Stars/5: *", screen);
 			Assert.Contains("RelicGallery/Description: Below half health, +5 attack for every tenth of health lost.", screen);
 			Assert.DoesNotContain("Notification", screen);
-			Do("tap RelicGallery/BtnBack");
+			Do("key escape");
 			Do("wait 2");
 			Assert.Contains("menu: Almanac", Do("screen"));
 		}
