@@ -153,7 +153,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheBundleTabListsThePromotedBundlesWithTheirCountdownAndBuyingOneIsUnpaid()
+		public void TheBundleTabListsThePromotedBundlesAndTheStarterPackOnceTheFirstRunIsDoneAndBuyingIsUnpaid()
 		{
 			HostRun.Start(root, true);
 			Do("tap TopPanel/Gem");
@@ -166,6 +166,17 @@ namespace Game.Tests
 			Do("tap BundleGrid/item00007/BuyBtn");
 			Do("wait 1");
 			Assert.Contains("TopPanel/Gem/Label: 0", Do("screen"));
+			Do("tap Shop(Clone)/BtnClose");
+
+			// The first-run tutorial's end (its module's, as its last step ends it) starts the starter pack's three days.
+			Host.Boot.Module("FirstRun").OnEnd();
+			Do("wait 1");
+			Do("tap TopPanel/Gem");
+			Do("tap TabBundle");
+			Do("wait 1");
+			screen = Do("screen");
+			Assert.Contains("BundleGrid/item00006/Timer/Label: 3 days", screen);
+			Assert.Contains("BundleGrid/item00006/BuyBtn/Price: $2.99", screen);
 		}
 
 		[Fact]
