@@ -22,6 +22,8 @@ namespace Host
 			toastView.button = toast.AddComponent<Button>();
 			toastView.messageText = UiText(toast, "Message");
 
+			BuildRewardView();
+
 			GameObject leaderboard = SdkScreen("Views/TT Leaderboard");
 			UiText(leaderboard, "Title", "Leaderboard");
 			GameObject scroll = Build.Child(leaderboard, "ScrollView");

@@ -27,7 +27,7 @@ public static partial class RestServer
 	public static void Start(string seedFile)
 	{
 		JsonObject seed = JsonNode.Parse(File.ReadAllText(seedFile)).AsObject();
-		lock (gate) db = seed;
+		lock (gate) { db = seed; nextId = 0; }
 		if (listener != null) return;
 		string configured = Environment.GetEnvironmentVariable("REST_PORT");
 		int port = port0 != 0 ? port0 : configured != null ? int.Parse(configured) : FreePort();
@@ -113,7 +113,7 @@ public static partial class RestServer
 
 	static string NewId()
 	{
-		return (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond).ToString("x8") + (++nextId).ToString("x16");
+		return "ee" + (++nextId).ToString("x22");
 	}
 
 	static string Now() { return DateTime.UtcNow.ToString("o"); }

@@ -52,6 +52,7 @@ public static partial class RestServer
 				["_id"] = NewId(), ["player"] = player, ["reward"] = rewardId, ["status"] = byPost ? "pending" : "processed",
 				["playerCreditBefore"] = credits, ["playerCreditAfter"] = credits - price, ["createdAt"] = Now(), ["survey"] = Copy(body["surveyAnswers"])
 			};
+			if (body["shippingAddress"] != null) t["shippingAddress"] = Copy(Find("addresses", "_id", (string)body["shippingAddress"]));
 			if ((string)item["rewardDistribution"]["type"] == "email") t["code"] = "CODE-" + ((string)t["_id"]).Substring(16).ToUpperInvariant();
 			if ((string)item["rewardDistribution"]["type"] == "link") t["linkURL"] = "https://rewards.example/" + (string)t["_id"];
 			Table("transactions").Add(t);
@@ -59,14 +60,14 @@ public static partial class RestServer
 			return 200;
 		});
 
-		// Claiming a pending transaction: sent to one of the player's addresses when its item goes by post.
+		// Claiming a pending transaction: sent to one of the player's addresses (given now or when redeemed) when its item goes by post.
 		Route("POST", "/api/player/rewards/transactions/([0-9a-f]+)/claim", (Match p, JsonNode body, string player, Func<string, string> q, out JsonNode answer) =>
 		{
 			JsonObject t = Find("transactions", "_id", p.Groups[1].Value);
 			if (t == null || (string)t["player"] != player) return Error(404, "No such transaction", out answer);
 			if ((string)t["status"] != "pending") return Error(409, "Already " + (string)t["status"], out answer);
 			string address = body == null ? null : (string)body["shippingAddress"];
-			JsonObject found = address == null ? null : Find("addresses", "_id", address);
+			JsonObject found = address == null ? (JsonObject)Copy(t["shippingAddress"]) : Find("addresses", "_id", address);
 			if (found == null && Transaction(t)["rewardDistribution"]["physicalAddressType"] != null && (string)Transaction(t)["rewardDistribution"]["physicalAddressType"] != "0")
 				return Error(400, "An address is required", out answer);
 			t["status"] = "claimed";

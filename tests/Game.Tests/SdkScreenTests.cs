@@ -118,5 +118,24 @@ namespace Game.Tests
 			Assert.DoesNotContain("TT Start Match", screen);
 			Assert.Matches("TT Play Match\\(Clone\\)/Attacker/Name: Ann\\n.*Score: 0\\n.*Defender/Name: Zed\\n.*Defender/Score: 0", screen);
 		}
+
+		[Fact]
+		public void ARewardSentByPostIsRedeemedToAnAddressAndClaimedPayingItsPrice()
+		{
+			Do("sdk LoginFentaza ann@example.com");
+			Do("sdk CreateAddress {\"address1\":\"1 Main Street\",\"city\":\"Springfield\",\"country\":\"US\"}");
+			Do("sdk ShowView REWARD");
+			Do("tap TabBeautyFashion");
+			Do("tap Reward Card(Clone)");
+			Do("tap BtnRedeem");
+			Assert.Contains("Address(Clone)/Text: 1 Main Street, , Springfield, , US", Do("screen"));
+			Do("tap BtnUse#1");
+			Do("tap BtnClaim");
+			string screen = Do("screen");
+			Assert.Contains("Claim/Content/Name: Zombie T-Shirt", screen);
+			Assert.Contains("Claim/Content/Status: Claimed", screen);
+			Do("tap BtnBack");
+			Assert.Contains("Header/Credits: 700", Do("screen"));
+		}
 	}
 }

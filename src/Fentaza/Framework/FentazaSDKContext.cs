@@ -73,6 +73,16 @@ namespace Fentaza.Framework
 			commandBinder.Bind<RequestNotificationSignal>().To<RequestMatchListCommand>().To<RequestNotificationCommand>().To<GenerateNotificationItemsCommand>().InSequence();
 			commandBinder.Bind<AnswerItemRequestSignal>().To<FulfillItemRequestCommand>();
 
+			// Rewards
+			commandBinder.Bind<GetRewardListSignal>().To<GetRewardListCommand>();
+			commandBinder.Bind<GetRewardTransactionListSignal>().To<GetRewardTransactionListCommand>();
+			commandBinder.Bind<RedeemRewardSignal>().To<RedeemRewardCommand>();
+			commandBinder.Bind<ClaimRewardSignal>().To<ClaimRewardCommand>();
+			commandBinder.Bind<GetAddressListSignal>().To<GetAddressListCommand>();
+			commandBinder.Bind<CreateAddressSignal>().To<CreateAddressCommand>();
+			commandBinder.Bind<UpdateAddressSignal>().To<UpdateAddressCommand>();
+			commandBinder.Bind<DeleteAddressSignal>().To<DeleteAddressCommand>();
+
 			// Account
 			commandBinder.Bind<LoginFentazaSignal>().To<LoginFentazaCommand>();
 			commandBinder.Bind<CreateMatchSignal>().To<CreateMatchCommand>();

@@ -185,6 +185,7 @@ namespace Fentaza.Framework
 	{
 		public Text nameText;
 		public Text codeText;
+		public Text statusText;
 
 		public event Action onClaimClickedEvent;
 		public event Action onLinkClickedEvent;
@@ -193,6 +194,7 @@ namespace Fentaza.Framework
 		{
 			nameText.text = model.RewardInfo.Name;
 			codeText.text = model.Code;
+			statusText.text = model.Status.ToString();
 		}
 
 		public void OnClaimClick()
@@ -215,16 +217,36 @@ namespace Fentaza.Framework
 		public event Action<TTAddressModel> onCreateAndSubmitClickedEvent;
 		public event Action<TTAddressModel> onDeleteClickedEvent;
 
+		public UIAddressRow rowPrefab;
+		public Transform container;
+
 		List<TTAddressModel> addresses;
+		readonly List<UIAddressRow> rows = new List<UIAddressRow>();
 
 		public void Render(List<TTAddressModel> addressList, TTRewardItemModel rewardItem)
 		{
-			addresses = addressList;
+			Render(addressList);
 		}
 
 		public void Render(List<TTAddressModel> addressList, TTRewardTransactionModel rewardTransaction)
 		{
+			Render(addressList);
+		}
+
+		// One row per address, to send the reward there or to delete it.
+		void Render(List<TTAddressModel> addressList)
+		{
 			addresses = addressList;
+			foreach (var row in rows)
+				Destroy(row.gameObject);
+			rows.Clear();
+			for (int i = 0; i < addressList.Count; i++)
+			{
+				var row = (UIAddressRow)Instantiate(rowPrefab);
+				row.transform.SetParent(container, false);
+				row.Render(this, i, addressList[i]);
+				rows.Add(row);
+			}
 		}
 
 		public void OnSubmitClick(int index)
@@ -237,6 +259,31 @@ namespace Fentaza.Framework
 		{
 			if (onDeleteClickedEvent != null)
 				onDeleteClickedEvent(addresses[index]);
+		}
+	}
+
+	public class UIAddressRow : MonoBehaviour
+	{
+		public Text addressText;
+
+		UIAddressContentCard card;
+		int index;
+
+		public void Render(UIAddressContentCard card, int index, TTAddressModel address)
+		{
+			this.card = card;
+			this.index = index;
+			addressText.text = address.ToString();
+		}
+
+		public void OnUseClick()
+		{
+			card.OnSubmitClick(index);
+		}
+
+		public void OnDeleteClick()
+		{
+			card.OnDeleteClick(index);
 		}
 	}
 
