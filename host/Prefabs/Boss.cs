@@ -27,7 +27,7 @@ namespace Host
 			fever.crumbleTime = 1f;
 			fever.heights = new[] { 20f, 30f };
 			fever.flySpeed = 10f;
-			fever.fallSpeed = 8f;
+			fever.fallSpeed = 5f;
 			fever.speedDiff = 2f;
 			fever.spawnAfter = 0.5f;
 			fever.minHeight = 3f;

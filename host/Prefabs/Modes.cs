@@ -86,6 +86,7 @@ namespace Host
 			spawner.crystalObject = crystal.GetComponent<Animator>();
 			spawner.crystalRenderer = crystal.transform.Find("sprite").Find("crystal").GetComponent<SpriteRenderer>();
 			spawner.crystalCrackAfter = sg.crystalCrackDelay;
+			spawner.crystalExplodeEffect = Load<GameObject>(sg.crystalExplode);
 			spawner.spawnInterval = sg.spawnInterval;
 			spawner.spawnDelay = sg.spawnDelay;
 			spawner.spawnVariance = sg.spawnVariance;

@@ -117,5 +117,47 @@ namespace Game.Tests
 			Assert.DoesNotContain("BeforeEnd", screen);
 			Assert.True(StageManager.IsUnlocked(3));
 		}
+
+		[Fact]
+		public void AnEndlessRunsCrystalEndsInAFeverThatCountsTheCatchesAndAdvancesTheRecordAndTheFeverMission()
+		{
+			HostRun.Start(root);
+			Assert.Equal(0.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 4", true)[0]["progress"]));
+			Do("tap BtnPlay");
+			Do("wait 4");
+			Assert.Contains("scene: EndlessScene", Do("screen"));
+			Fight(s => s.Contains("BossHP/Name: Lich King"));
+			Fight(s => !s.Contains("BossHP"), 1);
+			Transform hero = GameController.Instance.player.transform;
+			int coins = RecordMonitor.coinCollected, caught = -1;
+			float top = 0f;
+			string screen;
+			for (int i = 0; i < 120 && ((screen = Do("screen")).Contains("Fever/Count") || caught < 0); i++)
+			{
+				Match m = Regex.Match(screen, @"InGameMenu/Fever/Count: (\d+)");
+				if (m.Success) caught = int.Parse(m.Groups[1].Value);
+				// In the air the controls are gone: a tap on the attack button finds nothing.
+				if (top < 5f && hero.position.y >= 5f)
+					Assert.Equal("no active object AttackBtn", Do("tap AttackBtn"));
+				top = Mathf.Max(top, hero.position.y);
+				// Tilted toward the nearest zombie below (x the side, y the strength), as the player steers the fall.
+				Match z = Regex.Match(Do("field"), @"pickup FeverZombie\(Clone\) x=(\S+)");
+				float dx = z.Success ? float.Parse(z.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) - hero.position.x : 0f;
+				Do("tilt " + (dx > 0 ? "-1 " : "1 ") + Mathf.Min(1f, Mathf.Abs(dx)).ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Do("wait 0.05");
+			}
+			Do("wait 1");
+			Assert.True(top > 15f, "flew to " + top);
+			Assert.InRange(caught, 1, 10);
+			Assert.True(hero.position.y < 1f);
+			Assert.True(RecordMonitor.coinCollected >= coins + 5 * caught);
+			Assert.Contains("InGameMenu/Waves: 0/15 souls", Do("screen"));
+
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 5");
+			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
+			Assert.Equal(1.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 4", true)[0]["progress"]));
+		}
 	}
 }
