@@ -20,13 +20,34 @@ namespace Game.Tests
 
 		static string Do(string line) { return HostRun.Do(line); }
 
+		// A returning player's start up to the first dialog over the loading screen or the main menu; returns that screen.
+		string StartUntil(string shown)
+		{
+			HostRun.Fresh();
+			UnityEngine.Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
+			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			HostRun.Launch(root);
+			string screen = "";
+			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains(shown); i++) Do("wait 0.2");
+			return screen;
+		}
+
+		static string NewsObject(int id, string title, string action, long end = 4102444800)
+		{
+			return "\"" + id + "\": { \"id\": " + id + ", \"image_url\": \"\", \"title\": \"" + title + "\", \"message\": \"\", \"detail_dialog\": \"Dialogs/NewsDetail\", \"add_param\": \"\", \"click_action\": \"" + action + "\", \"click_message\": \"Go\", \"validity_start\": 1500000000, \"validity_end\": " + end + " }";
+		}
+
 		// A copy of the server stand-in's tables with these news objects added ("KEY": {...}).
 		void ServerWithNews(string objects)
 		{
-			PlayerIO.ServerFolder = Path.Combine(root, "server");
-			Directory.CreateDirectory(PlayerIO.ServerFolder);
-			foreach (string file in Directory.GetFiles(serverFolder))
-				File.Copy(file, Path.Combine(PlayerIO.ServerFolder, Path.GetFileName(file)));
+			if (PlayerIO.ServerFolder == serverFolder)
+			{
+				PlayerIO.ServerFolder = Path.Combine(root, "server");
+				Directory.CreateDirectory(PlayerIO.ServerFolder);
+				foreach (string file in Directory.GetFiles(serverFolder))
+					File.Copy(file, Path.Combine(PlayerIO.ServerFolder, Path.GetFileName(file)));
+			}
 			string news = Path.Combine(PlayerIO.ServerFolder, "news.json");
 			string text = File.ReadAllText(news);
 			int end = text.LastIndexOf('}', text.LastIndexOf('}') - 1);
@@ -212,6 +233,66 @@ namespace Game.Tests
 			Assert.Equal("closed the web view", Do("page close"));
 			Assert.DoesNotContain("web view", Do("screen"));
 			Assert.StartsWith("tapped", Do("tap SidePanel/BtnOption"));
+		}
+
+		[Fact]
+		public void WithoutTheServerTheNetworkErrorDialogQuitsOrGoesOnOfflineToTheMainMenu()
+		{
+			PlayerIO.ServerFolder = Path.Combine(root, "no server");
+			string screen = StartUntil("Confirmation(Clone)/BtnNo");
+			Assert.Contains("Confirmation(Clone)/title: Network Error", screen);
+			Assert.Contains("Confirmation(Clone)/message: Cannot reach the server. Continue offline?", screen);
+			Do("tap Confirmation(Clone)/BtnNo");
+			Assert.True(UnityEngine.Engine.QuitRequested);
+
+			StartUntil("Confirmation(Clone)/BtnYes");
+			Do("tap Confirmation(Clone)/BtnYes");
+			for (int i = 0; i < 100 && !Do("screen").Contains("menu: MainMenu"); i++) Do("wait 0.2");
+			Do("wait 3");
+			screen = Do("screen");
+			Assert.Contains("menu: MainMenu", screen);
+			Assert.DoesNotContain("News(Clone)", screen);
+			// Offline the hub has no news to list.
+			Do("tap BtnNews");
+			Assert.DoesNotContain("NewsItem(Clone)", Do("screen"));
+		}
+
+		[Fact]
+		public void ANewerAppVersionOnTheServerAsksForTheUpdateAndGoesOnOffline()
+		{
+			ServerWithNews(NewsObject(8, "Extra", "wheel_event"));
+			File.WriteAllText(Path.Combine(PlayerIO.ServerFolder, "remotedata.json"), "{\"objects\":{\"server_state\":{\"apk_version\":" + (BundleVersion.androidVersionCode + 1) + "}}}");
+			string screen = StartUntil("Confirmation(Clone)/BtnYes");
+			Assert.Contains("Confirmation(Clone)/title: New Version", screen);
+			Assert.Contains("Confirmation(Clone)/message: A new version is available. Continue with this one?", screen);
+			Do("tap Confirmation(Clone)/BtnYes");
+			for (int i = 0; i < 100 && !Do("screen").Contains("menu: MainMenu"); i++) Do("wait 0.2");
+			Assert.False(ApplicationController.Instance.GetBackendService().IsConnected);
+			Do("tap BtnNews");
+			Assert.DoesNotContain("NewsItem(Clone)", Do("screen"));
+		}
+
+		[Fact]
+		public void TheGameSyncsAgainOnResumeAndEveryFiveMinutes()
+		{
+			ServerWithNews(NewsObject(8, "Resumed", "wheel_event"));
+			HostRun.Start(root);
+			Do("tap BtnNews");
+			Assert.Equal(8, Regex.Matches(Do("screen"), @"NewsItem\(Clone\)/BtnView").Count);
+			Do("tap NewsHub(Clone)/BtnClose");
+
+			ServerWithNews(NewsObject(9, "Later", "wheel_event"));
+			Do("pause");
+			Do("resume");
+			Do("wait 5");
+			Do("tap BtnNews");
+			Assert.Equal(9, Regex.Matches(Do("screen"), @"NewsItem\(Clone\)/BtnView").Count);
+			Do("tap NewsHub(Clone)/BtnClose");
+
+			ServerWithNews(NewsObject(10, "Five minutes on", "wheel_event"));
+			Do("wait 305");
+			Do("tap BtnNews");
+			Assert.Equal(10, Regex.Matches(Do("screen"), @"NewsItem\(Clone\)/BtnView").Count);
 		}
 	}
 }
