@@ -137,5 +137,19 @@ namespace Game.Tests
 			Do("tap BtnBack");
 			Assert.Contains("Header/Credits: 700", Do("screen"));
 		}
+
+		[Fact]
+		public void APendingRewardInTheHistoryIsClaimedToTheAddressPicked()
+		{
+			Do("sdk LoginFentaza ann@example.com");
+			Do("sdk CreateAddress {\"address1\":\"1 Main Street\"}");
+			Do("sdk ShowView REWARD");
+			Do("tap BtnHistory");
+			Do("tap History Card(Clone)");
+			Assert.Contains("Claim/Content/Status: Pending", Do("screen"));
+			Do("tap BtnClaim");
+			Do("tap BtnUse#1");
+			Assert.Contains("Claim/Content/Status: Claimed", Do("screen"));
+		}
 	}
 }

@@ -18,6 +18,9 @@ namespace Fentaza.Framework
 		public ITTPlayerProfile playerProfile { get; set; }
 		[Inject]
 		public RedeemRewardSignal redeemReward { get; set; }
+
+		[Inject]
+		public ClaimRewardSignal claimReward { get; set; }
 		[Inject]
 		public GetAddressListSignal getAddressList { get; set; }
 		[Inject]
@@ -82,9 +85,12 @@ namespace Fentaza.Framework
 		private void OnSubmitAddress(TTAddressModel address) 
 		{
 			rewardRepo.SelectedAddress = address;
+			bool claiming = rewardRepo.SurveyAction == TTSurveyAction.Claim;
 
-			if (rewardRepo.SelectedRewardItem.Survey != null) {
+			if ((claiming ? rewardRepo.SelectedRewardTransactionItem.Survey : rewardRepo.SelectedRewardItem.Survey) != null) {
 				UIRewardEvents.GotoSurvey ();
+			} else if (claiming) {
+				this.claimReward.Dispatch (new SurveyAnswers (), OnItemRedeemed);
 			} else {
 				RedeemItem ();
 			}
