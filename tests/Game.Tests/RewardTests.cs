@@ -31,11 +31,15 @@ namespace Game.Tests
 			File.WriteAllText(path, table.ToJsonString());
 		}
 
-		// The screen once it shows text (the server time comes from the NTP stand-in on a socket, in real time), or the last one.
+		// The screen once it shows text (the server time comes from the NTP stand-in on a socket, in real time: the loop gives it some), or the last one.
 		static string Until(string text)
 		{
 			string screen = "";
-			for (int i = 0; i < 200 && !(screen = Do("screen")).Contains(text); i++) Do("wait 0.1");
+			for (int i = 0; i < 200 && !(screen = Do("screen")).Contains(text); i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Do("wait 0.1");
+			}
 			return screen;
 		}
 
