@@ -294,5 +294,26 @@ namespace Game.Tests
 			Do("tap BtnNews");
 			Assert.Equal(10, Regex.Matches(Do("screen"), @"NewsItem\(Clone\)/BtnView").Count);
 		}
+
+		[Fact]
+		public void EventProgressAddsUpOnTheServerAndReportsEveryTierItCrossesOnce()
+		{
+			HostRun.Start(root);
+			IBackendService backend = ApplicationController.Instance.GetBackendService();
+			int[] reached = null;
+			int oldProgress = -1, newProgress = -1;
+			Action<int, int, int[]> done = (o, n, r) => { oldProgress = o; newProgress = n; reached = r; };
+
+			backend.SaveEventProgress(1, 4, done);
+			Do("wait 1");
+			Assert.Equal(new[] { 0, 4 }, new[] { oldProgress, newProgress });
+			Assert.Empty(reached);
+			backend.SaveEventProgress(1, 40, done);
+			Do("wait 1");
+			Assert.Equal(new[] { 4, 44 }, new[] { oldProgress, newProgress });
+			Assert.Equal(new[] { 0, 1, 2 }, reached);
+			Assert.Equal(44, backend.GetEventProgress(1));
+			Assert.Equal("Complete", UIController.Instance.ShowQuestCard(backend.GetEventQuests()[0]).GetComponent<QuestCard>().progressLabel.text);
+		}
 	}
 }
