@@ -7,21 +7,20 @@ namespace Host
 	{
 		static void RewardHubPanels(RewardHubDialog hub)
 		{
-			GameObject bonusTab, chestTab;
+			UIToggle bonusTab = RewardTab(hub, "TabDailyBonus"), chestTab = RewardTab(hub, "TabFreeChest");
 			hub.rewardMenuList = new[] {
-				new RewardHubDialog.ButtonMenuPair { button = RewardTab(hub, "TabDailyBonus", out bonusTab), menu = DailyBonusPanel() },
-				new RewardHubDialog.ButtonMenuPair { button = RewardTab(hub, "TabFreeChest", out chestTab), menu = FreeChestPanel() } };
-			hub.dailyBonusMarker = Build.Marker(bonusTab, "Marker", "!");
-			hub.freeChestMarker = Build.Marker(chestTab, "Marker", "!");
+				new RewardHubDialog.ButtonMenuPair { button = bonusTab, menu = DailyBonusPanel() },
+				new RewardHubDialog.ButtonMenuPair { button = chestTab, menu = FreeChestPanel() } };
+			hub.dailyBonusMarker = Build.Marker(bonusTab.gameObject, "Marker", "!");
+			hub.freeChestMarker = Build.Marker(chestTab.gameObject, "Marker", "!");
 		}
 
 		// A tab of one toggle group; tapping it calls Select with its toggle.
-		static UIToggle RewardTab(RewardHubDialog hub, string name, out GameObject tab)
+		static UIToggle RewardTab(RewardHubDialog hub, string name)
 		{
 			UIToggle toggle = Build.Child<UIToggle>(hub.gameObject, name);
 			toggle.group = 8;
-			tab = toggle.gameObject;
-			tab.AddComponent<UIButton>().onClick.Add(new EventDelegate(hub, "Select", toggle));
+			toggle.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(hub, "Select", toggle));
 			return toggle;
 		}
 
