@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The fight as a player sees it ("field": the hero, the zombies, the villagers and the pick-ups with where they stand) and "repeat N COMMAND[; COMMAND...]" for keeping at the buttons.
+	// The fight as a player sees it ("field": the time of day with the stage's light and decorations, the hero, the zombies, the villagers and the pick-ups with where they stand) and "repeat N COMMAND[; COMMAND...]" for keeping at the buttons.
 	public static partial class Commands
 	{
 		static readonly bool fightCommands = Add("field", Field) && Add("repeat", Repeat);
@@ -19,6 +19,11 @@ namespace Host
 					.Append(" hp=").Append(Mathf.CeilToInt(d.target.CurrentHealth)).Append(" ").Append(State(d));
 			foreach (PickUp p in Object.FindObjectsOfType<PickUp>())
 				b.Append(b.Length > 0 ? "\n" : "").Append("pickup ").Append(p.name).Append(" x=").Append(p.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture));
+			if (DayTimeController.Instance != null)
+				b.Append(b.Length > 0 ? "\n" : "").Append("time ").Append(DayTimeController.Instance.State).Append(" light ").Append(RenderSettings.ambientLight.r.ToString("0.0", CultureInfo.InvariantCulture));
+			if (StageDisplayManager.Instance != null)
+				foreach (SpriteRenderer r in StageDisplayManager.Instance.GetComponentsInChildren<SpriteRenderer>())
+					if (r.transform.parent.name.EndsWith("Anchor") && r.color.a > 0f) b.Append(" decor ").Append(r.name);
 			return b.Length > 0 ? b.ToString() : "field: empty";
 		}
 

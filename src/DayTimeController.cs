@@ -40,6 +40,9 @@ public class DayTimeController : MonoBehaviour
 	{
 		if (!_started)
 		{
+			// The cycle starts with the game, from the starting state the stage set after adding this component.
+			if (GameController.Instance == null || GameController.Instance.state != GameController.GameState.Run)
+				return;
 			_started = true;
 			_state = startingState;
 			_timer = 0f;

@@ -57,8 +57,8 @@ INSERT INTO mission VALUES
 (3, 'Kill <value> Chargers', 'KillSkin2', 20, 0, 1);
 CREATE TABLE unlockables (id INTEGER NOT NULL PRIMARY KEY, mission_id INTEGER NOT NULL, progress REAL NOT NULL, status INTEGER NOT NULL);
 INSERT INTO unlockables VALUES (0, 0, 0, 0), (1, 1, 0, 0), (2, 2, 0, 0), (3, 3, 0, 0);
-INSERT INTO mission VALUES (4, 'Fever <value> times', 'Fever', 3, 0, 1);
-INSERT INTO unlockables VALUES (4, 4, 0, 0);
+INSERT INTO mission VALUES (4, 'Fever <value> times', 'Fever', 3, 0, 1), (5, 'See <value> dawns', 'CycleChangeToDay', 3, 0, 1);
+INSERT INTO unlockables VALUES (4, 4, 0, 0), (5, 5, 0, 0);
 
 CREATE TABLE almanac_reward (id INTEGER NOT NULL PRIMARY KEY, skin_id INTEGER NOT NULL, reward INTEGER NOT NULL, unlock_id INTEGER NOT NULL);
 INSERT INTO almanac_reward VALUES (0, 0, 5, 2), (1, 2, 5, 3);

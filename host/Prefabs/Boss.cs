@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; and the HUD's boss bar and fever count.
+	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; the HUD's boss bar and fever count; the stages' night decoration.
 	public static partial class Boot
 	{
 		static void BuildBoss()
@@ -39,6 +39,14 @@ namespace Host
 			fever.zombieDebrisPrefab = Load<GameObject>("Effects/ZombieDebris");
 			fever.zombiePrefab = caught.gameObject;
 			fever.tiltIndicator = tilt;
+
+			// The moon comes with the night (the stage display spawns it) and goes with the day.
+			GameObject moon = Prefab.Create("Moon");
+			moon.AddComponent<SpriteRenderer>();
+			foreach (string name in new[] { "Forest", "ForestLow", "Graveyard", "GraveyardLow" })
+			{
+				Load<StageDisplayData>(name).skyDecorNight = moon;
+			}
 		}
 
 		// The HUD's boss health bar (hidden until a boss spawns) and the count of zombies caught in a fever fall.

@@ -237,6 +237,8 @@ namespace Host
 				zombie.stat.force = 2f;
 				Weapon<BasicWeapon>(zombie, 0.9f, 1f);
 				go.AddComponent<GenericZombieControl>().reactTime = 0.3f;
+				go.AddComponent<NightRage>().rageMultiplier = 1.5f;
+				Build.Child<SpriteRenderer>(go, "eyes").gameObject.AddComponent<ShowOnSpecificTime>().onNight = true;
 				Recorder recorder = go.AddComponent<Recorder>();
 				recorder.recordDeath = recorder.recordSpawn = true;
 				ScoreGiver score = go.AddComponent<ScoreGiver>();

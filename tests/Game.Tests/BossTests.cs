@@ -40,6 +40,28 @@ namespace Game.Tests
 			return screen;
 		}
 
+		// Through a fever: the hero flies up and falls, tilted toward the nearest zombie below (x the side, y the strength) as the player steers,
+		// until the fever's count of caught zombies is gone from the HUD; returns the last count shown. onStep sees each step's screen.
+		static int FallCatching(Transform hero, Action<string> onStep, out float top)
+		{
+			int caught = -1;
+			top = 0f;
+			string screen;
+			for (int i = 0; i < 120 && ((screen = Do("screen")).Contains("Fever/Count") || caught < 0); i++)
+			{
+				Match m = Regex.Match(screen, @"InGameMenu/Fever/Count: (\d+)");
+				if (m.Success) caught = int.Parse(m.Groups[1].Value);
+				onStep(screen);
+				top = Mathf.Max(top, hero.position.y);
+				Match z = Regex.Match(Do("field"), @"pickup FeverZombie\(Clone\) x=(\S+)");
+				float dx = z.Success ? float.Parse(z.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) - hero.position.x : 0f;
+				Do("tilt " + (dx > 0 ? "-1 " : "1 ") + Mathf.Min(1f, Mathf.Abs(dx)).ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Do("wait 0.05");
+			}
+			Do("wait 1");
+			return caught;
+		}
+
 		[Fact]
 		public void TheBossStageFillsTheCrystalThenItsLichKingsDeathEndsInTheFeverAndTheWin()
 		{
@@ -59,22 +81,17 @@ namespace Game.Tests
 			Transform hero = GameController.Instance.player.transform;
 			Assert.NotNull(hero.GetComponent<Invulnerable>());
 			int coins = RecordMonitor.coinCollected;
-			bool exploded = false, caughtShown = false;
-			float top = 0f;
-			for (int i = 0; i < 80 && !(screen = Do("screen")).Contains("GameOverMenu"); i++)
-			{
-				exploded |= GameObject.Find("CrystalExplode(Clone)") != null;
-				caughtShown |= screen.Contains("InGameMenu/Fever/Count: ");
-				top = Mathf.Max(top, hero.position.y);
-				Do("wait 0.25");
-			}
+			bool exploded = false;
+			float top;
+			int caught = FallCatching(hero, s => exploded |= GameObject.Find("CrystalExplode(Clone)") != null, out top);
 			Assert.True(exploded);
 			Assert.True(top > 15f, "flew to " + top);
-			Assert.True(caughtShown);
+			Assert.InRange(caught, 1, 10);
 			Assert.True(hero.position.y < 1f);
-			Assert.True(RecordMonitor.coinCollected > coins);
+			Assert.True(RecordMonitor.coinCollected >= coins + 5 * caught);
 			Do("wait 5");
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", Do("screen"));
+			Do("wait 7");
 			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
 		}
 
@@ -129,24 +146,10 @@ namespace Game.Tests
 			Fight(s => s.Contains("BossHP/Name: Lich King"));
 			Fight(s => !s.Contains("BossHP"), 1);
 			Transform hero = GameController.Instance.player.transform;
-			int coins = RecordMonitor.coinCollected, caught = -1;
-			float top = 0f;
-			string screen;
-			for (int i = 0; i < 120 && ((screen = Do("screen")).Contains("Fever/Count") || caught < 0); i++)
-			{
-				Match m = Regex.Match(screen, @"InGameMenu/Fever/Count: (\d+)");
-				if (m.Success) caught = int.Parse(m.Groups[1].Value);
-				// In the air the controls are gone: a tap on the attack button finds nothing.
-				if (top < 5f && hero.position.y >= 5f)
-					Assert.Equal("no active object AttackBtn", Do("tap AttackBtn"));
-				top = Mathf.Max(top, hero.position.y);
-				// Tilted toward the nearest zombie below (x the side, y the strength), as the player steers the fall.
-				Match z = Regex.Match(Do("field"), @"pickup FeverZombie\(Clone\) x=(\S+)");
-				float dx = z.Success ? float.Parse(z.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) - hero.position.x : 0f;
-				Do("tilt " + (dx > 0 ? "-1 " : "1 ") + Mathf.Min(1f, Mathf.Abs(dx)).ToString(System.Globalization.CultureInfo.InvariantCulture));
-				Do("wait 0.05");
-			}
-			Do("wait 1");
+			int coins = RecordMonitor.coinCollected;
+			float top;
+			// In the air the controls are gone: a tap on the attack button finds nothing.
+			int caught = FallCatching(hero, s => { if (hero.position.y >= 5f) Assert.Equal("no active object AttackBtn", Do("tap AttackBtn")); }, out top);
 			Assert.True(top > 15f, "flew to " + top);
 			Assert.InRange(caught, 1, 10);
 			Assert.True(hero.position.y < 1f);
@@ -158,6 +161,39 @@ namespace Game.Tests
 			Do("wait 5");
 			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
 			Assert.Equal(1.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 4", true)[0]["progress"]));
+		}
+
+		[Fact]
+		public void NightfallDimsTheStageShowsTheMoonAndEnragesTheZombiesUntilTheDayComes()
+		{
+			HostRun.Start(root);
+			Do("tap BtnPlay");
+			Do("wait 4");
+			Assert.Contains("time Day light ", Do("field"));
+			Fight(s => DayTimeController.Instance.State == DayTimeController.DayState.Night, 1);
+			Do("wait 4");
+			Assert.Contains("time Night light 0.4 decor Moon(Clone)", Do("field"));
+			Fight(s => Zombie.zombies.Count > 0, 1);
+			Zombie zombie = Zombie.zombies[0];
+			Assert.Equal(zombie.stat.speed * 1.5f, zombie.stat.modified.speed, 3);
+
+			// Paused (the back key mid-fight), the night holds.
+			Do("key escape");
+			Do("wait 40");
+			Assert.Contains("menu: PauseMenu", Do("screen"));
+			Do("tap BtnResume");
+			Assert.Equal(DayTimeController.DayState.Night, DayTimeController.Instance.State);
+
+			Fight(s => DayTimeController.Instance.State == DayTimeController.DayState.Day, 1);
+			Do("wait 4");
+			string field = Do("field");
+			Assert.Contains("time Day light 1.0", field);
+			Assert.DoesNotContain("Moon", field);
+			if (zombie.isActiveAndEnabled) Assert.Equal(zombie.stat.speed, zombie.stat.modified.speed, 3);
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 5");
+			Assert.Equal(1.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 5", true)[0]["progress"]));
 		}
 	}
 }
