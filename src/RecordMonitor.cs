@@ -193,9 +193,9 @@ public class RecordMonitor : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays out coins, non-chest items and experience, then saves. The three chest store ids are
-    /// left out of Store.Give. Calling it twice pays twice; isSubmitted only reports, it does not
-    /// block.
+    /// Pays out coins, non-chest items and experience, then saves and adds the run to the event
+    /// quests. The three chest store ids are left out of Store.Give. Calling it twice pays twice;
+    /// isSubmitted only reports, it does not block.
     /// </summary>
     public void SubmitRecord()
     {
