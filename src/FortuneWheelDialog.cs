@@ -183,6 +183,8 @@ public class FortuneWheelDialog : MonoBehaviour, IBackButtonResponder
 		{
 			curZ -= 360f;
 		}
+		// An angle a hair above 0 rounds to -360 in that shift, which no separator pair holds.
+		if (curZ <= -360f) curZ = 0f;
 		if (separators[_nextSeparator] > curZ)
 		{
 			if (arrowSound != null)

@@ -214,6 +214,23 @@ namespace Game.Tests
 			Store.Give("currency_gem", 10);
 			Do("tap BtnPaid");
 			Assert.DoesNotContain("FortuneWheel/BtnPaid", Do("screen"));
+			// Gems spent elsewhere after the paid spin was bought (on a hero): the fling asks to buy more.
+			Do("tap FortuneWheel/BtnBack");
+			Do("wait 1");
+			Do("tap MenuHub/BtnCharacter");
+			Do("wait 1");
+			Do("tap 01.Ariadne/Btn");
+			Do("tap Character/BtnBuy");
+			Do("key escape");
+			Do("wait 1");
+			Do("tap MenuHub/BtnFortuneWheel");
+			Do("wait 1");
+			Assert.InRange(Store.gem, 0, 9);
+			Do("drag Wheel 100 0 0 -100");
+			Assert.False(Rolling());
+			Assert.Contains("Confirmation(Clone)/message: You need more gems. Visit the shop?", Do("screen"));
+			Do("tap Confirmation(Clone)/BtnNo");
+			Store.Give("currency_gem", 10 - Store.gem);
 			Do("drag Wheel 100 0 0 -100");
 			Assert.True(Rolling());
 			Do("wait 7");
