@@ -62,7 +62,8 @@ public class Motion : MonoBehaviour
 				SendMessage("OnJump", SendMessageOptions.DontRequireReceiver);
 			}
 			jump = false;
-			if (state == State.Idle)
+			// A rooted body (goo, rain of arrows) walks nowhere.
+			if (state == State.Idle || GetComponent<Rootable>() != null)
 			{
 				if (onGround)
 					v.x = 0f;

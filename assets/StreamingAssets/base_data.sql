@@ -36,7 +36,8 @@ INSERT INTO zombie VALUES
 (1, 'Charger', 'ZombieCharger'),
 (2, 'Harpy', 'ZombieHarpy'),
 (3, 'Lich King', 'LichKing'),
-(4, 'Goldy', 'ZombieGoldy');
+(4, 'Goldy', 'ZombieGoldy'),
+(5, 'Mortar', 'ZombieMortar');
 
 -- condition: lifetime kills of the zombie before the skin appears; weight: odds among the skins that qualify.
 CREATE TABLE zombie_skin (id INTEGER NOT NULL PRIMARY KEY, zombie_id INTEGER NOT NULL, name TEXT, "desc" TEXT, animator TEXT, x REAL, y REAL, scale REAL, icon TEXT, condition INTEGER NOT NULL, weight REAL);
@@ -46,7 +47,8 @@ INSERT INTO zombie_skin VALUES
 (2, 1, 'Charger', 'Runs at you head first.', 'ZombieChargerAnimator', 0, 0, 1, 'icon_zombie_2', 0, 10),
 (3, 2, 'Harpy', 'Strikes from the sky.', 'ZombieHarpyAnimator', 0, 0.5, 1, 'icon_zombie_3', 0, 10),
 (4, 3, 'Lich King', 'The lord of the dead.', 'LichKingAnimator', 0, 0, 1.5, 'icon_zombie_4', 0, 10),
-(5, 4, 'Goldy', 'Drops gold when it falls.', 'ZombieGoldyAnimator', 0, 0, 1, 'icon_zombie_5', 0, 10);
+(5, 4, 'Goldy', 'Drops gold when it falls.', 'ZombieGoldyAnimator', 0, 0, 1, 'icon_zombie_5', 0, 10),
+(6, 5, 'Mortar Zombie', 'It spits goo from afar.', 'ZombieMortarAnimator', 0, 0, 1, 'icon_zombie_6', 0, 10);
 
 -- Missions; each unlockables row is one instance of a mission (status 0 pending, 1 done).
 CREATE TABLE mission (id INTEGER NOT NULL PRIMARY KEY, description TEXT, topic TEXT, goal REAL, only_greater INTEGER NOT NULL, save_progress INTEGER NOT NULL);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; the HUD's boss bar and fever count; the stages' night decoration.
+	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; the HUD's boss bar and fever count; the stages' night decoration; the mortar zombie's goo and the goo trap's tapping.
 	public static partial class Boot
 	{
 		static void BuildBoss()
@@ -47,6 +47,25 @@ namespace Host
 			{
 				Load<StageDisplayData>(name).skyDecorNight = moon;
 			}
+		}
+
+		// The mortar zombie lobs goo from afar; where it lands it leaves a pool that holds the hero until the player taps the screen's halves in turn.
+		static void MortarWeapon(Zombie zombie)
+		{
+			MortarWeapon mortar = Weapon<MortarWeapon>(zombie, 6f, 3f);
+			mortar.origin = mortar.start;
+			mortar.precision = 5f;
+			GooProjectile goo = Projectile<GooProjectile>("Goo", 8f, 0.2f);
+			goo.filter = 1 << TerrainLayer;
+			GooPickup pool = PickUp<GooPickup>("GooPool");
+			pool.rootDuration = 4f;
+			pool.rootEffect = Load<GameObject>("Effects/Root");
+			pool.threshold = 6;
+			pool.qteUI = Build.Resource("GooQTE");
+			Build.Label(pool.qteUI, "Label", "Tap left and right!");
+			Build.Child<UIEventListener>(pool.qteUI, "TapArea");
+			goo.gooPool = pool.gameObject;
+			mortar.projectile = goo;
 		}
 
 		// The HUD's boss health bar (hidden until a boss spawns) and the count of zombies caught in a fever fall.

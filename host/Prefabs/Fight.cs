@@ -225,9 +225,9 @@ namespace Host
 		static void BuildZombies()
 		{
 			RuntimeAnimatorController walker = Controller("Zombie", "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.6 ConfirmAttack@0.4 >idle");
-			foreach (string skin in new[] { "ZombieAnimator", "ZombieSoldierAnimator", "ZombieChargerAnimator", "ZombieHarpyAnimator", "LichKingAnimator", "ZombieGoldyAnimator" })
+			foreach (string skin in new[] { "ZombieAnimator", "ZombieSoldierAnimator", "ZombieChargerAnimator", "ZombieHarpyAnimator", "LichKingAnimator", "ZombieGoldyAnimator", "ZombieMortarAnimator" })
 				Skin(skin, walker);
-			foreach (string name in new[] { "Zombie", "ZombieCharger", "ZombieHarpy", "LichKing", "ZombieGoldy" })
+			foreach (string name in new[] { "Zombie", "ZombieCharger", "ZombieHarpy", "LichKing", "ZombieGoldy", "ZombieMortar" })
 			{
 				GameObject go = Build.Resource(name);
 				go.layer = ZombieLayer;
@@ -235,8 +235,8 @@ namespace Host
 				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
 				zombie.targetFilter = 1 << PlayerLayer;
 				zombie.stat.force = 2f;
-				Weapon<BasicWeapon>(zombie, 0.9f, 1f);
-				go.AddComponent<GenericZombieControl>().reactTime = 0.3f;
+				if (name == "ZombieMortar") MortarWeapon(zombie); else Weapon<BasicWeapon>(zombie, 0.9f, 1f);
+				(name == "ZombieMortar" ? go.AddComponent<ZombieMortarControl>() : go.AddComponent<GenericZombieControl>()).reactTime = 0.3f;
 				go.AddComponent<NightRage>().rageMultiplier = 1.5f;
 				Build.Child<SpriteRenderer>(go, "eyes").gameObject.AddComponent<ShowOnSpecificTime>().onNight = true;
 				Recorder recorder = go.AddComponent<Recorder>();
@@ -266,7 +266,7 @@ namespace Host
 
 			Waves("WavesNormal", "0:0", "0:0,0:1", "0:0,0:0");
 			Waves("WavesNormalFinal", "0:1,0:1,1:2");
-			Waves("WavesTimed", "0:0,2:3", "0:0,0:1");
+			Waves("WavesTimed", "0:0,2:3", "0:0,0:1,5:6");
 			Waves("WavesBoss", "0:0", "0:1");
 			Waves("WavesBossFinal", "3:4");
 			DropData boss = Build.Asset("DropBoss", ScriptableObject.CreateInstance<DropData>());

@@ -195,5 +195,39 @@ namespace Game.Tests
 			Do("wait 5");
 			Assert.Equal(1.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 5", true)[0]["progress"]));
 		}
+
+		[Fact]
+		public void AGooPoolHoldsTheHeroUntilThePlayerTapsTheScreensHalvesInTurn()
+		{
+			Play(2);
+			Match pool = Match.Empty;
+			for (int i = 0; i < 40 && !(pool = Regex.Match(Do("field"), @"pickup GooPool\(Clone\) x=(\S+)")).Success; i++)
+				Do(HostRun.Strike.Replace("repeat 4", "repeat 1"));
+			Assert.True(pool.Success);
+			Transform hero = GameController.Instance.player.transform;
+			string side = float.Parse(pool.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) > hero.position.x ? "RightBtn" : "LeftBtn";
+			Do("press " + side);
+			for (int i = 0; i < 40 && hero.GetComponent<Rootable>() == null; i++) Do("wait 0.1");
+			Do("release " + side);
+			Assert.Contains("GooQTE(Clone)/Label: Tap left and right!", Do("screen"));
+
+			// Held: the buttons don't move the hero, and taps on one half (twice on the left) count once.
+			float x = hero.position.x;
+			Do("press LeftBtn");
+			Do("wait 0.5");
+			Do("release LeftBtn");
+			Assert.Equal(x, hero.position.x, 1);
+			Do("tap TapArea 100 300");
+			Do("tap TapArea 100 300");
+			for (int i = 0; i < 4; i++) Do("tap TapArea " + (i % 2 == 0 ? "1100" : "100") + " 300");
+			Assert.NotNull(hero.GetComponent<Rootable>());
+			Do("tap TapArea 1100 300");
+			Assert.Null(hero.GetComponent<Rootable>());
+			Assert.DoesNotContain("GooQTE", Do("screen"));
+			Do("press LeftBtn");
+			Do("wait 0.5");
+			Do("release LeftBtn");
+			Assert.True(hero.position.x < x - 0.5f);
+		}
 	}
 }
