@@ -55,8 +55,9 @@ namespace Host
 			dialog.skinEffect = Build.Label(d, "SkinEffect");
 			dialog.missionDialog = dialogs["Quest"];
 			dialog.speedUpDialog = dialogs["SpeedUp"];
+			dialog.upgradeDialog = UpgradeDialog();
 			dialog.relicSelectDialog = dialogs["RelicSelect"];
-			dialog.upgradeMarker = Build.Marker(d, "UpgradeMarker");
+			dialog.upgradeMarker = Build.Marker(Build.Button(d, "BtnUpgrade", dialog, "ViewUpgrade").gameObject, "Marker", "!");
 			dialog.loading = Build.Marker(d, "Loading");
 		}
 

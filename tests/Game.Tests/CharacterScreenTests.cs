@@ -69,5 +69,43 @@ namespace Game.Tests
 			Do("tap 01.Ariadne/Btn");
 			Assert.Contains("Character/BtnBuy", Do("screen"));
 		}
+
+		[Fact]
+		public void UpgradesAreBoughtWithCoinsSavedGiveTheirBonusAtLevel5AndActInAStage()
+		{
+			Go("CharacterPanel/BtnCharacter");
+			Assert.Contains("Upgrade(Clone)/Info/Current: 100", Go("Character/BtnUpgrade"));
+			Do("tap Upgrade(Clone)/Info/BtnBuy");
+			Do("wait 1");
+			Assert.Contains("GemConfirmation(Clone)/title: Not Enough Coins", Do("screen"));
+			Do("tap BtnNo");
+			Do("tap Upgrade(Clone)/BtnClose");
+			Do("key escape");
+			Do("wait 1");
+			Go("MenuHub/BtnCheat");
+			Do("tap BtnInstantRich");
+			Do("key escape");
+			Do("wait 1");
+			Assert.Contains("Character/BtnUpgrade/Marker: !", Go("MenuHub/BtnCharacter"));
+			Go("Character/BtnUpgrade");
+			Do("repeat 4 tap Upgrade(Clone)/Info/BtnBuy; wait 0.5");
+			string screen = Do("screen");
+			Assert.Contains("Upgrade(Clone)/Info/Current: 140", screen);
+			Assert.Contains("Upgrade(Clone)/Info/Bonus: A bonus every 5 levels", screen);
+			Do("tap Upgrade(Clone)/Info/BtnBuy");
+			Do("wait 0.5");
+			screen = Do("screen");
+			Assert.Contains("Upgrade(Clone)/Info/Current: 150", screen);
+			Assert.Contains("Upgrade(Clone)/Info/Bonus: Dodge 5% of the attacks", screen);
+			Assert.DoesNotContain("Upgrade(Clone)/Info/BtnBuy", screen);
+			Assert.Contains("Upgrade(Clone)/Coin: 96,900", screen);
+			Assert.Equal(5, (int)PlayerDataManager.Instance.GetUpgradeData(0)[0]);
+
+			Do("tap Upgrade(Clone)/BtnClose");
+			Do("tap Character/BtnPlay");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Contains("InGameMenu/Hp: 150/150", Do("screen"));
+		}
 	}
 }

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+namespace Host
+{
+	// The Character menu's dialogs: upgrades (the four tabs, the info panel, buying), ...
+	public static partial class Boot
+	{
+		// The character's head (icon, level, name, experience) and the wallet, as UpgradeDialog and QuestDialog show them.
+		static void CharacterHead(GameObject d, out UI2DSprite icon, out UILabel level, out UILabel name, out UISlider exp, out UILabel expNumber, out UILabel coin, out UILabel gem)
+		{
+			icon = Build.Child<UI2DSprite>(d, "CharIcon");
+			level = Build.Label(d, "Level");
+			name = Build.Label(d, "Name");
+			exp = Build.Child<UISlider>(d, "Exp");
+			expNumber = Build.Label(d, "ExpNumber");
+			coin = Build.Label(d, "Coin");
+			gem = Build.Label(d, "Gem");
+		}
+
+		static GameObject UpgradeDialog()
+		{
+			UpgradeDialog dialog = Dialog<UpgradeDialog>("Upgrade");
+			GameObject d = dialog.gameObject;
+			CharacterHead(d, out dialog.characterIcon, out dialog.characterLevel, out dialog.characterName, out dialog.expSlider, out dialog.expNumber, out dialog.coinLabel, out dialog.gemLabel);
+			string[] tabs = { "Health", "Damage", "Special", "Skill" };
+			dialog.upgradeBtn = new UIToggle[tabs.Length];
+			dialog.upgradeBG = new UISprite[tabs.Length];
+			dialog.upgradeIcon = new UISprite[tabs.Length];
+			dialog.upgradeMarkers = new GameObject[tabs.Length];
+			for (int i = 0; i < tabs.Length; i++)
+			{
+				UIToggle tab = dialog.upgradeBtn[i] = Build.Toggle(d, "Tab" + tabs[i], dialog, "ChangeUpgrade", false, 5);
+				dialog.upgradeBG[i] = tab.gameObject.AddComponent<UISprite>();
+				dialog.upgradeIcon[i] = Build.Child<UISprite>(tab.gameObject, "Icon");
+				dialog.upgradeMarkers[i] = Build.Marker(tab.gameObject, "Marker", "!");
+			}
+			dialog.btnSprites = new[] { "upgrade_btn_0", "upgrade_btn_1", "upgrade_btn_2" };
+			dialog.panelSprites = new[] { "upgrade_panel_0", "upgrade_panel_1", "upgrade_panel_2" };
+			dialog.normalSlider = "upgrade_slider";
+			dialog.maxSlider = "upgrade_slider_max";
+			GameObject info = Build.Child(d, "Info");
+			dialog.statBG = info.AddComponent<UISprite>();
+			dialog.infoOrnament = Build.Marker(info, "Ornament");
+			dialog.infoIcon = Build.Child<UISprite>(info, "Icon");
+			dialog.infoName = Build.Label(info, "Name");
+			dialog.infoDesc = Build.Label(info, "Desc");
+			dialog.current = Build.Label(info, "Current");
+			dialog.arrow = Build.Child(info, "Arrow");
+			dialog.next = Build.Label(info, "Next");
+			dialog.infoBonus = Build.Label(info, "Bonus");
+			dialog.nbLabel = Build.Label(info, "NextBonusLabel", "Next bonus").gameObject;
+			dialog.nextBonus = Build.Child<UISlider>(info, "NextBonus");
+			dialog.sliderSprite = dialog.nextBonus.gameObject.AddComponent<UISprite>();
+			dialog.buyUpgradeBtn = Build.Button(info, "BtnBuy", dialog, "BuyUpgrade").gameObject;
+			dialog.upgradePrice = Build.Label(dialog.buyUpgradeBtn, "Price");
+			dialog.upgradeEffect = Build.Marker(d, "UpgradeEffect");
+			dialog.bonusEffect = Build.Marker(d, "BonusEffect");
+			dialog.infoLock = info.AddComponent<UILock>();
+			dialog.infoLock.destroyOnEmpty = false;
+			dialog.infoLock.lockObj = Build.Marker(info, "Lock");
+			dialog.infoLock.lockAnim = dialog.infoLock.lockObj.AddComponent<Animator>();
+			CloseButton(dialog);
+			return d;
+		}
+	}
+}
