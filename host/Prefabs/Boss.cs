@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; the HUD's boss bar and fever count; the stages' night decoration; the mortar zombie's goo and the goo trap's tapping.
+	// What Boss stages and the fever load by name: the crystal's explosion, the coin rain, the fever manager with the zombies the falling hero catches and its tilt hint; the HUD's boss bar and fever count; the stages' night decoration; the zombies' kinds.
 	public static partial class Boot
 	{
 		static void BuildBoss()
@@ -49,23 +49,48 @@ namespace Host
 			}
 		}
 
-		// The mortar zombie lobs goo from afar; where it lands it leaves a pool that holds the hero until the player taps the screen's halves in turn.
-		static void MortarWeapon(Zombie zombie)
+		// A zombie's weapon and control as its kind asks: the charger snorts (a "!" over it) and charges from wall to wall, the golden one flees him and
+		// sinks back into the ground, the mortar zombie lobs goo whose pool holds the hero until the player taps the screen's halves in turn.
+		static GenericZombieControl ZombieKind(Zombie zombie, string name)
 		{
-			MortarWeapon mortar = Weapon<MortarWeapon>(zombie, 6f, 3f);
-			mortar.origin = mortar.start;
-			mortar.precision = 5f;
-			GooProjectile goo = Projectile<GooProjectile>("Goo", 8f, 0.2f);
-			goo.filter = 1 << TerrainLayer;
-			GooPickup pool = PickUp<GooPickup>("GooPool");
-			pool.rootDuration = 4f;
-			pool.rootEffect = Load<GameObject>("Effects/Root");
-			pool.threshold = 6;
-			pool.qteUI = Build.Resource("GooQTE");
-			Build.Label(pool.qteUI, "Label", "Tap left and right!");
-			Build.Child<UIEventListener>(pool.qteUI, "TapArea");
-			goo.gooPool = pool.gameObject;
-			mortar.projectile = goo;
+			GameObject go = zombie.gameObject;
+			if (name != "ZombieMortar") Weapon<BasicWeapon>(zombie, 0.9f, 1f);
+			switch (name)
+			{
+				case "ZombieCharger":
+					ZombieChargerControl charger = go.AddComponent<ZombieChargerControl>();
+					charger.firstReactTime = 1f;
+					charger.snortSound = Build.Clip("Snort");
+					charger.bangSound = Build.Clip("Bang");
+					charger.warningDelay = 0.8f;
+					charger.warning = Build.Resource("ZombieWarning");
+					Build.Label(charger.warning, "Label", "!");
+					return charger;
+				case "ZombieGoldy":
+					go.AddComponent<GroundRiser>().dirt = Effect("Effects/Dirt");
+					ZombieGoldenController goldy = go.AddComponent<ZombieGoldenController>();
+					goldy.sleepAfter = 8f;
+					goldy.minDistance = 3f;
+					return goldy;
+				case "ZombieMortar":
+					MortarWeapon mortar = Weapon<MortarWeapon>(zombie, 6f, 3f);
+					mortar.origin = mortar.start;
+					mortar.precision = 5f;
+					GooProjectile goo = Projectile<GooProjectile>("Goo", 8f, 0.2f);
+					goo.filter = 1 << TerrainLayer;
+					GooPickup pool = PickUp<GooPickup>("GooPool");
+					pool.rootDuration = 4f;
+					pool.rootEffect = Load<GameObject>("Effects/Root");
+					pool.threshold = 6;
+					pool.qteUI = Build.Resource("GooQTE");
+					Build.Label(pool.qteUI, "Label", "Tap left and right!");
+					Build.Child<UIEventListener>(pool.qteUI, "TapArea");
+					goo.gooPool = pool.gameObject;
+					mortar.projectile = goo;
+					return go.AddComponent<ZombieMortarControl>();
+				default:
+					return go.AddComponent<GenericZombieControl>();
+			}
 		}
 
 		// The HUD's boss health bar (hidden until a boss spawns) and the count of zombies caught in a fever fall.

@@ -113,7 +113,7 @@ namespace Host
 			BuildBoss();
 		}
 
-		// The ground of the stage scenes: the terrain heroes and zombies stand on.
+		// The ground of the stage scenes: the terrain heroes and zombies stand on, and the walls at its ends.
 		static partial void FightSceneObjects()
 		{
 			GameObject ground = new GameObject("Ground");
@@ -121,6 +121,16 @@ namespace Host
 			BoxCollider2D floor = ground.AddComponent<BoxCollider2D>();
 			floor.size = new Vector2(60f, 1f);
 			floor.offset = new Vector2(0f, -0.5f);
+			// The stage's ends, where a charging zombie bangs and turns (triggers: nothing else stops there).
+			foreach (float x in new[] { -9f, 9f })
+			{
+				GameObject wall = new GameObject("Wall");
+				wall.layer = LayerMask.NameToLayer("Wall");
+				wall.transform.position = new Vector3(x, 0f, 0f);
+				BoxCollider2D side = wall.AddComponent<BoxCollider2D>();
+				side.size = new Vector2(0.5f, 10f);
+				side.isTrigger = true;
+			}
 		}
 
 		static void BuildHeroes()
@@ -235,8 +245,7 @@ namespace Host
 				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
 				zombie.targetFilter = 1 << PlayerLayer;
 				zombie.stat.force = 2f;
-				if (name == "ZombieMortar") MortarWeapon(zombie); else Weapon<BasicWeapon>(zombie, 0.9f, 1f);
-				(name == "ZombieMortar" ? go.AddComponent<ZombieMortarControl>() : go.AddComponent<GenericZombieControl>()).reactTime = 0.3f;
+				ZombieKind(zombie, name).reactTime = 0.3f;
 				go.AddComponent<NightRage>().rageMultiplier = 1.5f;
 				Build.Child<SpriteRenderer>(go, "eyes").gameObject.AddComponent<ShowOnSpecificTime>().onNight = true;
 				Recorder recorder = go.AddComponent<Recorder>();

@@ -229,5 +229,35 @@ namespace Game.Tests
 			Do("release LeftBtn");
 			Assert.True(hero.position.x < x - 0.5f);
 		}
+
+		[Fact]
+		public void TheChargerSnortsThenChargesFromWallToWallAndTheGoldenZombieFleesTheHero()
+		{
+			HostRun.Start(root);
+			Do("tap BtnPlay");
+			Do("wait 4");
+			// The golden zombie comes with one wave in twenty; here with each.
+			BasicZombieSpawner.goldenChance = 100;
+			bool warned = false, fled = false;
+			float least = 0f, most = 0f;
+			for (int i = 0; i < 40 && !(warned && least < -7f && most > 7f && fled); i++)
+			{
+				warned |= Do("screen").Contains("ZombieWarning(Clone)/Label: !");
+				foreach (Match m in Regex.Matches(Do("field"), @"zombie ZombieCharger\(Clone\) x=(\S+) y=0.0 hp=\d+ (walk|idle)"))
+				{
+					float x = float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+					least = Mathf.Min(least, x);
+					most = Mathf.Max(most, x);
+				}
+				foreach (Zombie z in Zombie.zombies)
+					if (z.data.id == 4 && z.ready && !z.target.IsDead)
+						fled |= Mathf.Abs(z.GetPosition().x - GameController.Instance.player.transform.position.x) < 3f && z.motion.velocity.x * (z.GetPosition().x - GameController.Instance.player.transform.position.x) > 0f;
+				Do(HostRun.Strike.Replace("repeat 4", "repeat 1"));
+			}
+			Assert.True(warned);
+			Assert.InRange(least, -9f, -7f);
+			Assert.InRange(most, 7f, 9f);
+			Assert.True(fled);
+		}
 	}
 }
