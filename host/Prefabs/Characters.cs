@@ -26,12 +26,11 @@ namespace Host
 			dialog.lockLabel = Build.Label(d, "Lock");
 			dialog.charName = Build.Label(d, "Name");
 			dialog.skinName = Build.Label(d, "Skin");
-			dialog.relicIcon1 = Build.Child<UI2DSprite>(d, "Relic1");
-			dialog.relicIcon2 = Build.Child<UI2DSprite>(d, "Relic2");
+			dialog.relicIcon1 = Build.Button(d, "Relic1", dialog, "Equip", Build.Int(0)).gameObject.AddComponent<UI2DSprite>();
+			dialog.relicIcon2 = Build.Button(d, "Relic2", dialog, "Equip", Build.Int(1)).gameObject.AddComponent<UI2DSprite>();
 			dialog.relicScale1 = dialog.relicScale2 = 0.3f;
-			dialog.star1 = Build.Child<DiscreteBar>(d, "Stars1");
-			dialog.star2 = Build.Child<DiscreteBar>(d, "Stars2");
-			dialog.star1.barElements = dialog.star2.barElements = new GameObject[0];
+			dialog.star1 = Stars(d, "Stars1");
+			dialog.star2 = Stars(d, "Stars2");
 			dialog.skillIcon = Build.Child<UI2DSprite>(d, "SkillIcon");
 			dialog.skillName = Build.Label(d, "SkillName");
 			dialog.skillDesc = Build.Label(d, "SkillDesc");

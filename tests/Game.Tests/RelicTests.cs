@@ -319,5 +319,33 @@ namespace Game.Tests
 			foreach (RelicData relic in RelicManager.GetAllRelics().Values)
 				for (int star = 1; star <= 5; star++) Assert.NotNull(relic.GetRelic(star));
 		}
+
+		[Fact]
+		public void TheCharacterMenusSlotsEquipTheOwnedHeroOnly()
+		{
+			Launch();
+			RelicManager.GetRelic(3).Add(2);
+			ToHub();
+			Do("tap MenuHub/BtnCharacter");
+			Do("wait 2");
+			Do("tap 01.Ariadne/Btn");
+			Do("wait 1");
+			Do("tap Character/Relic2");
+			Do("wait 1");
+			Assert.DoesNotContain("RelicSelect(Clone)", Do("screen"));
+			Do("tap 00.Leon/Btn");
+			Do("wait 1");
+			Do("tap Character/Relic2");
+			Do("wait 1");
+			Assert.Contains("RelicSelect(Clone)/Slot2/Selected: active", Do("screen"));
+			Do("tap RelicSelect(Clone)/Grid/00000");
+			Do("tap RelicSelect(Clone)/BtnConfirm");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.Contains("sprite UI Root/Detail(Clone)/Character/Relic2: icon_relic_3", screen);
+			Assert.Contains("Character/Stars2/2: *", screen);
+			Assert.DoesNotContain("Character/Stars1/1", screen);
+			Assert.Equal(0, PlayerDataManager.Instance.GetEquippedRelic(0, 1));
+		}
 	}
 }
