@@ -48,6 +48,7 @@ namespace Host
 			RegisterTestScenes();
 			BuildModes();
 			BuildEventDrops();
+			TutorialSteps();
 		}
 	}
 }
