@@ -8,7 +8,7 @@ namespace Host
 		static void BuildBoss()
 		{
 			Build.Asset("Sounds/Crumbling", Build.Clip("Crumbling"));
-			Effect("Effects/CrystalExplode");
+			Effect("Effects/CrystalExplode", 3f);
 			CoinParticle rain = Build.Resource("Effects/CoinRain").AddComponent<CoinParticle>();
 			rain.value = 5;
 			rain.emissionRate = 10;
@@ -66,6 +66,8 @@ namespace Host
 					charger.warning = Build.Resource("ZombieWarning");
 					Build.Label(charger.warning, "Label", "!");
 					return charger;
+				case "LichKing":
+					return LichKing(zombie);
 				case "ZombieGoldy":
 					go.AddComponent<GroundRiser>().dirt = Effect("Effects/Dirt");
 					ZombieGoldenController goldy = go.AddComponent<ZombieGoldenController>();
@@ -91,6 +93,59 @@ namespace Host
 				default:
 					return go.AddComponent<GenericZombieControl>();
 			}
+		}
+
+		// The Lich King: falls fake-dead until its phylactery is struck down (with more deaths allowed it would rise again); a "!" before it pours pools of darkness
+		// on both sides with a blast, or casts its death ray; its own spawner raises zombies around it while it lives.
+		static GenericZombieControl LichKing(Zombie zombie)
+		{
+			GameObject go = zombie.gameObject;
+			RuntimeAnimatorController lich = Controller("LichKing", "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.8 ConfirmAttack@0.5 >idle",
+				"attack_death_carpet 1 ConfirmSkill@0.6 >idle", "fake_dead 1 ConfirmDead@0.8", "revive 1 >idle");
+			Skin("LichKingAnimator", lich);
+			zombie.sprite.GetComponent<Animator>().runtimeAnimatorController = lich;
+			go.AddComponent<LichKingArmor>();
+			LichKingTarget target = go.GetComponent<LichKingTarget>();
+			target.healthScale = 1f;
+			target.phylacteryScale = 0.5f;
+			target.maxDeath = 1;
+
+			GameObject pool = Build.Resource("Effects/PoolOfDarkness");
+			Trap trap = pool.AddComponent<Trap>();
+			trap.start = Point(pool, "start", -1f, 0.5f);
+			trap.end = Point(pool, "end", 1f, 0.5f);
+			trap.filter = 1 << PlayerLayer;
+
+			GameObject adds = Build.Child(go, "spawner");
+			BasicZombieSpawner spawner = adds.AddComponent<BasicZombieSpawner>();
+			spawner.spawnInterval = 3f;
+			spawner.spawnDelay = 2f;
+			spawner.minZombies = 1;
+			spawner.maxZombies = 3;
+			spawner.waveInterval = 8f;
+			Waves("WavesLichKing", "0:0", "0:1");
+			spawner.spawnTable = Load<WaveList>("WavesLichKing");
+
+			LichKingControl control = go.AddComponent<LichKingControl>();
+			control.xMin = -6f;
+			control.xMax = 6f;
+			control.poolOfDarkness = pool;
+			control.deathPlosion = Effect("Effects/DeathPlosion");
+			control.deathPlosionSound = Build.Clip("DeathPlosion");
+			control.poolDuration = 3f;
+			control.poolScale = 0.2f;
+			control.poolDistance = 2f;
+			control.deathPlosionScale = 1f;
+			control.deathPlosionRadius = 2f;
+			control.deathRaySound = Build.Clip("DeathRay");
+			control.deathRayRoot = Point(go, "deathRay", 0f, 1.2f);
+			control.spawner = spawner;
+			control.poolThreshold = 1;
+			control.deathRageThreshold = 1;
+			control.deathRageMultiplier = 0.7f;
+			control.warning = Load<GameObject>("ZombieWarning");
+			control.warningDelay = 0.8f;
+			return control;
 		}
 
 		// The HUD's boss health bar (hidden until a boss spawns) and the count of zombies caught in a fever fall.

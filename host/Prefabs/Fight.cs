@@ -241,7 +241,7 @@ namespace Host
 			{
 				GameObject go = Build.Resource(name);
 				go.layer = ZombieLayer;
-				Zombie zombie = Body<Zombie, Targetable>(go, walker, name == "LichKing" ? 300f : 20f, 3f, name == "ZombieCharger" ? 2.5f : 1.5f);
+				Zombie zombie = name == "LichKing" ? Body<Zombie, LichKingTarget>(go, walker, 200f, 3f, 1.5f) : Body<Zombie, Targetable>(go, walker, 20f, 3f, name == "ZombieCharger" ? 2.5f : 1.5f);
 				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
 				zombie.targetFilter = 1 << PlayerLayer;
 				zombie.stat.force = 2f;

@@ -40,6 +40,22 @@ namespace Game.Tests
 			return screen;
 		}
 
+		// Walks up to the boss and strikes it (the power skill when ready), until the screen is done; returns it.
+		static string FightBoss(Func<string, bool> done)
+		{
+			string screen = "";
+			for (int i = 0; i < 100 && !done(screen = Do("screen")); i++)
+			{
+				Match boss = Regex.Match(Do("field"), @"zombie LichKing\(Clone\) x=(\S+)");
+				float dx = boss.Success ? float.Parse(boss.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) - GameController.Instance.player.transform.position.x : 0f;
+				string side = dx < 0 ? "LeftBtn" : "RightBtn";
+				if (Mathf.Abs(dx) > 1.2f) Do("repeat 1 press " + side + "; wait " + Mathf.Min(1f, (Mathf.Abs(dx) - 1f) / 4f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "; release " + side);
+				Do(screen.Contains("SkillBtn (disabled)") ? "repeat 3 press " + side + "; release " + side + "; tap AttackBtn; wait 0.3" : "tap SkillBtn");
+			}
+			Assert.True(done(screen), screen);
+			return screen;
+		}
+
 		// Through a fever: the hero flies up and falls, tilted toward the nearest zombie below (x the side, y the strength) as the player steers,
 		// until the fever's count of caught zombies is gone from the HUD; returns the last count shown. onStep sees each step's screen.
 		static int FallCatching(Transform hero, Action<string> onStep, out float top)
@@ -75,7 +91,11 @@ namespace Game.Tests
 			Assert.Matches(@"zombie LichKing\(Clone\) x=\S+ y=0.0 hp=\d+ ", Do("field"));
 
 			// The boss's death stops the spawning; the fly-off can't be paused (a harmless tap) and the hero can't be hurt.
-			Fight(s => !s.Contains("BossHP"), 1);
+			// It falls fake-dead (its one death), then dies once its phylactery is struck down.
+			LichKingTarget lich = BossNotifier.BossInstance.GetComponent<LichKingTarget>();
+			bool fakeDead = false;
+			FightBoss(s => (fakeDead |= lich.isFakeDead) && !s.Contains("BossHP"));
+			Assert.Equal(1, lich.deathCounter);
 			Do("tap BtnPause");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Transform hero = GameController.Instance.player.transform;
