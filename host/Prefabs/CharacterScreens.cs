@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The Character menu's dialogs: upgrades (the four tabs, the info panel, buying), ...
+	// The Character menu's dialogs: upgrades (the four tabs, the info panel, buying), the stamina refill (gems or a video), each hero's tutorial (its info), ...
 	public static partial class Boot
 	{
 		// The character's head (icon, level, name, experience) and the wallet, as UpgradeDialog and QuestDialog show them.
@@ -61,6 +61,30 @@ namespace Host
 			dialog.infoLock.lockAnim = dialog.infoLock.lockObj.AddComponent<Animator>();
 			CloseButton(dialog);
 			return d;
+		}
+
+		// The stamina refill: its gem price, a button paying gems (free inside its tutorial, whose module the tutorials set) and one playing a video.
+		static GameObject SpeedUpDialog(SpeedUpDialog dialog)
+		{
+			GameObject d = dialog.gameObject;
+			dialog.price = Build.Label(Build.Button(d, "BtnGem", dialog, "SpeedUpByCoin").gameObject, "Price");
+			Build.Button(d, "BtnVideo", dialog, "SpeedUpByVideo");
+			CloseButton(dialog);
+			return d;
+		}
+
+		// Each hero's tutorial, shown by the Character menu's BtnInfo (the character table names it): a page (blank art) and its close button.
+		static void HeroTutorials()
+		{
+			foreach (string who in new[] { "Hoplite", "Archer", "Oracle" })
+			{
+				GameObject page = Build.Resource("Tutorial" + who);
+				page.AddComponent<UIWidget>().depth = 10;
+				BaseMenu menu = page.AddComponent<BaseMenu>();
+				menu.destroyOnExit = true;
+				Build.Child<UI2DSprite>(page, "Page").sprite2D = Build.Sprite("tutorial_" + who.ToLowerInvariant());
+				CloseButton(menu);
+			}
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The "Character" menu: a button per hero (from its template), the preview, skins, stamina, buy, select and play; and the skin effect manager it reads.
+	// The "Character" menu: a button per hero (from its template), the preview, skins, stamina, buy, select and play, upgrades, missions, the relic slots, info and the trial; and the skin effect manager it reads.
 	public static partial class Boot
 	{
 		static void CharacterMenu(CharacterDialog dialog)
@@ -26,8 +26,8 @@ namespace Host
 			dialog.lockLabel = Build.Label(d, "Lock");
 			dialog.charName = Build.Label(d, "Name");
 			dialog.skinName = Build.Label(d, "Skin");
-			dialog.relicIcon1 = Build.Child<UI2DSprite>(d, "Relic1");
-			dialog.relicIcon2 = Build.Child<UI2DSprite>(d, "Relic2");
+			dialog.relicIcon1 = Build.Button(d, "Relic1", dialog, "Equip", Build.Int(0)).gameObject.AddComponent<UI2DSprite>();
+			dialog.relicIcon2 = Build.Button(d, "Relic2", dialog, "Equip", Build.Int(1)).gameObject.AddComponent<UI2DSprite>();
 			dialog.relicScale1 = dialog.relicScale2 = 0.3f;
 			dialog.star1 = Build.Child<DiscreteBar>(d, "Stars1");
 			dialog.star2 = Build.Child<DiscreteBar>(d, "Stars2");
@@ -39,6 +39,7 @@ namespace Host
 			dialog.staminaIcon = Build.Child<UISprite>(dialog.staminaBox, "Icon");
 			dialog.staminaLabel = Build.Label(dialog.staminaBox, "Stamina");
 			dialog.timerLabel = Build.Label(dialog.staminaBox, "Timer");
+			Build.Button(dialog.staminaBox, "BtnSpeedUp", dialog, "SpeedUp");
 			dialog.prevBtn = Build.Button(d, "BtnPrevSkin", dialog, "ChangeSkin");
 			dialog.prevBtn.onClick[0].parameters = new Object[] { dialog.prevBtn.gameObject };
 			dialog.nextBtn = Build.Button(d, "BtnNextSkin", dialog, "ChangeSkin");
@@ -52,6 +53,9 @@ namespace Host
 			dialog.playBtn = Build.Button(d, "BtnPlay", dialog, "Play").gameObject;
 			dialog.trialBtn = Build.Button(d, "BtnTry", dialog, "TryNow").gameObject;
 			Build.Button(d, "BtnSelect", dialog, "Select");
+			Build.Button(d, "BtnMission", dialog, "ViewMission");
+			Build.Button(d, "BtnInfo", dialog, "ViewInfo");
+			HeroTutorials();
 			dialog.skinEffect = Build.Label(d, "SkinEffect");
 			dialog.missionDialog = dialogs["Quest"];
 			dialog.speedUpDialog = dialogs["SpeedUp"];

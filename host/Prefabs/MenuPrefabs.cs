@@ -109,7 +109,7 @@ namespace Host
 			panel.decreaseLabel = Build.Marker(p, "DecreaseLabel").AddComponent<UILabel>();
 			Build.Button(p, "BtnQuest", panel, "ViewQuest");
 			panel.missionDialog = Dialog<QuestDialog>("Quest").gameObject;
-			panel.speedUpDialog = Dialog<SpeedUpDialog>("SpeedUp").gameObject;
+			panel.speedUpDialog = SpeedUpDialog(Dialog<SpeedUpDialog>("SpeedUp"));
 			panel.relicSelectDialog = RelicSelect(Dialog<RelicSelectDialog>("RelicSelect")).gameObject;
 		}
 	}

@@ -107,5 +107,68 @@ namespace Game.Tests
 			Do("wait 4");
 			Assert.Contains("InGameMenu/Hp: 150/150", Do("screen"));
 		}
+
+		[Fact]
+		public void SpeedUpRefillsStaminaWithGemsOrAVideoAndAPointComesBackEachPeriodAlsoAfterARestart()
+		{
+			PlayerCharacter leon = CharacterManager.selectedCharacter;
+			Do("tap CharacterPanel/BtnSpeedUp");
+			Assert.DoesNotContain("SpeedUp(Clone)", Do("screen"));
+			CharacterManager.UseStamina(leon, 5);
+			Do("wait 2");
+			Assert.Contains("CharacterPanel/BtnSpeedUp/Stamina: 0/5", Do("screen"));
+			Do("tap CharacterPanel/BtnSpeedUp");
+			Assert.Contains("SpeedUp(Clone)/BtnGem/Price: 10", Do("screen"));
+			Do("tap SpeedUp(Clone)/BtnGem");
+			Do("wait 1");
+			Assert.Contains("You need more gems. Visit the shop?", Do("screen"));
+			Do("tap BtnNo");
+			Store.AddGem(10);
+			Do("tap SpeedUp(Clone)/BtnGem");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.DoesNotContain("SpeedUp(Clone)", screen);
+			Assert.Contains("CharacterPanel/BtnSpeedUp/Stamina: 5/5", screen);
+			Assert.Contains("TopPanel/Gem/Label: 0", screen);
+
+			CharacterManager.UseStamina(leon, 2);
+			Go("CharacterPanel/BtnCharacter");
+			Assert.Contains("Character/StaminaBox/Stamina: 3/5", Do("screen"));
+			Do("tap Character/StaminaBox/BtnSpeedUp");
+			Do("tap SpeedUp(Clone)/BtnVideo");
+			Do("wait 1");
+			Assert.Contains("Character/StaminaBox/Stamina: 5/5", Do("screen"));
+
+			CharacterManager.UseStamina(leon, 3);
+			PlayerDataManager.Instance.data.lastAdded[leon.id] -= 600;
+			Do("key escape");
+			Do("wait 1");
+			Do("tap MenuHub/BtnBack");
+			Do("wait 2");
+			Assert.Contains("CharacterPanel/BtnSpeedUp/Stamina: 3/5", Do("screen"));
+			PlayerDataManager.Instance.data.lastAdded[leon.id] -= 1200;
+			PlayerDataManager.Instance.SavePlayerData();
+			Do("quit");
+			HostRun.Start(root);
+			Assert.Contains("CharacterPanel/BtnSpeedUp/Stamina: 5/5", Do("screen"));
+		}
+
+		[Fact]
+		public void InfoShowsTheHerosTutorialWhichClosesByItsButtonOrTheBackKey()
+		{
+			Go("CharacterPanel/BtnCharacter");
+			Assert.Contains("TutorialHoplite(Clone)/Page: tutorial_hoplite", Go("Character/BtnInfo"));
+			Do("key escape");
+			Do("wait 1");
+			string screen = Do("screen");
+			Assert.DoesNotContain("TutorialHoplite(Clone)", screen);
+			Assert.Contains("menu: Character", screen);
+			Do("tap 02.Zoe/Btn");
+			Do("wait 1");
+			Assert.Contains("TutorialOracle(Clone)/Page: tutorial_oracle", Go("Character/BtnInfo"));
+			Do("tap TutorialOracle(Clone)/BtnClose");
+			Do("wait 1");
+			Assert.DoesNotContain("TutorialOracle(Clone)", Do("screen"));
+		}
 	}
 }
