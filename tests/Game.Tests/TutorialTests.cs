@@ -141,5 +141,28 @@ namespace Game.Tests
 			manager.StartTutorial(module);
 			Assert.True(module.isStarted && wait.isStarted);
 		}
+
+		[Fact]
+		public void ResetTutorialInTheOptionsRunsTheControlStepsAgainInTheNextStage()
+		{
+			HostRun.Start(root);
+			Do("tap SidePanel/BtnOption");
+			Do("tap Options(Clone)/BtnReset");
+			Assert.Contains("Confirmation(Clone)/title: Reset Control Tutorial", Do("screen"));
+			Do("tap BtnNo");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_vbutton", 0));
+			Do("tap Options(Clone)/BtnReset");
+			Do("tap BtnYes");
+			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_vbutton", 0));
+			Do("tap Options(Clone)/BtnClose");
+			Do("wait 1");
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			string screen = Until("Conversation(Clone)/Message: Zombies are coming to the gate!");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "Conversation\\(Clone\\)/Message"));
+			Do("tap Conversation(Clone)/BtnNext");
+			Do("tap Conversation(Clone)/BtnNext");
+			Until("Highlight(Clone)/Label: Tap to walk right.");
+		}
 	}
 }
