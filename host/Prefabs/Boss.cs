@@ -68,6 +68,8 @@ namespace Host
 					return charger;
 				case "LichKing":
 					return LichKing(zombie);
+				case "ZombieHarpy":
+					return Harpy(zombie);
 				case "ZombieGoldy":
 					go.AddComponent<GroundRiser>().dirt = Effect("Effects/Dirt");
 					ZombieGoldenController goldy = go.AddComponent<ZombieGoldenController>();
@@ -95,6 +97,33 @@ namespace Host
 			}
 		}
 
+		// The harpy flies (a kinematic body) from perch to perch; a "!" before it swoops on the hero or sprays feather darts at him; bounced on, it is stunned.
+		static GenericZombieControl Harpy(Zombie zombie)
+		{
+			GameObject go = zombie.gameObject;
+			RuntimeAnimatorController harpy = Controller("Harpy", "idle 1 loop", "walk 1 loop", "dead 1", "attack_swoop 0.6 >swoop", "swoop 1 loop", "swoop_end 0.4 >ascend",
+				"ascend 0.3 >idle", "attack_dart 0.8 ConfirmAttack@0.5 >idle", "stun 1 loop", "stun_finish 0.4 >ascend");
+			Load<AnimatorOverrideController>("ZombieHarpyAnimator").runtimeAnimatorController = harpy;
+			zombie.sprite.GetComponent<Animator>().runtimeAnimatorController = harpy;
+			go.GetComponent<Rigidbody2D>().isKinematic = true;
+			ZombieHarpyControl control = go.AddComponent<ZombieHarpyControl>();
+			control.minX = -6f;
+			control.maxX = 6f;
+			control.initY = 8f;
+			control.flyY = 3.5f;
+			control.flySpeed = 4f;
+			control.swoopSpeed = 10f;
+			control.stunDuration = 2f;
+			control.featherDart = Projectile<BasicProjectile>("FeatherDart", 8f, 0.1f);
+			control.featherDart.filter = 1 << PlayerLayer | 1 << TerrainLayer;
+			control.dartCount = 3;
+			control.sprayCone = 30f;
+			control.omniDartCount = 8;
+			control.warning = Load<GameObject>("ZombieWarning");
+			control.warningDelay = 0.6f;
+			return control;
+		}
+
 		// The Lich King: falls fake-dead until its phylactery is struck down (with more deaths allowed it would rise again); a "!" before it pours pools of darkness
 		// on both sides with a blast, or casts its death ray; its own spawner raises zombies around it while it lives.
 		static GenericZombieControl LichKing(Zombie zombie)
@@ -102,7 +131,7 @@ namespace Host
 			GameObject go = zombie.gameObject;
 			RuntimeAnimatorController lich = Controller("LichKing", "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.8 ConfirmAttack@0.5 >idle",
 				"attack_death_carpet 1 ConfirmSkill@0.6 >idle", "fake_dead 1 ConfirmDead@0.8", "revive 1 >idle");
-			Skin("LichKingAnimator", lich);
+			Load<AnimatorOverrideController>("LichKingAnimator").runtimeAnimatorController = lich;
 			zombie.sprite.GetComponent<Animator>().runtimeAnimatorController = lich;
 			go.AddComponent<LichKingArmor>();
 			LichKingTarget target = go.GetComponent<LichKingTarget>();

@@ -279,5 +279,27 @@ namespace Game.Tests
 			Assert.InRange(most, 7f, 9f);
 			Assert.True(fled);
 		}
+
+		[Fact]
+		public void TheHarpyPerchesAboveTheHeroThenAfterItsWarningSwoopsOnHim()
+		{
+			Play(2);
+			float high = 0f, low = 10f;
+			bool warned = false;
+			for (int i = 0; i < 30 && !(high >= 3.5f && low < 0.5f && warned); i++)
+			{
+				warned |= Do("screen").Contains("ZombieWarning(Clone)/Label: !");
+				foreach (Match m in Regex.Matches(Do("field"), @"zombie ZombieHarpy\(Clone\) x=\S+ y=(\S+)"))
+				{
+					float y = float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+					high = Mathf.Max(high, y);
+					low = Mathf.Min(low, y);
+				}
+				Do(HostRun.Strike.Replace("repeat 4", "repeat 1"));
+			}
+			Assert.True(high >= 3.5f);
+			Assert.True(low < 0.5f);
+			Assert.True(warned);
+		}
 	}
 }
