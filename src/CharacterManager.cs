@@ -194,6 +194,8 @@ public static class CharacterManager
 		new NonStoreRequest("currency_gem", GetPromoPrice(pc, GetPromotion(pc)), delegate ()
 		{
 			Store.Give(pc.storeId, 1, true);
+			UILock.Unlock("lock_char_" + pc.id.ToString("00"));
+			UILock.SaveStatus();
 			WelleFen.RecordCharacterUnlock(StageManager.latestStage, pc, null, "character_source_purchase");
 		}).Buy();
 	}
@@ -205,6 +207,8 @@ public static class CharacterManager
 		new NonStoreRequest("currency_gem", price, delegate ()
 		{
 			Store.Give(skin.storeId, 1, true);
+			UILock.Unlock("lock_skin_" + skin.id.ToString("00"));
+			UILock.SaveStatus();
 			WelleFen.RecordCharacterUnlock(StageManager.latestStage, null, skin, "character_source_purchase");
 		}).Buy();
 	}

@@ -96,14 +96,14 @@ public class UILock : MonoBehaviour
     }
 
     /// <summary>
-    /// If the object is disabled mid-animation the timed UnBlock may not finish, so the lock is
-    /// marked displayed here to keep it from replaying.
+    /// If the object is disabled mid-animation the timed UnBlock may not finish, so it runs here:
+    /// the input is unblocked and the lock marked displayed to keep it from replaying.
     /// </summary>
     void OnDisable()
     {
         if (isUnlocking)
         {
-            MarkDisplayed(lockId);
+            UnBlock();
         }
     }
 

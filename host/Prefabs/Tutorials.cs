@@ -73,6 +73,7 @@ namespace Host
 				new FirstRun { spawnDelay = 6f },
 				new CloseModule { moduleToClose = Module("Blessing") },
 				Talk("Victory", "The gate holds, hero! The temple waits for you."),
+				new UnlockUILock { lockId = "lock_fortune_wheel" },
 				new RecordTutorial { eventKey = AnalyticsEvent.tutorial_complete, tutorialStep = "first_run" },
 				new CompleteTutorial());
 			Steps("HowTo", new WaitGame { onStartGame = true }, new ControlTutorial { touchManualModule = Module("Touch"), vButtonModule = Module("VButton") });
@@ -118,6 +119,16 @@ namespace Host
 			pause.touchModule = Module("Touch");
 			pause.buttonModule = Module("VButton");
 			Load<GameObject>("MenuGroups/Detail").transform.Find("MenuHub/BtnCharacter").gameObject.AddComponent<NamedObject>();
+
+			// The temple's fortune wheel waits for the first run, behind a padlock that opens (once) when it is done.
+			GameObject wheel = Load<GameObject>("MenuGroups/Detail").transform.Find("MenuHub/BtnFortuneWheel").gameObject;
+			wheel.AddComponent<DisableButtonWaitingModule>().modulesToWait = new[] { Module("FirstRun") };
+			UILock padlock = wheel.AddComponent<UILock>();
+			padlock.lockId = "lock_fortune_wheel";
+			padlock.unlockDuration = 1f;
+			padlock.lockObj = Build.Marker(wheel, "Lock", "Locked");
+			padlock.lockAnim = padlock.lockObj.AddComponent<Animator>();
+			wheel.AddComponent<ForceOpenUILock>();
 		}
 
 		static GameObject TouchModal()

@@ -25,6 +25,7 @@ namespace Game.Tests
 			typeof(StageManager).GetField("_latestStage", Static).SetValue(null, null);
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
+			typeof(UILock).GetField("_lockMap", Static).SetValue(null, null);
 			// The tutorial manager prefab's modules and steps unstarted (an earlier test's options may have started its HowTo module).
 			GameObject tutorials = (GameObject)typeof(Boot).GetField("tutorials", Static).GetValue(null);
 			if (tutorials == null) return;
@@ -71,6 +72,12 @@ namespace Game.Tests
 			SecurePrefs.SetInt("intro_viewed", 1);
 			foreach (string module in firstRunTutorials) SecurePrefs.SetInt("tutorial_" + module, firstRun ? 0 : 1);
 			foreach (string key in tutorialsDone) SecurePrefs.SetInt(key, 1);
+			// Past the first run, the temple's padlock has been seen opening.
+			if (!firstRun)
+			{
+				typeof(UILock).GetField("_lockMap", Static).SetValue(null, new Dictionary<string, bool> { { "lock_fortune_wheel", true } });
+				UILock.SaveStatus();
+			}
 			SecurePrefs.Save();
 			Launch(root);
 			return ToMainMenu();

@@ -164,5 +164,34 @@ namespace Game.Tests
 			Do("tap Conversation(Clone)/BtnNext");
 			Until("Highlight(Clone)/Label: Tap to walk right.");
 		}
+
+		[Fact]
+		public void TheTemplesWheelWaitsBehindAPadlockThatOpensOnceWithInputBlockedAndStaysOpenAfterARestart()
+		{
+			HostRun.Start(root, true);
+			Do("tap SidePanel/BtnTemple");
+			Do("wait 2");
+			Assert.Contains("MenuHub/BtnFortuneWheel/Lock: Locked", Do("screen"));
+			Assert.StartsWith("dropped", Do("tap MenuHub/BtnFortuneWheel"));
+
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
+			Do("wait 0.1");
+			Assert.True(UIController.Instance.blocker != null);
+			Assert.Equal(UILock.LockStatus.Unlocked, UILock.CheckStatus("lock_fortune_wheel"));
+			Do("wait 1.5");
+			Assert.DoesNotContain("BtnFortuneWheel/Lock", Do("screen"));
+			Assert.True(UIController.Instance.blocker == null);
+			Assert.Equal(UILock.LockStatus.Displayed, UILock.CheckStatus("lock_fortune_wheel"));
+
+			SecurePrefs.Save();
+			HostRun.Fresh();
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
+			Do("tap SidePanel/BtnTemple");
+			Do("wait 2");
+			Assert.DoesNotContain("BtnFortuneWheel/Lock", Do("screen"));
+			Assert.True(UIController.Instance.blocker == null);
+			Assert.StartsWith("tapped", Do("tap MenuHub/BtnFortuneWheel"));
+		}
 	}
 }
