@@ -631,8 +631,14 @@ public class CharacterDialog : BaseMenu
         if (promo != null)
         {
             // The promotion's value is used here as a stage id, although the price code also
-            // treats it as a discount fraction.
-            UIController.Instance.OpenLevelSelect(StageManager.GetStage((int)promo.value));
+            // treats it as a discount fraction. The stage played from there is the trial run.
+            PlayerCharacter trialChar = activeChar;
+            PlayerSkin trialSkin = activeSkin;
+            UIController.Instance.OpenLevelSelect(StageManager.GetStage((int)promo.value)).GetComponent<LevelSelectDialog>().onPlay += delegate
+            {
+                CharacterManager.trialCharacter = trialChar;
+                CharacterManager.trialSkin = trialSkin;
+            };
         }
     }
 

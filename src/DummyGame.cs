@@ -218,6 +218,8 @@ public class DummyGame : NormalMode
 			appState = ApplicationController.AppState.InGame
 		}, false, new object[0]);
 		UIController.Instance.ClearStates();
+		// The trial ends here: the next stage is played with the player's own hero.
+		CharacterManager.trialCharacter = null;
 		ApplicationController.Instance.GoToMenu("Character");
 	}
 }

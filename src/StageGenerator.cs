@@ -128,7 +128,8 @@ public class StageGenerator : MonoBehaviour
             case StageData.StageType.Normal:
                 if (gameController == null)
                 {
-                    gameController = gcObject.AddComponent<NormalMode>();
+                    // A stage started from the Character menu's TryNow is the trial run.
+                    gameController = CharacterManager.trialCharacter != null ? gcObject.AddComponent<DummyGame>() : gcObject.AddComponent<NormalMode>();
                 }
                 // The cast holds because the destroy block above removed any controller of a
                 // different mode type.

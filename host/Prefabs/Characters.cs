@@ -51,6 +51,7 @@ namespace Host
 			dialog.discLabel = Build.Label(dialog.discPanel, "Label");
 			dialog.playBtn = Build.Button(d, "BtnPlay", dialog, "Play").gameObject;
 			dialog.trialBtn = Build.Button(d, "BtnTry", dialog, "TryNow").gameObject;
+			CharacterInfo(dialog);
 			Build.Button(d, "BtnSelect", dialog, "Select");
 			dialog.skinEffect = Build.Label(d, "SkinEffect");
 			dialog.missionDialog = dialogs["Quest"];
