@@ -25,6 +25,15 @@ namespace Game.Tests
 			typeof(StageManager).GetField("_latestStage", Static).SetValue(null, null);
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
+			// The tutorial manager prefab's modules and steps unstarted (an earlier test's options may have started its HowTo module).
+			GameObject tutorials = (GameObject)typeof(Boot).GetField("tutorials", Static).GetValue(null);
+			if (tutorials == null) return;
+			foreach (TutorialModule module in tutorials.GetComponentsInChildren<TutorialModule>(true))
+			{
+				typeof(TutorialModule).GetField("<isStarted>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(module, false);
+				foreach (ITutorial step in module.steps)
+					if (step is AbstractTutorial) typeof(AbstractTutorial).GetField("_isStarted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(step, false);
+			}
 		}
 
 		internal static void Launch(string root, string scene = Boot.FirstScene)
@@ -51,13 +60,16 @@ namespace Game.Tests
 			return Do("screen");
 		}
 
-		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first-run tutorial done (and the tutorials named by their saved keys), up to the main menu with the news closed.
+		// The modules of a first run (the first stage, the revive after it, the way back to the menus).
+		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop" };
+
+		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first run's tutorials done (and the tutorials named by their saved keys), up to the main menu with the news closed.
 		internal static string Start(string root, bool firstRun = false, params string[] tutorialsDone)
 		{
 			Fresh();
 			Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
-			SecurePrefs.SetInt("tutorial_firstrun", firstRun ? 0 : 1);
+			foreach (string module in firstRunTutorials) SecurePrefs.SetInt("tutorial_" + module, firstRun ? 0 : 1);
 			foreach (string key in tutorialsDone) SecurePrefs.SetInt(key, 1);
 			SecurePrefs.Save();
 			Launch(root);

@@ -18,7 +18,7 @@ namespace Game.Tests
 			HostRun.End(root);
 		}
 
-		// The start as Program.Main does it, with the intro and the first-run tutorial seen, up to the main menu with the news closed.
+		// The start as Program.Main does it, with the intro and the tutorials seen, up to the main menu with the news closed.
 		void Launch()
 		{
 			HostRun.Start(root);
