@@ -51,7 +51,6 @@ namespace Host
 			dialog.discLabel = Build.Label(dialog.discPanel, "Label");
 			dialog.playBtn = Build.Button(d, "BtnPlay", dialog, "Play").gameObject;
 			dialog.trialBtn = Build.Button(d, "BtnTry", dialog, "TryNow").gameObject;
-			CharacterInfo(dialog);
 			Build.Button(d, "BtnSelect", dialog, "Select");
 			Build.Button(d, "BtnMission", dialog, "ViewMission");
 			Build.Button(d, "BtnInfo", dialog, "ViewInfo");

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Trying a locked hero (the Character menu's TryNow) and the hero info (ViewInfo), played from the host's start on a new save.
+	// Trying a locked hero (the Character menu's TryNow), played from the host's start on a new save.
 	public class CharacterTrialTests : IDisposable
 	{
 		readonly string root = Path.Combine(Path.GetTempPath(), "trial-" + Guid.NewGuid().ToString("N"));
@@ -55,24 +55,6 @@ namespace Game.Tests
 			Do("tap LevelSelect(Clone)/BtnPlay");
 			Do("wait 4");
 			Assert.Contains("hero Hoplite(Clone)", Do("field"));
-		}
-
-		[Fact]
-		public void InfoShowsTheHerosTutorialWhichTheBackKeyOrItsCloseButtonCloses()
-		{
-			Do("tap Character/BtnInfo");
-			Assert.Contains("TutorialHoplite(Clone)/Image: tutorial_hoplite", Do("screen"));
-			Do("key escape");
-			Do("wait 1");
-			string screen = Do("screen");
-			Assert.Contains("menu: Character", screen);
-			Assert.DoesNotContain("TutorialHoplite", screen);
-			Do("tap 01.Ariadne/Btn");
-			Do("tap Character/BtnInfo");
-			Assert.Contains("TutorialArcher(Clone)/Image: tutorial_archer", Do("screen"));
-			Do("tap TutorialArcher(Clone)/BtnClose");
-			Do("wait 1");
-			Assert.DoesNotContain("TutorialArcher", Do("screen"));
 		}
 	}
 }
