@@ -105,6 +105,17 @@ public class MissionManager : MonoBehaviour {
 		Unsubscribe(m.missionData.topic, m);
 	}
 	
+	// The missions of a character: those that unlock its skins.
+	public Mission[] GetMissions(int charId) {
+		List<Mission> missions = new List<Mission>();
+		foreach(PlayerSkin skin in CharacterManager.GetAllSkin()) {
+			foreach(KeyValuePair<Mission, int> pair in muMap) {
+				if(skin.charId == charId && pair.Value == skin.unlockId) missions.Add(pair.Key);
+			}
+		}
+		return missions.ToArray();
+	}
+	
 	public void DestroyMissionByUnlockId(int unlockId) {
 		// Every mission sharing the unlock id is unsubscribed, but its muMap entry stays, so Save
 		// still writes its row.

@@ -32,6 +32,11 @@ public class QuestDialog:BaseMenu
 	void SetMissionCard(GameObject missionBar, Mission m)
 	{
 		var mc = missionBar.GetComponent<QuestCard>();
+		NGUITools.SetActive(missionBar, true);
+		missionBar.transform.Find("Desc").GetComponent<UILabel>().text = m.missionData.description;
+		mc.progress.value = m.progress / m.goal;
+		mc.progressLabel.text = m.GetCompletionString();
+		NGUITools.SetActive(missionBar.transform.Find("BtnSkip").gameObject, !hideSkip && !m.isCompleted);
 	}
 	
 	/// <summary>
@@ -69,6 +74,27 @@ public class QuestDialog:BaseMenu
 	{
 		Fentaza.Framework.FentazaSDK.Instance.iapService.onCoinChanged += OnCoinChanged;
 		Fentaza.Framework.FentazaSDK.Instance.iapService.onGemChanged += OnGemChanged;
+		// o[0] is the character's id; its missions fill the bars, and a bar without one is emptied.
+		activeChar = CharacterManager.GetCharacter(charID = (int)o[0]);
+		missionList = MissionManager.Instance.GetMissions(charID);
+		if (missionBars == null)
+		{
+			missionBars = new List<GameObject>();
+			for (int i = 0; i < missionCount; i++)
+			{
+				missionBars.Add(template.Spawn());
+				missionBars[i].transform.parent = grid.transform;
+			}
+			grid.Reposition();
+		}
+		for (index = 0; index < missionBars.Count; index++) ChangeMission(null);
+		characterIcon.sprite2D = activeChar.icon;
+		characterLevel.text = (CharacterManager.GetLevel(activeChar) + 1).ToString();
+		characterName.text = activeChar.name;
+		expSlider.value = (float)CharacterManager.GetExp(activeChar) / CharacterManager.GetReqExp(activeChar);
+		expNumber.text = CharacterManager.GetExp(activeChar).ToString("#,0") + "/" + CharacterManager.GetReqExp(activeChar).ToString("#,0");
+		OnCoinChanged(0, 0);
+		OnGemChanged(0, 0);
 		// Calls the base Enter overload after subscribing; each Enter adds the handlers again.
 		Enter(callback);
 	}
@@ -101,6 +127,10 @@ public class QuestDialog:BaseMenu
 
 	void ChangeMission(TweenBase sender)
 	{
+		if (index < missionList.Length)
+			SetMissionCard(missionBars[index], missionList[index]);
+		else
+			EmptyBar();
 	}
 
 	void UpdateBar(TweenBase sender)
@@ -143,6 +173,7 @@ public class QuestDialog:BaseMenu
 
 	void EmptyBar()
 	{
+		NGUITools.SetActive(missionBars[index], false);
 	}
 
 	void GetBonusExp()
@@ -188,8 +219,21 @@ public class QuestDialog:BaseMenu
 			.Play();
 	}
 
+	/// <summary>
+	/// Refreshes the bars one after another (UpdateBar moves on through repeat), then counts up the
+	/// bonus experience.
+	/// </summary>
 	void UpdateCurrentMission()
 	{
+		if (index < missionBars.Count)
+		{
+			repeat = UpdateCurrentMission;
+			UpdateBar(null);
+		}
+		else
+		{
+			GetBonusExp();
+		}
 	}
 
 	public void UpdateAllMission(Action callback)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The Character menu's dialogs: upgrades (the four tabs, the info panel, buying), the stamina refill (gems or a video), each hero's tutorial (its info), ...
+	// The Character menu's dialogs: upgrades (the four tabs, the info panel, buying), the stamina refill (gems or a video), each hero's tutorial (its info) and the missions.
 	public static partial class Boot
 	{
 		// The character's head (icon, level, name, experience) and the wallet, as UpgradeDialog and QuestDialog show them.
@@ -85,6 +85,23 @@ namespace Host
 				Build.Child<UI2DSprite>(page, "Page").sprite2D = Build.Sprite("tutorial_" + who.ToLowerInvariant());
 				CloseButton(menu);
 			}
+		}
+
+		// The missions: the character's head, a grid of bars cloned from a template (description, progress, skip) and the close button.
+		static GameObject QuestDialog(QuestDialog dialog)
+		{
+			GameObject d = dialog.gameObject;
+			CharacterHead(d, out dialog.characterIcon, out dialog.characterLevel, out dialog.characterName, out dialog.expSlider, out dialog.expNumber, out dialog.coinLabel, out dialog.gemLabel);
+			dialog.grid = Build.Child<UIGrid>(d, "Missions");
+			dialog.template = Build.Marker(d, "MissionBar");
+			QuestCard card = dialog.template.AddComponent<QuestCard>();
+			Build.Label(dialog.template, "Desc");
+			card.progress = Build.Child<UISlider>(dialog.template, "Progress");
+			card.progressLabel = Build.Label(card.progress.gameObject, "Label");
+			UIButton skip = Build.Button(dialog.template, "BtnSkip", dialog, "SkipMission");
+			skip.onClick[0].parameters = new Object[] { skip.gameObject };
+			CloseButton(dialog);
+			return d;
 		}
 	}
 }

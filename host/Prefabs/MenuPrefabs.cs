@@ -108,7 +108,7 @@ namespace Host
 			panel.decreaseIcon = Build.Marker(p, "DecreaseIcon").AddComponent<UISprite>();
 			panel.decreaseLabel = Build.Marker(p, "DecreaseLabel").AddComponent<UILabel>();
 			Build.Button(p, "BtnQuest", panel, "ViewQuest");
-			panel.missionDialog = Dialog<QuestDialog>("Quest").gameObject;
+			panel.missionDialog = QuestDialog(Dialog<QuestDialog>("Quest"));
 			panel.speedUpDialog = SpeedUpDialog(Dialog<SpeedUpDialog>("SpeedUp"));
 			panel.relicSelectDialog = RelicSelect(Dialog<RelicSelectDialog>("RelicSelect")).gameObject;
 		}

@@ -120,7 +120,7 @@ namespace Host
 		static GameObject MessagePrefab(string name)
 		{
 			GameObject prefab = Build.Resource(name);
-			Build.Label(prefab, "Label");
+			prefab.AddComponent<SimpleMessage>().label = Build.Label(prefab, "Label");
 			prefab.AddComponent<SelfDestruct>().after = 2f;
 			return prefab;
 		}

@@ -170,5 +170,39 @@ namespace Game.Tests
 			Do("wait 1");
 			Assert.DoesNotContain("TutorialOracle(Clone)", Do("screen"));
 		}
+
+		[Fact]
+		public void MissionsShowTheHerosProgressARunAdvancesThemAndACompletedOneShowsItsMessageAndUnlocksItsSkin()
+		{
+			string screen = Go("CharacterPanel/BtnQuest");
+			Assert.Contains("Quest(Clone)/Missions/MissionBar(Clone)/Desc: Kill 100 zombies", screen);
+			Assert.Contains("MissionBar(Clone)/Progress/Label: [00FF00]100[-] to go", screen);
+			Do("tap Quest(Clone)/BtnClose");
+			MissionManager.Instance.Publish("Kill", 97);
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			for (int i = 0; i < 30 && !(screen = Do("screen")).Contains("MissionMessage(Clone)"); i++)
+				Do("repeat 2 press LeftBtn; release LeftBtn; tap AttackBtn; wait 0.3; press RightBtn; release RightBtn; tap AttackBtn; wait 0.3");
+			Assert.Contains("MissionMessage(Clone)/Label: Kill 100 zombies", screen);
+			Assert.True(Store.GetBalance("skin_hoplite_bronze") > 0);
+
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 5");
+			Do("tap BtnMain");
+			Do("wait 3");
+			Go("CharacterPanel/BtnCharacter");
+			Do("tap Character/BtnNextSkin");
+			screen = Go("Character/BtnMission");
+			Assert.Contains("Skin: Bronze Hoplite", screen);
+			Assert.DoesNotContain("Character/BtnBuy", screen);
+			Assert.Contains("MissionBar(Clone)/Progress/Label: Complete", screen);
+			Assert.DoesNotContain("MissionBar(Clone)/BtnSkip", screen);
+			Do("tap Quest(Clone)/BtnClose");
+			Do("tap 01.Ariadne/Btn");
+			Do("wait 1");
+			Assert.DoesNotContain("MissionBar(Clone)", Go("Character/BtnMission"));
+		}
 	}
 }
