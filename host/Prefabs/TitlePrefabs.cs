@@ -14,7 +14,7 @@ namespace Host
 		}
 
 		// The modules; each saves its completion under "tutorial_" and its lower-case name (HowTo none: it runs whenever it is started).
-		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop" };
+		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop", "Spin" };
 
 		static void BuildTutorials()
 		{
@@ -26,7 +26,7 @@ namespace Host
 			{
 				TutorialModule module = Build.Child<TutorialModule>(tutorials, name);
 				module.saveKey = name == "HowTo" ? null : "tutorial_" + name.ToLowerInvariant();
-				module.autoStart = name != "VButton" && name != "Touch" && name != "Chest" && name != "Fuse";
+				module.autoStart = name != "VButton" && name != "Touch" && name != "Fuse";
 				manager.modules.Add(module);
 			}
 		}

@@ -108,6 +108,13 @@ namespace Host
 				new WaitForMenu { menuName = "Character" },
 				new CompleteTutorial());
 
+			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
+			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
+
+			// The first spin (its fixed result): the wheel highlighted until it has turned and stopped.
+			Steps("Spin", new SpinTutorial { dynamicBlocker = highlight, menuType = "FortuneWheelDialog", widgetNames = new[] { "Wheel" }, label = "Fling the wheel to spin it!", deepSearch = true });
+			Load<GameObject>("MenuGroups/Detail").transform.Find("FortuneWheel/Wheel").gameObject.AddComponent<UISprite>();
+
 			// The pause button is held back until the first run is done and while a control tutorial runs; the skill button shows once the first run is done (the skill step shows it earlier).
 			Transform common = Load<ControlScheme>("Button").ui.transform.Find("Common");
 			Transform touchCommon = Load<ControlScheme>("Touch").ui.transform.Find("Common");

@@ -193,5 +193,46 @@ namespace Game.Tests
 			Assert.True(UIController.Instance.blocker == null);
 			Assert.StartsWith("tapped", Do("tap MenuHub/BtnFortuneWheel"));
 		}
+
+		[Fact]
+		public void TheFirstChestIsFreeAndRiggedAndTheFirstSpinHighlightedOnceAndNotAgainAfterARestart()
+		{
+			HostRun.Start(root);
+			Do("tap SidePanel/BtnTemple");
+			Do("wait 2");
+			Do("tap MenuHub/BtnShop");
+			Do("tap Shop(Clone)/TabChest");
+			Do("tap Shop(Clone)/BtnPandora");
+			Do("tap BtnNo");
+			Do("tap Shop(Clone)/BtnNormal");
+			Assert.Contains("OpenChestNormal(Clone)/Name: Helm of Ares", Do("screen"));
+			Assert.Equal(0, Store.coin);
+			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_chest", 0));
+			Do("tap OpenChestNormal(Clone)/BtnClose");
+			Do("wait 1");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_chest", 0));
+			Do("tap Shop(Clone)/BtnClose");
+			SecurePrefs.SetInt("tutorial_spin", 0);
+
+			SecurePrefs.Save();
+			HostRun.Fresh();
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
+			Do("tap SidePanel/BtnTemple");
+			Do("wait 2");
+			Do("tap MenuHub/BtnShop");
+			Do("tap Shop(Clone)/TabChest");
+			Do("tap Shop(Clone)/BtnNormal");
+			Assert.Contains("GemConfirmation(Clone)/coin: 1,000", Do("screen"));
+			Do("tap GemConfirmation(Clone)/BtnNo");
+			Do("tap Shop(Clone)/BtnClose");
+
+			Do("tap MenuHub/BtnFortuneWheel");
+			Until("Highlight(Clone)/Label: Fling the wheel to spin it!");
+			Do("drag Wheel 100 0 0 -100");
+			Do("wait 8");
+			Assert.DoesNotContain("Highlight(Clone)", Do("screen"));
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_spin", 0));
+		}
 	}
 }
