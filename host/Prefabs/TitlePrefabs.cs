@@ -26,7 +26,7 @@ namespace Host
 			{
 				TutorialModule module = Build.Child<TutorialModule>(tutorials, name);
 				module.saveKey = name == "HowTo" ? null : "tutorial_" + name.ToLowerInvariant();
-				module.autoStart = name != "VButton" && name != "Touch" && name != "Fuse";
+				module.autoStart = name != "VButton" && name != "Touch";
 				manager.modules.Add(module);
 			}
 		}

@@ -111,6 +111,9 @@ namespace Host
 			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
 			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
 
+			// The first fuse, free while the module runs: in the Relic menu it ends once the fuse's input block is over.
+			Steps("Fuse", new WaitForMenu { menuName = "Relic" }, new WaitForWidgetByName { widgetName = "Blocker(Clone)" });
+
 			// The first spin (its fixed result): the wheel highlighted until it has turned and stopped.
 			Steps("Spin", new SpinTutorial { dynamicBlocker = highlight, menuType = "FortuneWheelDialog", widgetNames = new[] { "Wheel" }, label = "Fling the wheel to spin it!", deepSearch = true });
 			Load<GameObject>("MenuGroups/Detail").transform.Find("FortuneWheel/Wheel").gameObject.AddComponent<UISprite>();

@@ -36,6 +36,17 @@ namespace Game.Tests
 			return screen;
 		}
 
+		// A restart on the same save, up to the temple.
+		static void RestartToTemple(string root)
+		{
+			SecurePrefs.Save();
+			HostRun.Fresh();
+			HostRun.Launch(root);
+			HostRun.ToMainMenu();
+			Do("tap SidePanel/BtnTemple");
+			Do("wait 2");
+		}
+
 		[Fact]
 		public void AFirstRunGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
 		{
@@ -183,19 +194,14 @@ namespace Game.Tests
 			Assert.True(UIController.Instance.blocker == null);
 			Assert.Equal(UILock.LockStatus.Displayed, UILock.CheckStatus("lock_fortune_wheel"));
 
-			SecurePrefs.Save();
-			HostRun.Fresh();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
-			Do("tap SidePanel/BtnTemple");
-			Do("wait 2");
+			RestartToTemple(root);
 			Assert.DoesNotContain("BtnFortuneWheel/Lock", Do("screen"));
 			Assert.True(UIController.Instance.blocker == null);
 			Assert.StartsWith("tapped", Do("tap MenuHub/BtnFortuneWheel"));
 		}
 
 		[Fact]
-		public void TheFirstChestIsFreeAndRiggedAndTheFirstSpinHighlightedOnceAndNotAgainAfterARestart()
+		public void TheFirstChestIsFreeAndRiggedTheFirstFuseFreeAndTheFirstSpinHighlightedOnceAndNotAgainAfterARestart()
 		{
 			HostRun.Start(root);
 			Do("tap SidePanel/BtnTemple");
@@ -212,14 +218,22 @@ namespace Game.Tests
 			Do("wait 1");
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_chest", 0));
 			Do("tap Shop(Clone)/BtnClose");
+			Do("tap MenuHub/BtnCheat");
+			Do("wait 1");
+			Do("tap BtnGiveRelic1");
+			Do("key escape");
+			Do("wait 2");
+			Do("tap MenuHub/BtnRelic");
+			Do("wait 2");
+			foreach (string tap in new[] { "Grid/00005", "Detail/BtnFuse", "Grid/00004" }) { Do("tap " + tap); Do("wait 1"); }
+			Assert.Contains("FuseMenu/BtnConfirm/Price: Free", Do("screen"));
+			Do("tap FuseMenu/BtnConfirm");
+			Do("wait 3");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_fuse", 0));
+			Assert.Equal(0, Store.coin);
 			SecurePrefs.SetInt("tutorial_spin", 0);
 
-			SecurePrefs.Save();
-			HostRun.Fresh();
-			HostRun.Launch(root);
-			HostRun.ToMainMenu();
-			Do("tap SidePanel/BtnTemple");
-			Do("wait 2");
+			RestartToTemple(root);
 			Do("tap MenuHub/BtnShop");
 			Do("tap Shop(Clone)/TabChest");
 			Do("tap Shop(Clone)/BtnNormal");
