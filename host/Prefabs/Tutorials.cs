@@ -111,6 +111,9 @@ namespace Host
 			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
 			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
 
+			// The first boss: two highlights on it as it comes, then the module ends when the Lich King (zombie 4) falls.
+			Steps("Boss", new BossTutorial { dynamicBlocker = highlight, delay = 1f, blockLabel1 = "tutorial.boss.label.1", blockLabel2 = "tutorial.boss.label.2" }, new WaitBoss { waitUntil = WaitBoss.WaitUntil.Killed, bossID = 4 });
+
 			// The first fuse, free while the module runs: in the Relic menu it ends once the fuse's input block is over.
 			Steps("Fuse", new WaitForMenu { menuName = "Relic" }, new WaitForWidgetByName { widgetName = "Blocker(Clone)" });
 
