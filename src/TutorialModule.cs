@@ -12,7 +12,17 @@ public class TutorialModule : BaseBehavior, ITutorial
 	public bool startAutomatically;
 	public List<ITutorial> steps = new List<ITutorial>();
 
-	public Action onEnd;
+	// Who waits for the module's end, kept by its save key: the menus and the backend hold the tutorial manager prefab's
+	// modules while the game runs the copy it spawns, so both have the same listeners.
+	static readonly Dictionary<string, Action> endListeners = new Dictionary<string, Action>();
+
+	public Action onEnd
+	{
+		get { Action listeners; endListeners.TryGetValue(ListenerKey, out listeners); return listeners; }
+		set { endListeners[ListenerKey] = value; }
+	}
+
+	string ListenerKey { get { return string.IsNullOrEmpty(saveKey) ? name : saveKey; } }
 
 	private ITutorialController controller;
 	private int current = -1;

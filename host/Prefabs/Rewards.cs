@@ -62,7 +62,7 @@ namespace Host
 			return panel;
 		}
 
-		// The starter pack: a bundle promotion of shop row 6, bought once, for three days from the end of the first-run tutorial.
+		// The starter pack: a bundle promotion of shop row 6, bought once, and its news, for three days from the end of the first-run tutorial.
 		static void StarterPack(PlayerIOBackendService backend)
 		{
 			backend.spPromoId = 100;
@@ -70,6 +70,14 @@ namespace Host
 			backend.spPromoTargetId = 6;
 			backend.spPromoValue = 1f;
 			backend.spDuration = 259200;
+			backend.spNewsid = 100;
+			backend.spNewsImageUrl = "assets/Server/images/news.png";
+			backend.spNewsTitle = "Starter Pack";
+			backend.spNewsMessage = "Gems, coins and a relic for a new hero, for three days only.";
+			backend.spNewsDlg = "Dialogs/NewsDetail";
+			backend.spNewsAdd = "";
+			backend.spNewsClickAction = "bund_promotion";
+			backend.spNewsClickMessage = "Shop";
 		}
 	}
 }

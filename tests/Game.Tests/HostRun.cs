@@ -25,6 +25,7 @@ namespace Game.Tests
 			typeof(StageManager).GetField("_latestStage", Static).SetValue(null, null);
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
+			((IDictionary)typeof(TutorialModule).GetField("endListeners", Static).GetValue(null)).Clear();
 			typeof(UILock).GetField("_lockMap", Static).SetValue(null, null);
 			// The tutorial manager prefab's modules and steps unstarted (an earlier test's options may have started its HowTo module).
 			GameObject tutorials = (GameObject)typeof(Boot).GetField("tutorials", Static).GetValue(null);

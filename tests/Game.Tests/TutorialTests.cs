@@ -69,6 +69,8 @@ namespace Game.Tests
 			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_firstrun", 0));
 			Do("tap Conversation(Clone)/BtnNext");
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_firstrun", 0));
+			// The backend waits on the prefab's module; the end of the copy the game runs starts the starter pack.
+			Assert.NotEqual(default(System.DateTime), Storage.Deserialize<System.DateTime>(PlayerIOBackendService.STARTER_PACK_START));
 			Until("Highlight(Clone)/Label: Visit the temple.");
 			Do("tap Mask");
 			Until("Highlight(Clone)/Label: Meet your heroes here.");
