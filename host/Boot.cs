@@ -49,6 +49,7 @@ namespace Host
 			BuildModes();
 			BuildEventDrops();
 			TutorialSteps();
+			HeroTutorialSteps();
 		}
 	}
 }

@@ -24,11 +24,16 @@ public class TutorialModule : BaseBehavior, ITutorial
 
 	string ListenerKey { get { return string.IsNullOrEmpty(saveKey) ? name : saveKey; } }
 
+	// The running module by the same key: the menus hold the prefab's module while the copy runs, so both are started and end together.
+	static readonly Dictionary<string, TutorialModule> running = new Dictionary<string, TutorialModule>();
+
 	private ITutorialController controller;
 	private int current = -1;
 
 	[NotSerialized]
-	public bool isStarted { get; private set; }
+	public bool isStarted { get { return Running != null; } }
+
+	TutorialModule Running { get { TutorialModule module; running.TryGetValue(ListenerKey, out module); return module; } }
 
 	public bool autoStart { get { return startAutomatically; } set { startAutomatically = value; } }
 
@@ -44,7 +49,7 @@ public class TutorialModule : BaseBehavior, ITutorial
 			return;
 
 		this.controller = controller;
-		isStarted = true;
+		running[ListenerKey] = this;
 		current = -1;
 		controller.RegisterUpdate(this);
 		NextStep();
@@ -70,6 +75,11 @@ public class TutorialModule : BaseBehavior, ITutorial
 
 	public void OnEnd()
 	{
+		if (Running != null && Running != this)
+		{
+			Running.OnEnd();
+			return;
+		}
 		if (current >= 0 && current < steps.Count && steps[current].isStarted)
 			steps[current].OnEnd();
 		CloseModule();
@@ -82,9 +92,14 @@ public class TutorialModule : BaseBehavior, ITutorial
 	/// </summary>
 	public void CloseModule()
 	{
+		if (Running != null && Running != this)
+		{
+			Running.CloseModule();
+			return;
+		}
 		if (isStarted)
 			controller.RemoveUpdate(this);
-		isStarted = false;
+		running.Remove(ListenerKey);
 		if (!string.IsNullOrEmpty(saveKey))
 			SecurePrefs.SetInt(saveKey, 1);
 	}

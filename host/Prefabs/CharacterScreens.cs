@@ -68,6 +68,7 @@ namespace Host
 		{
 			GameObject d = dialog.gameObject;
 			dialog.price = Build.Label(Build.Button(d, "BtnGem", dialog, "SpeedUpByCoin").gameObject, "Price");
+			dialog.module = Module("SpeedUp");
 			Build.Button(d, "BtnVideo", dialog, "SpeedUpByVideo");
 			CloseButton(dialog);
 			return d;

@@ -26,13 +26,14 @@ namespace Game.Tests
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
 			((IDictionary)typeof(TutorialModule).GetField("endListeners", Static).GetValue(null)).Clear();
+			((IDictionary)typeof(TutorialModule).GetField("running", Static).GetValue(null)).Clear();
 			typeof(UILock).GetField("_lockMap", Static).SetValue(null, null);
+			CharacterManager.trialCharacter = null;
 			// The tutorial manager prefab's modules and steps unstarted (an earlier test's options may have started its HowTo module).
 			GameObject tutorials = (GameObject)typeof(Boot).GetField("tutorials", Static).GetValue(null);
 			if (tutorials == null) return;
 			foreach (TutorialModule module in tutorials.GetComponentsInChildren<TutorialModule>(true))
 			{
-				typeof(TutorialModule).GetField("<isStarted>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(module, false);
 				foreach (ITutorial step in module.steps)
 					if (step is AbstractTutorial) typeof(AbstractTutorial).GetField("_isStarted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(step, false);
 			}
@@ -62,8 +63,8 @@ namespace Game.Tests
 			return Do("screen");
 		}
 
-		// The modules of a first run (the first stage, the revive after it, the way back to the menus), and the first spin's and boss's.
-		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop", "spin", "boss" };
+		// The modules of a first run (the first stage, the revive after it, the way back to the menus), and the first spin's, boss's and refill's.
+		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop", "spin", "boss", "speedup" };
 
 		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first run's tutorials done (and the tutorials named by their saved keys), up to the main menu with the news closed.
 		internal static string Start(string root, bool firstRun = false, params string[] tutorialsDone)

@@ -250,5 +250,41 @@ namespace Game.Tests
 			Assert.DoesNotContain("Highlight(Clone)", Do("screen"));
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_spin", 0));
 		}
+
+		[Fact]
+		public void TheFirstLackOfStaminaMakesTheNextRefillFreeOnce()
+		{
+			HostRun.Start(root, true);
+			CharacterManager.UseStamina(CharacterManager.selectedCharacter, 5);
+			Do("tap BtnLevelSelect");
+			Do("wait 1");
+			Assert.Contains("You need to refill your stamina first", Do("screen"));
+			Assert.StartsWith("tapped", Do("tap BtnOk"));
+			Do("tap CharacterPanel/BtnSpeedUp");
+			Do("tap SpeedUp(Clone)/BtnGem");
+			Do("wait 1");
+			Assert.Contains("CharacterPanel/BtnSpeedUp/Stamina: 5/5", Do("screen"));
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_speedup", 0));
+			CharacterManager.UseStamina(CharacterManager.selectedCharacter, 5);
+			Do("wait 1");
+			Do("tap CharacterPanel/BtnSpeedUp");
+			Do("tap SpeedUp(Clone)/BtnGem");
+			Do("wait 1");
+			Assert.Contains("You need more gems. Visit the shop?", Do("screen"));
+		}
+
+		[Fact]
+		public void TheTrialModuleEndsOnceTheCharacterMenuHasClosed()
+		{
+			HostRun.Start(root);
+			Do("tap CharacterPanel/BtnCharacter");
+			Do("wait 1");
+			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_trial", 0));
+			Do("tap 01.Ariadne/Btn");
+			Do("tap Character/BtnTry");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_trial", 0));
+		}
 	}
 }

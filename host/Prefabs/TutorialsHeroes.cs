@@ -1,0 +1,14 @@
+namespace Host
+{
+	// The heroes' tutorial modules: the first refill (free while its module runs), the trial's Character menu.
+	public static partial class Boot
+	{
+		static void HeroTutorialSteps()
+		{
+			// The first time a stage lacks stamina; the refill dialog opened then pays nothing, and its closing ends the module.
+			Steps("SpeedUp", new WaitStamina(), new WaitForWidget { menuType = "SpeedUpDialog", widgetNames = new string[0] });
+			// In the Character menu (where the trial's BtnTry shows); the module ends as the menu closes.
+			Steps("Trial", new TrialTutorial { menuName = "Character", menuType = "CharacterDialog", widgetNames = new[] { "BtnTry" } });
+		}
+	}
+}
