@@ -76,7 +76,7 @@ namespace Host
 				new UnlockUILock { lockId = "lock_fortune_wheel" },
 				new RecordTutorial { eventKey = AnalyticsEvent.tutorial_complete, tutorialStep = "first_run" },
 				new CompleteTutorial());
-			Steps("HowTo", new WaitGame { onStartGame = true }, new ControlTutorial { touchManualModule = Module("Touch"), vButtonModule = Module("VButton") });
+			Steps("HowTo", new WaitGame { onStartGame = true }, OutsideMenus(new ControlTutorial { touchManualModule = Module("Touch"), vButtonModule = Module("VButton") }));
 			Steps("VButton",
 				new SetPausableState { pausableState = false, waitIfNotExist = true },
 				new SetUseButtonState { useButtonState = false },
@@ -88,9 +88,10 @@ namespace Host
 				new SetUseButtonState { useButtonState = true },
 				new SetPausableState { pausableState = true, waitIfNotExist = true });
 			Steps("Touch",
-				new ShowModalAndContinue { modal = TouchModal(), onPress = true },
+				Ask("Touch controls", "See how to play by touch?", new ShowModalAndContinue { modal = TouchModal(), onPress = true }),
 				new WaitForTarget(),
 				new BounceTutorial { minDistance = 0.5f, maxDistance = 3f, blocker = highlight, leftBlocker = highlight, rightBlocker = highlight });
+			TouchSteps();
 			Steps("Skill", new SkillTutorial { delay = 1f, dynamicBlocker = highlight });
 			Steps("Blessing", new BlessingTutorial { emptyBlocker = dialogs["Blocker"], dynamicBlocker = highlight, delay = 15f });
 			Steps("Drop",

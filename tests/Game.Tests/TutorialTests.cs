@@ -250,5 +250,31 @@ namespace Game.Tests
 			Assert.DoesNotContain("Highlight(Clone)", Do("screen"));
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_spin", 0));
 		}
+
+		[Fact]
+		public void WithTheTouchSchemeTheTouchModuleAsksFirstShowsItsModalOnceUntilAPressThenPraisesTheFirstBounceWithTheScreenBlocked()
+		{
+			HostRun.Start(root);
+			SecurePrefs.SetInt("tutorial_touch", 0);
+			Do("tap SidePanel/BtnOption");
+			Do("tap Options(Clone)/ToggleTouch");
+			Do("tap Options(Clone)/BtnClose");
+			Do("wait 1");
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Until("Confirmation(Clone)/message: See how to play by touch?");
+			Do("tap BtnYes");
+			Do("wait 1");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(Do("screen"), "TouchModal\\(Clone\\)/Label"));
+			Do("press MainInput");
+			Do("release MainInput");
+			Assert.DoesNotContain("TouchModal", Do("screen"));
+			Until("LevelLabel(Clone)/Label: Well done! You can play by touch.", "repeat 2 tap MainInput; wait 0.5");
+			Assert.NotNull(GameObject.Find("Blocker(Clone)"));
+			Assert.Equal(0, (int)SecurePrefs.GetInt("tutorial_touch", 0));
+			Do("wait 3");
+			Assert.Null(GameObject.Find("Blocker(Clone)"));
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_touch", 0));
+		}
 	}
 }
