@@ -132,6 +132,7 @@ namespace Host
 		{
 			GameObject g = Build.Resource(path);
 			GameOverDialog dialog = g.AddComponent<GameOverDialog>();
+			dialog.characterModule = Module("Character");
 			Build.Label(g, "Title", win ? "Stage clear!" : "Defeated");
 			dialog.portrait = Build.Child<UI2DSprite>(g, "Portrait");
 			dialog.relicIcon = new[] { Build.Child<UI2DSprite>(g, "Relic1"), Build.Child<UI2DSprite>(g, "Relic2") };

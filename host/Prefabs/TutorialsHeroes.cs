@@ -7,6 +7,8 @@ namespace Host
 		{
 			// The first time a stage lacks stamina; the refill dialog opened then pays nothing, and its closing ends the module.
 			Steps("SpeedUp", new WaitStamina(), new WaitForWidget { menuType = "SpeedUpDialog", widgetNames = new string[0] });
+			// The selected hero's page the first time a stage starts (the game held until it closes).
+			Steps("Character", new WaitGame { onStartGame = true }, new CharacterTutorial());
 			// In the Character menu (where the trial's BtnTry shows); the module ends as the menu closes.
 			Steps("Trial", new TrialTutorial { menuName = "Character", menuType = "CharacterDialog", widgetNames = new[] { "BtnTry" } });
 		}

@@ -48,13 +48,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFirstRunGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
+		public void AFirstRunShowsTheHerosPageOnceAndGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
 		{
 			HostRun.Start(root, true);
 			Do("tap BtnLevelSelect");
 			Until("Conversation(Clone)/Message: Zombies are coming to the gate!");
 			Do("tap Conversation(Clone)/BtnNext");
 			Do("tap Conversation(Clone)/BtnNext");
+			// The hero's page as the first stage starts; it is not shown again.
+			Assert.StartsWith("tapped", Do("tap TutorialHoplite(Clone)/BtnClose"));
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_character", 0));
 			Assert.StartsWith("dropped", Do("tap BtnPause"));
 			Assert.DoesNotContain("Common/SkillBtn", Do("screen"));
 			foreach (string step in new[] { "Tap to walk right.", "Tap to strike.", "Jump on a zombie to bounce.", "Tap to call the blessing of Zeus.", "Tap to call the blessing of Poseidon." })
@@ -82,7 +85,7 @@ namespace Game.Tests
 			Do("tap Character/BtnPlay");
 			Do("tap LevelSelect(Clone)/BtnPrevious");
 			Do("tap LevelSelect(Clone)/BtnPlay");
-			Until("Highlight(Clone)/Label: Tap to revive.");
+			Assert.DoesNotContain("TutorialHoplite", Until("Highlight(Clone)/Label: Tap to revive."));
 			Do("tap Mask");
 			Until("menu: InGameMenu");
 			Assert.Equal(0, BlessingManager.Instance.GetBlessing(BlessingType.blessing_hades));
