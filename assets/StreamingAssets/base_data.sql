@@ -37,7 +37,10 @@ INSERT INTO zombie VALUES
 (2, 'Harpy', 'ZombieHarpy'),
 (3, 'Lich King', 'LichKing'),
 (4, 'Goldy', 'ZombieGoldy'),
-(5, 'Mortar', 'ZombieMortar');
+(5, 'Mortar', 'ZombieMortar'),
+(6, 'Knight', 'ZombieKnight'),
+(7, 'Dryad', 'ZombieDryad'),
+(8, 'Riser', 'ZombieRiser');
 
 -- condition: lifetime kills of the zombie before the skin appears; weight: odds among the skins that qualify.
 CREATE TABLE zombie_skin (id INTEGER NOT NULL PRIMARY KEY, zombie_id INTEGER NOT NULL, name TEXT, "desc" TEXT, animator TEXT, x REAL, y REAL, scale REAL, icon TEXT, condition INTEGER NOT NULL, weight REAL);
@@ -48,7 +51,10 @@ INSERT INTO zombie_skin VALUES
 (3, 2, 'Harpy', 'Strikes from the sky.', 'ZombieHarpyAnimator', 0, 0.5, 1, 'icon_zombie_3', 0, 10),
 (4, 3, 'Lich King', 'The lord of the dead.', 'LichKingAnimator', 0, 0, 1.5, 'icon_zombie_4', 0, 10),
 (5, 4, 'Goldy', 'Drops gold when it falls.', 'ZombieGoldyAnimator', 0, 0, 1, 'icon_zombie_5', 0, 10),
-(6, 5, 'Mortar Zombie', 'It spits goo from afar.', 'ZombieMortarAnimator', 0, 0, 1, 'icon_zombie_6', 0, 10);
+(6, 5, 'Mortar Zombie', 'It spits goo from afar.', 'ZombieMortarAnimator', 0, 0, 1, 'icon_zombie_6', 0, 10),
+(7, 6, 'Knight', 'Its shield turns every blow but one.', 'ZombieKnightAnimator', 0, 0, 1, 'icon_zombie_7', 0, 10),
+(8, 7, 'Dryad', 'Its vines burst from the ground.', 'ZombieDryadAnimator', 0, 0, 1, 'icon_zombie_8', 0, 10),
+(9, 8, 'Riser', 'It climbs out of the earth.', 'ZombieRiserAnimator', 0, 0, 1, 'icon_zombie_9', 0, 10);
 
 -- Missions; each unlockables row is one instance of a mission (status 0 pending, 1 done).
 CREATE TABLE mission (id INTEGER NOT NULL PRIMARY KEY, description TEXT, topic TEXT, goal REAL, only_greater INTEGER NOT NULL, save_progress INTEGER NOT NULL);

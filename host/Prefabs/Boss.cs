@@ -50,7 +50,7 @@ namespace Host
 		}
 
 		// A zombie's weapon and control as its kind asks: the charger snorts (a "!" over it) and charges from wall to wall, the golden one flees him and
-		// sinks back into the ground, the mortar zombie lobs goo whose pool holds the hero until the player taps the screen's halves in turn.
+		// sinks back into the ground, the riser climbs out of it, the mortar zombie lobs goo whose pool holds the hero until the player taps the screen's halves in turn.
 		static GenericZombieControl ZombieKind(Zombie zombie, string name)
 		{
 			GameObject go = zombie.gameObject;
@@ -70,6 +70,13 @@ namespace Host
 					return LichKing(zombie);
 				case "ZombieHarpy":
 					return Harpy(zombie);
+				case "ZombieKnight":
+					return Knight(zombie);
+				case "ZombieDryad":
+					return Dryad(zombie);
+				case "ZombieRiser":
+					go.AddComponent<GroundRiser>().dirt = Load<GameObject>("Effects/Dirt");
+					return go.AddComponent<GenericZombieControl>();
 				case "ZombieGoldy":
 					go.AddComponent<GroundRiser>().dirt = Effect("Effects/Dirt");
 					ZombieGoldenController goldy = go.AddComponent<ZombieGoldenController>();

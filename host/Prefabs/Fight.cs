@@ -235,13 +235,13 @@ namespace Host
 		static void BuildZombies()
 		{
 			RuntimeAnimatorController walker = Controller("Zombie", "idle 1 loop", "walk 1 loop", "dead 1", "attack 0.6 ConfirmAttack@0.4 >idle");
-			foreach (string skin in new[] { "ZombieAnimator", "ZombieSoldierAnimator", "ZombieChargerAnimator", "ZombieHarpyAnimator", "LichKingAnimator", "ZombieGoldyAnimator", "ZombieMortarAnimator" })
+			foreach (string skin in new[] { "ZombieAnimator", "ZombieSoldierAnimator", "ZombieChargerAnimator", "ZombieHarpyAnimator", "LichKingAnimator", "ZombieGoldyAnimator", "ZombieMortarAnimator", "ZombieKnightAnimator", "ZombieDryadAnimator", "ZombieRiserAnimator" })
 				Skin(skin, walker);
-			foreach (string name in new[] { "Zombie", "ZombieCharger", "ZombieHarpy", "LichKing", "ZombieGoldy", "ZombieMortar" })
+			foreach (string name in new[] { "Zombie", "ZombieCharger", "ZombieHarpy", "LichKing", "ZombieGoldy", "ZombieMortar", "ZombieKnight", "ZombieDryad", "ZombieRiser" })
 			{
 				GameObject go = Build.Resource(name);
 				go.layer = ZombieLayer;
-				Zombie zombie = name == "LichKing" ? Body<Zombie, LichKingTarget>(go, walker, 200f, 3f, 1.5f) : Body<Zombie, Targetable>(go, walker, 20f, 3f, name == "ZombieCharger" ? 2.5f : 1.5f);
+				Zombie zombie = name == "LichKing" ? Body<Zombie, LichKingTarget>(go, walker, 200f, 3f, 1.5f) : name == "ZombieKnight" ? Body<Zombie, ZombieKnightTarget>(go, walker, 20f, 3f, 1.5f) : Body<Zombie, Targetable>(go, walker, 20f, 3f, name == "ZombieCharger" ? 2.5f : 1.5f);
 				zombie.characterType = name == "LichKing" ? CharacterType.Boss : CharacterType.Normal;
 				zombie.targetFilter = 1 << PlayerLayer;
 				zombie.stat.force = 2f;

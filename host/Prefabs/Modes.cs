@@ -23,7 +23,8 @@ namespace Host
 
 			Waves("WavesDefend", "0:0", "0:0,1:2", "0:0,0:0");
 			Waves("WavesDefendFinal", "0:1,0:1,1:2");
-			Waves("WavesEndless", "0:0", "0:0,1:2", "0:1,0:0,1:2");
+			Waves("WavesEndless", "0:0", "0:0,1:2", "0:1,0:0,1:2", "8:9,6:7,7:8");
+			Load<WaveList>("WavesEndless").waveDatas[3].min = 12;
 			Application.RegisterScene("EndlessScene", EndlessScene);
 		}
 

@@ -40,13 +40,13 @@ namespace Game.Tests
 			return screen;
 		}
 
-		// Walks up to the boss and strikes it (the power skill when ready), until the screen is done; returns it.
-		static string FightBoss(Func<string, bool> done)
+		// Walks up to the boss (or the zombie of that name) and strikes it (the power skill when ready), until the screen is done; returns it.
+		static string FightBoss(Func<string, bool> done, string name = "LichKing")
 		{
 			string screen = "";
 			for (int i = 0; i < 100 && !done(screen = Do("screen")); i++)
 			{
-				Match boss = Regex.Match(Do("field"), @"zombie LichKing\(Clone\) x=(\S+)");
+				Match boss = Regex.Match(Do("field"), @"zombie " + name + @"\(Clone\) x=(\S+)");
 				float dx = boss.Success ? float.Parse(boss.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) - GameController.Instance.player.transform.position.x : 0f;
 				string side = dx < 0 ? "LeftBtn" : "RightBtn";
 				if (Mathf.Abs(dx) > 1.2f) Do("repeat 1 press " + side + "; wait " + Mathf.Min(1f, (Mathf.Abs(dx) - 1f) / 4f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "; release " + side);
@@ -300,6 +300,50 @@ namespace Game.Tests
 			Assert.True(high >= 3.5f);
 			Assert.True(low < 0.5f);
 			Assert.True(warned);
+		}
+
+		[Fact]
+		public void TheEndlessRunsLaterWavesBringTheRiserTheDryadWithItsVinesAndTheShieldedKnightWhoAllDieToTheHero()
+		{
+			HostRun.Start(root);
+			Do("tap BtnPlay");
+			Do("wait 4");
+			// The knight, the dryad and the riser come from the twelfth wave on; the run's waves so far are drawn here.
+			WaveList waves = Resources.Load<WaveList>("WavesEndless");
+			for (int i = 0; i < 12; i++) waves.GetWave();
+			bool sunk = false, rose = false, thrust = false, hardened = false, pulled = false, blocked = false;
+			var dead = new System.Collections.Generic.HashSet<int>();
+			for (int i = 0; i < 300 && !(rose && thrust && hardened && pulled && blocked && dead.Contains(6) && dead.Contains(8)); i++)
+			{
+				foreach (Zombie z in Zombie.zombies.ToArray())
+				{
+					if (z.data.id < 6) continue;
+					if (z.target.IsDead) dead.Add(z.data.id);
+					sunk |= z.data.id == 8 && z.GetComponent<GroundRiser>().buried;
+					rose |= sunk && z.data.id == 8 && z.ready;
+					if (z.data.id == 6 && z.ready && !z.target.IsDead && !z.CheckAnimation("pull_sword"))
+					{
+						// The shield blocks a blow while the sword isn't being pulled: no damage.
+						float hp = z.target.health;
+						blocked |= !z.target.Hurt(5f, (Vector2)z.GetPosition() + Vector2.right) && z.target.health == hp;
+					}
+					pulled |= z.data.id == 6 && z.CheckAnimation("pull_sword");
+				}
+				foreach (Vine vine in UnityEngine.Object.FindObjectsOfType<Vine>())
+				{
+					thrust |= vine.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("up");
+					hardened |= vine.wall.activeSelf;
+				}
+				// Half a round of strikes a step: the riser is in the ground for a second.
+				string side = i % 2 == 0 ? "LeftBtn" : "RightBtn";
+				Do("repeat 1 press " + side + "; release " + side + "; tap AttackBtn; wait 0.3");
+			}
+			Assert.True(rose && thrust && hardened && pulled && blocked, $"{rose} {thrust} {hardened} {pulled} {blocked}");
+			Assert.Contains(6, dead);
+			Assert.Contains(8, dead);
+			// The dryad comes up at either end of the stage: the hero walks up to it.
+			Zombie dryad = Zombie.zombies.Find(z => z.data.id == 7 && !z.target.IsDead);
+			if (!dead.Contains(7)) FightBoss(s => dryad.target.IsDead, "ZombieDryad");
 		}
 	}
 }
