@@ -26,6 +26,9 @@ namespace Game.Tests
 			StageManager.RefreshAllCache();
 			((Queue<IEnumerator>)typeof(SQLite).GetField("queryQueue", Static).GetValue(null)).Clear();
 			((IDictionary)typeof(TutorialModule).GetField("endListeners", Static).GetValue(null)).Clear();
+			// The Endless run's wave list counts its waves for the whole process (a test may have drawn its later waves).
+			WaveList endless = Resources.Load<WaveList>("WavesEndless");
+			if (endless != null) endless.ResetCounter();
 			((IDictionary)typeof(TutorialModule).GetField("running", Static).GetValue(null)).Clear();
 			typeof(UILock).GetField("_lockMap", Static).SetValue(null, null);
 			CharacterManager.trialCharacter = null;
