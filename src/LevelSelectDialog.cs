@@ -47,6 +47,17 @@ public class LevelSelectDialog : BaseMenu
 		UpdateLabels();
 	}
 
+	// A stage's node on the map shows that stage, when the dialog lists it (a locked stage's node does nothing).
+	public void SelectStage(int id)
+	{
+		int i = stages.FindIndex(s => s.id == id);
+		if (i >= 0)
+		{
+			index = i;
+			UpdateLabels();
+		}
+	}
+
 	public void Play()
 	{
 		if (stage.Play())

@@ -43,6 +43,17 @@ namespace Host
 			return marker;
 		}
 
+		// A padlock on target: its Lock marker shows while lockId is locked, and opens once (for a second, input blocked) when it is unlocked; no lockId, no padlock.
+		public static UILock Padlock(GameObject target, string lockId)
+		{
+			UILock padlock = target.AddComponent<UILock>();
+			padlock.lockId = lockId;
+			padlock.unlockDuration = 1f;
+			padlock.lockObj = Marker(target, "Lock", "Locked");
+			padlock.lockAnim = padlock.lockObj.AddComponent<Animator>();
+			return padlock;
+		}
+
 		// A menu of a MenuGroup: a direct child named as the code asks for it.
 		public static T Menu<T>(GameObject group, string name) where T : Component
 		{

@@ -49,6 +49,13 @@ namespace Host
 			Build.Button(levels.gameObject, "BtnNext", levels, "NextStage");
 			Build.Button(levels.gameObject, "BtnPrevious", levels, "PreviousStage");
 			Build.Button(levels.gameObject, "BtnPlay", levels, "Play");
+			// The map: a node per world and per stage of the data file, named by its two-digit id (as BlockLatestWorld and BlockLatestStage find them),
+			// each behind its padlock until a win unlocks it (the first world and stage have none); a stage's node shows that stage.
+			GameObject worlds = Build.Child(levels.gameObject, "Worlds"), stages = Build.Child(levels.gameObject, "Stages");
+			for (int id = 0; id < 2; id++)
+				Build.Padlock(Build.Child(worlds, "World" + id.ToString("00")), id > 0 ? "lock_world_" + id.ToString("00") : "");
+			for (int id = 0; id < 4; id++)
+				Build.Padlock(Build.Button(stages, "Stage" + id.ToString("00"), levels, "SelectStage", Build.Int(id)).gameObject, id > 0 ? "lock_stage_" + id.ToString("00") : "");
 			CloseButton(levels);
 
 			ShopDialog shop = Dialog<ShopDialog>("Shop");

@@ -14,7 +14,7 @@ namespace Host
 		}
 
 		// The modules; each saves its completion under "tutorial_" and its lower-case name (HowTo none: it runs whenever it is started).
-		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop", "Spin", "Boss", "SpeedUp", "Character", "Trial" };
+		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop", "Spin", "Boss", "SpeedUp", "Character", "Trial", "LevelSelect" };
 
 		static void BuildTutorials()
 		{

@@ -37,6 +37,19 @@ namespace Host
 			return new BlockWidget { dynamicBlocker = highlight, menuType = menuType, widgetNames = path, label = label, pauseGame = menuType == "VButtonControlGUI", deepSearch = true };
 		}
 
+		// A highlight of the level select's node (under Worlds or Stages, named kind and a two-digit id) that step picks.
+		static BlockDynamicWidget Latest(BlockDynamicWidget step, string kind, string label)
+		{
+			step.dynamicBlocker = highlight;
+			step.menuType = "LevelSelectDialog";
+			step.widgetNames = new[] { kind + "s" };
+			step.dynamicName = kind;
+			step.dynamicFormat = "00";
+			step.dynamicChildren = new string[0];
+			step.label = label;
+			return step;
+		}
+
 		// The dim overlay with a hole: a tap on the hole (Mask) reaches the target and closes the overlay; its label tells what to do.
 		static GameObject Blocker(string path)
 		{
@@ -107,7 +120,12 @@ namespace Host
 				new WaitForMenu { menuName = "MenuHub" },
 				new BlockWidgetByName { dynamicBlocker = highlight, widgetName = "BtnCharacter", label = "Meet your heroes here." },
 				new WaitForMenu { menuName = "Character" },
+				// The level select's steps run again if they were done before the navigation (from the results' Next).
+				new ResetModule { moduleToReset = Module("LevelSelect") },
 				new CompleteTutorial());
+
+			// The level select, the first time it opens: the latest stage's world highlighted, then that stage.
+			Steps("LevelSelect", Latest(new BlockLatestWorld(), "World", "Your latest world."), Latest(new BlockLatestStage(), "Stage", "Your next battle."));
 
 			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
 			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
@@ -137,11 +155,7 @@ namespace Host
 			// The temple's fortune wheel waits for the first run, behind a padlock that opens (once) when it is done.
 			GameObject wheel = Load<GameObject>("MenuGroups/Detail").transform.Find("MenuHub/BtnFortuneWheel").gameObject;
 			wheel.AddComponent<DisableButtonWaitingModule>().modulesToWait = new[] { Module("FirstRun") };
-			UILock padlock = wheel.AddComponent<UILock>();
-			padlock.lockId = "lock_fortune_wheel";
-			padlock.unlockDuration = 1f;
-			padlock.lockObj = Build.Marker(wheel, "Lock", "Locked");
-			padlock.lockAnim = padlock.lockObj.AddComponent<Animator>();
+			Build.Padlock(wheel, "lock_fortune_wheel");
 			wheel.AddComponent<ForceOpenUILock>();
 		}
 

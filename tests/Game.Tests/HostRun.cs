@@ -66,8 +66,8 @@ namespace Game.Tests
 			return Do("screen");
 		}
 
-		// The modules of a first run (the first stage, the revive after it, the way back to the menus), and the first spin's, boss's and refill's, and the hero's page.
-		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop", "spin", "boss", "speedup", "character" };
+		// The modules of a first run (the first stage, the revive after it, the way back to the menus), and the first spin's, boss's and refill's, the hero's page and the level select's.
+		static readonly string[] firstRunTutorials = { "firstrun", "navigation", "revive", "vbutton", "touch", "skill", "blessing", "drop", "spin", "boss", "speedup", "character", "levelselect" };
 
 		// A start (or restart) on root's data with the intro seen and, unless firstRun, the first run's tutorials done (and the tutorials named by their saved keys), up to the main menu with the news closed.
 		internal static string Start(string root, bool firstRun = false, params string[] tutorialsDone)

@@ -282,6 +282,8 @@ namespace Game.Tests
 			PlayStage0();
 			Assert.Contains("Stage clear!", HostRun.FightToTheEnd());
 			Do("tap BtnNext");
+			// The Village's padlock opens first, input blocked meanwhile.
+			Do("wait 1");
 			Assert.Contains("LevelSelect(Clone)/stageName: The Village", Do("screen"));
 			Do("tap LevelSelect(Clone)/BtnClose");
 			Do("tap BtnRetry");

@@ -81,9 +81,23 @@ namespace Game.Tests
 			Until("menu: Character");
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_navigation", 0));
 
+			// The level select: the won stage's padlock opens once, input blocked meanwhile; the latest world and stage highlighted.
 			Do("wait 1");
 			Do("tap Character/BtnPlay");
-			Do("tap LevelSelect(Clone)/BtnPrevious");
+			Assert.Contains("Stages/Stage01/Lock: Locked", Do("screen"));
+			Assert.StartsWith("dropped", Do("tap Mask"));
+			Do("wait 1");
+			Assert.Equal(UILock.LockStatus.Displayed, UILock.CheckStatus("lock_stage_01"));
+			Assert.DoesNotContain("Stage01/Lock", Do("screen"));
+			Assert.Contains("Worlds/World01/Lock: Locked", Do("screen"));
+			Until("Highlight(Clone)/Label: Your latest world.");
+			Do("tap Mask");
+			Until("Highlight(Clone)/Label: Your next battle.");
+			Do("tap Mask");
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_levelselect", 0));
+			Do("tap LevelSelect(Clone)/Stages/Stage02");
+			Assert.Contains("stageName: The Village", Do("screen"));
+			Do("tap LevelSelect(Clone)/Stages/Stage00");
 			Do("tap LevelSelect(Clone)/BtnPlay");
 			Assert.DoesNotContain("TutorialHoplite", Until("Highlight(Clone)/Label: Tap to revive."));
 			Do("tap Mask");
@@ -139,12 +153,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EndingARunningModuleEndsItsStepAndAResetModuleRunsAgain()
+		public void EndingARunningModuleEndsItsStepAndAResetModuleStepWaitsForThatEndToRunItAgain()
 		{
 			var manager = Manager();
 			var wait = new WaitForTime { time = 5f };
 			var module = Module(manager, "tutorial_controls", wait);
 			Engine.Step();
+			var reset = new ResetModule { moduleToReset = module, waitOnInvalid = true };
+			manager.StartTutorial(reset);
+			Assert.True(reset.isStarted);
 
 			manager.EndTutorial(module);
 			Assert.False(module.isStarted || wait.isStarted);
@@ -152,9 +169,8 @@ namespace Game.Tests
 			manager.StartTutorial(module);
 			Assert.False(module.isStarted);
 
-			module.ResetModule();
-			Assert.False(module.IsDone);
-			manager.StartTutorial(module);
+			Engine.Step();
+			Assert.False(reset.isStarted || module.IsDone);
 			Assert.True(module.isStarted && wait.isStarted);
 		}
 
