@@ -124,8 +124,8 @@ namespace Host
 				new ResetModule { moduleToReset = Module("LevelSelect") },
 				new CompleteTutorial());
 
-			// The level select, the first time it opens: the latest stage's world highlighted, then that stage.
-			Steps("LevelSelect", Latest(new BlockLatestWorld(), "World", "Your latest world."), Latest(new BlockLatestStage(), "Stage", "Your next battle."));
+			// The level select, the first time it opens: after a second (a padlock opening in it meanwhile), the latest stage's world highlighted, then that stage.
+			Steps("LevelSelect", new WaitForTime { time = 1f }, Latest(new BlockLatestWorld(), "World", "Your latest world."), Latest(new BlockLatestStage(), "Stage", "Your next battle."));
 
 			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
 			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
