@@ -133,6 +133,8 @@ namespace Host
 			GameObject g = Build.Resource(path);
 			GameOverDialog dialog = g.AddComponent<GameOverDialog>();
 			dialog.characterModule = Module("Character");
+			// A chest won in the stage opens rigged too while the first chest's module is not done.
+			dialog.module = Module("Chest");
 			Build.Label(g, "Title", win ? "Stage clear!" : "Defeated");
 			dialog.portrait = Build.Child<UI2DSprite>(g, "Portrait");
 			dialog.relicIcon = new[] { Build.Child<UI2DSprite>(g, "Relic1"), Build.Child<UI2DSprite>(g, "Relic2") };

@@ -102,6 +102,9 @@ namespace Host
 			RandomPositionDecorator position = s.AddComponent<RandomPositionDecorator>();
 			position.xMin = -8f;
 			position.xMax = 8f;
+			// The zombies' growth, which the Lich King's own spawner copies: the stage rows' plain one (health, damage and speed at 1).
+			System.Func<TweenData> flat = () => new TweenData { type = DaikonForge.Tween.EasingType.Linear, duration = 60f, start = 1f, end = 1f };
+			s.AddComponent<ZombieDecorator>().growth = new ZombieGrowth { healthData = flat(), damageData = flat(), speedData = flat() };
 			FleetingZombieChecker fleeting = s.AddComponent<FleetingZombieChecker>();
 			fleeting.xMin = sg.stageXMin;
 			fleeting.xMax = sg.stageXMax;

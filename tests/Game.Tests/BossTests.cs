@@ -92,10 +92,7 @@ namespace Game.Tests
 
 			// The boss's death stops the spawning; the fly-off can't be paused (a harmless tap) and the hero can't be hurt.
 			// It falls fake-dead (its one death), then dies once its phylactery is struck down.
-			LichKingTarget lich = BossNotifier.BossInstance.GetComponent<LichKingTarget>();
-			bool fakeDead = false;
-			FightBoss(s => (fakeDead |= lich.isFakeDead) && !s.Contains("BossHP"));
-			Assert.Equal(1, lich.deathCounter);
+			Assert.Equal(1, KillLichKing().deathCounter);
 			Do("tap BtnPause");
 			Assert.Contains("menu: InGameMenu", Do("screen"));
 			Transform hero = GameController.Instance.player.transform;
@@ -113,6 +110,15 @@ namespace Game.Tests
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", Do("screen"));
 			Do("wait 7");
 			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
+		}
+
+		// Fights the Lich King until it has fallen fake-dead and then died (its boss bar gone); returns it.
+		static LichKingTarget KillLichKing()
+		{
+			LichKingTarget lich = BossNotifier.BossInstance.GetComponent<LichKingTarget>();
+			bool fakeDead = false;
+			FightBoss(s => (fakeDead |= lich.isFakeDead) && !s.Contains("BossHP"));
+			return lich;
 		}
 
 		static float Countdown(string screen)
@@ -164,7 +170,7 @@ namespace Game.Tests
 			Do("wait 4");
 			Assert.Contains("scene: EndlessScene", Do("screen"));
 			Fight(s => s.Contains("BossHP/Name: Lich King"));
-			Fight(s => !s.Contains("BossHP"), 1);
+			KillLichKing();
 			Transform hero = GameController.Instance.player.transform;
 			int coins = RecordMonitor.coinCollected;
 			float top;

@@ -271,6 +271,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AChestWonInAStageOpensRiggedInTheWinDialogWhileTheFirstChestsModuleIsNotDone()
+		{
+			HostRun.Start(root);
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			// A normal chest picked up as the stage goes.
+			HostRun.FightToTheEnd(screen => RecordMonitor.record.collectedItems["chest_normal"] = 1);
+			Do("wait 5");
+			RelicInventorySlot slot = Assert.Single(PlayerDataManager.Instance.GetAllRelicSlot());
+			Assert.Equal(30, slot.GetRelic().id);
+			Assert.Equal(1, slot.star);
+		}
+
+		[Fact]
 		public void TheFirstLackOfStaminaMakesTheNextRefillFreeOnce()
 		{
 			HostRun.Start(root, true);
