@@ -19,8 +19,7 @@ public static class FortuneWheelManager
     {
         get
         {
-            var wait = ApplicationController.Instance.moduleToWait;
-            if ((wait != null && !wait.IsDone) || !ApplicationController.Instance.chestTutorial.IsDone)
+            if (!ApplicationController.Instance.moduleToWait.IsDone || !ApplicationController.Instance.chestTutorial.IsDone)
                 return false;
             if ((specialResults == null || specialResults.Count <= 0))
                 return false;

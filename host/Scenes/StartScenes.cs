@@ -81,6 +81,7 @@ namespace Host
 			ac.updatingPart = 0.5f;
 			ac.syncPart = 0.2f;
 			ac.tutorialManager = tutorials.GetComponent<TutorialManager>();
+			ac.moduleToWait = Module("FirstRun");
 			ac.chestTutorial = Module("Chest");
 			ac.navModules = new[] { Module("Navigation") };
 			ac.fentazaSDK = sdk;

@@ -119,6 +119,7 @@ namespace Game.Tests
 		{
 			typeof(FentazaSDK).GetField("onInitCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
 			SecurePrefs.SetInt("tutorial_navigation", 1);
 			Boot.Launch(Application.persistentDataPath, Application.streamingAssetsPath);
 			for (int i = 0; i < 200 && !Commands.Execute("screen").Contains("News(Clone)/BtnDetails"); i++) Commands.Execute("wait 0.2");

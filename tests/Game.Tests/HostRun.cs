@@ -88,11 +88,12 @@ namespace Game.Tests
 			return ToMainMenu();
 		}
 
-		// Runs until the main menu shows with the news popped over it, then closes the news; returns the last screen.
+		// Runs until the main menu shows with the news popped over it (none pops before the first run is done), then closes the news; returns the last screen.
 		internal static string ToMainMenu()
 		{
 			string screen = "";
-			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");
+			bool news = SecurePrefs.GetInt("tutorial_firstrun", 0) != 0;
+			for (int i = 0; i < 300 && !(screen = Do("screen")).Contains("News(Clone)/BtnClose") && (news || GameObject.Find("Title(Clone)") == null); i++) Do("wait 0.2");
 			Assert.Contains("menu: MainMenu", screen);
 			for (int i = 0; i < 10 && screen.Contains("News(Clone)/BtnClose"); i++)
 			{

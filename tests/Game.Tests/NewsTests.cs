@@ -60,6 +60,7 @@ namespace Game.Tests
 			HostRun.Fresh();
 			UnityEngine.Application.SetDataPaths(Path.Combine(root, "persistent"), Path.Combine(root, "streaming"));
 			SecurePrefs.SetInt("intro_viewed", 1);
+			SecurePrefs.SetInt("tutorial_firstrun", 1);
 			SecurePrefs.SetInt("tutorial_navigation", 1);
 			HostRun.Launch(root);
 			for (int i = 0; i < 300 && !Do("screen").Contains("News(Clone)/BtnClose"); i++) Do("wait 0.2");

@@ -23,7 +23,7 @@ namespace Game.Tests
 			HostRun.End(root);
 		}
 
-		// A player's start (as Program.Main does it) on this test's data folder; a second call is a restart, which forgets what was not saved.
+		// A player's start (as Program.Main does it) on this test's data folder, past the intro and the first run unless !introViewed (a new save); a second call is a restart, which forgets what was not saved.
 		void Launch(bool introViewed = true)
 		{
 			HostRun.Fresh();
@@ -31,6 +31,7 @@ namespace Game.Tests
 			if (introViewed)
 			{
 				SecurePrefs.SetInt("intro_viewed", 1);
+				SecurePrefs.SetInt("tutorial_firstrun", 1);
 				SecurePrefs.Save();
 			}
 			HostRun.Launch(root);

@@ -50,7 +50,8 @@ namespace Game.Tests
 		[Fact]
 		public void AFirstRunShowsTheHerosPageOnceAndGoesThroughTheControlFightAndNavigationStepsThenTheReviveStepRevivesFree()
 		{
-			HostRun.Start(root, true);
+			// No news pops before the first run is done.
+			Assert.DoesNotContain("News(Clone)", HostRun.Start(root, true));
 			Do("tap BtnLevelSelect");
 			Until("Conversation(Clone)/Message: Zombies are coming to the gate!");
 			Do("tap Conversation(Clone)/BtnNext");
