@@ -361,6 +361,8 @@ public static class StageManager{
 	/// call.
 	/// </summary>
 	public static void UnlockNext(this Stage stage){
+		// Found before the unlocks: a stage cache reloaded after them (a sync refreshes it) would already count the next stage as the latest.
+		Stage nextStage = GetNextStage(stage);
 		PlayerDataManager.Instance.autoSave = false;
 		foreach(var branch in stage.branches){
 			// Branch ids below -1 are skipped.
@@ -372,7 +374,6 @@ public static class StageManager{
 		PlayerDataManager.Instance.SavePlayerData();
 		PlayerDataManager.Instance.autoSave = true;
 
-		Stage nextStage = GetNextStage(stage);
 		// latestStage only moves forward, and the world lock is lifted only when that happens.
 		if(	nextStage != null 
 			&& nextStage.id > latestStage.id){

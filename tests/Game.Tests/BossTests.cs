@@ -153,12 +153,15 @@ namespace Game.Tests
 		{
 			Play(2);
 			Assert.False(StageManager.IsUnlocked(3));
+			// A server sync during the stage refreshes the stage cache; the win still opens the next world's padlock.
+			StageManager.RefreshStageCache();
 			GameController.Instance.player.GetComponent<PlayerBehavior>().target.Hurt(1000f, Vector2.zero);
 			Do("wait 6");
 			string screen = Do("screen");
 			Assert.Contains("WinDialog(Clone)/Title: Stage clear!", screen);
 			Assert.DoesNotContain("BeforeEnd", screen);
 			Assert.True(StageManager.IsUnlocked(3));
+			Assert.Equal(UILock.LockStatus.Unlocked, UILock.CheckStatus("lock_world_01"));
 		}
 
 		[Fact]
