@@ -120,7 +120,7 @@ namespace Host
 				new WaitForMenu { menuName = "MenuHub" },
 				new BlockWidgetByName { dynamicBlocker = highlight, widgetName = "BtnCharacter", label = "Meet your heroes here." },
 				new WaitForMenu { menuName = "Character" },
-				// The level select's steps run again if they were done before the navigation (from the results' Next).
+				// The level select's steps run again if they were done before the navigation (opened from a news' stage or a hero's trial).
 				new ResetModule { moduleToReset = Module("LevelSelect") },
 				new CompleteTutorial());
 
