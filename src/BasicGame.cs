@@ -128,8 +128,7 @@ public class BasicGame : GameController, RevivableGame
 		OnStartGame();
 		RecordMonitor.Instance.ResetRecord(playerBehavior.pcData.id);
 		RecordMonitor.Instance.StartRecord();
-		if (BlessingManager.Instance != null)
-			BlessingManager.Instance.Reset();
+		BlessingManager.Instance.Reset();
 		StageDisplayManager.Instance.ShowLevelName(null);
 		Audio2D.Instance.PlayBGM(1);
 		InvokeOnGameStart();
@@ -237,7 +236,7 @@ public class BasicGame : GameController, RevivableGame
 		if (warningSound)
 			warningSound.PlayOneShot(false);
 		GameObject shown = warning ? UIController.Instance.Show(warning) : null;
-		if (forcedReward != null && DropManager.Instance != null)
+		if (forcedReward != null)
 		{
 			DropManager.Instance.GetDrop(forcedReward, player.transform.position + Vector3.up);
 			forcedReward = null;
@@ -281,7 +280,7 @@ public class BasicGame : GameController, RevivableGame
 
 	private void Finish()
 	{
-		if (ApplicationController.Instance != null && ApplicationController.Instance.state == ApplicationController.AppState.InGame)
+		if (ApplicationController.Instance.state == ApplicationController.AppState.InGame)
 			ApplicationController.Instance.EndGame();
 		else
 			EndGame();
@@ -306,8 +305,7 @@ public class BasicGame : GameController, RevivableGame
 				RelicManager.GetRelic(slot1), slot1 != null ? slot1.star : 1, RelicManager.GetRelic(slot2), slot2 != null ? slot2.star : 1);
 		}
 		state = GameState.GameOver;
-		if (MissionManager.Instance != null)
-			MissionManager.Instance.Save();
+		MissionManager.Instance.Save();
 		Zombie.SleepAll();
 		foreach (PickUp pickUp in UnityEngine.Object.FindObjectsOfType<PickUp>())
 			ObjectPoolExtensions.Recycle(pickUp.gameObject);
@@ -322,9 +320,7 @@ public class BasicGame : GameController, RevivableGame
 	public void HideCommonControl()
 	{
 		PlayerControl control = player.GetComponent<PlayerControl>();
-		Transform common = control != null && control.gui != null ? control.gui.transform.Find("Common") : null;
-		if (common != null)
-			common.gameObject.SetActive(false);
+		control.gui.transform.Find("Common").gameObject.SetActive(false);
 	}
 
 	public void InstallControl()
@@ -345,7 +341,7 @@ public class BasicGame : GameController, RevivableGame
 
 	public void UninstallRecorder()
 	{
-		if (RecordMonitor.Instance != null && RecordMonitor.Instance.isRecording)
+		if (RecordMonitor.Instance.isRecording)
 			RecordMonitor.Instance.StopRecord();
 	}
 }

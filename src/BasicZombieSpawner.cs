@@ -39,7 +39,7 @@ public class BasicZombieSpawner : AbstractZombieSpawner, ISpawnByWave
 	{
 		get
 		{
-			if (rageWaveMultiplier > 0f && DayTimeController.Instance != null && DayTimeController.Instance.State == DayState.Night)
+			if (rageWaveMultiplier > 0f && DayTimeController.Instance.State == DayState.Night)
 				return waveInterval * rageWaveMultiplier;
 			return waveInterval;
 		}

@@ -22,8 +22,7 @@ public class PickUpParticle : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			yield return new WaitForSeconds(1f / Mathf.Max(1, emissionRate));
-			if (GameController.Instance != null && GameController.Instance.player != null)
-				OnPickUp(GameController.Instance.player);
+			OnPickUp(GameController.Instance.player);
 		}
 	}
 }

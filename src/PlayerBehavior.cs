@@ -21,15 +21,14 @@ public class PlayerBehavior : DefaultBehavior
 
 	public void SetSkin(PlayerSkin skin)
 	{
-		if (_skin != null && SkinEffectManager.Instance != null)
+		if (_skin != null)
 			SkinEffectManager.Instance.Remove(this, _skin);
 		_skin = skin;
 		if (skin == null)
 			return;
 		if (skin.animator != null)
 			animator.runtimeAnimatorController = skin.animator;
-		if (SkinEffectManager.Instance != null)
-			SkinEffectManager.Instance.Apply(this, skin);
+		SkinEffectManager.Instance.Apply(this, skin);
 	}
 
 	public void SetUpgrade()

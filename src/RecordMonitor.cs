@@ -221,9 +221,7 @@ public class RecordMonitor : MonoBehaviour
     int SaveEventProgress()
     {
         int eventItems = 0;
-        IBackendService backend = ApplicationController.Instance != null ? ApplicationController.Instance.GetBackendService() : null;
-        if (backend == null)
-            return eventItems;
+        IBackendService backend = ApplicationController.Instance.GetBackendService();
         foreach (EventQuest quest in backend.GetEventQuests())
         {
             SecureInt collected = 0;

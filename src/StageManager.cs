@@ -361,7 +361,8 @@ public static class StageManager{
 	/// call.
 	/// </summary>
 	public static void UnlockNext(this Stage stage){
-		// Found before the unlocks: a stage cache reloaded after them (a sync refreshes it) would already count the next stage as the latest.
+		// Found before the unlocks: a stage cache reloaded after them (a sync refreshes it) would
+		// already count the next stage as the latest.
 		Stage nextStage = GetNextStage(stage);
 		PlayerDataManager.Instance.autoSave = false;
 		foreach(var branch in stage.branches){

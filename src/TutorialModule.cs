@@ -12,8 +12,9 @@ public class TutorialModule : BaseBehavior, ITutorial
 	public bool startAutomatically;
 	public List<ITutorial> steps = new List<ITutorial>();
 
-	// Who waits for the module's end, kept by its save key: the menus and the backend hold the tutorial manager prefab's
-	// modules while the game runs the copy it spawns, so both have the same listeners.
+	// Who waits for the module's end, kept by its save key: the menus and the backend hold the
+	// tutorial manager prefab's modules while the game runs the copy it spawns, so both have the
+	// same listeners.
 	static readonly Dictionary<string, Action> endListeners = new Dictionary<string, Action>();
 
 	public Action onEnd
@@ -24,7 +25,8 @@ public class TutorialModule : BaseBehavior, ITutorial
 
 	string ListenerKey { get { return string.IsNullOrEmpty(saveKey) ? name : saveKey; } }
 
-	// The running module by the same key: the menus hold the prefab's module while the copy runs, so both are started and end together.
+	// The running module by the same key: the menus hold the prefab's module while the copy runs,
+	// so both are started and end together.
 	static readonly Dictionary<string, TutorialModule> running = new Dictionary<string, TutorialModule>();
 
 	private ITutorialController controller;

@@ -16,7 +16,7 @@ public class Zombie : DefaultBehavior
 		set
 		{
 			_skin = value;
-			if (value != null && animator != null)
+			if (value != null)
 				animator.runtimeAnimatorController = value.animator;
 		}
 	}
@@ -42,8 +42,7 @@ public class Zombie : DefaultBehavior
 			BossNotifier.Kill(this);
 		if (DropManager.Instance != null)
 			DropManager.Instance.GetDrop(data.id, transform.position);
-		if (ComboManager.Instance != null)
-			ComboManager.Instance.AddCombo();
+		ComboManager.Instance.AddCombo();
 		Invoke("Dispose", disposeDelay);
 	}
 

@@ -117,13 +117,12 @@ namespace Host
 			return view;
 		}
 
-		// A leaderboard row: rank, name and score; a match's outcome rows also hold the win and lose icons.
+		// A leaderboard row: name and score; a match's outcome rows also hold the win and lose icons.
 		static UILeaderboardItem LeaderboardRow(GameObject scroll, string name)
 		{
 			GameObject row = Build.Child(scroll, name);
 			row.AddComponent<RectTransform>();
 			UILeaderboardItem item = row.AddComponent<UILeaderboardItem>();
-			item.rankText = UiText(row, "Rank");
 			item.nameText = UiText(row, "Name");
 			item.scoreText = UiText(row, "Score");
 			if (name == "EndMatch" || name == "ArchiveMatch")

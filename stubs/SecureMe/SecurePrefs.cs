@@ -1,4 +1,4 @@
-// Stands in for the SecureMe plug-in's SecurePrefs: values kept in memory and, on Save, in the file SecurePrefs.txt under Application.persistentDataPath (one "key<TAB>value" line each, both through SecureMe.Encrypt).
+// Stands in for the SecureMe plug-in's SecurePrefs: values kept in memory and, on Save and when the app quits, in the file SecurePrefs.txt under Application.persistentDataPath (one "key<TAB>value" line each, both through SecureMe.Encrypt).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

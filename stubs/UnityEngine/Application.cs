@@ -62,6 +62,8 @@ namespace UnityEngine
 		{
 			if (Engine.QuitRequested) return;
 			Engine.SendToAll("OnApplicationQuit", Engine.NoArg);
+			// The engine writes the game's prefs as it quits, SecureMe's too.
+			SecurePrefs.Save();
 			Engine.QuitRequested = true;
 		}
 		public static void OpenURL(string url) { openedURLs.Add(url); }

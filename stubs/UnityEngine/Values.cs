@@ -189,7 +189,9 @@ namespace UnityEngine
 		public static string deviceModel { get { return "Headless"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-		public static string deviceUniqueIdentifier { get { return "headless-" + Environment.MachineName.GetHashCode().ToString("x8"); } }
+		// The machine name's digest, the same at every launch (string.GetHashCode changes with the process).
+		public static string deviceUniqueIdentifier { get { return "headless-" + Convert.ToHexString(
+			System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).ToLower(); } }
 		public static int graphicsDeviceID { get { return 0; } }
 		public static string graphicsDeviceName { get { return "None"; } }
 		public static int graphicsMemorySize { get { return 0; } }

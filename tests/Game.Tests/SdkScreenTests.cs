@@ -66,7 +66,7 @@ namespace Game.Tests
 			Assert.Equal(2, Regex.Matches(callbacks.ToString(), "callback of SubmitScoreSignal: True").Count);
 
 			Do("sdk GetGlobalLeaderboard " + board + " AllTime");
-			Assert.Matches("Rank: 1\\n.*Name: bob\\n.*Score: 1500\\n.*Rank: 2\\n.*Name: Ann\\n.*Score: 1200\\n.*Rank: 3\\n.*Name: Zed\\n.*Score: 900", Do("screen"));
+			Assert.Matches("Name: bob\\n.*Score: 1500\\n.*Name: Ann\\n.*Score: 1200\\n.*Name: Zed\\n.*Score: 900", Do("screen"));
 			Do("sdk GetGlobalLeaderboard " + board + " Weekly");
 			string weekly = Do("screen");
 			Assert.Contains("Score: 1200", weekly);

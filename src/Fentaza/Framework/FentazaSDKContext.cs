@@ -24,10 +24,6 @@ namespace Fentaza.Framework
 			injectionBinder.Bind<ITTRestService>().To<TTRestService>();
 
 			TTNavigationController nav = contextView.GetComponentInChildren<TTNavigationController>();
-			if (nav == null)
-			{
-				nav = contextView.AddComponent<TTNavigationController>();
-			}
 			injectionBinder.Bind<ITTNavigationController>().ToValue(nav);
 
 			// Models

@@ -69,17 +69,7 @@ public class SoomlaService : IIAPService
 	// shows); a market price waits for the market's answer.
 	public void Purchase(string itemID)
 	{
-		PurchasableVirtualItem item;
-		try
-		{
-			item = (PurchasableVirtualItem)StoreInfo.GetItemByItemId(itemID);
-		}
-		catch (VirtualItemNotFoundException)
-		{
-			if (onPurchaseFailed != null)
-				onPurchaseFailed(itemID);
-			return;
-		}
+		PurchasableVirtualItem item = (PurchasableVirtualItem)StoreInfo.GetItemByItemId(itemID);
 		isIAPinProcess = item.PurchaseType is PurchaseWithMarket;
 		item.Buy(string.Empty);
 	}

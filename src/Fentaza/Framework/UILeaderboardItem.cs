@@ -6,7 +6,6 @@ namespace Fentaza.Framework
 {
 	public class UILeaderboardItem : MonoBehaviour
 	{
-		public Text rankText;
 		public Text nameText;
 		public Text scoreText;
 
@@ -19,11 +18,6 @@ namespace Fentaza.Framework
 			model = itemModel;
 			nameText.text = itemModel.ScoreModel.Player != null ? itemModel.ScoreModel.Player.Name : string.Empty;
 			scoreText.text = itemModel.ScoreModel.Score.ToString();
-		}
-
-		public void SetRank(int rank)
-		{
-			rankText.text = rank.ToString();
 		}
 
 		public void OnClick()

@@ -86,7 +86,6 @@ namespace Fentaza.Framework
             // one.
             rect.SetParent(contentView);
             rect.localScale = Vector3.one;
-            leaderboardItem.SetRank(index + 1);
 
             rect.gameObject.SetActive(true);
         }
