@@ -95,18 +95,18 @@ namespace Host
 			return value == null ? "null" : value.ToString();
 		}
 
-		// `type NAME TEXT`: writes TEXT into a uGUI input field, as the on-screen keyboard would.
+		// `type NAME TEXT`: writes TEXT (a word or "quoted text") into a uGUI input field, as the on-screen keyboard would.
 		static string TypeText(string arg)
 		{
-			int space = arg.LastIndexOf(' ');
-			if (space < 0) return "usage: type NAME TEXT";
+			Match m = Regex.Match(arg, "^(.+?) (?:\"([^\"]*)\"|(\\S+))$");
+			if (!m.Success) return "usage: type NAME TEXT";
 			GameObject go;
 			Vector2 pos;
-			string name = arg.Substring(0, space), error = Target(name, out go, out pos);
+			string error = Target(m.Groups[1].Value, out go, out pos);
 			if (error != null) return error;
 			UnityEngine.UI.InputField input = go.GetComponent<UnityEngine.UI.InputField>();
 			if (input == null) return PathOf(go) + " is no input field";
-			input.text = arg.Substring(space + 1);
+			input.text = m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
 			return "typed into " + PathOf(go);
 		}
 

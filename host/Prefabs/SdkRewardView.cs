@@ -78,11 +78,16 @@ namespace Host
 			GameObject address = manager.contentCards[(int)RewardViewState.Address] = Build.Child(cards, "Address");
 			UIAddressContentCard addressCard = address.AddComponent<TTRewardAddressView>().addressContentCard = Build.Child<UIAddressContentCard>(address, "Content");
 			addressCard.container = addressCard.transform;
+			addressCard.fields = System.Array.ConvertAll(new[] { "Address1", "Address2", "City", "State", "Country", "Phone" },
+				part => Build.Child<InputField>(addressCard.gameObject, part));
+			CardButton(addressCard, "BtnNew", "Send to this address", "OnCreateAndSubmitClick");
+			CardButton(addressCard, "BtnSave", "Save and send", "OnUpdateAndSubmitClick");
 			GameObject row = Prefab.Create("Address");
 			UIAddressRow addressRow = addressCard.rowPrefab = row.AddComponent<UIAddressRow>();
 			addressRow.addressText = UiText(row, "Text");
 			CardButton(addressRow, "BtnUse", "Send here", "OnUseClick");
 			CardButton(addressRow, "BtnDelete", "Delete", "OnDeleteClick");
+			CardButton(addressRow, "BtnEdit", "Edit", "OnEditClick");
 
 			// The header goes last: its buttons work once the cards are in place.
 			GameObject header = Build.Child(reward, "Header");

@@ -86,6 +86,7 @@ public static partial class RestServer
 		Route("POST", "/api/player/addresses", (Match p, JsonNode body, string player, Func<string, string> q, out JsonNode answer) =>
 		{
 			if (player == null) return Error(401, "Not logged in", out answer);
+			if (string.IsNullOrEmpty((string)body["address1"])) return Error(400, "An address is required", out answer);
 			JsonObject a = body.DeepClone().AsObject();
 			a["_id"] = NewId();
 			a["player"] = player;

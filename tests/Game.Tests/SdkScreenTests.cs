@@ -151,5 +151,46 @@ namespace Game.Tests
 			Do("tap BtnUse#1");
 			Assert.Contains("Claim/Content/Status: Claimed", Do("screen"));
 		}
+
+		[Fact]
+		public void AnAddressTypedIntoTheCardIsCreatedAndTheRewardRedeemedToIt()
+		{
+			Do("sdk LoginFentaza ann@example.com");
+			Do("sdk ShowView REWARD");
+			Do("tap TabBeautyFashion");
+			Do("tap Reward Card(Clone)");
+			Do("tap BtnRedeem");
+			Do("type Address1 \"1 Main Street\"");
+			Do("type City Springfield");
+			Do("tap BtnNew");
+			Assert.Contains("Claim/Content/Status: Pending", Do("screen"));
+			Do("tap BtnBack");
+			Do("tap History Card(Clone)");
+			Do("tap BtnClaim");
+			Assert.Contains("Address(Clone)/Text: 1 Main Street, , Springfield, , , ", Do("screen"));
+		}
+
+		[Fact]
+		public void AChosenAddressIsEditedInTheCardKeepingItsIdAndTheRewardClaimedToIt()
+		{
+			Do("sdk LoginFentaza ann@example.com");
+			Do("sdk CreateAddress {\"address1\":\"1 Main Street\",\"city\":\"Springfield\"}");
+			Do("sdk ShowView REWARD");
+			Do("tap BtnHistory");
+			Do("tap History Card(Clone)");
+			Do("tap BtnClaim");
+			Do("tap BtnEdit");
+			Do("type City \"Capital City\"");
+			Do("tap BtnSave");
+			Assert.Contains("Claim/Content/Status: Claimed", Do("screen"));
+			Do("tap BtnBack");
+			Do("tap BtnCatalogue");
+			Do("tap TabBeautyFashion");
+			Do("tap Reward Card(Clone)");
+			Do("tap BtnRedeem");
+			string screen = Do("screen");
+			Assert.Contains("Address(Clone)/Text: 1 Main Street, , Capital City, , , ", screen);
+			Assert.Single(Regex.Matches(screen, "Address\\(Clone\\)/Text"));
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -219,8 +220,12 @@ namespace Fentaza.Framework
 
 		public UIAddressRow rowPrefab;
 		public Transform container;
+		// The address's parts, in the order of parts (TTAddressModel.ToRequest's keys).
+		public InputField[] fields;
 
+		static readonly string[] parts = { "address1", "address2", "city", "state", "country", "phone" };
 		List<TTAddressModel> addresses;
+		TTAddressModel edited;
 		readonly List<UIAddressRow> rows = new List<UIAddressRow>();
 
 		public void Render(List<TTAddressModel> addressList, TTRewardItemModel rewardItem)
@@ -260,6 +265,37 @@ namespace Fentaza.Framework
 			if (onDeleteClickedEvent != null)
 				onDeleteClickedEvent(addresses[index]);
 		}
+
+		// A row's address into the fields, to be edited and sent with its id.
+		public void OnEditClick(int index)
+		{
+			edited = addresses[index];
+			var values = edited.ToRequest();
+			for (int i = 0; i < fields.Length; i++)
+				fields[i].text = (string)values[parts[i]];
+		}
+
+		public void OnCreateAndSubmitClick()
+		{
+			if (onCreateAndSubmitClickedEvent != null)
+				onCreateAndSubmitClickedEvent(FieldsAddress());
+		}
+
+		public void OnUpdateAndSubmitClick()
+		{
+			var address = FieldsAddress();
+			address.ObjectID = edited.ObjectID;
+			if (onUpdateAndSubmitClickedEvent != null)
+				onUpdateAndSubmitClickedEvent(address);
+		}
+
+		TTAddressModel FieldsAddress()
+		{
+			var data = new JsonData();
+			for (int i = 0; i < fields.Length; i++)
+				data[parts[i]] = fields[i].text;
+			return new TTAddressModel(data);
+		}
 	}
 
 	public class UIAddressRow : MonoBehaviour
@@ -284,6 +320,11 @@ namespace Fentaza.Framework
 		public void OnDeleteClick()
 		{
 			card.OnDeleteClick(index);
+		}
+
+		public void OnEditClick()
+		{
+			card.OnEditClick(index);
 		}
 	}
 
