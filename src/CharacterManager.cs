@@ -207,10 +207,23 @@ public static class CharacterManager
 		new NonStoreRequest("currency_gem", price, delegate ()
 		{
 			Store.Give(skin.storeId, 1, true);
-			UILock.Unlock("lock_skin_" + skin.id.ToString("00"));
-			UILock.SaveStatus();
 			WelleFen.RecordCharacterUnlock(StageManager.latestStage, null, skin, "character_source_purchase");
 		}).Buy();
+	}
+
+	/// <summary>
+	/// Opens the preview padlocks of the skins the player owns with their hero: the hero's own
+	/// skin comes with it, others are bought or won by a mission. The store calls it as it gives
+	/// a hero or a skin.
+	/// </summary>
+	public static void UnlockOwnedSkins()
+	{
+		foreach (var skin in GetAllSkin())
+		{
+			if (skin.boughtStatus && GetCharacter(skin.charId).boughtStatus)
+				UILock.Unlock("lock_skin_" + skin.id.ToString("00"));
+		}
+		UILock.SaveStatus();
 	}
 	#endregion
 

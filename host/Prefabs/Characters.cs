@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-	// The "Character" menu: a button per hero (from its template), the preview, skins, stamina, buy, select and play, upgrades, missions, the relic slots, info and the trial; and the skin effect manager it reads.
+	// The "Character" menu: a button per hero (from its template), the preview (its padlock holds the lock's text), skins, stamina (the speed-up shows with the regen timer), buy, select (shown with play) and play, upgrades, missions, the relic slots, info and the trial; and the skin effect manager it reads.
 	public static partial class Boot
 	{
 		static void CharacterMenu(CharacterDialog dialog)
@@ -21,9 +21,9 @@ namespace Host
 			dialog.charPreview = Build.Child<Animator>(d, "Preview");
 			dialog.previewLock = dialog.charPreview.gameObject.AddComponent<UILock>();
 			dialog.previewLock.destroyOnEmpty = false;
-			dialog.previewLock.lockObj = Build.Marker(dialog.charPreview.gameObject, "Lock");
+			dialog.previewLock.lockObj = Build.Marker(dialog.charPreview.gameObject, "Lock", "Locked");
 			dialog.previewLock.lockAnim = dialog.previewLock.lockObj.AddComponent<Animator>();
-			dialog.lockLabel = Build.Label(d, "Lock");
+			dialog.lockLabel = Build.Label(dialog.previewLock.lockObj, "Label");
 			dialog.charName = Build.Label(d, "Name");
 			dialog.skinName = Build.Label(d, "Skin");
 			dialog.relicIcon1 = Build.Button(d, "Relic1", dialog, "Equip", Build.Int(0)).gameObject.AddComponent<UI2DSprite>();
@@ -38,7 +38,7 @@ namespace Host
 			dialog.staminaIcon = Build.Child<UISprite>(dialog.staminaBox, "Icon");
 			dialog.staminaLabel = Build.Label(dialog.staminaBox, "Stamina");
 			dialog.timerLabel = Build.Label(dialog.staminaBox, "Timer");
-			Build.Button(dialog.staminaBox, "BtnSpeedUp", dialog, "SpeedUp");
+			Build.Button(dialog.timerLabel.gameObject, "BtnSpeedUp", dialog, "SpeedUp");
 			dialog.prevBtn = Build.Button(d, "BtnPrevSkin", dialog, "ChangeSkin");
 			dialog.prevBtn.onClick[0].parameters = new Object[] { dialog.prevBtn.gameObject };
 			dialog.nextBtn = Build.Button(d, "BtnNextSkin", dialog, "ChangeSkin");
@@ -51,7 +51,7 @@ namespace Host
 			dialog.discLabel = Build.Label(dialog.discPanel, "Label");
 			dialog.playBtn = Build.Button(d, "BtnPlay", dialog, "Play").gameObject;
 			dialog.trialBtn = Build.Button(d, "BtnTry", dialog, "TryNow").gameObject;
-			Build.Button(d, "BtnSelect", dialog, "Select");
+			Build.Button(dialog.playBtn, "BtnSelect", dialog, "Select");
 			Build.Button(d, "BtnMission", dialog, "ViewMission");
 			Build.Button(d, "BtnInfo", dialog, "ViewInfo");
 			HeroTutorials();

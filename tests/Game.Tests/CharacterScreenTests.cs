@@ -134,7 +134,7 @@ namespace Game.Tests
 			CharacterManager.UseStamina(leon, 2);
 			Go("CharacterPanel/BtnCharacter");
 			Assert.Contains("Character/StaminaBox/Stamina: 3/5", Do("screen"));
-			Do("tap Character/StaminaBox/BtnSpeedUp");
+			Do("tap Character/StaminaBox/Timer/BtnSpeedUp");
 			Do("tap SpeedUp(Clone)/BtnVideo");
 			Do("wait 1");
 			Assert.Contains("Character/StaminaBox/Stamina: 5/5", Do("screen"));
@@ -203,6 +203,38 @@ namespace Game.Tests
 			Do("tap 01.Ariadne/Btn");
 			Do("wait 1");
 			Assert.DoesNotContain("MissionBar(Clone)", Go("Character/BtnMission"));
+		}
+
+		[Fact]
+		public void TheCharacterMenuOffersSpeedUpSelectAndTheLockTextOnlyWhereTheyApplyAndOpensOwnedSkinsPadlocks()
+		{
+			string screen = Go("CharacterPanel/BtnCharacter");
+			Assert.Contains("Character/StaminaBox/Stamina: 5/5", screen);
+			Assert.DoesNotContain("BtnSpeedUp", screen);
+			Do("tap Character/BtnNextSkin");
+			Assert.Contains("Character/Preview/Lock/Label: Kill 100 zombies", Do("screen"));
+			Do("tap Character/BtnPrevSkin");
+			Assert.DoesNotContain("Kill 100 zombies", Do("screen"));
+			Go("02.Zoe/Btn");
+			Do("tap BtnSelect");
+			Assert.Contains("TopPanel/CharIcon: icon_hoplite", Do("screen"));
+
+			Store.AddGem(5);
+			Go("01.Ariadne/Btn");
+			Do("tap Character/BtnBuy");
+			screen = Go("01.Ariadne/Btn");
+			Assert.Contains("Character/Skin: Huntress", screen);
+			Assert.DoesNotContain("Character/Preview/Lock", screen);
+			MissionManager.Instance.Publish("Kill", 100);
+			Do("wait 1");
+			Go("00.Leon/Btn");
+			screen = Go("Character/BtnNextSkin");
+			Assert.Contains("Character/Skin: Bronze Hoplite", screen);
+			Assert.DoesNotContain("Character/Preview/Lock", screen);
+
+			CharacterManager.UseStamina(CharacterManager.GetCharacter(0), 1);
+			Do("wait 1");
+			Assert.Contains("SpeedUp(Clone)/BtnGem", Go("Character/StaminaBox/Timer/BtnSpeedUp"));
 		}
 	}
 }

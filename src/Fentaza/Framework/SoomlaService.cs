@@ -105,11 +105,13 @@ public class SoomlaService : IIAPService
 			handler(balance, added);
 	}
 
-	// Characters and skins are the store's lifetime goods.
+	// Characters and skins are the store's lifetime goods; a given one opens the padlocks of the
+	// skins now owned.
 	void OnGoodBalanceChanged(VirtualGood good, int balance, int added)
 	{
 		if (!(good is LifetimeVG) || added <= 0)
 			return;
+		CharacterManager.UnlockOwnedSkins();
 		bool isCharacter = Array.Exists(CharacterManager.GetAllCharacters(), c => c.storeId == good.ItemId);
 		Action handler = isCharacter ? onCharacterUnlocked : onSkinUnlocked;
 		if (handler != null)
