@@ -166,6 +166,7 @@ public class OptionsDialog : BaseMenu
 		if (touchModule != null) {
 			touchModule.ResetModule();
 		}
+		TutorialManager.Instance.StartTutorial(howToModule);
 	}
 	
 	public void ConfirmReset() {

@@ -104,6 +104,8 @@ namespace Host
 		{
 			GameObject g = Build.Resource(path);
 			VButtonControlGUI gui = g.AddComponent<VButtonControlGUI>();
+			// Recycled as it closes: left under the UI root, the next stage's highlights found it first.
+			gui.destroyOnExit = true;
 			GameObject common = Build.Child(g, "Common");
 			if (touch)
 			{

@@ -14,7 +14,7 @@ namespace Host
 		}
 
 		// The modules; each saves its completion under "tutorial_" and its lower-case name (HowTo none: it runs whenever it is started).
-		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop", "Spin", "Boss", "SpeedUp", "Character", "Trial", "LevelSelect" };
+		static readonly string[] TutorialModules = { "FirstRun", "Navigation", "Chest", "Fuse", "Revive", "HowTo", "VButton", "Touch", "Skill", "Blessing", "Drop", "Spin", "Boss", "Stamina", "SpeedUp", "Character", "Trial", "LevelSelect" };
 
 		static void BuildTutorials()
 		{
@@ -26,7 +26,7 @@ namespace Host
 			{
 				TutorialModule module = Build.Child<TutorialModule>(tutorials, name);
 				module.saveKey = name == "HowTo" ? null : "tutorial_" + name.ToLowerInvariant();
-				module.autoStart = name != "VButton" && name != "Touch";
+				module.autoStart = name != "VButton" && name != "Touch" && name != "SpeedUp";
 				manager.modules.Add(module);
 			}
 		}

@@ -110,8 +110,9 @@ namespace Host
 			Steps("Drop",
 				new DropTutorial { newTable = new Dictionary<int, DropData> { { 0, firstDrop } }, endOnStageId = 0 },
 				new ForceChangeDropTable { newTable = new Dictionary<int, DropData> { { 0, Load<DropData>("DropZombie") } } });
+			// The wait for the first run's win is saved: after a restart the next death shows the revive.
 			Steps("Revive",
-				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0 },
+				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0, saveKey = "tutorial_revive_wait" },
 				new ReviveTutorial { dynamicBlocker = highlight, clickableBlocker = highlight, delay = 0.5f });
 			Steps("Navigation",
 				new WaitGame { onEndGame = true, winOnly = true, onSpecificLevel = 0 },
@@ -130,8 +131,8 @@ namespace Host
 			// The first chest, free and rigged while the module runs: it ends when its open-chest overlay closes.
 			Steps("Chest", new WaitForWidget { menuType = "OpenChestOverlay", widgetNames = new string[0] });
 
-			// The first boss: two highlights on it as it comes, then the module ends when the Lich King (zombie 4) falls.
-			Steps("Boss", new BossTutorial { dynamicBlocker = highlight, delay = 1f, blockLabel1 = "tutorial.boss.label.1", blockLabel2 = "tutorial.boss.label.2" }, new WaitBoss { waitUntil = WaitBoss.WaitUntil.Killed, bossID = 4 });
+			// The first boss: two highlights on it as it comes, then the module ends when the Lich King (zombie 3) falls.
+			Steps("Boss", new BossTutorial { dynamicBlocker = highlight, delay = 1f, blockLabel1 = "tutorial.boss.label.1", blockLabel2 = "tutorial.boss.label.2" }, new WaitBoss { waitUntil = WaitBoss.WaitUntil.Killed, bossID = 3 });
 
 			// The first fuse, free while the module runs: in the Relic menu it ends once the fuse's input block is over.
 			Steps("Fuse", new WaitForMenu { menuName = "Relic" }, new WaitForWidgetByName { widgetName = "Blocker(Clone)" });

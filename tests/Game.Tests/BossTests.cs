@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		// Strikes on both sides (rounds of the given count), using the power skill when it is ready, until the screen is done; returns it.
-		static string Fight(Func<string, bool> done, int strikes = 4)
+		internal static string Fight(Func<string, bool> done, int strikes = 4)
 		{
 			string screen = "";
 			for (int i = 0; i < 100 && !done(screen = Do("screen")); i++)
@@ -113,7 +113,7 @@ namespace Game.Tests
 		}
 
 		// Fights the Lich King until it has fallen fake-dead and then died (its boss bar gone); returns it.
-		static LichKingTarget KillLichKing()
+		internal static LichKingTarget KillLichKing()
 		{
 			LichKingTarget lich = BossNotifier.BossInstance.GetComponent<LichKingTarget>();
 			bool fakeDead = false;

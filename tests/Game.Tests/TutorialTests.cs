@@ -36,13 +36,19 @@ namespace Game.Tests
 			return screen;
 		}
 
-		// A restart on the same save, up to the temple.
-		static void RestartToTemple(string root)
+		// A restart on the same save, up to the main menu.
+		static void Restart(string root)
 		{
 			SecurePrefs.Save();
 			HostRun.Fresh();
 			HostRun.Launch(root);
 			HostRun.ToMainMenu();
+		}
+
+		// A restart on the same save, up to the temple.
+		static void RestartToTemple(string root)
+		{
+			Restart(root);
 			Do("tap SidePanel/BtnTemple");
 			Do("wait 2");
 		}
@@ -105,6 +111,42 @@ namespace Game.Tests
 			Until("menu: InGameMenu");
 			Assert.Equal(0, BlessingManager.Instance.GetBlessing(BlessingType.blessing_hades));
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_revive", 0));
+		}
+
+		[Fact]
+		public void TheReviveStepWaitsForTheFirstDeathAfterTheFirstRunsWinAlsoAcrossARestart()
+		{
+			HostRun.Start(root);
+			SecurePrefs.SetInt("tutorial_revive", 0);
+			Restart(root);
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Assert.Contains("Stage clear!", HostRun.FightToTheEnd());
+			Restart(root);
+			Do("tap BtnLevelSelect");
+			// The won stage's padlock opens first.
+			Do("wait 1");
+			Do("tap LevelSelect(Clone)/Stages/Stage00");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Until("Highlight(Clone)/Label: Tap to revive.");
+		}
+
+		[Fact]
+		public void TheBossModuleEndsWithTheLichKingsDeath()
+		{
+			HostRun.Start(root);
+			SecurePrefs.SetInt("tutorial_boss", 0);
+			Restart(root);
+			Do("tap BtnPlay");
+			Do("wait 4");
+			BossTests.Fight(s => s.Contains("BossHP/Name: Lich King"));
+			Until("Highlight(Clone)/Label: A boss!");
+			Do("tap Mask");
+			Until("Highlight(Clone)/Label");
+			Do("tap Mask");
+			BossTests.KillLichKing();
+			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_boss", 0));
 		}
 
 		static TutorialModule Module(TutorialManager manager, string key, params ITutorial[] steps)
@@ -179,6 +221,15 @@ namespace Game.Tests
 		public void ResetTutorialInTheOptionsRunsTheControlStepsAgainInTheNextStage()
 		{
 			HostRun.Start(root);
+			// A stage given up first: its start has run this session's how-to module.
+			Do("tap BtnLevelSelect");
+			Do("tap LevelSelect(Clone)/BtnPlay");
+			Do("wait 4");
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 3");
+			Do("tap BtnMain");
+			Do("wait 3");
 			Do("tap SidePanel/BtnOption");
 			Do("tap Options(Clone)/BtnReset");
 			Assert.Contains("Confirmation(Clone)/title: Reset Control Tutorial", Do("screen"));
@@ -287,10 +338,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFirstLackOfStaminaMakesTheNextRefillFreeOnce()
+		public void OnlyTheRefillAfterTheFirstLackOfStaminaIsFree()
 		{
 			HostRun.Start(root, true);
 			CharacterManager.UseStamina(CharacterManager.selectedCharacter, 5);
+			// Before the first lack of stamina a refill costs its gems (none here).
+			Do("wait 1");
+			Do("tap CharacterPanel/BtnSpeedUp");
+			Do("tap SpeedUp(Clone)/BtnGem");
+			Assert.Contains("You need more gems. Visit the shop?", Do("screen"));
+			Do("tap BtnNo");
+			Do("tap SpeedUp(Clone)/BtnClose");
 			Do("tap BtnLevelSelect");
 			Do("wait 1");
 			Assert.Contains("You need to refill your stamina first", Do("screen"));
