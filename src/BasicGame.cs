@@ -48,7 +48,11 @@ public class BasicGame : GameController, RevivableGame
 	protected virtual void OnRun() { }
 	protected virtual void OnStartGame() { }
 	protected virtual void OnEndGame() { }
-	protected virtual void OnRevive() { }
+	// The spawner, stopped at the death, starts again (NormalMode only while waves remain).
+	protected virtual void OnRevive()
+	{
+		BasicZombieSpawner.Instance.StartSpawn();
+	}
 
 	protected static MenuState InGameState(string menuName, bool pause = false)
 	{

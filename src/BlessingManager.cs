@@ -306,7 +306,7 @@ public class BlessingManager : MonoBehaviour {
 
             _hadesCharacter.Spawn(pos);
 
-            WelleFen.RecordSpecialAction(StageManager.playedStage, "action_special_hades", Zombie.zombies.Count);
+            WelleFen.RecordSpecialAction(BasicGame.playedStage, "action_special_hades", Zombie.zombies.Count);
         }
     }
 
@@ -471,7 +471,7 @@ public class BlessingManager : MonoBehaviour {
             GameController.Instance.isPausable = true;
         });
 
-        WelleFen.RecordSpecialAction(StageManager.playedStage, "action_special_zeus", structZombies.Count, source);
+        WelleFen.RecordSpecialAction(BasicGame.playedStage, "action_special_zeus", structZombies.Count, source);
         StartCoroutine(WaitAndStrike());
     }
 
@@ -516,7 +516,7 @@ public class BlessingManager : MonoBehaviour {
             GameController.Instance.isPausable = true;
         });
 
-        WelleFen.RecordSpecialAction(StageManager.playedStage, "action_special_poseidon", Zombie.zombies.Count, source);
+        WelleFen.RecordSpecialAction(BasicGame.playedStage, "action_special_poseidon", Zombie.zombies.Count, source);
         StartCoroutine(WashOut());
     }
 

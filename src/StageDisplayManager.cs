@@ -420,6 +420,10 @@ public class StageDisplayManager : MonoBehaviour {
             // once.
             DayTimeController.Instance.RemoveListener(OnNight, OnDay);
             DayTimeController.Instance.AddListener(OnNight, OnDay);
+            // The stage shows the current time (a new stage's starting state) at once, as the other
+            // listeners do at their start; a change tells it later.
+            if (DayTimeController.Instance.State == DayTimeController.DayState.Night) OnNight(0);
+            else OnDay(0);
         }
     }
 

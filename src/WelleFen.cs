@@ -632,6 +632,9 @@ public static class WelleFen {
     /// <returns>The analytics standard.</returns>
     /// <param name="stage">Stage.</param>
     private static string ToAnalyticsStandard (this Stage stage) {
+        // An Endless run plays no stage of the story (BasicGame.playedStage is null there).
+        if (stage == null)
+            return AnalyticsStringValues.STAGE_ENDLESS;
         return "stage_story_" + stage.id.ToAnalyticsStandard ();
     }
 

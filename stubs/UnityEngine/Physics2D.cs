@@ -1,4 +1,4 @@
-// Stands in for UnityEngine's Physics2D, RaycastHit2D: line casts and overlaps over box and circle colliders, bodies under gravity, solid contact and the trigger/collision messages.
+// Stands in for UnityEngine's Physics2D, RaycastHit2D: line casts and overlaps over box and circle colliders, bodies under gravity, solid contact with friction and the trigger/collision messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -357,7 +357,11 @@ namespace UnityEngine
 			body.transform.position += (Vector3)(n * depth);
 			float vn = Vector2.Dot(body.velocity, n);
 			if (vn < 0)
+			{
 				body.velocity -= n * vn;
+				// Friction (Unity's default, 0.4) slows what slides along the contact by its share of the push.
+				body.velocity *= Mathf.Max(0f, 1f + 0.4f * vn / body.velocity.magnitude);
+			}
 			return ShapeOf(a);
 		}
 

@@ -129,6 +129,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHeroRevivedInTheBossStageFacesNewWaves()
+		{
+			Play(3);
+			Store.Give("blessing_hades", 1);
+			for (int i = 0; i < 100 && !Do("screen").Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			int waves = BasicZombieSpawner.Instance.waveCounter;
+			Do("tap HadesRevive");
+			Do("wait 5");
+
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.True(BasicZombieSpawner.Instance.waveCounter > waves);
+		}
+
+		[Fact]
 		public void TheTimedStagesCountdownStopsWhilePausedAndItsEndIsAWin()
 		{
 			Play(2);
@@ -190,6 +204,13 @@ namespace Game.Tests
 			Do("wait 5");
 			Assert.Equal(1, (int)PlayerDataManager.Instance.totalRecord.totalFever);
 			Assert.Equal(1.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 4", true)[0]["progress"]));
+		}
+
+		[Fact]
+		public void TheTimedStageShowsItsStartingNightFromItsStart()
+		{
+			Play(2);
+			Assert.Contains("time Night light 0.4 decor Moon(Clone)", Do("field"));
 		}
 
 		[Fact]

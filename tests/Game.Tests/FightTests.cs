@@ -61,6 +61,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AThrownBodyWithItsMotionOffComesToRestOnTheFloor()
+		{
+			// As the Lich King lies fake-dead: its Motion off, a blow still throws it.
+			BasicWeapon weapon = Weapon(Actor<DefaultBehavior>("Hero", 100f, 10f));
+			DefaultBehavior zombie = Actor<DefaultBehavior>("Zombie", 100f);
+			zombie.motion.body.gravityScale = 1f;
+			zombie.motion.enabled = false;
+			zombie.gameObject.AddComponent<BoxCollider2D>();
+			zombie.transform.position = new Vector3(1f, 0.5f, 0f);
+			GameObject floor = new GameObject("Floor");
+			floor.AddComponent<BoxCollider2D>().size = new Vector2(40f, 1f);
+			floor.transform.position = new Vector3(0f, -0.5f, 0f);
+
+			Assert.True(weapon.ApplyDamage(zombie.gameObject, zombie.transform.position));
+			Engine.Run(5f);
+
+			Assert.Equal(Vector2.zero, zombie.motion.velocity);
+			Assert.InRange(zombie.transform.position.x, 2f, 20f);
+			Assert.Equal(0.5f, zombie.transform.position.y, 2);
+		}
+
+		[Fact]
 		public void LifeOnHitHealsTheAttackerUpToItsMaximum()
 		{
 			DefaultBehavior hero = Actor<DefaultBehavior>("Hero", 100f, 10f);

@@ -180,6 +180,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InAnEndlessRunZeusStrikesAndHadesRevivesTheirAnalyticsNamingTheEndlessStageAfterAStoryStageToo()
+		{
+			// Right after the start the stage played is none (it threw); after a story stage it was that stage.
+			Launch();
+			Store.Give("blessing_zeus", 1);
+			Store.Give("blessing_hades", 1);
+			PlayStage0();
+			Do("tap BtnPause");
+			Do("tap BtnEnd");
+			Do("wait 3");
+			Do("tap BtnMain");
+			Do("wait 3");
+			Do("tap BtnPlay");
+			Do("wait 4");
+			Do("tap ZeusBtn");
+			Do("wait 2");
+			Assert.True(RecordMonitor.record.totalZombiesKilled > 0);
+			for (int i = 0; i < 100 && !Do("screen").Contains("menu: BeforeEnd"); i++) Do("wait 1");
+			Do("tap HadesRevive");
+
+			Assert.Contains("menu: InGameMenu", Do("screen"));
+			Assert.Equal(0, Store.GetBalance("blessing_hades"));
+			string analytics = Do("analytics");
+			Assert.Contains("action_special stage_name=stage_endless action_special_name=action_special_zeus", analytics);
+			Assert.Contains("action_special stage_name=stage_endless action_special_name=action_special_hades", analytics);
+		}
+
+		[Fact]
 		public void PauseStopsTheGameResumeOrTheBackKeyGoesOnAndEndingFromThePauseMenuLoses()
 		{
 			Launch();
