@@ -230,10 +230,21 @@ public class ApplicationController : MonoBehaviour
         if (onStartGameAsync != null) {
             // Only the returned coroutine can be awaited; the synchronous event has already run by
             // this point.
-            return StartCoroutine(onStartGameAsync());
+            return StartCoroutine(RunAllStartHandlers(onStartGameAsync.GetInvocationList()));
         }
 
         return null;
+    }
+
+    private IEnumerator RunAllStartHandlers(Delegate[] handlers)
+    {
+        List<Coroutine> running = new List<Coroutine>();
+        foreach (Delegate handler in handlers) {
+            running.Add(StartCoroutine(((Func<IEnumerator>) handler)()));
+        }
+        foreach (Coroutine co in running) {
+            yield return co;
+        }
     }
 
     Coroutine InvokeOnEndGame()
