@@ -23,7 +23,7 @@ public class ArmorBreakOnHit : MonoBehaviour
 			for (int i = 0; i < arr.Length; i++)
 			{
 				var abohs = arr[i];
-				if (abohs == this)
+				if (abohs == this && this != arr[0])
 				{
 					Destroy(abohs);
 				}
