@@ -27,6 +27,12 @@ public class BasicProjectile : MonoBehaviour
         hitList = new List<GameObject>();
     }
 
+    private void OnEnable()
+    {
+        hitList.Clear();
+        firstHitPos = null;
+    }
+
     private void Update()
     {
         if (useRotation)
