@@ -29,13 +29,12 @@ public class Bird : MonoBehaviour
         dropSound.PlayOneShot(false);
 
         // The end position is relative, so the bird moves moveBy units along x. The duration
-        // divides a negated moveBy as well, so speed must be negative for birds flying left, or
-        // the duration comes out negative.
+        // uses the magnitude of moveBy / speed, so it stays positive for birds flying left.
         transform
             .TweenPosition()
                 .SetEndValue(new Vector3(moveBy, 0f, 0f))
                 .SetEndRelative(true)
-                .SetDuration(moveBy / speed)
+                .SetDuration(Mathf.Abs(moveBy / speed))
                 .SetAutoCleanup(true)
             .OnCompleted(RemoveSelf)
             .Play();
@@ -63,10 +62,13 @@ public class Bird : MonoBehaviour
     void RemoveSelf(DaikonForge.Tween.TweenBase sender)
     {
         // If the flight ends before Dive's first wait is over, altitudeChanger is still null and
-        // this line throws.
-        altitudeChanger.Stop();
-        altitudeChanger.Release();
-        altitudeChanger = null;
+        // there is nothing to stop.
+        if (altitudeChanger != null)
+        {
+            altitudeChanger.Stop();
+            altitudeChanger.Release();
+            altitudeChanger = null;
+        }
         gameObject.Recycle();
     }
 
