@@ -21,8 +21,12 @@ public class BossTutorial : AbstractTutorial {
 	}
 	
 	private void Block1(){
-		// Input was blocked in OnUpdate while waiting for the delay; it is released only now that
-		// the blocker is on screen.
+		// Input was blocked in OnUpdate while waiting for the delay; it is released here, once
+		// the blocker is on screen or the boss is gone.
+		if (BossNotifier.BossInstance == null) {
+			UIController.Instance.UnblockInput();
+			return;
+		}
 		Time.timeScale = 0;
 		UIController.Instance.UnblockInput();
 		GameObject blocker = UIController.Instance.Show(dynamicBlocker, BossNotifier.BossInstance.gameObject, Localization.Get(blockLabel1));
