@@ -22,14 +22,14 @@ public class CameraFitter : MonoBehaviour {
 
         switch (stretchMode) {
         case StretchMode.Fixed:
-            // Fixed scales the viewport by targetHeight over the screen height and centres a
-            // target-sized area.
+            // Fixed scales the viewport height by targetHeight over the screen height, its width by
+            // targetWidth over the screen width, and centres a target-sized area.
             ratio = (float)targetHeight / (float)Screen.height;
 
             GetComponent<Camera>().rect = new Rect(
                 (float)(Screen.width - targetWidth) / (float)(2 * Screen.width),
                 (float)(Screen.height - targetHeight) / (float)(2 * Screen.height),
-                ratio,
+                (float)targetWidth / (float)Screen.width,
                 ratio);
 
             // Orthographic size is half the view height in world units: 640 px at 100 px per unit
