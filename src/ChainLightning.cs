@@ -68,10 +68,9 @@ public class ChainLightning : MonoBehaviour
             float min = 0;
             for (int i = 0; i < count; i ++)
             {
-                // A collider without Targetable gives null here, which would fail when reading its
-                // transform.
+                // A collider without Targetable gives null here and is skipped.
                 Targetable targetable = hits[i].GetComponent<Targetable>();
-                if (struckTargets.Contains(targetable))
+                if (targetable == null || struckTargets.Contains(targetable))
                 {
                     continue;
                 }
