@@ -61,7 +61,7 @@ public class Coroutiner : MonoBehaviour
   /// </summary>
   void Update()
   {
-    foreach (var dl in realtimeDelegates)
+    foreach (var dl in realtimeDelegates.ToArray())
       if (dl.DoWhenValid())
         toBeDeleted.Add(dl);
 
