@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,7 @@ public class DisableObjectWaitingModule : MonoBehaviour
     public bool invert;
 
     UIGrid grid;
+    bool waiting;
 
     void Start()
     {
@@ -29,6 +31,12 @@ public class DisableObjectWaitingModule : MonoBehaviour
             {
                 NGUITools.SetActive(gameObject, invert);
                 if (grid != null) grid.Reposition();
+                // A hidden object gets no Update, so the shared Coroutiner waits for the modules.
+                if (!invert && !waiting)
+                {
+                    waiting = true;
+                    Coroutiner.StartCoroutineDelegate(WaitForModules());
+                }
                 return;
             }
         }
@@ -38,5 +46,19 @@ public class DisableObjectWaitingModule : MonoBehaviour
         // Once all modules are done, the final state is applied a single time and the component
         // removes itself.
         Destroy(this);
+    }
+
+    IEnumerator WaitForModules()
+    {
+        bool done = false;
+        while (!done)
+        {
+            yield return null;
+            if (this == null) yield break;
+            done = true;
+            foreach (TutorialModule module in modulesToWait)
+                if (!module.IsDone) done = false;
+        }
+        CheckModules();
     }
 }
