@@ -51,9 +51,14 @@ public class DisableOnPause : MonoBehaviour
 
     void OnDestroy()
     {
-        // Assumes GameController.Instance still exists at destroy time.
-        GameController.Instance.onGamePause -= DisableTarget;
-        GameController.Instance.onGameResume -= EnableTarget;
+        // GameController.Instance may be missing at destroy time; a pending retry is removed as well.
+        ApplicationController.Instance.onStartGame -= Register;
+
+        if (GameController.Instance != null)
+        {
+            GameController.Instance.onGamePause -= DisableTarget;
+            GameController.Instance.onGameResume -= EnableTarget;
+        }
     }
 
     void EnableTarget()
