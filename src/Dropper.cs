@@ -10,7 +10,8 @@ public class Dropper : MonoBehaviour {
 
 	private void OnDestroy() {
 		if(onDestroy){
-			Drop();
+			// A coroutine cannot outlive this object, so the drop spawns at once here.
+			Spawn();
 		}
 	}
 
