@@ -108,7 +108,7 @@ public class DynamicBlocker : BaseMenu
     // called to set label positions so that label are visible to the user
     void UpdateLabelPositionVertical()
     {
-        if (label.cachedGameObject.activeSelf && panel != null && mask != null)
+        if (label != null && label.cachedGameObject.activeSelf && panel != null && mask != null)
         {
             // Half the screen in UI units, so plus or minus screen is the visible edge around the
             // origin. Requires at least one UIRoot.
@@ -185,7 +185,7 @@ public class DynamicBlocker : BaseMenu
     // called to set label positions so that label are visible to the user
     void UpdateLabelPositionHorizontal()
     {
-        if (label.cachedGameObject.activeSelf && panel != null && mask != null)
+        if (label != null && label.cachedGameObject.activeSelf && panel != null && mask != null)
         {
             var screen = new Vector2(Screen.width * 0.5f * UIRoot.list[0].pixelSizeAdjustment, Screen.height * 0.5f * UIRoot.list[0].pixelSizeAdjustment);
 
@@ -347,6 +347,12 @@ public class DynamicBlocker : BaseMenu
             }
             else
             {
+                isAnchored = false;
+                mask.leftAnchor.target = null;
+                mask.rightAnchor.target = null;
+                mask.bottomAnchor.target = null;
+                mask.topAnchor.target = null;
+
                 // compute new top-left position & scale of our mask
                 Vector3 targetCenter = targetTransform.position;
                 Vector3 targetScale = targetTransform.localScale;
