@@ -62,15 +62,15 @@ public class EndlessMode : BasicGame
 	{
 		SecureInt @int = SecurePrefs.GetInt("maxEndlessStage", 0);
 		// A stage beyond the best one saved is shown in order while it exists; otherwise a random
-		// stage from 0 up to the best saved is shown, both ends included. With a best of 3 that is
-		// one of 0 to 3.
+		// stage from 0 up to the best saved, at most the last stage, is shown, both ends included.
+		// With a best of 3 that is one of 0 to 3.
 		if (levelCounter > @int && levelCounter < StageDisplayManager.Instance.stages.Length)
 		{
 			StageDisplayManager.Instance.Show(time, levelCounter, showLevelName);
 		}
 		else
 		{
-			int stageId = Random.Range(0, @int + 1);
+			int stageId = Random.Range(0, Mathf.Min(@int + 1, StageDisplayManager.Instance.stages.Length));
 			StageDisplayManager.Instance.Show(time, stageId, showLevelName);
 		}
 	}
