@@ -114,7 +114,7 @@ public class EndlessZombieDecorator : SpawnDecorator {
     private void UpdateFunction(int level) {
 
         // Once levelCounter passes the end of growths, finalGrowth is multiplied by counter. For
-        // example, counter 3 with a start of 2 gives 6. The built growth sets no durations.
+        // example, counter 3 with a start of 2 gives 6. The built growth keeps finalGrowth's durations.
         if (endlessMode.levelCounter < growths.Length) {
             // using current growth (the latest in the array at best)
             usedGrowth = growths[endlessMode.levelCounter];
@@ -124,13 +124,15 @@ public class EndlessZombieDecorator : SpawnDecorator {
                 healthData = new TweenData {
                     type = finalGrowth.healthData.type,
                     start = finalGrowth.healthData.start * counter,
-                    end = finalGrowth.healthData.end * counter
+                    end = finalGrowth.healthData.end * counter,
+                    duration = finalGrowth.healthData.duration
                 },
                 
                 damageData = new TweenData {
                     type = finalGrowth.damageData.type,
                     start = finalGrowth.damageData.start * counter,
-                    end = finalGrowth.damageData.end * counter
+                    end = finalGrowth.damageData.end * counter,
+                    duration = finalGrowth.damageData.duration
                 }
             };
         }
