@@ -71,10 +71,10 @@ namespace Fentaza.Framework
             if (statusCode == HttpStatusCode.OK || statusCode == HttpStatusCode.NotModified)
             {
                 TTDebug.Log("[Leaderboard] Request Complete");
-                JsonData scoreData = JsonMapper.ToObject(responseText);
                 var scores = new List<TTScoreModel>();
                 try
                 {
+                    JsonData scoreData = JsonMapper.ToObject(responseText);
                     // Each array element must carry "_id", "player" and "value", or the whole
                     // batch fails.
                     for (var i = 0; i < scoreData.Count; i++)
@@ -87,6 +87,10 @@ namespace Fentaza.Framework
                     scoreSuccessSignal.Dispatch(scores);
                 }
                 catch (KeyNotFoundException)
+                {
+                    Fail();
+                }
+                catch (JsonException)
                 {
                     Fail();
                 }
