@@ -13,6 +13,16 @@ namespace DG.Tweening
 			action();
 			return this;
 		}
+
+		// Every tween here has ended by the time a caller holds it.
+		public bool IsActive()
+		{
+			return false;
+		}
+
+		public void Kill(bool complete = false)
+		{
+		}
 	}
 
 	public class Tweener : Tween

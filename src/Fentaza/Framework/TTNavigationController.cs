@@ -36,6 +36,7 @@ namespace Fentaza.Framework
 
 		private CanvasGroup currentViewCanvasGroup;
 		private CanvasGroup currentModalCanvasGroup;
+		private Sequence modalHideSequence;
 
 		private TTLoginModal activeLoginModal;
 
@@ -142,6 +143,7 @@ namespace Fentaza.Framework
 			if (currentModalCanvasGroup != null)
 			{
 				Sequence mySequence = DOTween.Sequence();
+				modalHideSequence = mySequence;
 				mySequence.Append(currentModalCanvasGroup.DOFade(0, 0.15f));
 				// Uses the sequence length so scale and fade finish together.
 				mySequence.Join(currentModalCanvasGroup.transform.DOScale(Vector3.one * 1.5f, mySequence.Duration(true))).OnComplete(delegate
@@ -307,6 +309,12 @@ namespace Fentaza.Framework
 			{
 				currentViewCanvasGroup.interactable = false;
 			}
+
+			if (modalHideSequence != null && modalHideSequence.IsActive())
+			{
+				modalHideSequence.Kill(true);
+			}
+			modalHideSequence = null;
 
 			DisableAllModals();
 
