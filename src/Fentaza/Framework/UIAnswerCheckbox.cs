@@ -38,6 +38,8 @@ namespace Fentaza.Framework
                 RecycleAll();
             }
 
+            _userAnswers = new List<string>();
+
             for (int i = 0; i < answers.Count; i++)
             {
                 var ansOpt = answerOptionPrefab.Spawn();
