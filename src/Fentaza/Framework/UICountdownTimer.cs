@@ -21,7 +21,8 @@ public class UICountdownTimer : MonoBehaviour
 		_targetTime = targetTime;
 		callback = onTimerEnd;
 
-		// A second call starts another coroutine alongside the first, and both write to the text.
+		// A second call replaces any countdown that is still running.
+		StopAllCoroutines();
 		StartCoroutine(StartCountdown());
 	}
 
