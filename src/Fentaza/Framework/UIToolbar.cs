@@ -55,8 +55,8 @@ namespace Fentaza.Framework
 
 		private void OnToolbarButtonSelected( UIToolbarButton button )
 		{
-			// Every button is cleared before the clicked one is set, so a repeat click leaves
-			// exactly one selected and still raises the events.
+			// Every active button is cleared before the clicked one is set, so a repeat click
+			// leaves exactly one selected and still raises the events.
 			DeselectAllButtons();
 			button.isSelected = true;
 			SendToolbarSelectedEvent( button );
@@ -65,7 +65,9 @@ namespace Fentaza.Framework
 		private void DeselectAllButtons()
 		{
 			for( int i = 0; i < toolbarButtons.Count; i++ ) {
-				toolbarButtons[i].isSelected = false;
+				if( toolbarButtons[i].gameObject.activeInHierarchy ) {
+					toolbarButtons[i].isSelected = false;
+				}
 			}
 		}
 
