@@ -151,8 +151,9 @@ public class FeverManager : MonoBehaviour {
 
                         GameObject spawnedObj = zombiePrefab.Spawn(new Vector2(genX, genY), rot);
                         var zombie = spawnedObj.GetComponent<PickUp>();
-                        // The handler is never removed here, so a pooled zombie spawned again
-                        // gains another subscription.
+                        // The handler is removed before being added, so a pooled zombie spawned
+                        // again keeps a single subscription.
+                        zombie.PickUpEvent -= RecordPickup;
                         zombie.PickUpEvent += RecordPickup;
                         generatedObject.Add(spawnedObj);
 
@@ -336,7 +337,9 @@ public class FeverManager : MonoBehaviour {
         var duration = heights[heightLevel] / fallSpeed;
 
         float ss = 0.15f;
-        ((BossZombieSpawner)BasicZombieSpawner.Instance).UpdateBoss();
+        if (BasicZombieSpawner.Instance is BossZombieSpawner) {
+            ((BossZombieSpawner)BasicZombieSpawner.Instance).UpdateBoss();
+        }
         GameCamera.Instance.Shake(new Vector2(ss, ss), duration, 0f, true);
 
         if (_onFall != null)
