@@ -129,6 +129,7 @@ public class Freeze : Buff
     /// </summary>
     public override void Dispose()
     {
+        behavior.target.onDead -= DisposeOnDead;
         behavior.stat.RemoveModifier(modifier);
         if (animator != null)
         {
