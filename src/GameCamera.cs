@@ -47,10 +47,10 @@ public class GameCamera : MonoBehaviour
 		{
 		case StretchMode.Fixed:
 			// Fixed keeps the target size in pixels and centres the viewport. For example a 640
-			// target on a 1280 wide screen starts at x 0.25. Width and height both use the height
-			// ratio.
+			// target on a 1280 wide screen starts at x 0.25. Width uses the width ratio and height
+			// the height ratio.
 			num = (float)targetHeight / (float)Screen.height;
-			((Component)this).GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), num, num);
+			((Component)this).GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), (float)targetWidth / (float)Screen.width, num);
 			size = (float)targetHeight / (float)(2 * pixelsToUnits);
 			break;
 		case StretchMode.Stretch:
