@@ -378,7 +378,8 @@ public class GameOverDialog : BaseMenu
             .OnExecute((value) => {
                 float coinValue = value * coinCollected;
                 float gemValue = value * gemCollected;
-                coinLabel.text = coinValue.ToString("#,0");
+                if (coinLabel != null)
+                    coinLabel.text = coinValue.ToString("#,0");
 
                 if (gemLabel != null)
                     gemLabel.text = gemValue.ToString("#,0");
@@ -659,7 +660,7 @@ public class GameOverDialog : BaseMenu
             SkipTween(levelTween);
             SkipTween(currencyTween);
 
-            foreach (var tween in itemTweens)
+            foreach (var tween in itemTweens.ToArray())
                 SkipTween(tween);
         }
     }
