@@ -27,6 +27,12 @@ public class GameTimer : MonoBehaviour
 		((Behaviour)this).enabled = false;
 	}
 
+	private void OnDestroy()
+	{
+		ApplicationController.Instance.onStartGame -= OnGameStart;
+		ApplicationController.Instance.onEndGame -= OnGameEnd;
+	}
+
 	private void Update()
 	{
 		duration += Time.deltaTime;
