@@ -193,9 +193,9 @@ public class MissionManager : MonoBehaviour {
 	private IEnumerator PublishCoroutine(string topic, float data) {
 		yield return null;
 		
-		// Enumerates the live subscriber list across yields, so it must not be changed while a
+		// Enumerates a copy of the subscriber list across yields, so the list may change while a
 		// publish is running.
-		foreach(Mission m in subscriber[topic]) {
+		foreach(Mission m in new List<Mission>(subscriber[topic])) {
 			if(!m.isCompleted){
 				m.Update(data);
 				if(m.isCompleted) {
