@@ -46,9 +46,12 @@ public class NamedObject : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Removes the entry by name even when the entry belongs to another object.
+	/// Removes the entry by name only when the entry belongs to this object.
 	/// </summary>
 	void OnDestroy() {
-		objectMap.Remove(this._usedName);
+		GameObject go;
+		if(objectMap.TryGetValue(this._usedName, out go) && ReferenceEquals(go, gameObject)) {
+			objectMap.Remove(this._usedName);
+		}
 	}
 }
