@@ -28,15 +28,15 @@ public static class NumberUtil
   }
 
   /// <summary>
-  /// The fraction is below 1, so this always yields 0.
+  /// Returns the fractional digits as an integer; e.g. 3.14159 with 2 gives 14.
   /// </summary>
   public static int GetFractionAsInt(this float f, int fractionalNumber = 2)
   {
-    return (int)f.GetFraction(fractionalNumber);
+    return Mathf.RoundToInt(f.GetFraction(fractionalNumber) * Mathf.Pow(10, fractionalNumber));
   }
 
   public static int GetFractionAsInt(this double d, int fractionalNumber = 2)
   {
-    return (int)d.GetFraction(fractionalNumber);
+    return Mathf.RoundToInt((float)(d.GetFraction(fractionalNumber) * Mathf.Pow(10, fractionalNumber)));
   }
 }
