@@ -16,6 +16,7 @@ public class ObjectNotifier : MonoBehaviour {
 
     private float pressTimeStamp = 0f;
     private bool isPressing = false;
+    private bool isReleasePending = false;
 
     public float longPressDuration = 0.2f;
     public float shortReleaseThreshold = 0.2f;
@@ -32,13 +33,14 @@ public class ObjectNotifier : MonoBehaviour {
                 isPressing = false;
             }
         } else {
-            // This fires every frame while not pressing and within shortReleaseThreshold of the
-            // last press time, not just once per release.
-            if (pressedDuration <= this.shortReleaseThreshold) {
+            // This fires once per release that happens within shortReleaseThreshold of the
+            // last press time.
+            if (isReleasePending && pressedDuration <= this.shortReleaseThreshold) {
                 if (this.onShortReleaseDelegate != null) {
                     this.onShortReleaseDelegate();
                 }
             }
+            isReleasePending = false;
         }
     }
 
@@ -51,6 +53,7 @@ public class ObjectNotifier : MonoBehaviour {
             }
         } else {
             isPressing = false;
+            isReleasePending = true;
             if (this.onReleaseDelegate != null) {
                 this.onReleaseDelegate();
             }
