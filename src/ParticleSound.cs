@@ -47,13 +47,14 @@ public class ParticleSound : MonoBehaviour
 				ParticleSystem.Particle p = particles[i];
 				// lifetime counts down, so this ratio is 1 at birth and 0 at death.
 				float life = p.lifetime / p.startLifetime;
+				float step = Time.fixedDeltaTime / p.startLifetime;
 				if(life >= birthThreshold)
 				{
-					if(birthSound)	birthSound.PlayOneShot();
+					if(birthSound && life - step < birthThreshold)	birthSound.PlayOneShot();
 				}
 				else if(life <= deathThreshold)
 				{
-					if(deathSound)	deathSound.PlayOneShot();
+					if(deathSound && life + step > deathThreshold)	deathSound.PlayOneShot();
 				}
 			}
 		}
