@@ -854,6 +854,8 @@ public class PlayerIOBackendService : MonoBehaviour, IBackendService {
 			}, delegate(PlayerIOError error) {
 				onComplete(0, 0, new int[0]);
 			});
+		} else {
+			onComplete(0, 0, new int[0]);
 		}
 	}
 
@@ -961,6 +963,8 @@ public class PlayerIOBackendService : MonoBehaviour, IBackendService {
 			}, delegate(PlayerIOError error) {
 				onComplete();
 			});
+		} else {
+			onComplete();
 		}
 	}
 
@@ -1009,7 +1013,7 @@ public class PlayerIOBackendService : MonoBehaviour, IBackendService {
 			
 			var lastReward = dailyRewards.GetInt(LAST_GIVEN_REWARD, 0);
 			
-			if (interval.Days > 1 || lastReward >= 7) {
+			if (interval.Days > 1 || (interval.Days > 0 && lastReward >= 7)) {
 				nextReward = 1;
 				isClaimed = false;
 			} else if (interval.Days > 0) {
