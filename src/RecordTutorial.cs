@@ -9,7 +9,7 @@ public class RecordTutorial : AbstractTutorial {
 	public AnalyticsEvent eventKey;
 	public string tutorialStep;
 	
-	private static Dictionary<string, float> startTimestamp = new Dictionary<string, float>();
+	private static Dictionary<string, double> startTimestamp = new Dictionary<string, double>();
 	
 	public override void OnStart(){
 		switch(eventKey){
@@ -21,7 +21,7 @@ public class RecordTutorial : AbstractTutorial {
 			// The first completion call for a step only stores its start time; a later call sends
 			// the elapsed seconds.
 			if(RecordTutorial.startTimestamp.ContainsKey(tutorialStep)){
-				float timestamp = (float)DateTimeUtil.CurrentUnix;
+				double timestamp = (double)DateTimeUtil.CurrentUnix;
 				string control;
 				if(ControlScheme.GetControlString().Equals("Button")){
 					control = "control_button";
@@ -32,7 +32,7 @@ public class RecordTutorial : AbstractTutorial {
 					new AnalyticsParam[]{ AnalyticsParam.tutorial_time_spent, AnalyticsParam.tutorial_step, AnalyticsParam.control_type },
 					new object[]{ (int)(timestamp - RecordTutorial.startTimestamp[tutorialStep]), tutorialStep, control });
 			} else {
-				RecordTutorial.startTimestamp.Add(tutorialStep, (float)DateTimeUtil.CurrentUnix);
+				RecordTutorial.startTimestamp.Add(tutorialStep, (double)DateTimeUtil.CurrentUnix);
 			}
 			break;
 		}
