@@ -268,6 +268,7 @@ public class RelicDialog : BaseMenu
         equipIcon.sprite2D = null;
         NGUITools.SetActive(discardBtn, false);
         NGUITools.SetActive(fuseBtn, false);
+        NGUITools.SetActive(changeToPromoteBtn, false);
     }
 
     private void ClearFuseDetail()
