@@ -19,8 +19,8 @@ public static class RelicManager
     {
         get
         {
-            // Special tables count only when the backend supplied at least one; an active
-            // promotion alone does not switch tables.
+            // Special tables count when chest_table has rows; a chest the backend has no table
+            // for draws from its normal table.
             if (specialTables == null || specialTables.Count == 0) return false;
 
             var backendService = ApplicationController.Instance.GetBackendService();
@@ -93,13 +93,17 @@ public static class RelicManager
 
                 foreach (var id in ids)
                 {
-                    // Chest ids with no backend table are skipped, so the list can be shorter than
-                    // chestTables and positions can shift against chest ids.
+                    // Chest ids with no backend table fall back to the normal table at the same
+                    // position, so positions stay aligned with chest ids.
                     var result = backendService.GetChestTable((int)id["chest_id"]);
                     
                     if (result != null)
                     {
                         _specialTables.Add(new ChestTable(result));
+                    }
+                    else
+                    {
+                        _specialTables.Add(chestTables[_specialTables.Count]);
                     }
                 }
             }
@@ -399,7 +403,9 @@ public static class RelicManager
 
         
 
-        // The chest is always taken from the store, even when no relic was added.
+        // The chest is taken from the store only when a relic was added.
+        if (slot == null) return null;
+
         Store.Take(chest.storeId, 1);
 
         if (showResult)
