@@ -76,6 +76,7 @@ public class RipOff : PowerSkill
 	
 	void FindStrongestUnit()
 	{
+		strongestUnit = null;
 		foreach (Zombie zombie in Zombie.zombies) {
 			// Picks the zombie with the most current health, dead ones included; ties keep the
 			// earlier one.
