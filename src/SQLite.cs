@@ -160,7 +160,14 @@ public static class SQLite
         {
             // The callback runs before the next queued query starts, so it sees no interleaved
             // asyncQuery.
-            callback(result);
+            try
+            {
+                callback(result);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         // Removes this routine, which is the head because only the head is ever started. It then
@@ -240,6 +247,10 @@ public static class SQLite
             else if (param is int)
             {
                 asyncQuery.Bind((int)param);
+            }
+            else if (param is long)
+            {
+                asyncQuery.Bind((double)Convert.ToInt64(param));
             }
             else if (param is double || param is float)
             {
