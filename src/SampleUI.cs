@@ -19,16 +19,17 @@ public class SampleUI : MonoBehaviour
 	private string country;
 	private string language;
 	/// <summary>
-	/// Field initializers run at construction, so the label sizes use the screen size at that
+	/// Set once in Start, so the label sizes use the screen size at that
 	/// moment and do not follow later resizes or rotation.
 	/// </summary>
-	private GUILayoutOption[] layoutOptions = {GUILayout.Width(Screen.width), GUILayout.Height(Screen.height * .07f)};
+	private GUILayoutOption[] layoutOptions;
 
 	/// <summary>
 	/// Values are read once here rather than in OnGUI, which runs several times per frame.
 	/// </summary>
 	void Start ()
 	{
+		layoutOptions = new GUILayoutOption[] {GUILayout.Width(Screen.width), GUILayout.Height(Screen.height * .07f)};
 		deviceName = SystemInfo.deviceName;
 		deviceModel = SystemInfo.deviceModel;
 		deviceType = SystemInfo.deviceType;
