@@ -37,8 +37,9 @@ public class SpawnTableDecorator : SpawnDecorator {
         if (Random.value < specialChance) {
             w = specialTable;
         } else {
-            // Counter is compared with the number of stages, but the index used is level.
-            if (counter < StageDisplayManager.Instance.stages.Length) {
+            // Counter is compared with the number of stages, but the index used is level; a level
+            // beyond the tables uses the last one.
+            if (counter < StageDisplayManager.Instance.stages.Length && level < spawnTables.Length) {
                 w = spawnTables[level];
             } else {
                 w = spawnTables[spawnTables.Length - 1];
