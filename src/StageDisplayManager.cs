@@ -205,7 +205,7 @@ public class StageDisplayManager : MonoBehaviour {
     }
 
     private void DeleteDecoration(GameObject d, float transTime = -1f) {
-        if (transTime < 0f)
+        if (transTime <= 0f)
             d.Recycle();
         else {
             Animator anim = d.GetComponent<Animator>();
