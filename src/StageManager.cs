@@ -153,7 +153,7 @@ public static class StageManager{
 			foreach(var world in result)
 			{
 				World wd = new World(world);
-				_cachedWorlds.Add(wd.id, wd);
+				_cachedWorlds[wd.id] = wd;
 				yield return null;
 			}
 		}
@@ -245,9 +245,11 @@ public static class StageManager{
 					if(news.isValid && news.splitAction.Length == 2 && news.splitAction[0].Equals("stage"))
 					{
 						int stageId = Convert.ToInt32(news.splitAction[1]);
-						// Throws if the id is not numeric, is missing from world 999, or appears
-						// in two news entries.
-						result.Add(stageId, worldStages[stageId]);
+						// Throws if the id is not numeric or appears in two news entries; ids
+						// missing from world 999 are skipped.
+						Stage newsStage;
+						if(worldStages != null && worldStages.TryGetValue(stageId, out newsStage))
+							result.Add(stageId, newsStage);
 					}
 				}
 			}
