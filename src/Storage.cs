@@ -78,9 +78,8 @@ public static class Storage
     public static void Write(string path, byte[] bytes)
     {
         var fullPath = BuildPath(Application.persistentDataPath, path);
-        // OpenOrCreate does not truncate, so if an existing file is longer than bytes, its
-        // trailing bytes remain.
-        using (var stream = new FileStream(fullPath, FileMode.OpenOrCreate, FileAccess.Write))
+        // FileMode.Create truncates, so an older, longer file leaves no tail.
+        using (var stream = new FileStream(fullPath, FileMode.Create, FileAccess.Write))
         {
             stream.Write(bytes, 0, bytes.Length);
         }
