@@ -26,11 +26,11 @@ public class StunOnHit : MonoBehaviour {
 
     private void Start() {
         StunOnHit[] stuns = GetComponents<StunOnHit>();
-        if (stuns.Length > 1) {
+        if (stuns.Length > 1 && stuns[0] != this) {
             foreach (StunOnHit s in stuns) {
                 if (s == this) {
-                    // Every copy destroys itself and raises the others' values, so only the
-                    // last-processed component's Start leaves a survivor holding the maxima.
+                    // Every copy but the first destroys itself and raises the others' values, so
+                    // the first component survives holding the maxima.
                     Destroy(s);
                 } else {
                     s.chance = Mathf.Max(chance, s.chance);
