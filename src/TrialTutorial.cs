@@ -50,9 +50,9 @@ public class TrialTutorial : AbstractTutorial
 
 		foreach (var widgetName in widgetNames)
 		{
-			Transform widgetTrans = dialog.transform;
-			// widgetTrans starts as the dialog transform, never null, so this loop does not run
-			// and each widget name resolves to the dialog itself.
+			Transform widgetTrans = null;
+			// widgetTrans starts as null, so this loop searches the dialog for the named widget
+			// until it is found or the waiting time runs out.
 			while (widgetTrans == null && (waitTime > 0 || maxWaiting <= 0))
 			{
 				widgetTrans = dialog.transform.Find(widgetName);
