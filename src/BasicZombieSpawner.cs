@@ -49,7 +49,14 @@ public class BasicZombieSpawner : AbstractZombieSpawner, ISpawnByWave
 	{
 		if (waveCounter > 0 && waveTimer < currentWaveInterval)
 			return;
-		SpawnWave(spawnTable.GetWave());
+		WaveData wave = spawnTable.GetWave();
+		// No wave can be drawn now: the spawner waits another interval.
+		if (wave == null)
+		{
+			waveTimer = 0f;
+			return;
+		}
+		SpawnWave(wave);
 		if (onWaveSpawned != null)
 			onWaveSpawned();
 	}

@@ -104,7 +104,9 @@ public class NormalMode : BasicGame
 
 	protected void SpawnFinalWave()
 	{
-		BasicZombieSpawner.Instance.SpawnWave(finalWave.GetWave());
+		WaveData wave = finalWave.GetWave();
+		if (wave != null)
+			BasicZombieSpawner.Instance.SpawnWave(wave);
 		finalWaveSpawned = true;
 	}
 }

@@ -96,7 +96,10 @@ public class WaveList : ScriptableObject
                 }
             }
             // Random.Range with int arguments excludes the upper bound, so every candidate index
-            // can be drawn; an empty candidate list throws here.
+            // can be drawn; an empty candidate list yields no wave.
+            if (candidates.Count == 0) {
+                return null;
+            }
             int id = candidates [UnityEngine.Random.Range (0, candidates.Count)];
             return waveDatas [id].waveData;
         } else {
