@@ -65,9 +65,9 @@ public class ZombieDecorator : SpawnDecorator {
         } else {
             // Divides elapsedTime by duration for each stat. For example, 30 over 60 gives 0.5,
             // which is then eased.
-            currentHealth = interpolator.Interpolate(growth.healthData.start, growth.healthData.end, healthEasing(elapsedTime / growth.healthData.duration));
-            currentDamage = interpolator.Interpolate(growth.damageData.start, growth.damageData.end, damageEasing(elapsedTime / growth.damageData.duration));    
-            currentSpeed = interpolator.Interpolate(growth.speedData.start, growth.speedData.end, speedEasing(elapsedTime / growth.speedData.duration));
+            currentHealth = interpolator.Interpolate(growth.healthData.start, growth.healthData.end, healthEasing(Mathf.Clamp01(elapsedTime / growth.healthData.duration)));
+            currentDamage = interpolator.Interpolate(growth.damageData.start, growth.damageData.end, damageEasing(Mathf.Clamp01(elapsedTime / growth.damageData.duration)));
+            currentSpeed = interpolator.Interpolate(growth.speedData.start, growth.speedData.end, speedEasing(Mathf.Clamp01(elapsedTime / growth.speedData.duration)));
         }
         
         // All three modifiers multiply the stats, with priority -1.
