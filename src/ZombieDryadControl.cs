@@ -47,9 +47,8 @@ public class ZombieDryadControl : GenericZombieControl
         Vector3 pos = transform.position;
         
         int idx = 0;
-        // Float accumulation can leave x slightly past maxVinePos, so the loop may place one vine
-        // fewer than vineCount.
-        for (float x = minVinePos; x <= maxVinePos; x += distance)
+        // Each position is computed from the index, so exactly vineCount vines are placed.
+        for (float x = minVinePos; idx < vineCount; x = minVinePos + distance * idx)
         {
             pos.x = x;
             vines[idx] = vine.Spawn(pos);
