@@ -133,7 +133,9 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
                     break;
 
                 case ZombieHarpyAction.DartSpray:
-                    PrepraeToSpray();
+                    // With no player chased there is nothing to aim at, so it flies instead.
+                    if (chasedPlayer != null) PrepraeToSpray();
+                    else FlyTo(flyTarget);
                     break;
             }
 
@@ -143,12 +145,17 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
         {
             zombie.Exclude();
 
-            Vector3 targetPos = zombie.GetPosition();
-            // Backs off one local-scale unit in x, against its facing, while climbing back to
-            // flyY.
-            targetPos.x = targetPos.x - zombie.cachedTransform.localScale.x;
-            targetPos.y = flyY;
-            FlyTo(targetPos);
+            if (_tween == null ||
+            _tween.State == TweenState.Paused ||
+            _tween.State == TweenState.Idle)
+            {
+                Vector3 targetPos = zombie.GetPosition();
+                // Backs off one local-scale unit in x, against its facing, while climbing back to
+                // flyY.
+                targetPos.x = targetPos.x - zombie.cachedTransform.localScale.x;
+                targetPos.y = flyY;
+                FlyTo(targetPos);
+            }
         }
         else if (zombie.CheckAnimation("swoop", 0))
         {
@@ -158,7 +165,7 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
             {
                 // attackTarget is fixed once per swoop; Swoop clears it so the next swoop aims
                 // again.
-                if (!attackTarget.HasValue)
+                if (!attackTarget.HasValue && chasedPlayer != null)
                 {
                     Vector3 targetPos = chasedPlayer.GetPosition();
                     // The swoop always ends at this fixed height, whatever the player's y.
@@ -318,6 +325,8 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
 
     private void AfterFly(TweenBase sender)
     {
+        // The finished tween goes back to the pool, so it no longer tells this flyer's state.
+        if (_tween == sender) _tween = null;
         isDeciding = true;
         currAction = ZombieHarpyAction.None;
         ReadyToReact = false;
@@ -325,6 +334,7 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
 
     private void AfterSwoop(TweenBase sender)
     {
+        if (_tween == sender) _tween = null;
         zombie.PlayAnimation("swoop_end");
 
         zombie.Include();
