@@ -72,10 +72,10 @@ public class ServerTimeDemoView : BaseDemoView {
 					// requires a value.
 					DateTime now = utcTime.HasValue ? utcTime.Value : DateTime.UtcNow;
 
-					// The time is midnight at the start of the month's last day, not its end, so
-					// on the 31st at 10:00 the countdown is negative. For 2024-02-10 12:00 the
-					// target is 2024-02-29 00:00, giving "18d 12h 0m 0s".
-					DateTime endOfMonth = new DateTime ( now.Year, now.Month, DateTime.DaysInMonth( now.Year, now.Month ) );
+					// The time is midnight at the start of the next month, the end of the
+					// month's last day. For 2024-02-10 12:00 the
+					// target is 2024-03-01 00:00, giving "19d 12h 0m 0s".
+					DateTime endOfMonth = new DateTime ( now.Year, now.Month, 1 ).AddMonths ( 1 );
 					Debug.Log ( "End Of Month : " + endOfMonth );
 					// TimeSpan components are truncated, so fractional seconds are dropped from
 					// the printed countdown.
