@@ -53,8 +53,9 @@ public class ThunderStrike : IItemFunctionUpdate {
                 // Range with int bounds excludes the max, so ran is always a filled slot.
                 int ran = UnityEngine.Random.Range(0, controls);
                 Zombie z = colliders[ran].GetComponent<Zombie>();
-                // A dead target leaves the cooldown unset, so the check runs again next update.
-                if (!z.target.IsDead)
+                // A collider without Zombie or a dead target leaves the cooldown unset, so the check
+                // runs again next update.
+                if (z != null && !z.target.IsDead)
                 {
                     if (z.characterType == CharacterType.Boss)
                     {
