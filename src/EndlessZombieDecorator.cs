@@ -70,8 +70,8 @@ public class EndlessZombieDecorator : SpawnDecorator {
         } else {
             // Progress is elapsedTime divided by duration. For example, 30 divided by 60 gives 0.5
             // before easing.
-            currentHealth = interpolator.Interpolate(usedGrowth.healthData.start, usedGrowth.healthData.end, healthEasing(elapsedTime / usedGrowth.healthData.duration));
-            currentDamage = interpolator.Interpolate(usedGrowth.damageData.start, usedGrowth.damageData.end, damageEasing(elapsedTime / usedGrowth.damageData.duration));    
+            currentHealth = interpolator.Interpolate(usedGrowth.healthData.start, usedGrowth.healthData.end, healthEasing(Mathf.Clamp01(elapsedTime / usedGrowth.healthData.duration)));
+            currentDamage = interpolator.Interpolate(usedGrowth.damageData.start, usedGrowth.damageData.end, damageEasing(Mathf.Clamp01(elapsedTime / usedGrowth.damageData.duration)));    
         }
 
         
