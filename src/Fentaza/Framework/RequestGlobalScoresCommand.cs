@@ -52,10 +52,10 @@ namespace Fentaza.Framework
             if (statusCode == HttpStatusCode.OK || statusCode == HttpStatusCode.NotModified)
             {
                 TTDebug.Log("[Leaderboard] Request Complete");
-                JsonData scoreData = JsonMapper.ToObject(responseText);
                 var scores = new List<TTScoreModel>();
                 try
                 {
+                    JsonData scoreData = JsonMapper.ToObject(responseText);
                     // The response must be a JSON array; each element is one score.
                     for (var i = 0; i < scoreData.Count; i++)
                     {
@@ -69,6 +69,10 @@ namespace Fentaza.Framework
                     scoreSuccessSignal.Dispatch(scores);
                 }
                 catch (KeyNotFoundException)
+                {
+                    Fail();
+                }
+                catch (JsonException)
                 {
                     Fail();
                 }

@@ -58,16 +58,20 @@ namespace Fentaza.Framework
             if (statusCode == HttpStatusCode.OK || statusCode == HttpStatusCode.NotModified)
             {
                 TTDebug.Log("[Leaderboard] Request Complete");
-                JsonData leaderboardData = JsonMapper.ToObject(responseText);
                 try
                 {
-                    // A missing "_id" throws KeyNotFoundException and is turned into Fail; other
-                    // parse errors are not caught.
+                    JsonData leaderboardData = JsonMapper.ToObject(responseText);
+                    // A missing "_id" (KeyNotFoundException) or a body that is not JSON
+                    // (JsonException) is turned into Fail.
                     var leaderboard = new TTLeaderboardModel(leaderboardData);
                     leaderboardRepo.SetLeaderboardInformation(leaderboard);
                     infoRequestSuccess.Dispatch(leaderboard);
                 }
                 catch(KeyNotFoundException)
+                {
+                    Fail();
+                }
+                catch(JsonException)
                 {
                     Fail();
                 }
