@@ -206,6 +206,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMissionCompletedWhileTheMissionsAreSavedLeavesLaterPublishesCounted()
+		{
+			MissionManager.Instance.Publish("Jump", 1);
+			for (int i = 0; i < 5; i++) Engine.Step();
+			MissionManager.Instance.Publish("Fever", 3);
+			Do("wait 1");
+			MissionManager.Instance.Publish("Jump", 1);
+			Do("wait 1");
+			Assert.Equal(2.0, Convert.ToDouble(SQLite.ExecuteQuery("SELECT progress FROM unlockables WHERE id = 1", true)[0]["progress"]));
+		}
+
+		[Fact]
 		public void TheCharacterMenuOffersSpeedUpSelectAndTheLockTextOnlyWhereTheyApplyAndOpensOwnedSkinsPadlocks()
 		{
 			string screen = Go("CharacterPanel/BtnCharacter");

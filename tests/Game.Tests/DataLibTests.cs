@@ -68,6 +68,9 @@ namespace Game.Tests
 			Storage.Serialize(start, "StarterPack");
 
 			Assert.Equal(start, Storage.Deserialize<DateTime>("StarterPack"));
+			Storage.Write("blob", new byte[500]);
+			Storage.Write("blob", new byte[] { 1, 2, 3 });
+			Assert.Equal(new byte[] { 1, 2, 3 }, Storage.ReadFromPersistent("blob"));
 		}
 
 		[Fact]
@@ -79,6 +82,16 @@ namespace Game.Tests
 			Assert.Equal(new[] { 3, 12 }, wave.spawnList.ConvertAll(p => p.zombieId));
 			Assert.Equal(new[] { 1, -1 }, wave.spawnList.ConvertAll(p => p.skinId));
 			Assert.Throws<FormatException>(() => new WaveData("{ \"canDuplicate\": tru }"));
+		}
+
+		[Fact]
+		public void RandomWaveListGivesNoWaveWhenNoneIsEligible()
+		{
+			var list = ScriptableObject.CreateInstance<WaveList>();
+			list.waveDatas = new[] { new WaveDataContainer { waveData = new WaveData { canDuplicate = true }, max = 1 } };
+
+			Assert.NotNull(list.GetWave());
+			Assert.Null(list.GetWave());
 		}
 
 		[Fact]

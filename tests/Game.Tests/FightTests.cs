@@ -370,6 +370,10 @@ namespace Game.Tests
 			Assert.Equal(3, display.currentStageId);
 			Assert.Equal(40, spawner.bossCrystalValue);
 			Assert.Equal("0/40 souls", game.completionString);
+
+			SecurePrefs.SetInt("maxEndlessStage", 40);
+			for (int i = 0; i < 5; i++) fall();
+			Assert.InRange(display.currentStageId, 0, 3);
 			System.IO.Directory.Delete(root, true);
 		}
 	}

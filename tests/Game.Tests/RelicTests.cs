@@ -78,6 +78,7 @@ namespace Game.Tests
 			Launch();
 			RelicInventorySlot helm = RelicManager.GetRelic(30).Add(1), ring = RelicManager.GetRelic(0).Add(2);
 			RelicManager.Equip(ring, 0);
+			ring.xp = 60;
 			ToHub();
 			Do("tap MenuHub/BtnRelic");
 			Do("wait 1");
@@ -109,7 +110,9 @@ namespace Game.Tests
 			Do("tap BtnYes");
 			Do("wait 1");
 			Assert.Equal(new[] { helm.inventoryId }, PlayerDataManager.Instance.GetAllRelicSlot().ConvertAll(r => r.inventoryId));
-			Assert.DoesNotContain("Relic/Grid/00001", Do("screen"));
+			screen = Do("screen");
+			Assert.DoesNotContain("Relic/Grid/00001", screen);
+			Assert.DoesNotContain("Relic/Detail/BtnPromote", screen);
 
 			Do("tap Relic/BtnBuy");
 			Assert.Contains("button UI Root/Shop(Clone)/TabGem (on)", Do("screen"));

@@ -105,6 +105,10 @@ namespace Game.Tests
 			LastClaim(1, 7);
 			HostRun.Start(root);
 			Assert.Contains(day1, DailyBonus(day1));
+
+			LastClaim(0, 7);
+			HostRun.Start(root);
+			Assert.DoesNotContain(day1, DailyBonus("Day7/Check: claimed"));
 		}
 
 		// The shop from the top bar's gem button.

@@ -149,6 +149,23 @@ namespace Game.Tests
 			Assert.Equal(1, (int)SecurePrefs.GetInt("tutorial_boss", 0));
 		}
 
+		[Fact]
+		public void ABossGoneBeforeItsTutorialShowsLeavesTheGameRunning()
+		{
+			HostRun.Start(root);
+			SecurePrefs.SetInt("tutorial_boss", 0);
+			Restart(root);
+			bool spawned = false;
+			Action<Zombie> kill = z => { spawned = true; Coroutiner.WaitAndDo(0.5f, () => BossNotifier.Kill(z)); };
+			BossNotifier.onBossSpawn += kill;
+			Do("tap BtnPlay");
+			Do("wait 4");
+			BossTests.Fight(s => spawned);
+			BossNotifier.onBossSpawn -= kill;
+			Do("wait 2");
+			Assert.Equal(1f, Time.timeScale);
+		}
+
 		static TutorialModule Module(TutorialManager manager, string key, params ITutorial[] steps)
 		{
 			var module = new GameObject(key).AddComponent<TutorialModule>();
