@@ -70,8 +70,8 @@ public class EndlessZombieDecorator : SpawnDecorator {
         } else {
             // Progress is elapsedTime divided by duration. For example, 30 divided by 60 gives 0.5
             // before easing.
-            currentHealth = interpolator.Interpolate(usedGrowth.healthData.start, usedGrowth.healthData.end, healthEasing(elapsedTime / usedGrowth.healthData.duration));
-            currentDamage = interpolator.Interpolate(usedGrowth.damageData.start, usedGrowth.damageData.end, damageEasing(elapsedTime / usedGrowth.damageData.duration));    
+            currentHealth = interpolator.Interpolate(usedGrowth.healthData.start, usedGrowth.healthData.end, healthEasing(Mathf.Clamp01(elapsedTime / usedGrowth.healthData.duration)));
+            currentDamage = interpolator.Interpolate(usedGrowth.damageData.start, usedGrowth.damageData.end, damageEasing(Mathf.Clamp01(elapsedTime / usedGrowth.damageData.duration)));    
         }
 
         
@@ -114,7 +114,7 @@ public class EndlessZombieDecorator : SpawnDecorator {
     private void UpdateFunction(int level) {
 
         // Once levelCounter passes the end of growths, finalGrowth is multiplied by counter. For
-        // example, counter 3 with a start of 2 gives 6. The built growth sets no durations.
+        // example, counter 3 with a start of 2 gives 6. The built growth keeps finalGrowth's durations.
         if (endlessMode.levelCounter < growths.Length) {
             // using current growth (the latest in the array at best)
             usedGrowth = growths[endlessMode.levelCounter];
@@ -124,13 +124,15 @@ public class EndlessZombieDecorator : SpawnDecorator {
                 healthData = new TweenData {
                     type = finalGrowth.healthData.type,
                     start = finalGrowth.healthData.start * counter,
-                    end = finalGrowth.healthData.end * counter
+                    end = finalGrowth.healthData.end * counter,
+                    duration = finalGrowth.healthData.duration
                 },
                 
                 damageData = new TweenData {
                     type = finalGrowth.damageData.type,
                     start = finalGrowth.damageData.start * counter,
-                    end = finalGrowth.damageData.end * counter
+                    end = finalGrowth.damageData.end * counter,
+                    duration = finalGrowth.damageData.duration
                 }
             };
         }
