@@ -58,19 +58,19 @@ public class DummyGame : NormalMode
 			revivable.Revive();
 		}
 		InstallControl();
-		VButtonControlGUI componentInChildren = UIController.Instance.GetComponentInChildren<VButtonControlGUI>();
+		VButtonControlGUI controlGui = UIController.Instance.GetComponentInChildren<VButtonControlGUI>();
 		// The Zeus and Poseidon buttons are hidden after InstallControl, which would otherwise
 		// leave them showing in the demo.
-		Transform transform = componentInChildren.transform.Find("Common");
-		transform.Find("ZeusBtn").gameObject.SetActive(false);
-		transform.Find("PoseidonBtn").gameObject.SetActive(false);
+		Transform common = controlGui.transform.Find("Common");
+		common.Find("ZeusBtn").gameObject.SetActive(false);
+		common.Find("PoseidonBtn").gameObject.SetActive(false);
 		spawnSound.PlayOneShot(false);
-		GameObject gameObject = ObjectPoolExtensions.Spawn(spawnEffect, spawnEffect.transform.position, spawnEffect.transform.rotation);
-		Vector3 position = gameObject.transform.position;
-		Vector3 position2 = player.transform.position;
+		GameObject effect = ObjectPoolExtensions.Spawn(spawnEffect, spawnEffect.transform.position, spawnEffect.transform.rotation);
+		Vector3 position = effect.transform.position;
+		Vector3 playerPosition = player.transform.position;
 		// The spawn effect keeps its own height and depth and only takes the player's x.
-		position.x = position2.x;
-		gameObject.transform.position = position;
+		position.x = playerPosition.x;
+		effect.transform.position = position;
 		return playerBehavior;
 	}
 
@@ -80,13 +80,13 @@ public class DummyGame : NormalMode
 	/// </summary>
 	protected override void OnPlayerDeath()
 	{
-		PlayerBehavior component = player.GetComponent<PlayerBehavior>();
-		component.OnPlayerDeath -= OnPlayerDeath;
+		PlayerBehavior playerBehavior = player.GetComponent<PlayerBehavior>();
+		playerBehavior.OnPlayerDeath -= OnPlayerDeath;
 		UninstallControl();
 		UninstallRecorder();
 		BasicZombieSpawner.Instance.StopSpawn();
 		Audio2D.Instance.PauseBGM();
-		component.motion.Throw(new Vector2(Random.Range(-40f, 40f), 40f));
+		playerBehavior.motion.Throw(new Vector2(Random.Range(-40f, 40f), 40f));
 		Time.timeScale = 0.5f;
 		UIController.Instance.GoTo(new MenuState
 		{
@@ -112,9 +112,9 @@ public class DummyGame : NormalMode
 		isWin = false;
 		isFinalWave = false;
 		PlayerBehavior playerBehavior = PreparePlayer(true);
-		foreach (GameObject item in GameObject.FindGameObjectsWithTag("FollowPlayer"))
+		foreach (GameObject follower in GameObject.FindGameObjectsWithTag("FollowPlayer"))
 		{
-			Follow follow = item.GetComponent<Follow>();
+			Follow follow = follower.GetComponent<Follow>();
 			follow.target = player;
 			// Followers tracking the y axis stop doing so after followDelay and drop their offset.
 			if (follow.yAxis)
@@ -144,10 +144,10 @@ public class DummyGame : NormalMode
 		if (state == GameController.GameState.Pause)
 		{
 			InstallControl();
-			VButtonControlGUI componentInChildren = UIController.Instance.GetComponentInChildren<VButtonControlGUI>();
-			Transform transform = componentInChildren.transform.Find("Common");
-			transform.Find("ZeusBtn").gameObject.SetActive(false);
-			transform.Find("PoseidonBtn").gameObject.SetActive(false);
+			VButtonControlGUI controlGui = UIController.Instance.GetComponentInChildren<VButtonControlGUI>();
+			Transform common = controlGui.transform.Find("Common");
+			common.Find("ZeusBtn").gameObject.SetActive(false);
+			common.Find("PoseidonBtn").gameObject.SetActive(false);
 			UIController.Instance.GoTo(new MenuState
 			{
 				menuGroup = ResourceManager.Load<MenuGroup>(ApplicationController.Instance.mainMenuGroup),
@@ -202,8 +202,8 @@ public class DummyGame : NormalMode
 		state = GameController.GameState.GameOver;
 		Zombie.SleepAll();
 		// Leftover pickups go back to the pool so none remain in the next run.
-		PickUp[] array = Object.FindObjectsOfType<PickUp>();
-		foreach (PickUp pickUp in array)
+		PickUp[] pickUps = Object.FindObjectsOfType<PickUp>();
+		foreach (PickUp pickUp in pickUps)
 		{
 			ObjectPoolExtensions.Recycle(((Component)pickUp).gameObject);
 		}
