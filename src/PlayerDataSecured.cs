@@ -59,40 +59,40 @@ public class PlayerDataSecured
 		usageCounter = data.usageCounter;
 		charLevel = new Dictionary<int, SecureInt>();
 		// Each int is converted to SecureInt on Add; a null source dictionary throws here.
-		foreach (KeyValuePair<int, int> item in data.charLevel)
+		foreach (KeyValuePair<int, int> pair in data.charLevel)
 		{
-			charLevel.Add(item.Key, item.Value);
+			charLevel.Add(pair.Key, pair.Value);
 		}
 		charXp = new Dictionary<int, SecureInt>();
-		foreach (KeyValuePair<int, int> item2 in data.charXp)
+		foreach (KeyValuePair<int, int> pair in data.charXp)
 		{
-			charXp.Add(item2.Key, item2.Value);
+			charXp.Add(pair.Key, pair.Value);
 		}
 		upgradeData = new Dictionary<int, SecureInt[]>();
-		foreach (KeyValuePair<int, int[]> item3 in data.upgradeData)
+		foreach (KeyValuePair<int, int[]> pair in data.upgradeData)
 		{
 			// A fresh array is built per key so the secured entries never alias the raw int[] from
 			// the save.
-			SecureInt[] array = new SecureInt[item3.Value.Length];
-			for (int i = 0; i < item3.Value.Length; i++)
+			SecureInt[] secured = new SecureInt[pair.Value.Length];
+			for (int i = 0; i < pair.Value.Length; i++)
 			{
-				array[i] = item3.Value[i];
+				secured[i] = pair.Value[i];
 			}
-			upgradeData.Add(item3.Key, array);
+			upgradeData.Add(pair.Key, secured);
 		}
 		charStamina = new Dictionary<int, SecureInt>();
-		foreach (KeyValuePair<int, int> item4 in data.charStamina)
+		foreach (KeyValuePair<int, int> pair in data.charStamina)
 		{
-			charStamina.Add(item4.Key, item4.Value);
+			charStamina.Add(pair.Key, pair.Value);
 		}
 		lastAdded = data.lastAdded;
 		blessingLastRoll = data.blessingLastRoll;
 		unlockedZombie = data.unlockedZombie;
 		unlockedStage = data.unlockedStage;
 		stageScore = new Dictionary<int, SecureInt>();
-		foreach (KeyValuePair<int, int> item5 in data.stageScore)
+		foreach (KeyValuePair<int, int> pair in data.stageScore)
 		{
-			stageScore.Add(item5.Key, item5.Value);
+			stageScore.Add(pair.Key, pair.Value);
 		}
 	}
 
@@ -114,40 +114,40 @@ public class PlayerDataSecured
 		playerData.equippedRelic = equippedRelic;
 		playerData.usageCounter = usageCounter;
 		playerData.charLevel = new Dictionary<int, int>();
-		foreach (KeyValuePair<int, SecureInt> item in charLevel)
+		foreach (KeyValuePair<int, SecureInt> pair in charLevel)
 		{
-			playerData.charLevel.Add(item.Key, item.Value);
+			playerData.charLevel.Add(pair.Key, pair.Value);
 		}
 		playerData.charXp = new Dictionary<int, int>();
-		foreach (KeyValuePair<int, SecureInt> item2 in charXp)
+		foreach (KeyValuePair<int, SecureInt> pair in charXp)
 		{
-			playerData.charXp.Add(item2.Key, item2.Value);
+			playerData.charXp.Add(pair.Key, pair.Value);
 		}
 		playerData.upgradeData = new Dictionary<int, int[]>();
-		foreach (KeyValuePair<int, SecureInt[]> item3 in upgradeData)
+		foreach (KeyValuePair<int, SecureInt[]> pair in upgradeData)
 		{
 			// Length is kept equal to the secured array, so an entry with 0 upgrades round-trips
 			// as an empty array.
-			int[] array = new int[item3.Value.Length];
-			for (int i = 0; i < item3.Value.Length; i++)
+			int[] levels = new int[pair.Value.Length];
+			for (int i = 0; i < pair.Value.Length; i++)
 			{
-				array[i] = item3.Value[i];
+				levels[i] = pair.Value[i];
 			}
-			playerData.upgradeData.Add(item3.Key, array);
+			playerData.upgradeData.Add(pair.Key, levels);
 		}
 		playerData.charStamina = new Dictionary<int, int>();
-		foreach (KeyValuePair<int, SecureInt> item4 in charStamina)
+		foreach (KeyValuePair<int, SecureInt> pair in charStamina)
 		{
-			playerData.charStamina.Add(item4.Key, item4.Value);
+			playerData.charStamina.Add(pair.Key, pair.Value);
 		}
 		playerData.lastAdded = lastAdded;
 		playerData.blessingLastRoll = blessingLastRoll;
 		playerData.unlockedZombie = unlockedZombie;
 		playerData.unlockedStage = unlockedStage;
 		playerData.stageScore = new Dictionary<int, int>();
-		foreach (KeyValuePair<int, SecureInt> item5 in stageScore)
+		foreach (KeyValuePair<int, SecureInt> pair in stageScore)
 		{
-			playerData.stageScore.Add(item5.Key, item5.Value);
+			playerData.stageScore.Add(pair.Key, pair.Value);
 		}
 		return playerData;
 	}
