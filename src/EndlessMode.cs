@@ -51,26 +51,26 @@ public class EndlessMode : BasicGame
 	/// </summary>
 	private void OnFall(float time)
 	{
-		int num = levelCounter++;
-		SecureInt @int = SecurePrefs.GetInt("maxEndlessStage", 0);
-		SecurePrefs.SetInt("maxEndlessStage", Mathf.Max(num, @int));
+		int reachedLevel = levelCounter++;
+		SecureInt bestStage = SecurePrefs.GetInt("maxEndlessStage", 0);
+		SecurePrefs.SetInt("maxEndlessStage", Mathf.Max(reachedLevel, bestStage));
 		UpdateStage(time, true);
 		UpdateBosses();
 	}
 
 	private void UpdateStage(float time, bool showLevelName)
 	{
-		SecureInt @int = SecurePrefs.GetInt("maxEndlessStage", 0);
+		SecureInt bestStage = SecurePrefs.GetInt("maxEndlessStage", 0);
 		// A stage beyond the best one saved is shown in order while it exists; otherwise a random
 		// stage from 0 up to the best saved, at most the last stage, is shown, both ends included.
 		// With a best of 3 that is one of 0 to 3.
-		if (levelCounter > @int && levelCounter < StageDisplayManager.Instance.stages.Length)
+		if (levelCounter > bestStage && levelCounter < StageDisplayManager.Instance.stages.Length)
 		{
 			StageDisplayManager.Instance.Show(time, levelCounter, showLevelName);
 		}
 		else
 		{
-			int stageId = Random.Range(0, Mathf.Min(@int + 1, StageDisplayManager.Instance.stages.Length));
+			int stageId = Random.Range(0, Mathf.Min(bestStage + 1, StageDisplayManager.Instance.stages.Length));
 			StageDisplayManager.Instance.Show(time, stageId, showLevelName);
 		}
 	}

@@ -46,7 +46,7 @@ public class Mission
 	/// </summary>
 	public bool Update(float value)
 	{
-		float num = progress;
+		float previousProgress = progress;
 		if (onlyGreater)
 		{
 			progress = Mathf.Max(value, progress);
@@ -55,17 +55,17 @@ public class Mission
 		{
 			progress += value;
 		}
-		return isCompleted || (saveProgress && num != progress);
+		return isCompleted || (saveProgress && previousProgress != progress);
 	}
 
 	public string GetCompletionString()
 	{
 		// Truncated toward zero, so 0.5 remaining counts as complete.
-		int num = (int)(goal - progress);
-		if (num <= 0)
+		int remaining = (int)(goal - progress);
+		if (remaining <= 0)
 		{
 			return Localization.Get("mission.label.complete");
 		}
-		return "[00FF00]" + num.ToString("0") + "[-] " + Localization.Get("mission.label.togo");
+		return "[00FF00]" + remaining.ToString("0") + "[-] " + Localization.Get("mission.label.togo");
 	}
 }

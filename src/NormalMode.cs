@@ -49,18 +49,18 @@ public class NormalMode : BasicGame
 			if (!isFinalWave)
 			{
 				// Unscaled time, so slow motion does not stretch the wait for the final wave.
-				float num = Time.unscaledTime - lastSpawn;
+				float sinceLastSpawn = Time.unscaledTime - lastSpawn;
 				// The final wave comes after one more waveInterval, or at once if no zombies are
 				// left.
-				if (num >= BasicZombieSpawner.Instance.waveInterval || Zombie.zombies.Count == 0)
+				if (sinceLastSpawn >= BasicZombieSpawner.Instance.waveInterval || Zombie.zombies.Count == 0)
 				{
 					FinalWave(SpawnFinalWave);
 				}
 			}
 			else if (finalWaveSpawned && Zombie.zombies.Count == 0)
 			{
-				PlayerBehavior component = player.GetComponent<PlayerBehavior>();
-				if (!component.target.IsDead)
+				PlayerBehavior playerBehavior = player.GetComponent<PlayerBehavior>();
+				if (!playerBehavior.target.IsDead)
 				{
 					Win();
 				}

@@ -54,14 +54,14 @@ public class TimedAttackMode : BasicGame
 
 	protected override void OnPlayerDeath()
 	{
-		PlayerBehavior component = player.GetComponent<PlayerBehavior>();
-		component.OnPlayerDeath -= OnPlayerDeath;
+		PlayerBehavior playerBehavior = player.GetComponent<PlayerBehavior>();
+		playerBehavior.OnPlayerDeath -= OnPlayerDeath;
 		UninstallControl();
 		UninstallRecorder();
 		ComboManager.Instance.ClearCombo();
 		BasicZombieSpawner.Instance.StopSpawn();
 		Audio2D.Instance.PauseBGM();
-		component.motion.Throw(new Vector2(Random.Range(-40f, 40f), 40f));
+		playerBehavior.motion.Throw(new Vector2(Random.Range(-40f, 40f), 40f));
 		// Dying is still a win here; the score is whatever was reached before the timer ran out.
 		Win();
 	}
