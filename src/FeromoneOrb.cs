@@ -25,12 +25,12 @@ public class FeromoneOrb : BasicProjectile
             if (radius > 0)
             {
                 // Squared radius for a root-free comparison; radius 3 compares against 9.
-                var rSqrt = radius * radius;
+                var radiusSquared = radius * radius;
                 var p = behavior.GetPosition();
                 foreach (var z in Zombie.zombies)
                 {
                     var zp = z.GetPosition();
-                    if ((zp - p).sqrMagnitude <= rSqrt)
+                    if ((zp - p).sqrMagnitude <= radiusSquared)
                     {
                         var gz = z.GetComponent<GenericZombieControl>();
                         // Assumes every zombie has GenericZombieControl; forcing the target pulls

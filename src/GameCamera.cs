@@ -42,15 +42,15 @@ public class GameCamera : MonoBehaviour
 		{
 			Instance = this;
 		}
-		float num = 1f;
+		float ratio = 1f;
 		switch (stretchMode)
 		{
 		case StretchMode.Fixed:
 			// Fixed keeps the target size in pixels and centres the viewport. For example a 640
 			// target on a 1280 wide screen starts at x 0.25. Width uses the width ratio and height
 			// the height ratio.
-			num = (float)targetHeight / (float)Screen.height;
-			((Component)this).GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), (float)targetWidth / (float)Screen.width, num);
+			ratio = (float)targetHeight / (float)Screen.height;
+			((Component)this).GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), (float)targetWidth / (float)Screen.width, ratio);
 			size = (float)targetHeight / (float)(2 * pixelsToUnits);
 			break;
 		case StretchMode.Stretch:
@@ -58,8 +58,8 @@ public class GameCamera : MonoBehaviour
 			// Stretch and FitWidth scale the size by aspect. For example a 960x640 target on a
 			// 1920x1080 screen gives 0.84375, so the size becomes 0.84375 times the FitHeight
 			// size.
-			num = (float)(targetWidth * Screen.height) / (float)(targetHeight * Screen.width);
-			size = num * (float)targetHeight / (float)(2 * pixelsToUnits);
+			ratio = (float)(targetWidth * Screen.height) / (float)(targetHeight * Screen.width);
+			size = ratio * (float)targetHeight / (float)(2 * pixelsToUnits);
 			break;
 		case StretchMode.FitHeight:
 			size = (float)targetHeight / (float)(2 * pixelsToUnits);

@@ -147,8 +147,8 @@ public class LichKingControl : GenericZombieControl
         Vector3 pos = zombie.GetPosition();
         GeneratePool(new Vector3(pos.x + poolDistance, 0, 0));
         GeneratePool(new Vector3(pos.x - poolDistance, 0, 0));
-        int num = Physics2D.OverlapCircleNonAlloc(pos, deathPlosionRadius, deathPlosionHits, zombie.targetFilter.value);
-        for (int i = 0; i < num; i++)
+        int hitCount = Physics2D.OverlapCircleNonAlloc(pos, deathPlosionRadius, deathPlosionHits, zombie.targetFilter.value);
+        for (int i = 0; i < hitCount; i++)
         {
             Collider2D hit = deathPlosionHits[i];
             zombie.weapon.ApplyDamage(hit.gameObject, hit.bounds.center, deathPlosionScale);

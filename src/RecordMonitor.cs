@@ -31,37 +31,37 @@ public class RecordMonitor : MonoBehaviour
     {
         get
         {
-            SecureInt val = 0;
-            Instance._record.collectedItems.TryGetValue("currency_gem", out val);
-            return val;
+            SecureInt count = 0;
+            Instance._record.collectedItems.TryGetValue("currency_gem", out count);
+            return count;
         }
     }
     public static int normalCollected
     {
         get
         {
-            SecureInt val = 0;
+            SecureInt count = 0;
             // Chest indexes 0, 1 and 2 must exist in RelicManager.chests or these getters throw.
-            Instance._record.collectedItems.TryGetValue(RelicManager.chests[0].storeId, out val);
-            return val;
+            Instance._record.collectedItems.TryGetValue(RelicManager.chests[0].storeId, out count);
+            return count;
         }
     }
     public static int pandoraCollected
     {
         get
         {
-            SecureInt val = 0;
-            Instance._record.collectedItems.TryGetValue(RelicManager.chests[1].storeId, out val);
-            return val;
+            SecureInt count = 0;
+            Instance._record.collectedItems.TryGetValue(RelicManager.chests[1].storeId, out count);
+            return count;
         }
     }
     public static int titanCollected
     {
         get
         {
-            SecureInt val = 0;
-            Instance._record.collectedItems.TryGetValue(RelicManager.chests[2].storeId, out val);
-            return val;
+            SecureInt count = 0;
+            Instance._record.collectedItems.TryGetValue(RelicManager.chests[2].storeId, out count);
+            return count;
         }
     }
     public static int expGained { get { return Instance._record.expGained; } }
