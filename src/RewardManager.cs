@@ -52,11 +52,11 @@ public static class RewardManager {
     /// Initializes the reward.
     /// </summary>
     public static void InitializeReward () {
-        var backendSerivice = ApplicationController.Instance.GetBackendService ();
+        var backendService = ApplicationController.Instance.GetBackendService ();
         // Video gems can be claimed any number of times, and each claim gives one gem.
         WatchVideoReward = new VirtualItemReward (REWARD_GEM_VIDEO, "Gems Reward", "currency_gem", 1, Schedule.AnyTimeUnLimited ());
         List<Reward> dailyRewards = new List<Reward> ();
-        var t = backendSerivice.GetDailyRewards ();
+        var t = backendService.GetDailyRewards ();
         if (t != null) {
             // Day numbering starts at 1 from the list order, so the third backend entry becomes
             // "reward_daily_3". When the backend returns null the sequence is simply empty.
@@ -88,9 +88,9 @@ public static class RewardManager {
     /// </summary>
     /// <returns><c>true</c> if this instance can claim free chest; otherwise, <c>false</c>.</returns>
     public static bool CanClaimFreeChest () {
-        var backendSerivice = ApplicationController.Instance.GetBackendService ();
+        var backendService = ApplicationController.Instance.GetBackendService ();
         // The false argument only checks the day without marking it, unlike ClaimFreeChest below.
-        return DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime.Date, false);
+        return DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendService.ServerTime.Date, false);
     }
 
     /// <summary>
@@ -98,8 +98,8 @@ public static class RewardManager {
     /// </summary>
     /// <returns>The free chest remaining.</returns>
     public static System.TimeSpan GetFreeChestRemaining () {
-        var backendSerivice = ApplicationController.Instance.GetBackendService ();
-        return DateTimeUtil.GetDailyUniqueRemaining (REWARD_FREE_CHEST, backendSerivice.ServerTime);
+        var backendService = ApplicationController.Instance.GetBackendService ();
+        return DateTimeUtil.GetDailyUniqueRemaining (REWARD_FREE_CHEST, backendService.ServerTime);
     }
 
     /// <summary>
@@ -109,10 +109,10 @@ public static class RewardManager {
         // A full relic inventory blocks the claim before the day is marked as used, so the player
         // can try again later that same day.
         if (!RelicManager.isInventoryFull) {
-            var backendSerivice = ApplicationController.Instance.GetBackendService ();
+            var backendService = ApplicationController.Instance.GetBackendService ();
             // Passing true marks today as used, so a second claim on the same server day gives
             // nothing.
-            if (DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendSerivice.ServerTime.Date, true)) {
+            if (DateTimeUtil.IsUniqueToday (REWARD_FREE_CHEST, backendService.ServerTime.Date, true)) {
                 DailyFreeChest.Give ();
             }
         } else {

@@ -23,13 +23,13 @@ using bugsnag = Bugsnag;
         {
 
             // Create a Bugsnag GameObject.
-            var bugsnair = new GameObject("Bugsnag").AddComponent<bugsnag>();
+            var notifier = new GameObject("Bugsnag").AddComponent<bugsnag>();
 
             // Set your api key.
-            bugsnair.BugsnagApiKey = FentazaCrashlyticsSettings.PROJECT_API_KEY;
+            notifier.BugsnagApiKey = FentazaCrashlyticsSettings.PROJECT_API_KEY;
 
             // Initialize Bugsnag.
-            bugsnair.Init();
+            notifier.Init();
 		}
 
 		public void ForceAppCrash()
