@@ -38,7 +38,7 @@ public class GameCamera : MonoBehaviour
 	private void Awake()
 	{
 		// Only the main camera is set as Instance, and only the first one to wake.
-		if (Instance == null && Camera.main == base.GetComponent<Camera>())
+		if (Instance == null && Camera.main == GetComponent<Camera>())
 		{
 			Instance = this;
 		}
@@ -50,7 +50,7 @@ public class GameCamera : MonoBehaviour
 			// target on a 1280 wide screen starts at x 0.25. Width uses the width ratio and height
 			// the height ratio.
 			ratio = (float)targetHeight / (float)Screen.height;
-			((Component)this).GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), (float)targetWidth / (float)Screen.width, ratio);
+			GetComponent<Camera>().rect = new Rect((float)(Screen.width - targetWidth) / (float)(2 * Screen.width), (float)(Screen.height - targetHeight) / (float)(2 * Screen.height), (float)targetWidth / (float)Screen.width, ratio);
 			size = (float)targetHeight / (float)(2 * pixelsToUnits);
 			break;
 		case StretchMode.Stretch:
@@ -65,8 +65,8 @@ public class GameCamera : MonoBehaviour
 			size = (float)targetHeight / (float)(2 * pixelsToUnits);
 			break;
 		}
-		((Component)this).GetComponent<Camera>().orthographicSize = size;
-		((Component)this).transform.position = defaultPos;
+		GetComponent<Camera>().orthographicSize = size;
+		transform.position = defaultPos;
 		// Each tween is obtained once and reused; OnDestroy must release both.
 		posShaker = TweenShakeVector.Obtain().OnExecute(Shake).OnComplete(AfterShake);
 		rotShaker = TweenShake.Obtain().OnExecute(ShakeRotation).OnComplete(AfterShake);
@@ -88,21 +88,21 @@ public class GameCamera : MonoBehaviour
 	{
 		if (sender == posShaker)
 		{
-			((Component)this).transform.localPosition = defaultPos;
+			transform.localPosition = defaultPos;
 		}
 		else if (sender == rotShaker)
 		{
-			((Component)this).transform.rotation = Quaternion.identity;
+			transform.rotation = Quaternion.identity;
 		}
 	}
 
 	private void Shake(Vector3 pos)
 	{
 		// Only x and y are shaken, so the camera keeps its depth.
-		Vector3 localPosition = ((Component)this).transform.localPosition;
+		Vector3 localPosition = transform.localPosition;
 		localPosition.x = pos.x;
 		localPosition.y = pos.y;
-		((Component)this).transform.localPosition = localPosition;
+		transform.localPosition = localPosition;
 	}
 
 	public void Shake(Vector2 amount, float duration, float delay = 0f, bool increasing = false)
@@ -122,11 +122,11 @@ public class GameCamera : MonoBehaviour
 
 	private void ShakeRotation(Vector3 rot)
 	{
-		Quaternion rotation = ((Component)this).transform.rotation;
+		Quaternion rotation = transform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
 		eulerAngles.z = rot.z;
 		rotation.eulerAngles = eulerAngles;
-		((Component)this).transform.rotation = rotation;
+		transform.rotation = rotation;
 	}
 
 	public void ShakeRotation(float amount, float duration, float delay = 0f, bool increasing = false)
@@ -147,7 +147,7 @@ public class GameCamera : MonoBehaviour
 		sizeScale = zoom;
 		// The zoom factor divides the size, so 2 shows half as much. A factor of 0 makes the size
 		// infinite.
-		base.GetComponent<Camera>().orthographicSize = size / sizeScale;
+		GetComponent<Camera>().orthographicSize = size / sizeScale;
 	}
 
 	public void FocusTo(GameObject o, Vector3 offset)
@@ -155,7 +155,7 @@ public class GameCamera : MonoBehaviour
 		Vector3 position = o.transform.position + offset;
 		// The camera keeps its own depth so that it stays in front of the scene.
 		position.z = defaultPos.z;
-		((Component)this).transform.position = position;
+		transform.position = position;
 	}
 
 	public void FocusTo(GameObject o)
@@ -166,7 +166,7 @@ public class GameCamera : MonoBehaviour
 	public void Reset()
 	{
 		Zoom(1f);
-		((Component)this).transform.localPosition = defaultPos;
-		((Component)this).transform.rotation = Quaternion.identity;
+		transform.localPosition = defaultPos;
+		transform.rotation = Quaternion.identity;
 	}
 }

@@ -18,13 +18,13 @@ public class GameTimer : MonoBehaviour
 		// With no GUIText the timer turns itself off and never subscribes to game events.
 		if (!GetComponent<GUIText>())
 		{
-			Debug.Log(((object)this).ToString() + " needs a GUIText component!");
-			((Behaviour)this).enabled = false;
+			Debug.Log(ToString() + " needs a GUIText component!");
+			enabled = false;
 			return;
 		}
 		ApplicationController.Instance.onStartGame += OnGameStart;
 		ApplicationController.Instance.onEndGame += OnGameEnd;
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	private void OnDestroy()
@@ -38,12 +38,12 @@ public class GameTimer : MonoBehaviour
 		duration += Time.deltaTime;
 		timeleft -= Time.deltaTime;
 		// timeleft starts at 0, so the first frame after start updates the text at once.
-		if ((double)timeleft <= 0.0)
+		if (timeleft <= 0f)
 		{
 			// Whole seconds only; the fraction is cut off.
 			TimeSpan timeSpan = new TimeSpan(0, 0, (int)duration);
-			((Component)this).GetComponent<GUIText>().text = timeSpan.ToString();
-			((Component)this).GetComponent<GUIText>().color = Color.green;
+			GetComponent<GUIText>().text = timeSpan.ToString();
+			GetComponent<GUIText>().color = Color.green;
 			timeleft = updateInterval;
 		}
 	}
@@ -52,11 +52,11 @@ public class GameTimer : MonoBehaviour
 	{
 		duration = 0f;
 		timeleft = 0f;
-		((Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	private void OnGameEnd()
 	{
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }
