@@ -124,7 +124,7 @@ public class ApplicationController : MonoBehaviour
 
         isInitialized = true;
 
-        SecureInt SecureFirstRunTimestamp = SecurePrefs.GetInt("first_run_timestamp", (int) 0);
+        SecureInt SecureFirstRunTimestamp = SecurePrefs.GetInt("first_run_timestamp", 0);
         if (SecureFirstRunTimestamp <= 0) {
             SecurePrefs.SetInt("first_run_timestamp", (int) DateTimeUtil.CurrentUnix);
         }

@@ -42,7 +42,7 @@ public class CameraFitter : MonoBehaviour {
             // Fits the target width: a 1280×720 target on a 1920×1440 screen gives ratio 1.333, so
             // the visible height grows.
             ratio = (float)(targetWidth * Screen.height) / (float)(targetHeight * Screen.width);
-            size = (float)(ratio * targetHeight) / (2 * pixelsToUnits);
+            size = ratio * targetHeight / (2 * pixelsToUnits);
             break;
 
         case StretchMode.FitHeight:

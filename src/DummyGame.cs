@@ -205,7 +205,7 @@ public class DummyGame : NormalMode
 		PickUp[] pickUps = Object.FindObjectsOfType<PickUp>();
 		foreach (PickUp pickUp in pickUps)
 		{
-			ObjectPoolExtensions.Recycle(((Component)pickUp).gameObject);
+			ObjectPoolExtensions.Recycle(pickUp.gameObject);
 		}
 		PlayerBehavior playerBehavior = player.GetComponent<PlayerBehavior>();
 		playerBehavior.Exclude();

@@ -342,7 +342,7 @@ public class GameOverDialog : BaseMenu
                         levelUpSound.PlayOneShot();
                 }
 
-                expSlider.value = (float)exp / reqXp;
+                expSlider.value = exp / reqXp;
                 expLabel.text = ((int)exp).ToString("#,0") + "/" + reqXp.ToString("#,0");
                 levelLabel.text = (charLevel + 1).ToString();
 

@@ -26,7 +26,7 @@ public class GiantFist : MonoBehaviour {
 		// Idle runs before cachedTransform is set; it touches only gameObject, so the order is
 		// harmless.
 		Idle();
-		cachedTransform = base.transform;
+		cachedTransform = transform;
 		hits = new RaycastHit2D[maxHit];
 	}
 

@@ -125,7 +125,7 @@ public class GroundRiser : MonoBehaviour, Bounceable {
 	}
 
 	private void DestroySelf(DaikonForge.Tween.TweenBase sender) {
-		base.gameObject.Recycle();
+		gameObject.Recycle();
 	}
 	
 	/// <summary>

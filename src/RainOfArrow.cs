@@ -28,11 +28,11 @@ public class RainOfArrow : PowerSkill
 	
 	protected override void ConfirmSkill()
 	{
-		GameObject arrowEff = arrowEffect.Spawn(base.transform.position);
+		GameObject arrowEff = arrowEffect.Spawn(transform.position);
 		// Face the arrow effect the same way as the caster; parenting keeps it on the caster as
 		// they move.
 		arrowEff.transform.rotation = Quaternion.Euler(new Vector3(0f, (behavior.motion.direction == Motion.Direction.Left) ? 180 : 0, 0f));
-		arrowEff.transform.parent = base.transform;
+		arrowEff.transform.parent = transform;
 		
 		// Rain and damage are timed independently from confirmation, so damageAfter sets when hits
 		// land regardless of rainAfter.
