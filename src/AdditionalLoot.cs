@@ -27,8 +27,7 @@ public class AdditionalLoot : MonoBehaviour
     {
         var item = Store.Get(storeId);
         var parent = grid.Find(index.ToString("00"));
-        var icon = UIUtil.GenerateIcon(item, parent, template, sprite2dTemplate);
-        return icon;
+        return UIUtil.GenerateIcon(item, parent, template, sprite2dTemplate);
     }
 
     private void DisplayLoot()

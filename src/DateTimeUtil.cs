@@ -36,14 +36,12 @@ public static class DateTimeUtil
 
   public static DateTime FromUnix(double seconds)
   {
-    var date = unixEpoch;
-    return date.AddSeconds(seconds).ToLocalTime();
+    return unixEpoch.AddSeconds(seconds).ToLocalTime();
   }
 
   public static DateTime FromUnixMillis(double millis)
   {
-    var date = unixEpoch;
-    return date.AddMilliseconds(millis).ToLocalTime();
+    return unixEpoch.AddMilliseconds(millis).ToLocalTime();
   }
 
   /// <summary>

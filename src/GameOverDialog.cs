@@ -410,8 +410,7 @@ public class GameOverDialog : BaseMenu
         if (parent == null)
             return null;
 
-        var go = UIUtil.GenerateIcon(item, parent, template, sprite2dTemplate);
-        return go;
+        return UIUtil.GenerateIcon(item, parent, template, sprite2dTemplate);
     }
 
     /// <summary>

@@ -301,8 +301,7 @@ public static class RelicManager
         // Looks up the inventory id equipped in the given slot index, then resolves it to the
         // inventory slot.
         int slot = pdm.GetEquippedRelic(charId, slotIndex);
-        var s = pdm.GetRelicSlot(slot);
-        return s;
+        return pdm.GetRelicSlot(slot);
     }
 
     public static RelicInventorySlot GetEquipped(this PlayerCharacter pc, int slotIndex = 0)

@@ -67,8 +67,7 @@ namespace VservAdiOS
 				/// </summary>
 				public static string ColorToHex(Color32 color)	
 				{	//Converting Color object into hex codes
-						string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-						return hex;
+						return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 				}
 		}
 }

@@ -27,8 +27,7 @@ namespace Fentaza.Framework
 			JsonData stringTable = JsonMapper.ToObject( Resources.Load<TextAsset>( resourcePathName ).text );
 			// Unknown keys return the lowercased key name, so missing translations still show
 			// visible text.
-			string localizedText = (stringTable.Keys.Contains( ID ) ) ? (string)stringTable[ID] : ID;
-			return localizedText;
+			return (stringTable.Keys.Contains( ID ) ) ? (string)stringTable[ID] : ID;
 		}
 
 		#endregion
