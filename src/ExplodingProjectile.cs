@@ -23,7 +23,7 @@ public class ExplodingProjectile : BasicProjectile
     public System.Action<Vector3> onExplode;
 
     private float scaleDiff;
-    private Collider2D[] explotionTarget;
+    private Collider2D[] explosionTarget;
 
     protected override void Awake()
     {
@@ -31,7 +31,7 @@ public class ExplodingProjectile : BasicProjectile
         // Fixed at Awake; changing centerScale or rimScale later leaves the falloff stale.
         scaleDiff = rimScale - centerScale;
         // Overlap results are capped at 50 colliders; anything beyond is ignored.
-        explotionTarget = new Collider2D[50];
+        explosionTarget = new Collider2D[50];
     }
 
     protected override void OnHit(GameObject o)
@@ -60,11 +60,11 @@ public class ExplodingProjectile : BasicProjectile
         // Without a weapon source there is effect and shake but no damage.
         if (weaponSource != null)
         {
-            var count = Physics2D.OverlapCircleNonAlloc(transform.position, radius * scale, explotionTarget);
+            var count = Physics2D.OverlapCircleNonAlloc(transform.position, radius * scale, explosionTarget);
 
             for (var i = 0; i < count; i++)
             {
-                GameObject target = explotionTarget[i].GetComponent<Collider2D>().gameObject;
+                GameObject target = explosionTarget[i].GetComponent<Collider2D>().gameObject;
 
                 float dist = 0;
 

@@ -134,7 +134,7 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
 
                 case ZombieHarpyAction.DartSpray:
                     // With no player chased there is nothing to aim at, so it flies instead.
-                    if (chasedPlayer != null) PrepraeToSpray();
+                    if (chasedPlayer != null) PrepareToSpray();
                     else FlyTo(flyTarget);
                     break;
             }
@@ -311,7 +311,7 @@ public class ZombieHarpyControl : GenericZombieControl, Bounceable
         GiveWarning();
     }
 
-    private void PrepraeToSpray()
+    private void PrepareToSpray()
     {
         FacePlayer();
         attackTarget = chasedPlayer.GetPosition();
