@@ -35,7 +35,7 @@ public class Upgrade
     /// Sum of the costs for steps 0 through level inclusive; a max-level step returns -1 from
     /// GetCost and would reduce the total.
     /// </summary>
-    public int GetAcummulatedCost(int uIndex, int level)
+    public int GetAccumulatedCost(int uIndex, int level)
     {
         int total = 0;
         for (int i = 0; i <= level; i++)

@@ -37,7 +37,7 @@ namespace Fentaza.Framework
 		/// </summary>
 		void SetTimeout(float timeout);
 
-		void SetCrecedentials(string username, string password);
+		void SetCredentials(string username, string password);
 
 		void Send();
 	}

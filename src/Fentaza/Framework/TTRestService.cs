@@ -42,7 +42,7 @@ namespace Fentaza.Framework
 			this.timeout = TimeSpan.FromSeconds(timeout);
 		}
 
-		public void SetCrecedentials(string username, string password)
+		public void SetCredentials(string username, string password)
 		{
 			request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(username + ":" + password)));
 		}

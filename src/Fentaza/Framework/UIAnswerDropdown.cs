@@ -114,7 +114,7 @@ namespace Fentaza.Framework
             }
             else
             {
-                ShowSubButons();
+                ShowSubButtons();
             }
         }
 
@@ -126,7 +126,7 @@ namespace Fentaza.Framework
             HideSubButtons();
         }
 
-        public void ShowSubButons()
+        public void ShowSubButtons()
         {
             for (int i = 0; i < subButtons.Count; i++)
             {

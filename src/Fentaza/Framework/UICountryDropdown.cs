@@ -122,7 +122,7 @@ public class UICountryDropdown : MonoBehaviour
 		}
 		else
 		{
-			ShowSubButons();
+			ShowSubButtons();
 		}
 	}
 
@@ -135,7 +135,7 @@ public class UICountryDropdown : MonoBehaviour
 		HideSubButtons();
 	}
 
-	public void ShowSubButons()
+	public void ShowSubButtons()
 	{
 		subButtonScroll.SetActive(true);
 		blockerButton.gameObject.SetActive(true);
