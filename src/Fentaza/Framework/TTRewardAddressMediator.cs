@@ -44,7 +44,7 @@ namespace Fentaza.Framework
         public override void OnRegister()
         {
             view.OnSubmitClickSignal.AddListener(OnSubmitAddress);
-			view.OnNewAndSubmitClikcSignal.AddListener(OnCreateAndSubmitAddress);
+			view.OnNewAndSubmitClickSignal.AddListener(OnCreateAndSubmitAddress);
 			view.OnUpdateAndSubmitClickSignal.AddListener(OnUpdateAndSubmitAddress);
 			view.OnDeleteClickSignal.AddListener(OnDeleteAddress);
 
@@ -57,7 +57,7 @@ namespace Fentaza.Framework
         public override void OnRemove()
         {
 			view.OnSubmitClickSignal.RemoveListener(OnSubmitAddress);
-			view.OnNewAndSubmitClikcSignal.RemoveListener(OnCreateAndSubmitAddress);
+			view.OnNewAndSubmitClickSignal.RemoveListener(OnCreateAndSubmitAddress);
 			view.OnUpdateAndSubmitClickSignal.RemoveListener(OnUpdateAndSubmitAddress);
 			view.OnDeleteClickSignal.RemoveListener(OnDeleteAddress);
         }

@@ -12,7 +12,7 @@ namespace Fentaza.Framework
 		public UIAddressContentCard addressContentCard;
 		public Signal<TTAddressModel> OnSubmitClickSignal = new Signal<TTAddressModel>();
 		public Signal<TTAddressModel> OnUpdateAndSubmitClickSignal = new Signal<TTAddressModel>();
-		public Signal<TTAddressModel> OnNewAndSubmitClikcSignal = new Signal<TTAddressModel>();
+		public Signal<TTAddressModel> OnNewAndSubmitClickSignal = new Signal<TTAddressModel>();
 		public Signal<TTAddressModel> OnDeleteClickSignal = new Signal<TTAddressModel>();
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace Fentaza.Framework
 
 		void OnCreateAndSubmitClick (TTAddressModel address)
 		{
-			OnNewAndSubmitClikcSignal.Dispatch (address);
+			OnNewAndSubmitClickSignal.Dispatch (address);
 		}
 
 		void OnUpdateAndSubmitClick (TTAddressModel address)
