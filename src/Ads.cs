@@ -127,7 +127,7 @@ public static class Ads
     /// <returns>True if there are cached interstitials.</returns>
     public static bool HasInterstitials()
     {
-        return FentazaSDK.Advertisement.CheckInterstital();
+        return FentazaSDK.Advertisement.CheckInterstitial();
     }
 
     private static void OnInterstitialClosed()

@@ -66,7 +66,7 @@ namespace Fentaza.Framework
 			}
 		}
 
-		public bool CheckInterstital()
+		public bool CheckInterstitial()
 		{
 			return service.CheckInterstitialAds();
 		}

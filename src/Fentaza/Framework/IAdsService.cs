@@ -44,7 +44,7 @@ namespace Fentaza.Framework
 
         void DestroyBannerAds();
 
-        void DestroyInterstitalAds();
+        void DestroyInterstitialAds();
 
         /// <summary>
         /// True when an interstitial is ready to show; checking before ShowInterstitialAds avoids

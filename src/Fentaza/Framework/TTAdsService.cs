@@ -54,7 +54,7 @@ namespace Fentaza.Framework
 			}
 		}
 
-		public void DestroyInterstitalAds()
+		public void DestroyInterstitialAds()
 		{
 		}
 

@@ -78,7 +78,7 @@ namespace com.fentaza.sdk.demo
 
         private void CheckInterstitial()
         {
-            isCached = FentazaSDK.Advertisement.CheckInterstital();
+            isCached = FentazaSDK.Advertisement.CheckInterstitial();
         }
 
         private void ShowInterstitial()
