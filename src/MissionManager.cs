@@ -26,7 +26,7 @@ public class MissionManager : MonoBehaviour {
 	private GameObject panel;
 	#endregion
 	
-	#region Initializiation
+	#region Initialization
 	private void Awake(){
 		if(Instance == null){
 			Instance = this;
@@ -170,7 +170,7 @@ public class MissionManager : MonoBehaviour {
 	}
 	#endregion
 	
-	#region Subscribtion
+	#region Subscription
 	// Subscribe to topic
 	public void Subscribe(string topic, Mission mission) {
 		if(!subscriber.ContainsKey(topic)) {	//If topic not found on subscriber map, add it and create new subscriber list
