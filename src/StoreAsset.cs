@@ -64,11 +64,11 @@ public class StoreAsset : IStoreAssets {
 	public VirtualCurrency[] GetCurrencies() {
 		if (currencies == null) {
 			currencies = new VirtualCurrency[]{CoinCurrency, GemCurrency};
-		}
 
-		// Coin and gem icons are names, not resource paths, so iconSprite is null for them.
-		iconMap.Add(CoinCurrency.ItemId, new BWStoreIcon() { iconString = "icon_coin" });
-		iconMap.Add(GemCurrency.ItemId, new BWStoreIcon() { iconString = "gem" });
+			// Coin and gem icons are names, not resource paths, so iconSprite is null for them.
+			iconMap.Add(CoinCurrency.ItemId, new BWStoreIcon() { iconString = "icon_coin" });
+			iconMap.Add(GemCurrency.ItemId, new BWStoreIcon() { iconString = "gem" });
+		}
 		return currencies;
 	}
 

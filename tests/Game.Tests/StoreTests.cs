@@ -75,6 +75,8 @@ namespace Game.Tests
 			Assert.Equal(15, Store.gem);
 			Assert.Equal(new[] { "500 500", "120 -380" }, coinChanges);
 			Assert.Equal(new[] { "20 20", "15 -5" }, gemChanges);
+			// The store's currencies asked for again, as a second init does, are the same two.
+			Assert.Equal(2, new StoreAsset().GetCurrencies().Length);
 		}
 
 		[Fact]
