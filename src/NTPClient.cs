@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -93,6 +94,9 @@ public class NTPClient
     var state = iar.AsyncState as NTPState;
 
     state.socket.EndSend(iar);
+    // BeginReceive ignores ReceiveTimeout: closing the socket once it has passed ends a receive
+    // that no reply completes.
+    Task.Delay(state.socket.ReceiveTimeout).ContinueWith(t => state.socket.Close());
     state.socket.BeginReceive(state.data, 0, state.data.Length, SocketFlags.None, new AsyncCallback(EndReceive), state);
   }
 
@@ -100,7 +104,17 @@ public class NTPClient
   {
     var state = iar.AsyncState as NTPState;
 
-    state.socket.EndReceive(iar);
+    try
+    {
+      state.socket.EndReceive(iar);
+    }
+    catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+    {
+      // No reply in time, or the server refused it: no time.
+      state.socket.Close();
+      state.callback(null);
+      return;
+    }
     state.socket.Close();
 
     var o = state.data;
@@ -120,7 +134,7 @@ public class NTPClient
   {
     var ep = new IPEndPoint(addressList[rnd.Next(0, addressList.Length)], PORT);
     var s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-    // ReceiveTimeout affects only blocking receives, not this BeginReceive.
+    // EndSend closes the socket once this has passed without a reply.
     s.ReceiveTimeout = 3000;
 
     var state = new NTPState(s, callback);

@@ -1060,6 +1060,10 @@ public class PlayerIOBackendService : MonoBehaviour, IBackendService {
 			bool isDone = false;
 
 			GetServerTime(delegate(DateTime? utcTime) {
+				// With no server time the claim can't be dated: it stays unconfirmed.
+				if (utcTime == null) {
+					return;
+				}
 				dailyRewards.Set(LAST_GIVEN_TIME, utcTime.Value.Date);
 				isDone = true;
 			});

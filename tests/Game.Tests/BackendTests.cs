@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Fentaza.Framework;
@@ -175,6 +177,33 @@ namespace Game.Tests
 			backend.SyncAll(() => synced = true);
 			StepUntil(() => synced);
 			Assert.Null(backend.GetNews());
+		}
+
+		[Fact]
+		public void WhenTheNtpServerNeverAnswersTheDailyRewardsOfferNothing()
+		{
+			using (UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), NTPClient.PORT)))
+			{
+				PlayerIOBackendService backend = Backend();
+				bool connected = false;
+				backend.onConnected += () => connected = true;
+				backend.Connect();
+				StepUntil(() => connected);
+				NTPClient client = new NTPClient("127.0.0.2");
+				typeof(NTPClient).GetField("addressList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(client, new[] { IPAddress.Parse("127.0.0.2") });
+				typeof(PlayerIOBackendService).GetField("_ntpClient", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(backend, client);
+
+				int day = -1;
+				bool claimed = false;
+				backend.CheckDailyRewards((d, c) => { day = d; claimed = c; });
+				for (int i = 0; i < 250 && day < 0; i++)
+				{
+					Engine.Step();
+					Thread.Sleep(20);
+				}
+				Assert.Equal(0, day);
+				Assert.True(claimed);
+			}
 		}
 
 		[Fact]
