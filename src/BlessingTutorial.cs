@@ -37,9 +37,9 @@ public class BlessingTutorial : AbstractTutorial {
         GameObject zeusBtn = null;
         while(zeusBtn == null)
         {
-            // Find returns null for a missing child, so gameObject throws instead of looping
-            // again.
-            zeusBtn = controlGUI.transform.Find("Common").Find("ZeusBtn").gameObject;
+            // Find returns null while the button is missing: poll again.
+            Transform zeusTrans = controlGUI.transform.Find("Common/ZeusBtn");
+            zeusBtn = zeusTrans != null ? zeusTrans.gameObject : null;
             yield return null;
         }
         
@@ -64,7 +64,8 @@ public class BlessingTutorial : AbstractTutorial {
 
         while(posBtn == null)
         {
-            posBtn = controlGUI.transform.Find("Common").Find("PoseidonBtn").gameObject;
+            Transform posTrans = controlGUI.transform.Find("Common/PoseidonBtn");
+            posBtn = posTrans != null ? posTrans.gameObject : null;
             yield return null;
         }
 
