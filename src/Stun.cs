@@ -8,10 +8,14 @@ public class Stun : Buff
     public GameObject effect;
     private GameObject _effect;
 
-    private void Awake()
+    /// <summary>
+    /// Run at Start, not Awake: AddComponent runs Awake before the caller sets the duration. Every
+    /// stun but the first gives its duration to the others and goes; true for such a one.
+    /// </summary>
+    private bool Merge()
     {
         var pairs = GetComponents<Stun>();
-        if (pairs.Length > 1)
+        if (pairs.Length > 1 && pairs[0] != this)
         {
             for (int i = 0; i < pairs.Length; i++)
             {
@@ -26,7 +30,9 @@ public class Stun : Buff
                     buff.Reset();
                 }
             }
+            return true;
         }
+        return false;
     }
 
     private void OnDead()
@@ -36,6 +42,8 @@ public class Stun : Buff
 
     protected override void ApplyOnStart()
     {
+        if (Merge())
+            return;
         if (effect != null)
         {
             _effect = effect.Spawn(transform.position);

@@ -99,6 +99,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStunOnAStunnedTargetLastsAsLongAsTheLongerOfTheTwo()
+		{
+			DefaultBehavior hero = Actor<DefaultBehavior>("Hero", 100f, 10f);
+			BasicWeapon weapon = Weapon(hero);
+			StunOnHit stunOnHit = hero.gameObject.AddComponent<StunOnHit>();
+			stunOnHit.chance = 100;
+			stunOnHit.duration = 1f;
+			stunOnHit.effect = new GameObject("StunEffect");
+			DefaultBehavior zombie = Actor<DefaultBehavior>("Zombie", 1000f);
+			Engine.Step();
+
+			weapon.ApplyDamage(zombie.gameObject, zombie.transform.position);
+			Engine.Step();
+			stunOnHit.duration = 3f;
+			weapon.ApplyDamage(zombie.gameObject, zombie.transform.position);
+			Engine.Run(2f);
+			Assert.Single(zombie.GetComponents<Stun>());
+			Engine.Run(1.5f);
+			Assert.Empty(zombie.GetComponents<Stun>());
+		}
+
+		[Fact]
 		public void ABuffRaisesAStatForItsDurationThenRestoresIt()
 		{
 			DefaultBehavior hero = Actor<DefaultBehavior>("Hero", 100f, 10f);
