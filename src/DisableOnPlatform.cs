@@ -11,11 +11,16 @@ public class DisableOnPlatform : MonoBehaviour
     public Platform platform;
 
     /// <summary>
-    /// Only the Android value disables the object, on any platform it runs on; iOS does nothing.
+    /// Disables the object when the game runs on the platform set.
     /// </summary>
     private void Awake()
     {
+        #if UNITY_IOS
+        if (platform == Platform.iOS)
+            gameObject.SetActive(false);
+        #elif UNITY_ANDROID
         if (platform == Platform.Android)
             gameObject.SetActive(false);
+        #endif
     }
 }
