@@ -93,9 +93,7 @@ public class PlayerDataManager
 		data.usageCounter.TryGetValue(record.charId, out used);
 		data.usageCounter[record.charId] = used + 1;
 
-		Dictionary<int, int> kills = data.totalRecord.killCount;
 		RecordData total = data.totalRecord + record;
-		foreach (var pair in kills) total.killCount.Add(pair.Key, pair.Value);
 		total.charId = record.charId;
 		foreach (var pair in data.usageCounter)
 		{

@@ -21,7 +21,7 @@ public struct RecordData
     public int totalCycleChange;
 
     //Collectables
-    private Dictionary<string, SecureInt> _collectedItems;
+    [SerializeField] private Dictionary<string, SecureInt> _collectedItems;
     public Dictionary<string, SecureInt> collectedItems
     {
         get
@@ -131,8 +131,7 @@ public struct RecordData
     /// </summary>
     public static RecordData operator +(RecordData a, RecordData b)
     {
-        // charId and collectedItems are not carried into the result, so r keeps charId 0 and an
-        // empty item table.
+        // charId is not carried into the result, so r keeps charId 0.
         RecordData r = new RecordData();
 
         r.playTime = a.playTime + b.playTime;
@@ -143,16 +142,22 @@ public struct RecordData
         r.coinSpent = a.coinSpent + b.coinSpent;
         r.expGained = a.expGained + b.expGained;
         r.totalCycleChange = a.totalCycleChange + b.totalCycleChange;
+        foreach (KeyValuePair<string, SecureInt> pair in a.collectedItems)
+            r.AddItem(pair.Key, pair.Value);
+        foreach (KeyValuePair<string, SecureInt> pair in b.collectedItems)
+            r.AddItem(pair.Key, pair.Value);
 
         r.totalZombiesKilled = a.totalZombiesKilled + b.totalZombiesKilled;
-        // Kill counts from b are folded into a's dictionary, not r's; a is changed in place (it
-        // shares the reference with the caller's copy) and r.killCount stays empty.
+        // Kill counts from a and b are folded into r's own dictionary; a's, shared with the
+        // caller's copy, stays as it was.
+        foreach (KeyValuePair<int, int> pair in a.killCount)
+            r.killCount.Add(pair.Key, pair.Value);
         foreach (KeyValuePair<int, int> pair in b.killCount)
         {
-            if (a.killCount.ContainsKey(pair.Key))
-                a.killCount[pair.Key] += pair.Value;
+            if (r.killCount.ContainsKey(pair.Key))
+                r.killCount[pair.Key] += pair.Value;
             else
-                a.killCount.Add(pair.Key, pair.Value);
+                r.killCount.Add(pair.Key, pair.Value);
         }
         r.totalZombiesSpawned = a.totalZombiesSpawned + b.totalZombiesSpawned;
 

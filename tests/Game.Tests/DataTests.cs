@@ -108,10 +108,16 @@ namespace Game.Tests
 				run.charId = charId;
 				run.score = 100 * charId;
 				run.AddKill(0, 3);
+				run.AddItem("currency_gem", 2);
 				PlayerDataManager.Instance.SaveRecord(run);
 			}
 
 			Assert.Equal(9, PlayerDataManager.Instance.totalRecord.killCount[0]);
+			RecordData last = PlayerDataManager.Instance.lastRecord;
+			Assert.Equal(6, (last + last).killCount[0]);
+			Assert.Equal(3, last.killCount[0]);
+			PlayerDataManager.Instance.Load();
+			Assert.Equal(6, (int)PlayerDataManager.Instance.totalRecord.collectedItems["currency_gem"]);
 			Assert.Equal(2, PlayerDataManager.Instance.totalRecord.charId);
 			Assert.Equal(200, (int)PlayerDataManager.Instance.totalRecord.score);
 			Assert.Equal(1, PlayerDataManager.Instance.lastRecord.charId);
