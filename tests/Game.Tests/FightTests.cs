@@ -160,6 +160,11 @@ namespace Game.Tests
 
 		static T Game<T, S>() where T : BasicGame where S : BasicZombieSpawner
 		{
+			// What a game's end reaches beside the stage, as the game's start leaves it: the application (in a menu) and the missions.
+			GameObject app = new GameObject("Application");
+			app.SetActive(false);
+			typeof(ApplicationController).GetProperty("Instance").SetValue(null, app.AddComponent<ApplicationController>());
+			new GameObject("MissionManager").AddComponent<MissionManager>();
 			Zombie.zombies.Clear();
 			BasicZombieSpawner.goldenChance = 0;
 			S spawner = new GameObject("spawner").AddComponent<S>();
