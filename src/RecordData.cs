@@ -151,14 +151,9 @@ public struct RecordData
         // Kill counts from a and b are folded into r's own dictionary; a's, shared with the
         // caller's copy, stays as it was.
         foreach (KeyValuePair<int, int> pair in a.killCount)
-            r.killCount.Add(pair.Key, pair.Value);
+            r.AddKill(pair.Key, pair.Value);
         foreach (KeyValuePair<int, int> pair in b.killCount)
-        {
-            if (r.killCount.ContainsKey(pair.Key))
-                r.killCount[pair.Key] += pair.Value;
-            else
-                r.killCount.Add(pair.Key, pair.Value);
-        }
+            r.AddKill(pair.Key, pair.Value);
         r.totalZombiesSpawned = a.totalZombiesSpawned + b.totalZombiesSpawned;
 
         r.totalJump = a.totalJump + b.totalJump;
